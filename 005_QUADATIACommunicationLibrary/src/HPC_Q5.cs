@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using QUADATIA.Core.Communication;
+using QUADATIA.Core.ConfigSys;
+using QUADATIA.Core.Debug;
+using QUADATIA.Core.IPService;
+
+namespace QUADATIA.CommunicationLibrary
+{
+    public class QminiM1E : HpcType
+    {
+        public override bool UploadCorrectionFeature=>true;
+        /// <summary>
+        /// Empties the caller's list in place, so this model offers no connection method; a null
+        /// list throws.
+        /// </summary>
+        public override void ClearConnectType(List<ConnectType> connectTypes)
+        {
+            connectTypes.Clear();
+        }
+
+        public override object GetIcon()
+        {
+            return Properties.Resources.HPC_Q5;
+        }
+
+        public override object GetImageIcon()
+        {
+            return Properties.Resources.Txt_HPC_Q5;
+        }
+    }
+
+    public class Qmini1 : HpcType
+    {
+        /// <summary>
+        /// Only this flag differs from QminiM1E; both models return the same icon and label
+        /// resources.
+        /// </summary>
+        public override bool UploadCorrectionFeature => false;
+        public override void ClearConnectType(List<ConnectType> connectTypes)
+        {
+            connectTypes.Clear();
+        }
+
+        public override object GetIcon()
+        {
+            return Properties.Resources.HPC_Q5;
+        }
+
+        public override object GetImageIcon()
+        {
+            return Properties.Resources.Txt_HPC_Q5;
+        }
+    }
+}

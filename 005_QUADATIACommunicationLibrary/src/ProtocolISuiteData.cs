@@ -1,0 +1,14 @@
+namespace  QUADATIA.CommunicationLibrary
+{
+    public class ProtocolISuiteData:GpsData
+    {
+        public ProtocolISuiteData()
+        {
+            // Two-byte supplier ID array, starting zeroed; NetAskType is set to 0x30 for this
+            // protocol.
+            SupplierId = new byte[2];
+            NetAskType = 0x30;
+           
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using QUADATIA.Global;
+using QUADATIA.Coordinates;
+using QUADATIA.Coordinates.Ellipsoids;
+using QUADATIA.Devices;
+using QUADATIA.CommunicationLibrary;
+
+namespace QUADATIA.CommunicationLibrary
+{
+    /// <summary>
+    /// ZHD协议
+    /// </summary>
+    public partial class ProtocolQuadatiaGps: Protocol<QuadatiaGpsData>
+    {
+    }
+}

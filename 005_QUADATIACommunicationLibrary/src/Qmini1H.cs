@@ -1,0 +1,12 @@
+using QUADATIA.CommunicationLibrary.HpcCommunicationAgreement;
+
+namespace QUADATIA.CommunicationLibrary
+{
+    /// <summary>
+    /// Declares this controller model as an HpcType with no members of its own.
+    /// </summary>
+    public class Qmini1H : HpcType
+    {
+
+    }
+}

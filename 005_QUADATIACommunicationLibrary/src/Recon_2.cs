@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using QUADATIA.GlobalDefine;
+using QUADATIA.Win32API;
+using QUADATIA.CommunicationLibrary.Properties;
+
+namespace QUADATIA.CommunicationLibrary
+{
+    public class Recon_2 : HpcType
+    {
+
+        public override void Init()
+        {
+            // Cleared first so a repeated Init does not add Bluetooth twice.
+            ConnectTypes.Clear();
+            ConnectTypes.Add(ConnectType.BlueTooth);
+            Options = Resources.HPC_Recon2;
+            Txt_Options = Resources.Txt_HPC_Recon2;
+        }
+    }
+}

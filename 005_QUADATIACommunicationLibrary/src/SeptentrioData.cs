@@ -1,0 +1,19 @@
+namespace QUADATIA.CommunicationLibrary
+{
+  public class SeptentrioData : GpsData
+  {
+    /// <summary>
+    /// Receiver settings and latest per-satellite entries, each wrapped as real-time data.
+    /// </summary>
+    public RealTimeData<OemInfo> OemInfo;
+    public RealTimeData<MeasEpochCollection> MeasEpochs;
+
+    /// <summary>
+    /// Adds nothing to the base reset.
+    /// </summary>
+    public override void Reset()
+    {
+      base.Reset();
+    }
+  }
+}

@@ -1,0 +1,343 @@
+using System;
+using System.Drawing;
+using System.Runtime.CompilerServices;
+
+namespace VelmeFen.Geometry
+{
+	internal partial class MapView
+	{
+		/// <summary>
+		/// Axis-aligned rectangle in world or pixel units. MinX &lt;= MaxX and MinY &lt;= MaxY are
+		/// assumed, but nothing enforces them. CenterX and CenterY are only set by the six-argument
+		/// constructor.
+		/// </summary>
+		public struct Extent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public double Area()
+			{
+				return (this.MaxX - this.MinX) * (this.MaxY - this.MinY);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public double HalfRangeY()
+			{
+				return (this.MaxY - this.MinY) / 2.0;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public double HalfRangeX()
+			{
+				return (this.MaxX - this.MinX) / 2.0;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool ExceedsBounds(MapView.Extent other)
+			{
+				return this.MinX < other.MinX || this.MaxX > other.MaxX || this.MinY < other.MinY || this.MaxY > other.MaxY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool IsDisjoint(MapView.Extent other)
+			{
+				return this.MaxX < other.MinX || this.MinX > other.MaxX || this.MinY > other.MaxY || this.MaxY < other.MinY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool Contains(MapView.Extent other)
+			{
+				// Edges that touch count as contained, so an extent contains itself.
+				return other.MinY - this.MinY >= 0.0 && this.MaxX - other.MaxX >= 0.0 && other.MinX - this.MinX >= 0.0 && (double)this.MaxY - other.MaxY >= 0.0;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool Overlaps(MapView.Extent other)
+			{
+				// This is a size test, not an edge test. It is true when the two areas added
+				// together exceed the area of their bounding box. For example, 2x2 boxes offset by
+				// 1 in X give 4 + 4 = 8, which is more than 3 x 2 = 6, so they overlap.
+				double num = (this.MaxX - this.MinX) * (this.MaxY - this.MinY);
+				double num2 = (other.MaxX - other.MinX) * (other.MaxY - other.MinY);
+				double num3 = (Math.Max(this.MaxX, other.MaxX) - Math.Min(this.MinX, other.MinX)) * (Math.Max(this.MaxY, other.MaxY) - Math.Min(this.MinY, other.MinY));
+				return num + num2 > num3;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool ContainsPoint(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			{
+				return point.qN23s58iVw >= this.MinX && point.qN23s58iVw <= this.MaxX && point.tG33mLgq0D >= this.MinY && point.tG33mLgq0D <= this.MaxY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool ContainsCoordinate(i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn coordinate)
+			{
+				return coordinate.BSi3NaITp8 >= this.MinX && coordinate.BSi3NaITp8 <= this.MaxX && coordinate.ddN38IfrML >= this.MinY && coordinate.ddN38IfrML <= this.MaxY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool ContainsPixel(Point point)
+			{
+				return (double)point.X >= this.MinX && (double)point.Y >= this.MinY && (double)point.X <= this.MaxX && (double)point.Y <= (double)this.MaxY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool IsSameAs(MapView.Extent other)
+			{
+				// Each edge is compared with a tolerance of 1E-08, so tiny rounding differences
+				// still count as equal.
+				return Math.Abs(this.MaxX - other.MaxX) <= 1E-08 && Math.Abs(this.MinX - other.MinX) <= 1E-08 && Math.Abs(this.MinY - other.MinY) <= 1E-08 && Math.Abs(this.MaxY - other.MaxY) <= 1E-08;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool IsEmpty()
+			{
+				// Empty means all four edges are within 1E-08 of zero. A real extent at the origin
+				// with no size is treated the same way.
+				return Math.Abs(this.MaxY - 0.0) <= 1E-08 && Math.Abs(this.MinX - 0.0) <= 1E-08 && Math.Abs(this.MaxX - 0.0) <= 1E-08 && Math.Abs(this.MinY - 0.0) <= 1E-08;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public MapView.Extent Union(MapView.Extent other)
+			{
+				MapView.Extent result = default(MapView.Extent);
+				result.MinX = Math.Min(this.MinX, other.MinX);
+				result.MaxY = Math.Max(this.MaxY, other.MaxY);
+				result.MinY = Math.Min(this.MinY, other.MinY);
+				result.MaxX = Math.Max(this.MaxX, other.MaxX);
+				return result;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public MapView.Extent ExpandToInclude(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			{
+				MapView.Extent result = default(MapView.Extent);
+				result.MinX = Math.Min(this.MinX, point.qN23s58iVw);
+				result.MinY = Math.Min(this.MinY, point.tG33mLgq0D);
+				result.MaxX = Math.Max(this.MaxX, point.qN23s58iVw);
+				result.MaxY = Math.Max(this.MaxY, point.tG33mLgq0D);
+				return result;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public double DistanceTo(MapView.Extent other)
+			{
+				double val;
+				// Each axis gap is negative when the extents overlap on that axis. The smaller of
+				// the two gaps is returned.
+				if (other.MinY > this.MaxY)
+				{
+					val = other.MinY - this.MaxY;
+				}
+				else
+				{
+					val = this.MinY - other.MaxY;
+				}
+				double val2;
+				if (other.MinX > this.MaxX)
+				{
+					val2 = other.MinX - this.MaxX;
+				}
+				else
+				{
+					val2 = this.MinX - other.MaxX;
+				}
+				// For example, X gap 5 and Y gap -2 returns -2.
+				return Math.Min(val2, val);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public double DistanceX(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			{
+				// A point inside the extent measures to MaxX, not to the nearest edge.
+				if (point.qN23s58iVw < this.MinX)
+				{
+					return Math.Abs(this.MinX - point.qN23s58iVw);
+				}
+				return Math.Abs(this.MaxX - point.qN23s58iVw);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public double DistanceY(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			{
+				if (point.tG33mLgq0D < this.MinY)
+				{
+					return Math.Abs(this.MinY - point.tG33mLgq0D);
+				}
+				return Math.Abs(this.MaxY - point.tG33mLgq0D);
+			}
+
+			public double MinX;
+
+			public double MinY;
+
+			public double MaxX;
+
+			public double MaxY;
+
+			public float CenterX;
+
+			public float CenterY;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Extent(double minX, double minY, double maxX, double maxY, float centerX, float centerY)
+			{
+				QfiN5FT7E4NUcVPTDV.OYUtqNw3mq803Jskbx.m7YRIpdYPgJeX();
+				this.MinX = minX;
+				this.MinY = minY;
+				this.MaxX = maxX;
+				this.MaxY = maxY;
+				this.CenterX = centerX;
+				this.CenterY = centerY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Extent(double minX, double minY, double maxX, double maxY)
+			{
+				QfiN5FT7E4NUcVPTDV.OYUtqNw3mq803Jskbx.m7YRIpdYPgJeX();
+				this.MinX = minX;
+				this.MinY = minY;
+				this.MaxX = maxX;
+				this.MaxY = maxY;
+				this.CenterY = 0f;
+				this.CenterX = 0f;
+			}
+		}
+
+		public struct ViewParameters
+		{
+			public double OffsetY;
+
+			public double OffsetX;
+
+			public double Scale;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn ScreenToWorld(MapView.ViewParameters view, int screenX, int screenY)
+		{
+			// Screen Y maps to the first coordinate field and is inverted. Screen X maps to the
+			// second field. This must stay the exact inverse of WorldToScreen.
+			return new i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn
+			{
+				BSi3NaITp8 = (view.OffsetY - (double)screenY) / view.Scale,
+				ddN38IfrML = ((double)screenX - view.OffsetX) / view.Scale
+			};
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static Point WorldToScreen(MapView.ViewParameters view, double x, double y)
+		{
+			// World y goes across the screen and world x goes up it. That is why y pairs with
+			// OffsetX and -x pairs with OffsetY.
+			return new Point
+			{
+				X = (int)(y * view.Scale + view.OffsetX),
+				Y = (int)(-x * view.Scale + view.OffsetY)
+			};
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static MapView.ViewParameters CreateViewParameters(MapView.Extent world, MapView.Extent screen)
+		{
+			MapView.ViewParameters view = default(MapView.ViewParameters);
+			int width = (int)(screen.MaxX - screen.MinX);
+			int height = (int)(screen.MaxY - screen.MinY);
+			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn center = new i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn((world.MaxX - world.MinX) / 2.0 + world.MinX, (world.MaxY - world.MinY) / 2.0 + world.MinY);
+			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn screenCenter = new i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn((double)width * 1.0 / 2.0, (double)height * 1.0 / 2.0);
+			double screenRatio = (double)width * 1.0 / (double)height;
+			// Each axis has its own degenerate tolerance. If both ranges collapse, Scale falls
+			// back to 1 so later divisions by Scale stay finite.
+			if (Math.Abs(world.MaxX - world.MinX) <= 1E-07)
+			{
+				if (Math.Abs(world.MaxY - world.MinY) <= 1E-09)
+				{
+					view.Scale = 1.0;
+				}
+				else
+				{
+					view.Scale = (double)width / (world.MaxY - world.MinY);
+				}
+			}
+			else if (Math.Abs(world.MaxY - world.MinY) <= 1E-08)
+			{
+				view.Scale = (double)height / (world.MaxX - world.MinX);
+			}
+			else if ((world.MaxY - world.MinY) / (world.MaxX - world.MinX) > screenRatio)
+			{
+				view.Scale = (double)width / (world.MaxY - world.MinY);
+			}
+			else
+			{
+				view.Scale = (double)height / (world.MaxX - world.MinX);
+			}
+			center.BSi3NaITp8 *= view.Scale;
+			center.ddN38IfrML *= view.Scale;
+			// These offsets place the world centre at the screen centre. The height term undoes
+			// the flip of the screen Y axis.
+			view.OffsetX = screenCenter.BSi3NaITp8 - center.ddN38IfrML;
+			view.OffsetY = -(screenCenter.ddN38IfrML - center.BSi3NaITp8) + (double)height;
+			return view;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Pan(ref ViewParameters view, ref Extent extent, int offsetX, int offsetY, Rectangle bounds)
+		{
+			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn origin = MapView.ScreenToWorld(view, 0, 0);
+			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn unit = MapView.ScreenToWorld(view, 1, 1);
+			// World distance covered by one pixel on each axis, taken from the view before it
+			// moves. It works out to -1/Scale and 1/Scale.
+			double num = unit.BSi3NaITp8 - origin.BSi3NaITp8;
+			double num2 = unit.ddN38IfrML - origin.ddN38IfrML;
+			view.OffsetX += (double)offsetX;
+			view.OffsetY += (double)offsetY;
+			// The extent shifts the opposite way to the pixels so it stays in step with the new
+			// offsets. Screen Y moves world X and screen X moves world Y.
+			extent.MinX -= num * (double)offsetY;
+			extent.MinY -= num2 * (double)offsetX;
+			extent.MaxX -= num * (double)offsetY;
+			extent.MaxY -= num2 * (double)offsetX;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Zoom(ref ViewParameters view, ref Extent extent, double factor, Rectangle bounds)
+		{
+			double num;
+			double num2;
+			// Factor below 1 shrinks the extent and factor above 1 grows it, about the same
+			// centre. Each side moves by half the change in the half-range. For example, width 100
+			// with factor 0.5 gives (50 - 25) / 2 = 12.5 per side, so the new width is 75.
+			if (factor - 1.0 < 0.0)
+			{
+				num = extent.HalfRangeY() * factor;
+				num2 = extent.HalfRangeX() * factor;
+				num = (extent.HalfRangeY() - num) / 2.0;
+				num2 = (extent.HalfRangeX() - num2) / 2.0;
+				extent.MinX = extent.MinX + num2;
+				extent.MinY = extent.MinY + num;
+				extent.MaxX = extent.MaxX - num2;
+				extent.MaxY = extent.MaxY - num;
+			}
+			else
+			{
+				num = extent.HalfRangeY() * factor;
+				num2 = extent.HalfRangeX() * factor;
+				num = (num - extent.HalfRangeY()) / 2.0;
+				num2 = (num2 - extent.HalfRangeX()) / 2.0;
+				extent.MinX = extent.MinX - num2;
+				extent.MinY = extent.MinY - num;
+				extent.MaxX = extent.MaxX + num2;
+				extent.MaxY = extent.MaxY + num;
+			}
+			// The view is rebuilt from the new extent so that offsets and scale match the client
+			// size.
+			view = MapView.CreateViewParameters(extent, new Extent(0.0, 0.0, (double)bounds.Width, (double)bounds.Height));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MapView()
+		{
+			QfiN5FT7E4NUcVPTDV.OYUtqNw3mq803Jskbx.m7YRIpdYPgJeX();
+			WO8FQ7RQPdSyraU1clp(this);
+		}
+	}
+}
