@@ -4,9 +4,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Resources;
 using System.Text.RegularExpressions;
-using QUADATIA.QUADATIALib;
-using QUADATIALic;
-using QUADATIA.CMathAligorithm;
 
 
 namespace QUADATIA.CoordLib

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using QUADATIA.Maths;
-using Aligorithm;
 namespace QUADATIA.CoordLib
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using QUADATIA.Basic;
 
 namespace QUADATIA.CoordLib
 {

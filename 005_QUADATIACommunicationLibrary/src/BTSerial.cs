@@ -3,8 +3,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Threading;
 
-using QUADATIA.Core;
-using QUADATIA.CommonLib.WinCE;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,6 +1,5 @@
 using System;
 using QUADATIA.Win32;
-using QUADATIA.Win32.Network;
 using System.IO.Ports;
 
 namespace QUADATIA.CommunicationLibrary

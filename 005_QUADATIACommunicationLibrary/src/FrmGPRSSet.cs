@@ -13,14 +13,10 @@ using System.IO;
 using Microsoft.Win32;
 
 using QUADATIA.CommunicationLibrary.Properties;
-using Microsoft.NETCE.Dial;
 using System.ComponentModel;
 using System.Drawing;
-using Microsoft.WindowsCE.Forms;
 using QUADATIA.StaticMethod;
-using QUADATIA.Tools;
 
-using QUADATIA.QuadatiaGlobal;
 
 
 namespace QUADATIA.CommunicationLibrary

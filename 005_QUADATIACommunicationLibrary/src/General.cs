@@ -1,9 +1,6 @@
 namespace QUADATIA.CommunicationLibrary {
     using System.Collections.Generic;
-    using QUADATIA.COMMDATA;
     using QUADATIA.CommunicationLibrary.Properties;
-    using QUADATIA.Globals;
-    using QUADATIA.Interface;
 
     /// <summary>
     /// Describes the general sounder protocol; it differs from Qmini3 in its images and in

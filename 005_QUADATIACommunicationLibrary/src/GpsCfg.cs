@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 
 
-using  QUADATIA.Controller;
 using  QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary

@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using QUADATIA.Core.Communication;
-using QUADATIA.Core.ConfigSys;
-using QUADATIA.Core.Debug;
-using QUADATIA.Core.IPService;
 
 namespace QUADATIA.CommunicationLibrary
 {

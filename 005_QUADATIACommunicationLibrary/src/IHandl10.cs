@@ -1,4 +1,3 @@
-using QUADATIA.CommunicationLibrary.HpcCommunicationAgreement;
 
 namespace QUADATIA.CommunicationLibrary
 {

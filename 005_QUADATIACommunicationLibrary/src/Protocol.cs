@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using QUADATIA.Winform.Controls;
-using QUADATIA.Winform.Utility;
 using System.IO.Ports;
-using QUADATIA.Universal;
 using System.Threading;
 
 namespace QUADATIA.CommunicationLibrary

@@ -1,10 +1,8 @@
 using System;
-using QUADATIA.COMMON;
 using QUADATIA.Data;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using QUADATIA.Driver;
 namespace QUADATIA.CommunicationLibrary
 {
 	public class ProtocolISuite : ProtocolGps

@@ -1,7 +1,6 @@
 using System.IO.Ports;
 namespace QUADATIA.CommunicationLibrary
 {
-    using QUADATIA.Common;
     /// <summary>
     /// Protocol for receivers that only stream standard position sentences, so configuration and
     /// logging overrides send no commands.

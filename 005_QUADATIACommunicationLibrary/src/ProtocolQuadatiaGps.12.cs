@@ -1,7 +1,3 @@
-using QUADATIA.Global;
-using QUADATIA.Coordinates;
-using QUADATIA.Coordinates.Ellipsoids;
-using QUADATIA.Devices;
 using QUADATIA.CommunicationLibrary;
 
 namespace QUADATIA.CommunicationLibrary

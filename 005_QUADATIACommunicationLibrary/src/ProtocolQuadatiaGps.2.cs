@@ -1,8 +1,4 @@
 using System;
-using QUADATIA.PublicDialog;
-using QUADATIA.PublicLibrary;
-using QUADATIA.CoreLibrary;
-using QUADATIA.PublicClass;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,6 +1,4 @@
 using System;
-using QUADATIA.Core;
-using QUADATIA.Protocol;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Text;
-using QUADATIA.CoordinateConvertion;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Text;
-using QUADATIA.WinCE.Serialport;
-using WinCEFileInformationLib;
-using QUADATIA.Common;
 using System.Runtime.CompilerServices;
-using QUADATIA.CommunicationAPI;
 
 namespace QUADATIA.CommunicationLibrary
 {

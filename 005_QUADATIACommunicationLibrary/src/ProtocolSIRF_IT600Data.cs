@@ -1,7 +1,5 @@
-using QUADATIA.Serial;
 using System.Windows.Forms;
 using QUADATIA.Win32;
-using QUADATIA.WinCE;
 
 namespace QUADATIA.CommunicationLibrary
 {

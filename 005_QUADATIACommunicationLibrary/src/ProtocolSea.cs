@@ -3,9 +3,6 @@ namespace QUADATIA.CommunicationLibrary {
     using System.Collections.Generic;
     using System.Text;
     using System.Windows.Forms;
-    using QUADATIA.COMMDATA;
-    using QUADATIA.Globals;
-    using QUADATIA.Hydrographic;
 
     public class ProtocolSea : Protocol<SeaData> {
         private SeaProtocol  m_SP = null;

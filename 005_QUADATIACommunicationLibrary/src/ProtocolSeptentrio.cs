@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using QUADATIA.Data;
 using QUADATIA.CommunicationLibrary.Time;
-using QUADATIA.CommunicationLibrary.Encode;
 using QUADATIA.CommunicationLibrary.Properties;
 namespace QUADATIA.CommunicationLibrary
 {

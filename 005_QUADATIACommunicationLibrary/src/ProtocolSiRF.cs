@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.IO.Ports;
-using OpenNETCF.IO.Serial;
-using OpenNETCF.Win32;
-using OpenNETCF.WindowsCE;
 using System.Threading;
 
 
-using QUADATIA.Registry;
-using QUADATIA.WIN32;
 
 
 namespace QUADATIA.CommunicationLibrary

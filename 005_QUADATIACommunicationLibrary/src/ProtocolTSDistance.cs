@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using QUADATIA.WinAPI;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
-using QUADATIA.CommunicationLibrary.Data;
 using QUADATIA.CommunicationLibrary;
 
-using QUADATIA.Win32.Serial;
 using System.Windows.Forms;
 
 namespace QUADATIA.CommunicationLibrary

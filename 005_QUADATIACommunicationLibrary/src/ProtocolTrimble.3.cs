@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 
-using QUADATIA.Winform;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using QUADATIA.UIL.Command;
 using System.Threading;
 using Trimble;
 

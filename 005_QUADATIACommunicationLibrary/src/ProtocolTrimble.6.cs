@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using QUADATIA.Data;
 using QUADATIA.CommunicationLibrary.Time;
 using Trimble;
-using QUADATIA.CommunicationLibrary.Connect;
 using QUADATIA.CommunicationLibrary;
 
 namespace QUADATIA.CommunicationLibrary

@@ -2,8 +2,6 @@ namespace QUADATIA.CommunicationLibrary {
     using System;
     using System.IO.Ports;
     using System.Windows.Forms;
-    using Triumph;
-    using QUADATIA.Common;
     
     /// <summary>
     /// Protocol handler for u-blox receivers. Both constructors hand the link to the base class

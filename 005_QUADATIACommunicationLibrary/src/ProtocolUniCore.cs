@@ -7,7 +7,6 @@ using System.Threading;
 using QUADATIA.CommunicationLibrary.Time;
 using System.Windows.Forms;
 using QUADATIA.CommunicationLibrary.Properties;
-using QUADATIA.Math;
 
 namespace QUADATIA.CommunicationLibrary
 {

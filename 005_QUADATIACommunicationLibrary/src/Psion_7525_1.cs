@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using QUADATIA.GlobalDefine;
-using QUADATIA.Win32API;
 using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary

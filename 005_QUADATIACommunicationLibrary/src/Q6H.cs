@@ -1,6 +1,4 @@
-using Microsoft.WindowsCE.Forms;
 using System.Windows.Forms;
-using OpenNETCF.IO.Serial;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,5 +1,4 @@
 using System;
-using QUADATIA.ExtendLibrary.Log;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,9 +1,6 @@
 namespace QUADATIA.CommunicationLibrary {
     using System.Collections.Generic;
-    using QUADATIA.COMMDATA;
     using QUADATIA.CommunicationLibrary.Properties;
-    using QUADATIA.Globals;
-    using QUADATIA.Interface;
 
 
     /// <summary>

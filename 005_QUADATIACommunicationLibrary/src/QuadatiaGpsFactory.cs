@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using QUADATIA.CommunicationLibrary;
-using QUADATIA.Core.QUADATIAConfig;
-using QUADATIA.CommunicationLibrary.Protocols;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.IO;

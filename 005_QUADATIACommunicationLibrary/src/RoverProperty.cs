@@ -1,6 +1,5 @@
 using System.Text;
 using QUADATIA.Data;
-using Win32;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,8 +1,5 @@
 using System;
 using System.Windows.Forms;
-using OpenNETCF.IO.Serial;
-using QUADATIA.ExtendLibrary;
-using QUADATIA.ExtendLibrary.Log;
 
 namespace QUADATIA.CommunicationLibrary
 {

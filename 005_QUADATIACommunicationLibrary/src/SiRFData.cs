@@ -1,4 +1,3 @@
-using QUADATIA.WinUI;
 namespace QUADATIA.CommunicationLibrary
 {
     /// <summary>

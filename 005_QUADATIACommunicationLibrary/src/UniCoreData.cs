@@ -1,11 +1,6 @@
 using System.IO.Ports;
 using System.Security.Cryptography;
 
-using QUADATIA.Win32API.L1;
-using QUADATIA.Win32API.L2;
-using QUADATIA.Win32API.L3;
-using QUADATIA.GlobalDefine.ALL;
-using QUADATIA.GlobalDefine;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -7,8 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using QUADATIA.CommunicationLibrary.Properties;
-using QUADATIA.GPSBasic;
-using QUADATIA.GPSBasic.BGPS;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -1,6 +1,5 @@
 using System;
 using QUADATIA.Win32;
-using QUADATIA.Interface;
 
 namespace QUADATIA.CommunicationLibrary.Win32Serial
 {

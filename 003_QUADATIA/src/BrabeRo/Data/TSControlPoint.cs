@@ -2,7 +2,6 @@ namespace BrabeRo.Data
 {
     using OJZVkWTk3hafWeRoPK;
     using QUADATIA.Data;
-    using QUADATIA.Properties;
     using System;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace BrabeRo.Data
     using OJZVkWTk3hafWeRoPK;
     using QUADATIA.Data;
     using QUADATIA.Properties;
-    using QUADATIA.XForm;
     using System;
     using System.IO;
     using System.Text.RegularExpressions;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 using System.Drawing;
 using System.Drawing.Imaging;
-using QUADATIA.Common;
-using QUADATIA.Excepitons;
 
 namespace QUADATIA.UI.Controls
 {

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using QUADATIA.Utils;
 using System.Linq;
-using QUADATIA.Domain;
 using QUADATIA.UI;
 
 namespace QUADATIA.UI.Controls

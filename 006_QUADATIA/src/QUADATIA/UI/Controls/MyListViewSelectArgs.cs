@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using QUADATIA.Core;
-using QUADATIA.Core.Pixy;
 
 namespace QUADATIA.UI.Controls
 {   
