@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using QUADATIA.Data;
 
 namespace QUADATIA.App
 {
@@ -16,6 +17,8 @@ namespace QUADATIA.App
         private readonly MenuItem menuDisconnect = new MenuItem("Disconnect");
         private readonly MenuItem menuCoordSystem = new MenuItem("Coordinate system");
         private readonly MenuItem menuStakePoints = new MenuItem("Stake points");
+        private readonly MenuItem menuOpenStakePoints = new MenuItem("Open...");
+        private readonly StakePointCollection stakePoints = new StakePointCollection();
 
         public MainForm()
         {
@@ -23,7 +26,23 @@ namespace QUADATIA.App
             ClientSize = new Size(480, 360);
             menuReceiver.MenuItems.AddRange(new[] { menuConnect, menuDemo, menuDisconnect });
             mainMenu.MenuItems.AddRange(new[] { menuReceiver, menuCoordSystem, menuStakePoints });
+            menuStakePoints.MenuItems.Add(menuOpenStakePoints);
             Menu = mainMenu;
+            menuOpenStakePoints.Click += menuOpenStakePoints_Click;
+        }
+
+        private void menuOpenStakePoints_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = "Stake points (*." + stakePoints.ExtName + ")|*." + stakePoints.ExtName + "|All files (*.*)|*.*";
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                stakePoints.FileName = dialog.FileName;
+                if (!stakePoints.LoadFile())
+                    MessageBox.Show(this, "Not a stake-point file: " + dialog.FileName, Text);
+                Invalidate(true);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ namespace BrabeRo.Data
 {
     using OJZVkWTk3hafWeRoPK;
     using QUADATIA.Data;
+    using QUADATIA.CommunicationLibrary;
     using System;
 
     /// <summary>

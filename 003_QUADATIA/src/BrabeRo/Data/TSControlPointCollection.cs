@@ -64,6 +64,8 @@ namespace BrabeRo.Data
                     return false;
                 }
                 base.Clear();
+                // The second line is the column title written by ExportCsvFile.
+                reader.ReadLine();
                 while (reader.Peek() != -1)
                 {
                     line = reader.ReadLine();

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using QUADATIA.Data;
+using QUADATIA.CommunicationLibrary;
 
 namespace BrabeRo.Data
 {

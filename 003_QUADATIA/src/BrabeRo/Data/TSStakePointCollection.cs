@@ -74,7 +74,7 @@ namespace BrabeRo.Data
                 string line = sr.ReadLine();
                 // The version number found in the header is passed to each point's parser, so
                 // lines written under an older layout can still be read.
-                Match m = Regex.Match(line, @"V" + fileIDString + "(?<Version>[0-9]+);");
+                Match m = Regex.Match(line, fileIDString + @"V(?<Version>[0-9]+);");
                 int tmpVersion = 0;
                 if (m.Success)
                 {
@@ -142,7 +142,7 @@ namespace BrabeRo.Data
                 string line = sr.ReadLine();
                 // The CSV file must start with the same header line as the native file, or the
                 // import returns false.
-                Match m = Regex.Match(line, @"V" + fileIDString + "(?<Version>[0-9]+);");
+                Match m = Regex.Match(line, fileIDString + @"V(?<Version>[0-9]+);");
                 int tmpVersion = 0;
                 if (m.Success)
                 {
@@ -155,6 +155,8 @@ namespace BrabeRo.Data
                 }
                 // An import replaces the current points rather than adding to them.
                 Clear();
+                // The second line is the column title written by ExportCsvFile.
+                sr.ReadLine();
                 TSStakePoint p;
                 while (sr.Peek() != -1)
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using QUADATIA.Data;
+using QUADATIA.CommunicationLibrary;
 
 namespace BrabeRo.Data
 {
@@ -167,7 +168,7 @@ namespace BrabeRo.Data
                 }
                 if (strs.Length > 6)
                 {
-                    if (strs[5] == "已测")
+                    if (strs[6] == "已测")
                         newHDPoint.IsStaked = true;
                     else
                         newHDPoint.IsStaked = false;
@@ -177,8 +178,8 @@ namespace BrabeRo.Data
                 if (strs.Length > 7)
                 {
                     newHDPoint.Relative = true;
-                    newHDPoint.RefPtName[0] = strs[7];
-                    newHDPoint.RefPtName[1] = strs[8];
+                    newHDPoint.RefPtName[0] = strs[6];
+                    newHDPoint.RefPtName[1] = strs[7];
                 }
             }
             catch

@@ -37,4 +37,22 @@ namespace QUADATIA.Data
         /// </summary>
         public double H;//大地高
     }
+    /// <summary>
+    /// Grid coordinates: x north, y east, h height.
+    /// </summary>
+    public struct XYH
+    {
+        /// <summary>
+        /// 北坐标
+        /// </summary>
+        public double x;
+        /// <summary>
+        /// 东坐标
+        /// </summary>
+        public double y;
+        /// <summary>
+        /// 高程
+        /// </summary>
+        public double h;
+    }
 }

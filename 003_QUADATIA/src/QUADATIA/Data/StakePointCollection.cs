@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using System.IO;
 using System.Drawing;
+using StakePoint = BrabeRo.Data.TSStakePoint;
 
 namespace QUADATIA.Data
 {
@@ -62,13 +63,14 @@ namespace QUADATIA.Data
             // The header must begin with the file ID plus the left title token; a file whose first
             // line lacks them is rejected before the list is cleared, so the current points
             // survive.
-            Match match = Regex.Match(temp, fileIDString + Properties.Resources.Txt_File_TitleLeft);
+            Match match = Regex.Match(temp, fileIDString + Properties.Resources.Txt_File_TitleLeft + @"(?<Version>\d*)");
             if (!match.Success)
             {
                 sr.Close();
                 return false;
             }
-            int version = int.Parse(match.Value);
+            int version;
+            int.TryParse(match.Groups["Version"].Value, out version);
             // Existing points are dropped only after the header is accepted; lines that fail to
             // parse are skipped silently rather than failing the load.
             Clear();
@@ -106,8 +108,6 @@ namespace QUADATIA.Data
             StreamReader sr;
             if (!File.Exists(filePath))
             {
-                FileName = DefaultFileName;
-                SaveFile();
                 return false;
             }
             sr = File.OpenText(filePath);
@@ -117,13 +117,14 @@ namespace QUADATIA.Data
                 return false;
             }
             string temp = sr.ReadLine();
-            Match match = Regex.Match(temp, fileIDString + Properties.Resources.Txt_File_TitleLeft);
+            Match match = Regex.Match(temp, fileIDString + Properties.Resources.Txt_File_TitleLeft + @"(?<Version>\d*)");
             if (!match.Success)
             {
                 sr.Close();
                 return false;
             }
-            int version = int.Parse(match.Value);
+            int version;
+            int.TryParse(match.Groups["Version"].Value, out version);
             Clear();
             // A file holding only the header line returns false, but after the list has already
             // been cleared.
