@@ -113,7 +113,7 @@ namespace RoadAlgorithm
                 }
 
                 //第二缓和曲线
-                if (JDdata[i].L2 > 0.1)
+                if (JDdata[i].L2 > 0)
                 {
                     section = new RoadSection();
                     section.StartS = JDdata[i].YH_S;
@@ -227,6 +227,8 @@ namespace RoadAlgorithm
                 }
 
                 //最后一个交点到终点之间的直线
+                // A two-point road leaves the loop with i = 2, past the end point.
+                i = PointCount - 1;
                 if (JDdata[i].S - JDdata[i - 1].HZ_S > 0)
                 {
                     section = new RoadSection();
