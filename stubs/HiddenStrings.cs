@@ -13,3 +13,15 @@ namespace OJZVkWTk3hafWeRoPK
         }
     }
 }
+
+namespace WM1J7HNk2gf1h1P8F2
+{
+    /// <summary>Decryptor called by the system helpers (007).</summary>
+    public static class RkV1FKfitZxGXU0n5f
+    {
+        public static string HK30rpMkBv(int id)
+        {
+            return "#" + id;
+        }
+    }
+}

@@ -8,4 +8,4 @@ dotnet build tests/QUADATIA.Tests.csproj -c Release -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 cd tests/bin/Release/net48
-MONO_IOMAP=all xvfb-run -a mono "$runner" QUADATIA.Tests.dll "$@"
+MONO_IOMAP=all xvfb-run -a mono "$runner" QUADATIA.Tests.dll -noshadow "$@"

@@ -214,9 +214,9 @@ namespace QUADATIA.StaticMethod
                 foreach (KeyValuePair<nint, MessageFilter> pair in MsgFilterMap)
                     if (host == pair.Value.Host)
                     {
-                        // The entry is removed under host.Handle, not pair.Key, so when the handle
-                        // has changed the stale entry stays in the map.
-                        RemoveFilter(host.Handle);
+                        // The entry is removed under the handle it was installed with, which may
+                        // differ from the host's current handle.
+                        RemoveFilter(pair.Key);
                         break;
                     }
         }

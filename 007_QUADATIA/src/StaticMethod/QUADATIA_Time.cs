@@ -21,10 +21,9 @@ namespace QUADATIA.StaticMethod
 
 [MethodImpl(MethodImplOptions.NoInlining)] public static double EndCountTime() {
 			endTickCount = CurrentTickCount();
-			// Both ticks are widened to double before subtracting, so the int counter's wrap is
-			// not undone. If the counter wraps between the two calls, the result is hugely
-			// negative: 2,147,483,000 then -2,147,483,000 gives -4,294,966,000 instead of 1,296.
-			return endTickCount - beginTickCount;
+			// The ticks are subtracted as int, so a wrap of the counter between the two calls
+			// still gives the elapsed time: 2,147,483,000 then -2,147,483,000 gives 1,296.
+			return unchecked((int)endTickCount - (int)beginTickCount);
 		}
 
 		public static double PassedMilliSecond
@@ -34,7 +33,7 @@ namespace QUADATIA.StaticMethod
 			{
 				// This is the interval from the last EndCountTime call. The fields are static and
 				// shared by every caller.
-				return endTickCount - beginTickCount;
+				return unchecked((int)endTickCount - (int)beginTickCount);
 			}
 		}
 

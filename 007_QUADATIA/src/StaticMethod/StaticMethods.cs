@@ -470,7 +470,7 @@ namespace QUADATIA.StaticMethod
         [DllImport("coredll.dll", SetLastError = true)]
         private static extern void SystemIdleTimerReset();
 
-        [DllImport("coredll.dll", SetLastError = true)]
+        [DllImport("aygshell.dll", SetLastError = true)]
         private static extern void SHIdleTimerReset();
 
         #endregion
