@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using QUADATIA.CoordLib;
 
 namespace QUADATIA.App
 {
@@ -11,6 +12,10 @@ namespace QUADATIA.App
         [STAThread]
         static void Main()
         {
+            // The datum expiry check compares with today's date.
+            Coord.Now_Year = DateTime.Today.Year;
+            Coord.Now_Month = DateTime.Today.Month;
+            Coord.Now_Day = DateTime.Today.Day;
             Application.EnableVisualStyles();
             Application.Run(new MainForm());
         }

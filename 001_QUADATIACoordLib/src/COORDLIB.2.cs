@@ -278,7 +278,7 @@ namespace QUADATIA.CoordLib
                         }
                         else if (datumPar.PaneModel == 4)
                         {
-                            Free_xtox(datumPar.FFPs, ref x, ref y);
+                            Free_xtox(datumPar.FFPs, ref thx, ref thy);
                             x = thx;
                             y = thy;
                         }
@@ -436,7 +436,7 @@ namespace QUADATIA.CoordLib
             Match objMatch =
                 Regex.Match(
                     Assembly.GetExecutingAssembly().GetName().CodeBase.Replace("/", "\\"),
-                    @"(?<=file:\\\\\\|^)(?:[^\\]+)?(\\[^\\]+)+(?=\\[^\\]+)");
+                    @"(?<=file:\\\\|^)(?:[^\\]+)?(\\[^\\]+)+(?=\\[^\\]+)");
             if (!objMatch.Success)
             {
                 throw new Exception("Get execute path error." +
@@ -642,6 +642,11 @@ namespace QUADATIA.CoordLib
                     }
                     if (datumPar.HeightModel == 4)
                     {
+                        // The fit is evaluated at B, L on the ellipsoid the forward conversion used.
+                        int ellips = datumPar.ConvertModel == 0 && processingmode == 0 ? datumPar.SouceEllips : datumPar.LocalEllips;
+                        double hFree = 0;
+                        xtoB((Coord.ProjectionEnum)datumPar.ProjModel, tempPar.pEllipser[ellips].A, tempPar.pEllipser[ellips].F,
+                             datumPar.PPs, x, y, h, ref B, ref L, ref hFree, datumPar.PPs.North, datumPar.PPs.Eath);
                         h += FreeHFixCalus(datumPar.FHPs, B, L);
                         H = h;
                     }
@@ -670,9 +675,15 @@ namespace QUADATIA.CoordLib
                         XtoB(tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
                                 X_s, Y_s, Z_s, ref B, ref L, ref H);
 
-                        // When a height fit ran, its height replaces the one from XtoB.
-                        if (h2 != -1)
-                            H = h2;
+                        // When a height fit ran in processing mode 0, the height is the grid height
+                        // plus the anomaly at the source projection of the position just found.
+                        if (h2 != -1 && processingmode == 0)
+                        {
+                            double x3 = 0, y3 = 0, H3 = H;
+                            Btox((Coord.ProjectionEnum)datumPar.ProjModel, tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
+                                 datumPar.PPs, B, L, ref H3, ref x3, ref y3, datumPar.PPs.North, datumPar.PPs.Eath);
+                            H = h + HFixCalus((HFixEnum)datumPar.HFixModel, datumPar.HPs, x3, y3);
+                        }
                     }
                     else if (datumPar.ConvertModel == 4)//平面回归
                     {

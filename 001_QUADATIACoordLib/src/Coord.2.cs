@@ -240,10 +240,11 @@ namespace QUADATIA.CoordLib
                     {
                         if ((datumPar.PaneModel) == 1)
                         {
-                            // With processingmode 1, the four-parameter fit is applied to the
-                            // datum-shifted projection. Otherwise it is applied to the unshifted
-                            // source projection (xtt, ytt), which replaces x and y.
-                            if (processingmode == 1)
+                            // With processingmode 1 or a datum model, the four-parameter fit is
+                            // applied to the datum-shifted projection, as xyhtoBLH undoes it.
+                            // Otherwise it is applied to the source projection (xtt, ytt), which
+                            // replaces x and y.
+                            if (processingmode == 1 || datumPar.ConvertModel != 0)
                             {
                                 xtox(datumPar.FPs, ref x, ref y);
                             }
@@ -531,9 +532,9 @@ namespace QUADATIA.CoordLib
                     case (int)(CoordConfig.DMSTypeEnum.DDD_MMMM):   //度分密
                         // The format is DDD.MMSS with any further digits as fractions of a second.
                         // For example, "30.1530" gives 30 + 15/60 + 30/3600 = 30.258333°.
-                        int te = (int)double.Parse(strDMS);
-                        fen = (int)(double.Parse(strDMS) * 100 - te * 100);
-                        miao = double.Parse(strDMS) * 100 - (int)(double.Parse(strDMS) * 100);
+                        int te = (int)decimal.Parse(strDMS);
+                        fen = (int)(decimal.Parse(strDMS) * 100 - te * 100);
+                        miao = (double)(decimal.Parse(strDMS) * 100 - (int)(decimal.Parse(strDMS) * 100));
                         miao = miao * 100;
                         rad = te + fen / 60 + miao / 3600;
                         result = flag * rad / 180 * Math.PI;

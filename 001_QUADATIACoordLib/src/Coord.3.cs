@@ -369,10 +369,10 @@ namespace QUADATIA.CoordLib
                                 destinationArray[index] = pXYZArray[index].H - pXYZArray[index].Z;
                             }
                         }
-                        // A nonzero return from NDimGenEquat is taken as success, with the
+                        // A nonzero return from SolveLeastSquares is taken as success, with the
                         // solution in the first entries of destinationArray. On zero, A keeps
                         // whatever value it had before.
-                        index = NDimGenEquat(mtrMatrixValue, nRows, nColumns, destinationArray, array);
+                        index = SolveLeastSquares(mtrMatrixValue, nRows, nColumns, destinationArray, array);
                         if (index != 0)
                         {
                             par.A = destinationArray[0];
@@ -435,7 +435,7 @@ namespace QUADATIA.CoordLib
                 mtrMatrixValue[(index * num) + 2] = pXYZArray[index].Y - num6;
                 destinationArray[index] = pXYZArray[index].H - pXYZArray[index].Z;
             }
-            index = NDimGenEquat(mtrMatrixValue, nRows, nColumns, destinationArray, array);
+            index = SolveLeastSquares(mtrMatrixValue, nRows, nColumns, destinationArray, array);
             if (index != 0)
             {
                 TGOHFixPar.H0 = destinationArray[0];
@@ -478,7 +478,7 @@ namespace QUADATIA.CoordLib
                 destinationArray[index] = pXYZArray[index].H - pXYZArray[index].Z;
                 index++;
             }
-            int num4 = NDimGenEquat(mtrMatrixValue, nUsed, nColumns, destinationArray, array);
+            int num4 = SolveLeastSquares(mtrMatrixValue, nUsed, nColumns, destinationArray, array);
             if (num4 != 0)
             {
                 // All three signs are flipped, so this model's parameters describe Z - H even
@@ -590,8 +590,8 @@ namespace QUADATIA.CoordLib
             }
             int nRows = num * 2;
             int nColumns = 2;
-            int num21 = NDimGenEquat(mtrMatrixValue, nRows, nColumns, destinationArray, array);
-            // If NDimGenEquat returns 0, fPar is not assigned, and the NaN check below sees
+            int num21 = SolveLeastSquares(mtrMatrixValue, nRows, nColumns, destinationArray, array);
+            // If SolveLeastSquares returns 0, fPar is not assigned, and the NaN check below sees
             // whatever values it already held.
             if (num21 != 0)
             {
@@ -698,7 +698,7 @@ namespace QUADATIA.CoordLib
             }
             int nRows = num * 2;
             int nColumns = 2;
-            int num21 = NDimGenEquat(mtrMatrixValue, nRows, nColumns, destinationArray, array);
+            int num21 = SolveLeastSquares(mtrMatrixValue, nRows, nColumns, destinationArray, array);
             if (num21 != 0)
             {
                 TGOFourPar.DX = num2;
@@ -841,7 +841,7 @@ namespace QUADATIA.CoordLib
                     break;
                 }
                 case ConvertEnum.Onetouch:
-                    flag = GetSevenPar_Onetouch(pSevenArray, length, nModel, sa, sf, da, df, par, ref sevenPar);
+                    flag = GetSevenPar_FourHelmert(pSevenArray, length, nModel, sa, sf, da, df, par, ref sevenPar);
                     break;
 
                 case ConvertEnum.Modensky:
@@ -868,7 +868,7 @@ namespace QUADATIA.CoordLib
                         ptArray4[i].Y = num23;
                         ptArray4[i].Z = num24;
                     }
-                    flag = GetSevenPar_Modensky(length, ptArray3, ptArray4, ref sevenPar);
+                    flag = GetThreePar_Molodensky(length, ptArray3, ptArray4, ref sevenPar);
                     break;
                 }
             }

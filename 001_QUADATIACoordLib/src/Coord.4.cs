@@ -43,6 +43,10 @@ namespace QUADATIA.CoordLib
             /// 地震面改正
             /// </summary>
             PolynomialRegression=4,
+            noUse = None,
+            SevenParameterCartesianYuSuan = Bursa,
+            WgsCartesianYuSuan = Modensky,
+            PassiveFourParameterCartesian = Onetouch,
         };
 
         /// <summary>
@@ -74,7 +78,13 @@ namespace QUADATIA.CoordLib
             /// <summary>
             /// 多项式拟合
             /// </summary>
-            PolynomialFitting
+            PolynomialFitting,
+            SevenParapara = None,
+            TranslationParameters = Four,
+            TransitionParameters = TGO,
+            UseGridFile = Grid,
+            UseFourParapara = FreeSurvey,
+            UsePolyFit = PolynomialFitting
         };
 
         /// <summary>
@@ -101,7 +111,11 @@ namespace QUADATIA.CoordLib
             /// <summary>
             /// 自由测站
             /// </summary>
-            FreeSurvey
+            FreeSurvey,
+            noUse = None,
+            Parameters = HFix,
+            Tgo = TGO,
+            Free = FreeSurvey
         }
 
         /// <summary>
@@ -128,7 +142,12 @@ namespace QUADATIA.CoordLib
             /// <summary>
             /// 曲线
             /// </summary>
-            CurveLine
+            CurveLine,
+            noUse = None,
+            oneParameter = Constant,
+            threeParameterHname = Pane,
+            sevenParameter = Curve,
+            threeParameterOName = CurveLine
         }
 
         /// <summary>
@@ -191,7 +210,19 @@ namespace QUADATIA.CoordLib
             /// <summary>
             /// Web墨卡托
             /// </summary>
-            Web_Mecator = 13
+            Web_Mecator = 13,
+            Gauss3 = Guas3,
+            Gauss6 = Guass6,
+            GaussUser = Guass_Userdefine,
+            Mercator = Mecator,
+            STM = TM_South,
+            Lambert1 = Lambert_1CCP,
+            Lambert2 = Lambert_2CCP,
+            Stereo = Oblique_Stereo,
+            MercatorOblique = Mecator_Oblique,
+            MercatorHotineOblique = Mecator_Hotine_Oblique,
+            DoubleStereo = Double_Stereographic,
+            WebMercator = Web_Mecator
         }
         #region 数据
         private static bool GetSevenPar_FourHelmert(QUADATIACalusSeven[] pCalus, int nNum, Coord.ProjectionEnum projType, double semiMajor, double flattening, double param3, double param4, QUADATIAProjPars projPars, ref QUADATIASevenPar sevenPar)
@@ -300,7 +331,7 @@ namespace QUADATIA.CoordLib
             }
             int rowCount = nNum * 3;
             int colCount = 7;
-            int ret = LSPar(pA, rowCount, colCount, lfPLi, pPP);
+            int ret = SolveLeastSquares(pA, rowCount, colCount, lfPLi, pPP);
 
             if (ret != 0)
             {
@@ -343,7 +374,7 @@ namespace QUADATIA.CoordLib
             }
             int rowCount = (nNum * 3);
             int colCount = 3;
-            int ret = LSPar(pA, rowCount, colCount, lfPLi, pPP);
+            int ret = SolveLeastSquares(pA, rowCount, colCount, lfPLi, pPP);
             if (ret != 0)
             {
                 fPar.DX = lfPLi[0];
@@ -403,7 +434,7 @@ namespace QUADATIA.CoordLib
             int rowCount = nNum * 3;
             int colCount = 6;
 
-            int ret = LSPar(pA, rowCount, colCount, lfPLi, pPP);
+            int ret = SolveLeastSquares(pA, rowCount, colCount, lfPLi, pPP);
 
             if (ret != 0)
             {

@@ -530,16 +530,15 @@ namespace QUADATIA.CoordLib
                 case ProjectionEnum.Guas3:
                     isBand = true;
                     // The 3-degree zone number comes from the central meridian, for example Lo =
-                    // 117 degrees gives 39. The integer cast truncates, so Lo must sit exactly on
-                    // a zone meridian.
-                    par.Add = (int)(par.Lo * 180.0 / Math.PI / 3.0);
+                    // 117 degrees gives 39; it is rounded, so 120 degrees gives 40.
+                    par.Add = (int)Math.Round(par.Lo * 180.0 / Math.PI / 3.0);
                     Gauss_Btox(ea, ef, par.PH, par.Bc, dB, dL, ref H, par.Lo, ref dx, ref dy);
                     break;
                 case ProjectionEnum.Guass6:
                     isBand = true;
                     // 6-degree zones have central meridians at 6n - 3 degrees, for example 117
                     // degrees gives (117 + 3) / 6 = 20.
-                    par.Add = (int)(par.Lo * 180.0 / Math.PI + 3.0) / 6;
+                    par.Add = (int)Math.Round((par.Lo * 180.0 / Math.PI + 3.0) / 6);
                     Gauss_Btox(ea, ef, par.PH, par.Bc, dB, dL, ref H, par.Lo, ref dx, ref dy);
                     break;
                 case ProjectionEnum.Guass_Userdefine:
@@ -580,7 +579,7 @@ namespace QUADATIA.CoordLib
             }
             // These projections use Ko inside their own formulas, and Web Mercator uses none, so
             // they skip this scaling.
-            if (nModel != ProjectionEnum.Mecator_Oblique && nModel != ProjectionEnum.Mecator_Hotine_Oblique && nModel != ProjectionEnum.Lambert_1CCP && nModel != ProjectionEnum.Web_Mecator)
+            if (nModel != ProjectionEnum.Mecator_Oblique && nModel != ProjectionEnum.Mecator_Hotine_Oblique && nModel != ProjectionEnum.Lambert_1CCP && nModel != ProjectionEnum.Web_Mecator && nModel != ProjectionEnum.Oblique_Stereo && nModel != ProjectionEnum.Double_Stereographic)
             {
                 dx = dx * par.Ko;
                 dy = dy * par.Ko;
@@ -645,7 +644,7 @@ namespace QUADATIA.CoordLib
                     // written back into par, so the caller's parameters change.
                     if (par.Add == 0)
                     {
-                        par.Add = (int)(par.Lo * 180.0 / Math.PI / 3.0);
+                        par.Add = (int)Math.Round(par.Lo * 180.0 / Math.PI / 3.0);
                         par.Lo = par.Add * 3 * Math.PI / 180.0;
                     }
                     break;
@@ -653,7 +652,7 @@ namespace QUADATIA.CoordLib
                     isBand = true;
                     if (par.Add == 0)
                     {
-                        par.Add = (int)(par.Lo * 180.0 / Math.PI + 3.0) / 6;
+                        par.Add = (int)Math.Round((par.Lo * 180.0 / Math.PI + 3.0) / 6);
                         par.Lo = par.Add * 6 * Math.PI / 180.0;
                     }
                     break;
@@ -688,7 +687,7 @@ namespace QUADATIA.CoordLib
                 dx -= par.NF;
                 dy -= par.EF;
             }
-            if (nModel != ProjectionEnum.Mecator_Oblique && nModel != ProjectionEnum.Mecator_Hotine_Oblique && nModel != ProjectionEnum.Lambert_1CCP && nModel != ProjectionEnum.Web_Mecator)
+            if (nModel != ProjectionEnum.Mecator_Oblique && nModel != ProjectionEnum.Mecator_Hotine_Oblique && nModel != ProjectionEnum.Lambert_1CCP && nModel != ProjectionEnum.Web_Mecator && nModel != ProjectionEnum.Oblique_Stereo && nModel != ProjectionEnum.Double_Stereographic)
             {
                 dx /= par.Ko;
                 dy /= par.Ko;

@@ -58,10 +58,10 @@ namespace QUADATIA.CoordLib
             V = Math.Sin(K1 * (L - L1));
             U = (-1 * V * Math.Cos(G0) + S * Math.Sin(G0)) / T;
 
-            // U is folded into a natural log whose result is divided by Math.Log(A44Jdi0Za); the
-            // inverse raises A44Jdi0Za to a power at the matching step, so the two members have to
+            // U is folded into a natural log whose result is divided by Math.Log(e); the
+            // inverse raises e to a power at the matching step, so the two members have to
             // be changed together.
-            Am1 = N0 * Math.Log((1 - U) / (1 + U)) / (2 * K1) / Math.Log(A44Jdi0Za);
+            Am1 = N0 * Math.Log((1 - U) / (1 + U)) / (2 * K1) / Math.Log(e);
 
             // R2 is removed with Math.Abs and Math.Sign(B0) so the origin shift always points
             // toward the centre latitude's hemisphere, whatever sign Atan gave R2.
@@ -130,8 +130,8 @@ namespace QUADATIA.CoordLib
             N1 = y * Math.Cos(B2) - x * Math.Sin(B2);
             N2 = x * Math.Cos(B2) + y * Math.Sin(B2) + Math.Abs(R2) * Math.Sign(B0);
             // Undoes the forward Am1 step: the base and the -K1*N1/N0 exponent pair with the
-            // Math.Log(A44Jdi0Za) divisor used in Mecator_Oblique_Btox.
-            N3 = Math.Pow(A44Jdi0Za, -1 * K1 * N1 / N0);
+            // Math.Log(e) divisor used in Mecator_Oblique_Btox.
+            N3 = Math.Pow(e, -1 * K1 * N1 / N0);
             S = (N3 - 1 / N3) / 2;
             T = (N3 + 1 / N3) / 2;
             V = Math.Sin(K1 * N2 / N0);
@@ -145,7 +145,7 @@ namespace QUADATIA.CoordLib
             D2_2 = 0.058333333333333334 * Math.Pow(e2, 3) + 0.07232142857142858 * Math.Pow(e2, 4);
             D2_3 = 0.026531498015873015 * Math.Pow(e2, 4);
             B = B__ + Math.Sin(2 * B__) * (D1) + Math.Sin(4 * B__) * (D2_1) + Math.Sin(6 * B__) * (D2_2) + Math.Sin(8 * B__) * (D2_3);
-            L = L1 - Math.Atan((S * Math.Cos(B2) - V * Math.Sin(B2)) / Math.Cos(K1 * N2 / N0)) / K1;
+            L = L1 - Math.Atan((S * Math.Cos(D) - V * Math.Sin(D)) / Math.Cos(K1 * N2 / N0)) / K1;
         }
 
 
@@ -307,13 +307,10 @@ namespace QUADATIA.CoordLib
 
                 L1 = L0 - Math.Asin(R1 * Math.Tan(D)) / K1;
 
-                x *= Kc;
-                y *= Kc;
-
                 E = y * Math.Cos(B2) - x * Math.Sin(B2);
                 F_ = x * Math.Cos(B2) + y * Math.Sin(B2);
 
-                N1 = Math.Pow(A44Jdi0Za, -1 * K1 * E / N0);
+                N1 = Math.Pow(e, -1 * K1 * E / N0);
                 N = (N1 - 1 / N1) / 2;
                 S = (N1 + 1 / N1) / 2;
                 b2 = Math.Sin(K1 * F_ / N0);
@@ -327,7 +324,7 @@ namespace QUADATIA.CoordLib
                 double D2_3 = 0.026531498015873015 * Math.Pow(e2, 4);
                 B = b5 + Math.Sin(2 * b5) * (D1) + Math.Sin(4 * b5) * (D2_1) + Math.Sin(6 * b5) * (D2_2) + Math.Sin(8 * b5) * (D2_3);
 
-                L = L1 - Math.Atan((N * Math.Cos(B2) - b2 * Math.Sin(B2)) / Math.Cos(K1 * F_ / N0)) / K1;
+                L = L1 - Math.Atan((N * Math.Cos(D) - b2 * Math.Sin(D)) / Math.Cos(K1 * F_ / N0)) / K1;
             }
         }
 
@@ -549,7 +546,7 @@ namespace QUADATIA.CoordLib
                     {
                         if (datumPar.PaneModel == 1)
                         {
-                            if (processingmode == 1)
+                            if (processingmode == 1 || datumPar.ConvertModel != 0)
                             {
                                 xtox(datumPar.FPs, ref x, ref y);
                             }

@@ -187,11 +187,10 @@ namespace QUADATIA.CoordLib
                     }
                 }
 
-                // An out-of-range point returns 0 instead of -1, and the shift value left over
-                // from an earlier call is kept.
+                // An out-of-range point returns -1, as Interpolation_2D does.
                 if ((iret = loadArrays(fs)) != 0)
                 {
-                    return 0;
+                    return -1;
                 }
                 for (int i = 1; i <= 16; i++)
                 {

@@ -131,9 +131,9 @@ namespace QUADATIA
                 r0 = 0;
 
 
-                // r0 stays 0 when B0 is within MwpqaT5Hr of the pole. In that case the origin is
+                // r0 stays 0 when B0 is within sj_sjX of the pole. In that case the origin is
                 // the cone apex.
-                if (Math.Abs(B0 - Math.PI / 2) > MwpqaT5Hr)
+                if (Math.Abs(B0 - Math.PI / 2) > sj_sjX)
                 {
                     r0 = a * F * Math.Pow(q0, n) * k0;
                 }
@@ -190,7 +190,7 @@ namespace QUADATIA
                 // Unlike the one-parallel form, no scale factor multiplies r or r0.
                 r = a * F * Math.Pow(q, n);
                 r0 = 0;
-                if (Math.Abs(B0 - Math.PI / 2) > MwpqaT5Hr)
+                if (Math.Abs(B0 - Math.PI / 2) > sj_sjX)
                 {
                     r0 = a * F * Math.Pow(q0, n);
                 }
@@ -357,6 +357,9 @@ namespace QUADATIA
                         case ExpandMethod.morph:
                             EllipsoidExpand.Init(a, f, Bc, L0, H0, ExpandMethod.morph);
                             break;
+                        case ExpandMethod.unknow:
+                            EllipsoidExpand.Init(a, f, Bc, L0, H0, ExpandMethod.unknow);
+                            break;
                     }
                     f2 = EllipsoidExpand.GetDeltaA();
                     g2 = EllipsoidExpand.GetDeltaF();
@@ -389,7 +392,7 @@ namespace QUADATIA
                 X = Math.Sqrt((1 + e1));
                 // Latitude is obtained by subtracting even powers of y/N from the footpoint
                 // latitude. X² is 1 + e1, so X is squared back.
-                m_B = y2 - 0.5 * (Math.Pow(X, 2)) * y3 * Math.Pow((y / mNdu), 2) + (5 + 3 * (Math.Pow(y3, 2)) + e1 - 9 * Math.Pow(e1, 2)) * (Math.Pow(X, 2)) * y3 * Math.Pow((y / mNdu), 4) / 24 - (61 + 90 * (Math.Pow(y3, 2)) + 45 * (Math.Pow(e1, 2))) * (Math.Pow(X, 2)) * y3 * Math.Pow((y / mNdu), 6) / 720;
+                m_B = y2 - 0.5 * (Math.Pow(X, 2)) * y3 * Math.Pow((y / mNdu), 2) + (5 + 3 * (Math.Pow(y3, 2)) + e1 - 9 * e1 * Math.Pow(y3, 2)) * (Math.Pow(X, 2)) * y3 * Math.Pow((y / mNdu), 4) / 24 - (61 + 90 * (Math.Pow(y3, 2)) + 45 * (Math.Pow(y3, 4))) * (Math.Pow(X, 2)) * y3 * Math.Pow((y / mNdu), 6) / 720;
                 // The longitude offset uses odd powers of y/N, scaled by sec(y2). It grows without
                 // bound as y2 approaches a pole.
                 mNd = 1 / Math.Cos(y2) * (y / mNdu) - (1 + 2 * (Math.Pow(y3, 2)) + e1) * (1 / Math.Cos(y2)) * Math.Pow((y / mNdu), 3) / 6 + (5 + 28 * (Math.Pow(y3, 2)) + 24 * (Math.Pow(y3, 4)) + 6 * e1 + 8 * e1 * (Math.Pow(y3, 2))) * (1 / Math.Cos(y2)) * (Math.Pow((y / mNdu), 5)) / 120;
@@ -441,12 +444,12 @@ namespace QUADATIA
                 N = a * (Math.Cos(B0) / Math.Sqrt(1 - Math.Pow(e2 * Math.Sin(B0), 2)));
                 m_L = L0 + y / N;
                 k = Math.Tan(Math.PI / 4 + B0 / 2) * (Math.Pow((1 - e2 * Math.Sin(B0)) / (1 + e2 * Math.Sin(B0)), e2 / 2));
-                // This is the isometric latitude of B0 in base A44Jdi0Za. It must match the base
+                // This is the isometric latitude of B0 in base e. It must match the base
                 // used on line 390.
-                k = Math.Log10(k) / Math.Log10(A44Jdi0Za);
-                // f0 is nonzero only when B0 is within MwpqaT5Hr of 0. Otherwise northings are
+                k = Math.Log10(k) / Math.Log10(e);
+                // f0 is nonzero only when B0 is within sj_sjX of 0. Otherwise northings are
                 // measured from the equator.
-                if (Math.Abs(B0) < MwpqaT5Hr)
+                if (Math.Abs(B0) < sj_sjX)
                 {
                     f0 = -N * k;//中点纬度为零时，纵坐标为零
                 }
@@ -455,10 +458,9 @@ namespace QUADATIA
                     f0 = 0;
                 }
                 k = (x - f0) / N;
-                k = Math.Pow(10, ((k) * Math.Log10(A44Jdi0Za)));
-                // DbpgcI6ci searches 0 to π/2 for the latitude and writes it to y2[0]. Because of
-                // that range, southern latitudes are never returned.
-                DbpgcI6ci(e2, k, 0, Math.PI / 2, 0.2, MwpqaT5Hr, y2, 1);
+                k = Math.Pow(10, ((k) * Math.Log10(e)));
+                // FindRoots searches −π/2 to π/2 for the latitude and writes it to y2[0].
+                FindRoots(e2, k, -Math.PI / 2, Math.PI / 2, 0.2, sj_sjX, y2, 1);
                 m_B = y2[0];//纬度
             }
 
@@ -589,7 +591,7 @@ namespace QUADATIA
                 n = Math.Sin(B0);
                 F = ni1 / (n * Math.Pow(q0, n));
                 r0 = 0;
-                if (Math.Abs(B0 - Math.PI / 2) > MwpqaT5Hr)
+                if (Math.Abs(B0 - Math.PI / 2) > sj_sjX)
                 {
                     r0 = a * F * Math.Pow(q0, n) * k0;
                 }
@@ -606,7 +608,7 @@ namespace QUADATIA
                 q = Math.Pow(T / (a * F * k0), 1 / n);
                 // j iterates latitude from q and e to a 1e-8 tolerance, with at most 20 passes,
                 // and writes into m_B.
-                j(ref m_B, 1E-08, 20, q, e);
+                IterateLatitude(ref m_B, 1E-08, 20, q, e);
             }
 
 
@@ -648,7 +650,7 @@ namespace QUADATIA
                 n = Math.Log10(ni1 / ni2) / Math.Log10(q1 / q2);
                 F = ni1 / (n * Math.Pow(q1, n));
                 r0 = 0;
-                if (Math.Abs(B0 - Math.PI / 2) > MwpqaT5Hr)
+                if (Math.Abs(B0 - Math.PI / 2) > sj_sjX)
                 {
                     r0 = a * F * Math.Pow(q0, n);
                 }
@@ -659,7 +661,7 @@ namespace QUADATIA
                 // This has the same inversion as the one-parallel case but without k0, matching
                 // Lambert_CC2SP_Btox.
                 q = Math.Pow(T / (a * F), 1 / n);
-                j(ref m_B, 1E-08, 20, q, e);
+                IterateLatitude(ref m_B, 1E-08, 20, q, e);
             }
 
 
@@ -703,33 +705,33 @@ namespace QUADATIA
                 // step. They depend only on the origin and k0.
                 m_K = 2 * m_R0 * k0 * (Math.Tan((Math.PI / 4) - (m_B0 / 2)));
                 X1 = 4 * m_R0 * k0 * Math.Tan(m_B0) + m_K;
-                X2 = Math.Atan((m_y * k0) / (X1 + m_x * k0));
+                X2 = Math.Atan(m_y / (X1 + m_x));
 
                 double X3;
-                X3 = Math.Atan((m_y * k0) / (m_K - m_x * k0)) - X2;
+                X3 = Math.Atan(m_y / (m_K - m_x)) - X2;
                 double C0, L1;
                 // L1 is the spherical longitude. It is unstretched by m_R at line 625, reversing
                 // line 248.
                 L1 = X3 + 2 * X2 + m_L0;
-                C0 = m_B0 + 2 * Math.Atan((m_x * k0 - m_y * k0 * Math.Tan(X3 / 2)) / (2 * m_R0 * k0));
+                C0 = m_B0 + 2 * Math.Atan((m_x - m_y * Math.Tan(X3 / 2)) / (2 * m_R0 * k0));
 
                 double p;
                 m_L = (L1 - m_L0) / m_R + m_L0;
-                // This computes the isometric latitude p, using a log ratio in the base A44Jdi0Za.
+                // This computes the isometric latitude p, using a log ratio in the base e.
                 // The same base is used by the Math.Pow call on line 629 and by m_W1, so all three
                 // must change together.
-                p = 0.5 * Math.Log10((1 + Math.Sin(C0)) / (m_c * (1 - Math.Sin(C0)))) / Math.Log10(A44Jdi0Za);
+                p = 0.5 * Math.Log10((1 + Math.Sin(C0)) / (m_c * (1 - Math.Sin(C0)))) / Math.Log10(e);
                 p /= m_R;
 
                 // This is the spherical first guess for latitude. The loop then refines it with
                 // Newton steps on the ellipsoid.
-                m_B = 2 * Math.Atan(Math.Pow(A44Jdi0Za, p)) - (Math.PI / 2);
+                m_B = 2 * Math.Atan(Math.Pow(e, p)) - (Math.PI / 2);
                 int num = 0;
                 double m_W1;
                 double m_W0;
                 do
                 {
-                    m_W1 = Math.Log10(Math.Tan(m_B / 2 + Math.PI / 4) * Math.Pow((1 - m_h * Math.Sin(m_B)) / (1 + m_h * Math.Sin(m_B)), m_h / 2)) / Math.Log10(A44Jdi0Za);
+                    m_W1 = Math.Log10(Math.Tan(m_B / 2 + Math.PI / 4) * Math.Pow((1 - m_h * Math.Sin(m_B)) / (1 + m_h * Math.Sin(m_B)), m_h / 2)) / Math.Log10(e);
                     m_W0 = (m_W1 - p) * (Math.Cos(m_B)) * (1 - m_e2 * Math.Pow((Math.Sin(m_B)), 2)) / (1 - m_e2);
                     m_B -= m_W0;
                     // The loop stops when a step is below 1e-8 rad or after 10 passes, whichever
