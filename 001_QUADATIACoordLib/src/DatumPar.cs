@@ -1,4 +1,7 @@
 using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
 
 namespace QUADATIA.CoordLib
 {
@@ -59,6 +62,60 @@ namespace QUADATIA.CoordLib
         public int UserType;
 
         private double encryptionPWD;
+
+        /// <summary>
+        /// .dam 文件读写: with write, every field (and those of the parameter sets, prefixed with
+        /// their name) goes to w as "Name=value"; otherwise the lines of r are read back.
+        /// </summary>
+        public void DataTextOut(StreamWriter w, StreamReader r, bool write)
+        {
+            if (write)
+            {
+                w.WriteLine("[QUADATIADatumPar]");
+                w.WriteLine("EncryptionPWD=" + EncryptionPWD.ToString("R", CultureInfo.InvariantCulture));
+                WriteFields(w, this, "");
+                return;
+            }
+            string line;
+            while ((line = r.ReadLine()) != null)
+            {
+                int eq = line.IndexOf('=');
+                if (eq <= 0)
+                    continue;
+                string name = line.Substring(0, eq), value = line.Substring(eq + 1);
+                if (name == "EncryptionPWD")
+                {
+                    EncryptionPWD = double.Parse(value, CultureInfo.InvariantCulture);
+                    continue;
+                }
+                object target = this;
+                string[] path = name.Split('.');
+                for (int i = 0; i < path.Length - 1 && target != null; i++)
+                {
+                    FieldInfo sub = target.GetType().GetField(path[i]);
+                    target = sub != null ? sub.GetValue(target) : null;
+                }
+                FieldInfo f = target != null ? target.GetType().GetField(path[path.Length - 1]) : null;
+                if (f == null)
+                    continue;
+                if (f.FieldType.IsEnum)
+                    f.SetValue(target, Enum.Parse(f.FieldType, value));
+                else
+                    f.SetValue(target, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+            }
+        }
+
+        private static void WriteFields(StreamWriter w, object o, string prefix)
+        {
+            foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object v = f.GetValue(o);
+                if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string))
+                    w.WriteLine(prefix + f.Name + "=" + (v is double ? ((double)v).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(v, CultureInfo.InvariantCulture)));
+                else if (v != null)
+                    WriteFields(w, v, prefix + f.Name + ".");
+            }
+        }
 
         /// <summary>
         /// 加密密码, handed to the parameter sets that are kept encrypted.

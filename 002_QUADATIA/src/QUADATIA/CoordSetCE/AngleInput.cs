@@ -118,10 +118,10 @@ namespace QUADATIA.CoordSetCE
                 }
                 else
                 {
-                    if (value.Length > box.MaxLength)
+                    if (value.Length > MaxLength)
                     {
                         // Cuts to MaxLength-1 (16), the length without the sign slot.
-                        value = value.Substring(0, box.MaxLength - 1);
+                        value = value.Substring(0, MaxLength - 1);
                     }
 
                     //检查输入字符串格式化
@@ -200,6 +200,14 @@ namespace QUADATIA.CoordSetCE
 
                 if (box != null) box.Text = text;
             }
+        }
+
+        /// <summary>
+        /// The box's length limit, or the one Regist sets while no box is registered.
+        /// </summary>
+        private int MaxLength
+        {
+            get { return box != null ? box.MaxLength : 17; }
         }
 
         /// <summary>
@@ -360,6 +368,12 @@ namespace QUADATIA.CoordSetCE
 
         private void OnKeyUp(object sender, KeyEventArgs e)
         {
+            // Pasted text is checked and formatted like text set through strText.
+            if (e.Control && e.KeyCode == Keys.V)
+            {
+                strText = box.Text;
+                return;
+            }
             text = box.Text;
             double df;
             double dg;

@@ -331,8 +331,8 @@ namespace QUADATIA.CoordSetCE
 		}
 	    /// <summary>
 	    /// Reads GeoPath\&lt;name&gt;.dam into datumPar. The return value is whatever the reader
-	    /// leaves in rvalue. If an exception occurs, datumPar falls back to defaults and rvalue
-	    /// keeps the value it had at that moment, true unless the reader had already cleared it.
+	    /// leaves in rvalue. If an exception occurs, datumPar falls back to defaults and false is
+	    /// returned.
 	    /// </summary>
 	    public bool ReadDatum(string szDatumName)
 	    {
@@ -351,6 +351,7 @@ namespace QUADATIA.CoordSetCE
             catch (Exception)
 	        {
 	           datumPar = new QUADATIADatumPar();
+	           rvalue = false;
 
               
 	        }
@@ -655,9 +656,11 @@ namespace QUADATIA.CoordSetCE
 		public bool SaveDatumFromUI()
 		{
 			IsInSaveWarining = false;
+			IsExistFile = false;
 			try
 			{
-				EnterValue();
+				if (!EnterValue())
+					return false;
                 if (!IsDatumNameLegal(tbDatumNames.Text))
                 {
                     MessageBox.Show(ConverterStrings.SelectCountry(), "Datum");
@@ -702,9 +705,8 @@ namespace QUADATIA.CoordSetCE
 				}
 				catch (Exception)
 				{
-                    // A write failure only shows a message. The method still goes on to copy the
-                    // file and mark the datum saved.
                     MessageBox.Show(ConverterStrings.SaveFail(), "Dataum", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                    return false;
 				}
 				DatumName = tbDatumNames.Text;
 				// The copy into the project folder is skipped when that folder is the datum folder
@@ -854,7 +856,8 @@ namespace QUADATIA.CoordSetCE
 		{
 			try
 			{
-				EnterValue();
+				if (!EnterValue())
+					return false;
 				if (!IsDatumNameLegal(szFullDatumName))
 				{
 				    MessageBox.Show(ConverterStrings.SelectCountry(), "Datum");
@@ -1433,35 +1436,33 @@ namespace QUADATIA.CoordSetCE
 					{
 						ListViewItem litem16 = null;
 						litem16 = new ListViewItem(ConverterStrings.PaneGridName());
-						// The grid rows start from pHFixGrid's values.
-						// cBHFileEditor_SelectedIndexChanged then overwrites them by position with
-						// pXYGrid once a file is selected.
-						litem16.SubItems.Add(datumPar.pHFixGrid.Name);
+						// The grid rows start from pXYGrid's values.
+						litem16.SubItems.Add(datumPar.pXYGrid.Name);
 						
 						ListViewItem litem17 = null;
 						litem17 = new ListViewItem(ConverterStrings.PaneGridGlamn());
-						litem17.SubItems.Add(datumPar.pHFixGrid.GLAMN.ToString());
+						litem17.SubItems.Add(datumPar.pXYGrid.GLAMN.ToString());
 						ListViewItem litem18 = null;
 						litem18 = new ListViewItem(ConverterStrings.PaneGridGlamx());
-						litem18.SubItems.Add(datumPar.pHFixGrid.GLAMX.ToString());
+						litem18.SubItems.Add(datumPar.pXYGrid.GLAMX.ToString());
 						ListViewItem litem19 = null;
 						litem19 = new ListViewItem(ConverterStrings.PaneGridGlomn());
-						litem19.SubItems.Add(datumPar.pHFixGrid.GLOMN.ToString());
+						litem19.SubItems.Add(datumPar.pXYGrid.GLOMN.ToString());
 						ListViewItem litem20 = null;
 						litem20 = new ListViewItem(ConverterStrings.PaneGridGlomx());
-						litem20.SubItems.Add(datumPar.pHFixGrid.GLOMX.ToString());
+						litem20.SubItems.Add(datumPar.pXYGrid.GLOMX.ToString());
 						ListViewItem litemNLA = null;
 						litemNLA = new ListViewItem(ConverterStrings.PaneGridNla());
-						litemNLA.SubItems.Add(datumPar.pHFixGrid.NLA.ToString());
+						litemNLA.SubItems.Add(datumPar.pXYGrid.NLA.ToString());
 						ListViewItem litemNLO = null;
 						litemNLO = new ListViewItem(ConverterStrings.PaneGridNlo());
-						litemNLO.SubItems.Add(datumPar.pHFixGrid.NLO.ToString());
+						litemNLO.SubItems.Add(datumPar.pXYGrid.NLO.ToString());
 						ListViewItem litem21 = null;
 						litem21 = new ListViewItem(ConverterStrings.PaneGridDla());
-						litem21.SubItems.Add(datumPar.pHFixGrid.DLA.ToString());
+						litem21.SubItems.Add(datumPar.pXYGrid.DLA.ToString());
 						ListViewItem litem22 = null;
 						litem22 = new ListViewItem(ConverterStrings.PaneGridDlo());
-						litem22.SubItems.Add(datumPar.pHFixGrid.DLO.ToString());
+						litem22.SubItems.Add(datumPar.pXYGrid.DLO.ToString());
 						
 						// The positions 0–8 used here are assumed by Modify_listXYGrid2original.
 						listXYGrid.Items.Add(litem16);
@@ -1681,8 +1682,7 @@ namespace QUADATIA.CoordSetCE
                 litem13.SubItems.Add(datumPar.HPs.Y0.ToString());
                 textHInput.Visible = false;
                 textHInput.Text = "";
-	            // Combo index 1 has no case of its own here and adds no rows. Indices 2 and 3 map
-	            // to the HFixEnum names listed.
+	            // Each model shows the coefficients it uses; the curve line uses A, B and C.
 	            switch ((Coord.HFixEnum)cBHCaluse.SelectedIndex)
 	            {
 	                case Coord.HFixEnum.noUse:
@@ -1706,6 +1706,11 @@ namespace QUADATIA.CoordSetCE
 	                    listHFix.Items.Add(litem11);
 	                    listHFix.Items.Add(litem12);
 	                    listHFix.Items.Add(litem13);
+	                    break;
+	                case Coord.HFixEnum.threeParameterOName:
+	                    listHFix.Items.Add(litem6);
+	                    listHFix.Items.Add(litem7);
+	                    listHFix.Items.Add(litem8);
 	                    break;
 	            }
 	            listHFix.Refresh();
@@ -1980,17 +1985,16 @@ namespace QUADATIA.CoordSetCE
 		}
 
 		/// <summary>
-		/// Handles the XY grid file list. It ignores a cleared selection, and it ignores modes
-		/// other than 3, so filling the list during init does not overwrite datumPar.
+		/// Handles the XY grid file list. It ignores a cleared selection, the "None" entry and
+		/// modes other than 3, so filling the list during init does not overwrite datumPar.
 		/// </summary>
 		private void cBHFileEditor_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (cBXYGridFile.SelectedIndex == -1 || cBPane.SelectedIndex != 3)
+			if (cBXYGridFile.SelectedIndex <= 0 || cBPane.SelectedIndex != 3)
 				return;
 		    datumPar.XYGridFile = cBXYGridFile.SelectedItem.ToString();
-			// The header is read relative to GeoPath. The height grid below is read from
-			// SatellitePath.
-			DatumReader.GetXYGridHead(GeoPath, ref datumPar);
+			// The header is read from SatellitePath, the folder the list was built from.
+			DatumReader.GetXYGridHead(SatellitePath, ref datumPar);
 			Modify_listXYGrid2original();
 			IsSaved = false;
 		}
@@ -2190,9 +2194,8 @@ namespace QUADATIA.CoordSetCE
                 {
                     datumPar.IsEnableLGrid = 0;
                 }
-                // Text of two characters or fewer counts as no file. The "None" entry is expected
-                // to fall under this rule.
-                if(cBXYGridFile2.Text.Length>2)
+                // The "None" entry (index 0) counts as no file.
+                if(cBXYGridFile2.SelectedIndex > 0)
                 {
                     datumPar.XYGridFile2 = cBXYGridFile2.Text;
                 }
@@ -2200,7 +2203,7 @@ namespace QUADATIA.CoordSetCE
                 {
                     datumPar.XYGridFile2 = "";
                 }
-                if(cbBGridFile.Text.Length>2)
+                if(cbBGridFile.SelectedIndex > 0)
                 {
                     datumPar.BGridFile = cbBGridFile.Text;
                 }
@@ -2208,7 +2211,7 @@ namespace QUADATIA.CoordSetCE
                 {
                     datumPar.BGridFile = "";
                 }
-                if(cbLGridFile.Text.Length>2)
+                if(cbLGridFile.SelectedIndex > 0)
                 {
                     datumPar.LGridFile = cbLGridFile.Text;
                 }

@@ -121,21 +121,20 @@ namespace QUADATIA.CoordSetCE
                 }
                 else
                 {
-                    // At or over the box length (16 once registered), any leading sign is dropped
-                    // and the body cut so that body plus hemisphere letter fills exactly
-                    // MaxLength. This step dereferences box, so it is only reached after Regist.
-                    if (value.Length >= box.MaxLength)
+                    // At or over the box length (16), any leading sign is dropped and the body cut
+                    // so that body plus hemisphere letter fills exactly MaxLength.
+                    if (value.Length >= MaxLength)
                     {
                         if (value.Substring(value.Length - 1).Equals("N") || value.Substring(value.Length - 1).Equals("S")
                             || value.Substring(value.Length - 1).Equals("n") || value.Substring(value.Length - 1).Equals("s"))
                         {
                             if (value.Substring(0, 1).Equals("+") || value.Substring(0, 1).Equals("-") || value.Substring(0, 1).Equals(" "))
                             {
-                                value = value.Substring(1, box.MaxLength - 1) + value.Substring(value.Length - 1);
+                                value = value.Substring(1, MaxLength - 1) + value.Substring(value.Length - 1);
                             }
                             else
                             {
-                                value = value.Substring(0, box.MaxLength - 1) + value.Substring(value.Length - 1);
+                                value = value.Substring(0, MaxLength - 1) + value.Substring(value.Length - 1);
                             }
                         }
                         else
@@ -144,15 +143,15 @@ namespace QUADATIA.CoordSetCE
                             {
                                 // With no trailing letter, a leading "+" or space means north and
                                 // "-" means south.
-                                value = value.Substring(1, box.MaxLength - 1) + "N";
+                                value = value.Substring(1, MaxLength - 1) + "N";
                             }
                             else if (value.Substring(0, 1).Equals("-"))
                             {
-                                value = value.Substring(1, box.MaxLength - 1) + "S";
+                                value = value.Substring(1, MaxLength - 1) + "S";
                             }
                             else
                             {
-                                value = value.Substring(0, box.MaxLength - 1) + "N";
+                                value = value.Substring(0, MaxLength - 1) + "N";
                             }
                         }
                     }
@@ -248,6 +247,14 @@ namespace QUADATIA.CoordSetCE
 
                 if (box != null) box.Text = text;
             }
+        }
+
+        /// <summary>
+        /// The box's length limit, or the one Regist sets while no box is registered.
+        /// </summary>
+        private int MaxLength
+        {
+            get { return box != null ? box.MaxLength : 16; }
         }
 
         /// <summary>
@@ -410,6 +417,12 @@ namespace QUADATIA.CoordSetCE
 
         private void OnKeyUp(object sender, KeyEventArgs e)
         {
+            // Pasted text is checked and formatted like text set through strText.
+            if (e.Control && e.KeyCode == Keys.V)
+            {
+                strText = box.Text;
+                return;
+            }
             // The stored value is parsed again from the box after every key release, so it follows
             // each keystroke.
             text = box.Text;
