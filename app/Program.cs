@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.Windows.Forms;
+using QUADATIA.CommunicationLibrary;
 using QUADATIA.CoordLib;
 
 namespace QUADATIA.App
@@ -16,6 +18,11 @@ namespace QUADATIA.App
             Coord.Now_Year = DateTime.Today.Year;
             Coord.Now_Month = DateTime.Today.Month;
             Coord.Now_Day = DateTime.Today.Day;
+            // The serial link kind comes from the config file; without the entry the library's
+            // default stays.
+            string serialPortType = ConfigurationManager.AppSettings["SerialPortType"];
+            if (serialPortType != null)
+                CommLibGlobal.SerialPortType = (SerialPortType)Enum.Parse(typeof(SerialPortType), serialPortType);
             Application.EnableVisualStyles();
             Application.Run(new MainForm());
         }

@@ -10,3 +10,25 @@ namespace Platform
         }
     }
 }
+
+namespace g1ehZDuSwymkg2CkjP
+{
+    /// <summary>Runtime start-up called by the communication library (005).</summary>
+    public static class DcEsj98ufARAXcNrWl
+    {
+        public static void PLFJmLtRudK3x()
+        {
+        }
+    }
+}
+
+namespace RuntimeSupport
+{
+    /// <summary>The same start-up under another name, called by handheld model files (005).</summary>
+    public static class Loader
+    {
+        public static void Initialize()
+        {
+        }
+    }
+}

@@ -312,6 +312,16 @@ namespace QUADATIA.CommunicationLibrary
             return comm.IsOpen;
         }
 
+        /// <summary>
+        /// 打开CF卡蓝牙：它是一个虚拟串口，按设置直接打开即可。
+        /// </summary>
+        public static bool Open_CF(ICommunication comm)
+        {
+            if (!comm.IsOpen)
+                comm.Open();
+            return comm.IsOpen;
+        }
+
         public static bool Close_Q5()
         {
             ZCore.CloseBT();

@@ -67,5 +67,9 @@ namespace QUADATIA.CommunicationLibrary
         /// Base UHF Work Mode
         /// </summary>
         public bool IsUHFMode=false;
+        /// <summary>
+        /// 基准站名称
+        /// </summary>
+        public string BaseName = string.Empty;
     }
 }

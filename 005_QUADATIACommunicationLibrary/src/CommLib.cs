@@ -1,6 +1,7 @@
 using System;
 using QUADATIA.Win32;
 using System.IO.Ports;
+using QUADATIA.CommunicationLibrary.SerialPorts;
 
 namespace QUADATIA.CommunicationLibrary
 {
@@ -16,6 +17,9 @@ namespace QUADATIA.CommunicationLibrary
         public static bool FakeRMS;
         public static double cx, cy, ch;
         public static SerialPortType SerialPortType;
+        public static DateTime RegistedDate;
+        public static DateTime EndDay_Old;
+        public static bool isDemo_temp;
 
         internal static DateTime _CopyDate ;
         internal static DateTime _IssuedDate ;
@@ -154,6 +158,7 @@ namespace QUADATIA.CommunicationLibrary
             try
             {
                 _innerComm.Open();
+                _innerComm.DataReceived -= InnerDataReceived;
                 _innerComm.DataReceived += new SerialDataReceivedEventHandler(InnerDataReceived);
             }
             catch
@@ -244,6 +249,7 @@ namespace QUADATIA.CommunicationLibrary
 
         public void DiscardInBuffer()
         {
+            _innerComm.DiscardInBuffer();
         }
     }
 }

@@ -4,7 +4,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Dolphin9500_2 : HpcType
+    public class Dolphin9500_2 : InitHpcType
     {
         public  override void Init()
         {

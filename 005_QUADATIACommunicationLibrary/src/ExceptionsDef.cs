@@ -6,7 +6,7 @@ namespace QUADATIA.CommunicationLibrary
     /// Describes one handheld model: its serial identifiers, baud rates and the ordered list of
     /// antenna and external radio connections it supports.
     /// </summary>
-    public class Q8 : HpcType 
+    public class Q8 : SerialHpcType 
     {
         public Q8() 
         {
@@ -75,7 +75,7 @@ namespace QUADATIA.CommunicationLibrary
         }
     }
 
-    public class QminiM3G : HpcType
+    public class QminiM3G : SerialHpcType
     {
         /// <summary>
         /// Same identifiers, baud rates and three connections as Q8, including the "HPC_Q5"
@@ -135,7 +135,7 @@ namespace QUADATIA.CommunicationLibrary
         }
     }
 
-    public class QminiMRB : HpcType
+    public class QminiMRB : SerialHpcType
     {
         /// <summary>
         /// Same identifiers, baud rates and three connections as Q8, including the "HPC_Q5"
@@ -195,7 +195,7 @@ namespace QUADATIA.CommunicationLibrary
         }
     }
 
-    public class Ihanl18B : HpcType
+    public class Ihanl18B : SerialHpcType
     {
         /// <summary>
         /// Same identifiers, baud rates and three connections as Q8, including the "HPC_Q5"
@@ -255,7 +255,7 @@ namespace QUADATIA.CommunicationLibrary
         }
     }
 
-    public class Recon_1 : HpcType
+    public class Recon_1 : SerialHpcType
     {
         /// <summary>
         /// Same identifier and baud-rate setup as Q8, but the model has only the antenna

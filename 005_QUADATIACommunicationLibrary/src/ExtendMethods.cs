@@ -6,12 +6,12 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// 包含通讯类的辅助扩展方法。
     /// </summary>
-    public class ExtendMethods
+    public static class ExtendMethods
     {
         /// <summary>
         /// 用XmlSerializer 序列化到path指定的文件 
         /// </summary>
-        public static void Serial<T>(T items, string path) {
+        public static void Serial<T>(this T items, string path) {
             // The writer is closed in finally so the file is not left locked if serialization
             // throws.
             var srz = new XmlSerializer(typeof(T));
@@ -26,6 +26,14 @@ namespace QUADATIA.CommunicationLibrary
                 tw.Close();
             }
         }
+        /// <summary>
+        /// 当天已过的时间，单位毫秒（指令超时以毫秒计）。
+        /// </summary>
+        public static double TimeOfDayInMicroseconds(this System.DateTime time)
+        {
+            return time.TimeOfDay.TotalMilliseconds;
+        }
+
         /// <summary>
         /// 从path指定的文件中 反序列化一个类型
         /// </summary>

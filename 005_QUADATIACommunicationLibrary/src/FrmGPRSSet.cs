@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.IO;
 using Microsoft.Win32;
+using System.Linq;
 
 using QUADATIA.CommunicationLibrary.Properties;
 using System.ComponentModel;

@@ -3,7 +3,7 @@ namespace QUADATIA.CommunicationLibrary
 	/// <summary>
 	/// Gps属性类
 	/// </summary>
-	public class GPSProperty
+	public partial class GPSProperty
 	{
 		/// <summary>
 		/// 是否基准站，是返回true,否则返回false;

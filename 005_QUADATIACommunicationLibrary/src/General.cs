@@ -6,7 +6,7 @@ namespace QUADATIA.CommunicationLibrary {
     /// Describes the general sounder protocol; it differs from Qmini3 in its images and in
     /// reporting Chinese support.
     /// </summary>
-    public class General : HpcType {
+    public class General : DescribedHpcType {
         public override List<HpcType.ConnectType> GetConnectTypes() {
             return this.m_Tyeps;
         }

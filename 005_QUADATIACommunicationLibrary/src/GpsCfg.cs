@@ -34,6 +34,10 @@ namespace QUADATIA.CommunicationLibrary
             BlueTooth_Q5,
             BlueTooth_Stollmann,
             GPRS,
+            /// <summary>
+            /// 控制器内置接收机的串口，即Serial_Q_Inner。
+            /// </summary>
+            CP = Serial_Q_Inner,
         }
 
         /// <summary>
@@ -54,6 +58,8 @@ namespace QUADATIA.CommunicationLibrary
             SiRF_IT600,
             Ublox,
             TaiDou,
+            BlueStar,
+            Unicoq = UniCore,
         }
 
         /// <summary>
@@ -88,6 +94,8 @@ namespace QUADATIA.CommunicationLibrary
             HD8000x,
             iHand18B,
             unknow ,
+            Q_Series,
+            Q5,
         }
 
         /// <summary>

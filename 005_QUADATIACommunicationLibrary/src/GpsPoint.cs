@@ -79,6 +79,16 @@ namespace QUADATIA.CommunicationLibrary
         public bool IsVerified;
 
         /// <summary>
+        /// 北、东、天方向的标准差
+        /// </summary>
+        public double SigmaN, SigmaE, SigmaU;
+
+        /// <summary>
+        /// 位置、水平、垂直精度因子
+        /// </summary>
+        public double Pdop, Hdop, Vdop;
+
+        /// <summary>
         /// 水平精度
         /// </summary>
         public double HorizontalRms

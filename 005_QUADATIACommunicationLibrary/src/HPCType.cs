@@ -116,6 +116,32 @@ namespace QUADATIA.CommunicationLibrary
             /// 此连接方式所用的端口号列表。
             /// </summary>
             public List<int> ports;
+
+            /// <summary>
+            /// 蓝牙虚拟串口连接，端口COM1至COM9。
+            /// </summary>
+            public static ConnectType BlueTooth
+            {
+                get { return OnPorts(GpsCfg.CommType.BlueTooth_CF); }
+            }
+
+            /// <summary>
+            /// USB（同步线）串口连接，端口COM1至COM9。
+            /// </summary>
+            public static ConnectType USB
+            {
+                get { return OnPorts(GpsCfg.CommType.Serial); }
+            }
+
+            private static ConnectType OnPorts(GpsCfg.CommType type)
+            {
+                ConnectType t = new ConnectType();
+                t.commType = type;
+                t.ports = new List<int>();
+                for (int port = 1; port <= 9; port++)
+                    t.ports.Add(port);
+                return t;
+            }
         }
 
         private bool isHaveInnerGPS;

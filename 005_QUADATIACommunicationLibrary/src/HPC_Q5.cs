@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class QminiM1E : HpcType
+    public class QminiM1E : IconHpcType
     {
         public override bool UploadCorrectionFeature=>true;
         /// <summary>
@@ -25,7 +25,7 @@ namespace QUADATIA.CommunicationLibrary
         }
     }
 
-    public class Qmini1 : HpcType
+    public class Qmini1 : IconHpcType
     {
         /// <summary>
         /// Only this flag differs from QminiM1E; both models return the same icon and label

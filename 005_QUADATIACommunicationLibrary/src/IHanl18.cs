@@ -3,7 +3,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Ihanl18 : HpcType
+    public class Ihanl18 : InitHpcType
     {
         public override void Init()
         {

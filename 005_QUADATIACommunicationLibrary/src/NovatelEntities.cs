@@ -12,6 +12,13 @@ namespace QUADATIA.CommunicationLibrary
         public RealTimeData<Bestpos> Bestpos;
         public RealTimeData<OemVersion> OemInfo;
         #endregion "本机数据"
+        public NovAtelData()
+        {
+            TrackSts = new RealTimeData<TrackStatusCollection>();
+            Satvis = new RealTimeData<SatVis>();
+            Bestpos = new RealTimeData<Bestpos>();
+            OemInfo = new RealTimeData<OemVersion>();
+        }
         public override void Reset()
         {
             // The base reset runs first; afterwards only the GetNew flags of Satvis, TrackSts and

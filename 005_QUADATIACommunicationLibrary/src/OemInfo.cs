@@ -15,7 +15,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// Never assigned here, so it stays null unless set elsewhere.
     /// </summary>
-    public static readonly string[] RefTypeStrings;
+    public static readonly string[] RefTypeStrings = { "RTCA", "RTCMv2", "RTCMv3", "CMRv2", "NovAtel", "CMR+", "NovAtelX", "RTCMv3", "UniCore", "CMD" };
 
     /// <summary>
     /// Defaults: empty strings, commands in, RTCM23 out at 19200 baud; Ecutoff stays 0.

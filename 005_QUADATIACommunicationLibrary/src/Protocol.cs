@@ -152,7 +152,7 @@ namespace QUADATIA.CommunicationLibrary
             for (int j = 0; j < TryTime && Running && ackFindIndex == -1; ++j)
             {
                 if (!_comm.IsOpen)
-                    return false;
+                    break;
                 // Stale input is dropped before each send, but buf is kept across retries, so a
                 // late reply to an earlier send still counts.
                 _comm.DiscardInBuffer();
@@ -193,8 +193,8 @@ namespace QUADATIA.CommunicationLibrary
             return ackFindIndex != -1;
         }
 
-        public Match SendCommand(string command, string ackPattern, RegexOptions regexOption, int TryTime,
-            int TimeOut)
+        public Match SendCommand(string command, string ackPattern, RegexOptions regexOption, int TryTime = 2,
+            int TimeOut = 1000)
         {
             StringBuilder buf = new StringBuilder(2048);       //数据缓冲区
             Running = true;
@@ -212,7 +212,7 @@ namespace QUADATIA.CommunicationLibrary
             for (int j = 0; j < TryTime && Running; j++)
             {
                 if (!this._comm.IsOpen)
-                    return ackMatch;
+                    break;
                 this._comm.DiscardInBuffer();
                 this.WriteLine(command);
 
@@ -288,7 +288,7 @@ namespace QUADATIA.CommunicationLibrary
             for (int j = 0; j < TryTime && Running && ackFindIndex == -1; ++j)
             {
                 if (!_comm.IsOpen)
-                    return false;
+                    break;
                 // Unlike the text version, the byte buffer is emptied before each send, so only
                 // bytes received after the current send are searched.
                 buf.Clear();
@@ -332,7 +332,7 @@ namespace QUADATIA.CommunicationLibrary
                                 }
                                 if (bval)
                                 {
-                                    ackFindIndex = j;
+                                    ackFindIndex = k;
                                     CTS.Mode = CommTransStatus.RunMode.Data;
                                     return true;
                                 }
@@ -424,7 +424,7 @@ namespace QUADATIA.CommunicationLibrary
             { }
         }
 
-        public void WriteLine(string text)
+        public virtual void WriteLine(string text)
         {
             // A bare line break is sent first, then the command with its own line break, as two
             // separate writes.

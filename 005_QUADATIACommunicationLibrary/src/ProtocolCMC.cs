@@ -10,6 +10,11 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class ProtocolCMC : ProtocolGps
     {
+        public ProtocolCMC(ICommunication comm)
+            : base(comm)
+        {
+        }
+
         /// <summary>
         /// Each frame holds a whole message, from the sync byte to the checksum. A new frame of the
         /// same id replaces it, and it is never reset to null here.

@@ -16,6 +16,11 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class ProtocolCSI : ProtocolGps
     {
+        public ProtocolCSI(ICommunication comm)
+            : base(new CSIData(), comm)
+        {
+        }
+
 
         /// <summary>
         /// Raised from Analyze once for each valid $PCSI sentence whose second field names CHNLA or

@@ -14,6 +14,12 @@ namespace QUADATIA.CommunicationLibrary
         private List<CorsNode> corsNodes;
         private string status;
 
+        public ProtocolGprs(ICommunication comm)
+            : base(new GprsData(), comm)
+        {
+            corsNodes = new List<CorsNode>();
+        }
+
         /// <summary>
         /// runover is true only on the final message of an operation, and result is that
         /// operation's outcome. Intermediate step messages pass false for both.

@@ -7,6 +7,16 @@ namespace QUADATIA.CommunicationLibrary
 {
 	public class ProtocolISuite : ProtocolGps
 	{
+        public ProtocolISuite(ICommunication comm)
+            : base(comm)
+        {
+        }
+
+        public ProtocolISuite(System.IO.Ports.SerialPort comm)
+            : base(comm)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetRefType(RefType newType)
 		{
@@ -43,19 +53,18 @@ namespace QUADATIA.CommunicationLibrary
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Initialize()
 		{
-            if (this.CommunicationBy == GpsCfg.CommType.Serial || this.CommunicationBy == GpsCfg.CommType.Bluetooth)
+            if (this.CommunicationBy == GpsCfg.CommType.Serial || this.CommunicationBy == GpsCfg.CommType.BlueTooth_CF)
             {
                 // The port must be closed before DeviceSetting changes. The commands below are
                 // sent at 9600, then the port is reopened at the configured BaudRate.
                 this.Comm.Close();
-                // Splitting on a char array cuts at the first character found from that set, not
-                // at the whole string; only the leading text is kept and the speed is appended.
-                this.Comm.DeviceSetting = this.Comm.DeviceSetting.Split((ATR.COM + ",9437184").ToCharArray())[0] + ",9600";
+                // Only the port part before the comma is kept and the speed is appended.
+                this.Comm.DeviceSetting = this.Comm.DeviceSetting.Split(',')[0] + ",9600";
                 this.Comm.Open();
                 this.Comm.WriteLine("set port input gsof on");
                 this.Comm.WriteLine("set com1 output gsof on");
                 this.Comm.Close();
-                this.Comm.DeviceSetting = this.Comm.DeviceSetting.Split((ATR.COM + ",9437184").ToCharArray())[0] + ("," + ((int)base.BaudRate).ToString());
+                this.Comm.DeviceSetting = this.Comm.DeviceSetting.Split(',')[0] + ("," + ((int)base.BaudRate).ToString());
                 this.Comm.Open();
             }
 		}
@@ -245,7 +254,7 @@ namespace QUADATIA.CommunicationLibrary
                 if (strArray[4] != string.Empty)
                 {
                     Dms.FromString(strArray[4], Dms.StringType.ddmminter, false, out Msg.Position.Data.Blh84.L);
-                    if (strArray[5] == "W" || strArray[5] == "E") Msg.Position.Data.Blh84.L *= -1;
+                    if (strArray[5] == "W" || strArray[5] == "w") Msg.Position.Data.Blh84.L *= -1;
                 }
                 else
                 {

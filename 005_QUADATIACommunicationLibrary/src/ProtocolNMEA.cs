@@ -7,6 +7,11 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class ProtocolNMEA : ProtocolGps
     {
+        public ProtocolNMEA(ICommunication comm)
+            : base(comm)
+        {
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void SetRefType(RefType newType)
         {

@@ -62,6 +62,18 @@ namespace QUADATIA.CommunicationLibrary
         /// One decoded body per supported log, or null when none arrived since the last Analyze.
         /// </summary>
         private byte[][] _Protocol;
+
+        /// <summary>
+        /// Slot 1 BESTPOS (42), 2 SATVIS (48), 3 TRACKSTAT (83), 4 REFSTATION (175), 5 RANGECMP (140),
+        /// 6 PSRDOP (174); slot 0 is unused.
+        /// </summary>
+        public ProtocolNovatel(ICommunication comm)
+            : base(new NovAtelData(), comm)
+        {
+            SupportLog = new ushort[] { ushort.MaxValue, 42, 48, 83, 175, 140, 174 };
+            SupportLogLen = new ushort[] { 0, 72, 2900, 2900, 48, 2900, 300 };
+            _Protocol = new byte[SupportLog.Length][];
+        }
         
         /// <summary>
         /// Reads the board info on every access, so the answer follows whatever OemInfo holds at

@@ -9,18 +9,6 @@ using System.Text;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    /// <summary>
-    /// Wraps one raw receiver message. The array is kept by reference, so changes a caller makes to
-    /// it later also show up in Message.
-    /// </summary>
-    public class QuadatiaGpsData : ISystemInfo
-    {
-        public QuadatiaGpsData(byte[] buffer)
-        {
-            Message = buffer;
-        }
-        public byte[] Message { get; private set; }
-    }
     public partial class ProtocolQuadatiaGps : Protocol<QuadatiaGpsData>
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace QUADATIA.CommunicationLibrary
             int day;
             if (this.hy7FgvEKlI != 8)
             {
-                byte[] buffer = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3800), new byte[0]);
+                byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3800), new byte[0]);
                 if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 4000, 2000))
                 {
                     return false;
@@ -67,7 +67,7 @@ namespace QUADATIA.CommunicationLibrary
             }
             else
             {
-                byte[] buffer = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3650), new byte[0]);
+                byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3650), new byte[0]);
                 if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 4000, 2000))
                 {
                     return false;
@@ -116,7 +116,7 @@ namespace QUADATIA.CommunicationLibrary
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool GetVersion()
         {
-            byte[] buffer = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3590), new byte[0]);
+            byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3590), new byte[0]);
             if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0xfa0, 0x7d0))
             {
                 return false;
@@ -139,7 +139,7 @@ namespace QUADATIA.CommunicationLibrary
         public void TestCSQ()
         {
             byte[] bytes = new byte[] { 3 };
-            byte[] buffer = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3674), bytes);
+            byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3674), bytes);
             this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0x7d0, 0x7d0);
         }
 
@@ -147,14 +147,14 @@ namespace QUADATIA.CommunicationLibrary
         public void LogRTCMTrans()
         {
             byte[] bytes = new byte[] { 1 };
-            byte[] buffer3 = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xefc), bytes);
+            byte[] buffer3 = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xefc), bytes);
             this.SendQuadatiaCommand(buffer3, this.OvJFCvvVvi, 0x7d0, 0x3e8);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LogRTCMTransOff()
         {
-            byte[] buffer = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xefc), new byte[1]);
+            byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xefc), new byte[1]);
             this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0x7d0, 0x3e8);
         }
 
@@ -163,7 +163,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             byte[] bArray2 = new byte[1];
             bArray2[0] = isAuto ? ((byte) 1) : ((byte) 0);
-            byte[] buffer = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xf08), bArray2);
+            byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xf08), bArray2);
             if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0x3e8, 500))
             {
                 return false;
@@ -316,7 +316,7 @@ namespace QUADATIA.CommunicationLibrary
                     return false;
                 }
             }
-            byte[] command = this.ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3812), buf);
+            byte[] command = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3812), buf);
             bool flag = this.SendQuadatiaCommand(command, this.OvJFCvvVvi, 0xfa0, 0x7d0);
             // Only the 8 branch checks the reply beyond the send result.
             if ((this.hy7FgvEKlI != 8) || !flag)

@@ -380,7 +380,7 @@ namespace QUADATIA.CommunicationLibrary
             }
             // The long first timing argument here differs from the other steps, where it is 1; the
             // APN text is put into the command template.
-            if (!SendCommand(string.Format(World.CmdGPRSAPNSet, wireless.APN), World.ok, 10000, 10000, ref iant))
+            if (!SendCommand(string.Format(World.CmdGPRSAPNSet, wireless.ISP), World.ok, 10000, 10000, ref iant))
             {
                 return false;
             }

@@ -77,6 +77,12 @@ namespace QUADATIA.CommunicationLibrary
 		{
 			MyBufCapacity = MyBufCapacity * 2;
 		}
+
+		public ProtocolSeptentrio(ICommunication comm)
+			: base(new SeptentrioData(), comm)
+		{
+			MyBufCapacity = MyBufCapacity * 2;
+		}
 		public override RefType[] SupportRefType
 		{
 			get
@@ -1161,8 +1167,8 @@ namespace QUADATIA.CommunicationLibrary
 			{
 				try
 				{
-					Msg.OemInfo.Data.InType = (RefType)OemInfo.RefTypeStrings.IndexOf(match2.Groups[1].Value);
-					Msg.OemInfo.Data.OutType = (RefType)OemInfo.RefTypeStrings.IndexOf(match2.Groups[2].Value);
+					Msg.OemInfo.Data.InType = (RefType)Array.IndexOf(OemInfo.RefTypeStrings, match2.Groups[1].Value);
+					Msg.OemInfo.Data.OutType = (RefType)Array.IndexOf(OemInfo.RefTypeStrings, match2.Groups[2].Value);
 				}
 				catch
 				{

@@ -10,6 +10,11 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class ProtocolTaiDou : ProtocolGps
     {
+        public ProtocolTaiDou(ICommunication comm)
+            : base(comm)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetRefType(RefType newType)
         {

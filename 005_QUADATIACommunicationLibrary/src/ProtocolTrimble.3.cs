@@ -64,7 +64,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <returns></returns>
         public override bool TestConnect()
         {
-            if (!Port1.IsConnected)
+            if (!_comm.IsOpen)
             {
                 return false;
             }
@@ -86,14 +86,14 @@ namespace QUADATIA.CommunicationLibrary
 
             List<byte> id41Msg = new List<byte>();
 
-            Port1.Write(rsp, 0, rsp.Length);
+            _comm.Write(rsp, 0, rsp.Length);
 
             byte[] tempr;
             int s;
 
             while (Environment.TickCount - time0 < 2000)
             {
-                s = Port1.BytesToRead;
+                s = _comm.BytesToRead;
                 if (s == 0)
                 {
                     // Poll every 100 ms, so about 20 reads fit in the 2000 ms window.
@@ -101,7 +101,7 @@ namespace QUADATIA.CommunicationLibrary
                     continue;
                 }
                 tempr = new byte[s];
-                Port1.Read(tempr, 0, s);
+                _comm.Read(tempr, 0, s);
 
                 id41Msg.AddRange(tempr);
 

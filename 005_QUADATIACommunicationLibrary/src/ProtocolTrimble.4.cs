@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Trimble;
+using static QUADATIA.CommunicationLibrary.Trimble;
 
 namespace QUADATIA.CommunicationLibrary
 {
@@ -78,7 +78,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <returns>成功读取返回true,失败返回false</returns>
         public override bool GetBoardInformation(ref GpsInformation GpsInfo)
         {
-            if (!Port.IsOpen)
+            if (!_comm.IsOpen)
                 return false;
             DiscardReceivedData();
             Msg.GpsInformation.Data.Glonass = true;
@@ -102,21 +102,21 @@ namespace QUADATIA.CommunicationLibrary
             byte[] datas = Data.ToArray();
             int lngStand = Environment.TickCount;
             List<byte> blockBytes = new List<byte>();
-            Port.Write(datas, 0, datas.Length);
+            _comm.Write(datas, 0, datas.Length);
             bool ecutoffReceived = false;
             bool versionReceived = false;
             // Overall limit of 2000 ms from the moment the requests are written; each empty poll
             // waits 100 ms.
             while (Environment.TickCount - lngStand < 2000)
             {
-                int count = Port.BytesToRead;
+                int count = _comm.BytesToRead;
                 if (count == 0)
                 {
                     Thread.Sleep(100);
                     continue;
                 }
                 byte[] recbyte = new byte[count];
-                Port.Read(recbyte, 0, count);
+                _comm.Read(recbyte, 0, count);
                 blockBytes.AddRange(recbyte);
                 while (true)
                 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Trimble;
+using static QUADATIA.CommunicationLibrary.Trimble;
 using System.Runtime.CompilerServices;
 
 namespace QUADATIA.CommunicationLibrary

@@ -3,7 +3,7 @@ using System.IO.Ports;
 using System.Collections.Generic;
 using QUADATIA.Data;
 using QUADATIA.CommunicationLibrary.Time;
-using Trimble;
+using static QUADATIA.CommunicationLibrary.Trimble;
 using QUADATIA.CommunicationLibrary;
 
 namespace QUADATIA.CommunicationLibrary
@@ -276,8 +276,8 @@ namespace QUADATIA.CommunicationLibrary
             //-------------------------------------------
             //输出信息和类型
             var generalRC = new GeneralControlRecord();
-            // Synchronous RTK maps to the SESSIONS mode, otherwise LIVE.
-            generalRC.RtkMode = (isSyn ? RtkMode.SESSIONS : RtkMode.LIVE);
+            // Synchronous RTK maps to the SYNCHRONOUS mode, otherwise LOW_LATENCY.
+            generalRC.RtkMode = (isSyn ? RtkMode.SYNCHRONOUS : RtkMode.LOW_LATENCY);
             // The cast keeps only the low 8 bits, so a mask outside 0 to 255 wraps, for example
             // 300 becomes 44 and -5 becomes 251.
             generalRC.ElevlationMask = (byte)ecutoff;

@@ -3,14 +3,67 @@ using System;
 
 using System.Windows.Forms;
 using QUADATIA.Data;
-using Trimble;
+using static QUADATIA.CommunicationLibrary.Trimble;
 #endregion
 
 namespace QUADATIA.CommunicationLibrary
 {
     public partial class ProtocolTrimble : ProtocolGps
     {	
+        /// <summary>
+        /// 板卡固件支持GSOF48（多系统卫星信息）。
+        /// </summary>
+        private bool DEabeqHaAJ;
 
+        /// <summary>
+        /// 刚由GGK给出解状态，下一条GGA不再改写它。
+        /// </summary>
+        private bool ggkPositionTypeSet;
+
+        public ProtocolTrimble(ICommunication comm)
+            : base(new TrimbleData(), comm)
+        {
+        }
+
+        private bool WaitForCommandMode(int timeout)
+        {
+            return WaitCommSingel(timeout);
+        }
+
+        private void DiscardReceivedData()
+        {
+            _comm.DiscardInBuffer();
+        }
+
+        private void SendDatas(byte[] data, int offset, int count)
+        {
+            Write(data, offset, count);
+        }
+
+        /// <summary>
+        /// 丢弃尚未解析的帧和语句，并清除数据的更新标志。
+        /// </summary>
+        private static void ResetTrimble(ProtocolTrimble protocol)
+        {
+            protocol.m_bz40h_1 = protocol.m_bz40h_2 = protocol.m_bz40h_5 = protocol.m_bz40h_6 = null;
+            protocol.m_bz40h_9 = protocol.m_bz40h_12 = protocol.m_bz40h_33 = protocol.m_bz40h_34 = null;
+            protocol.m_bz40h_16 = protocol.m_bz40h_35 = null;
+            protocol.m_bz40h_48List.Clear();
+            protocol.m_bz40h_All.Clear();
+            protocol.nmeaGGA = protocol.ptnlGGK = null;
+            protocol.Msg.Reset();
+        }
+
+        /// <summary>
+        /// 接收机选项回复（75）中offset处的选项字节：位0可作移动站，位1可作基准站。
+        /// </summary>
+        private void ParseOptionRecord(byte[] record, int offset)
+        {
+            if (record.Length <= offset)
+                return;
+            Msg.GpsInformation.Data.CanBeRover = (record[offset] & 1) == 1;
+            Msg.GpsInformation.Data.CanBeBase = (record[offset] & 2) == 2;
+        }
     }	
    
    public class TrimbleData:GpsData
@@ -25,6 +78,27 @@ namespace QUADATIA.CommunicationLibrary
         /// 存储基站坐标
         /// </summary>
         internal static BLH m_blh_BaseXyz;
+
+        /// <summary>
+        /// 基站坐标，即m_blh_BaseXyz（另两个名称BLH84、BasePosition同指此值）。
+        /// </summary>
+        public static BLH BaseBlh84
+        {
+            get { return m_blh_BaseXyz; }
+            set { m_blh_BaseXyz = value; }
+        }
+
+        public static BLH BLH84
+        {
+            get { return m_blh_BaseXyz; }
+            set { m_blh_BaseXyz = value; }
+        }
+
+        public static BLH BasePosition
+        {
+            get { return m_blh_BaseXyz; }
+            set { m_blh_BaseXyz = value; }
+        }
         /// <summary>
         /// RMS数据是否从GST语句获取
         /// </summary>

@@ -25,6 +25,17 @@ namespace QUADATIA.CommunicationLibrary
         private ushort[] _messageIds;
         private ushort[] _messageMaxLengths;
         private byte[][] _messageData;
+
+        /// <summary>
+        /// Slot 1 BESTPOS (42), 2 TRACKSTAT (83), 3 SATVIS (48), 4 REFSTATION (175); slot 0 is unused.
+        /// </summary>
+        public ProtocolUniCore(ICommunication comm)
+            : base(new UniCoreData(), comm)
+        {
+            _messageIds = new ushort[] { ushort.MaxValue, 42, 83, 48, 175 };
+            _messageMaxLengths = new ushort[] { 0, 72, 2900, 2900, 48 };
+            _messageData = new byte[_messageIds.Length][];
+        }
         /// <summary>
         /// This is the reflected polynomial used by the bitwise, LSB-first CRC in CRC32Value.
         /// </summary>

@@ -3,7 +3,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Psion_7525_1 : HpcType
+    public class Psion_7525_1 : InitHpcType
     {
         public override void Init()
         {

@@ -5,7 +5,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// Hpc對象類型定義為 Psion_7525_2
     /// </summary>
-    public class Psion_7525_2 : HpcType
+    public class Psion_7525_2 : TypedHpcType
     {
         #region 構造函數
         /// <summary>

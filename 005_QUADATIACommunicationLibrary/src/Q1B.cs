@@ -3,7 +3,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Q1B : HpcType
+    public class Q1B : InitHpcType
     {
         /// <summary>
         /// 初始化。

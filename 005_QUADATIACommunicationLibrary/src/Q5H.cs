@@ -5,7 +5,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Q5H : HpcType
+    public class Q5H : UIHpcType
     {
         /// <summary>
         /// Clear casts ConnectTable to List&lt;ConnectType&gt;, so a connection table of any other
@@ -15,7 +15,7 @@ namespace QUADATIA.CommunicationLibrary
 
         public override Image InuseImageUI => Resources.HPC_Q5;
 
-        public override Image ConnectImageUI => Resources.Txt_HPC_Q5;
+        public override string ConnectImageUI => Resources.Txt_HPC_Q5;
 
         public override bool IsSupportBaseRover => true;
         public override bool IsSupportCasterTable => false;

@@ -5,7 +5,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Q6 : HpcType
+    public class Q6 : UIHpcType
     {
         /// <summary>
         /// ConnectTable must be a List&lt;ConnectType&gt;, or this cast throws
@@ -18,7 +18,7 @@ namespace QUADATIA.CommunicationLibrary
         /// </summary>
         public override Image InuseImageUI => Resources.HPC_Q5;
 
-        public override Image ConnectImageUI => Resources.Txt_HPC_Q5;
+        public override string ConnectImageUI => Resources.Txt_HPC_Q5;
 
         public override bool IsSupportBaseRover => true;
         public override bool IsSupportCasterTable => false;

@@ -5,7 +5,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// Hpc對象類型定義為Q6H
     /// </summary>
-    public class Q6H : HpcType
+    public class Q6H : TypedHpcType
     {
         #region 構造函數
         /// <summary>

@@ -5,7 +5,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// HPC Q5/Q8系列手持机
     /// </summary>
-    public class QStar6 : HpcType
+    public class QStar6 : ManualHpcType
     {
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <summary>
         /// 获取HPC设备类别图片
         /// </summary>
-        public override Byte[] GetImage()
+        public override object GetImage()
         {
             // This model uses the HPC_Q5 picture and manual resources.
             return QUADATIA.CommunicationLibrary.Properties.Resources.HPC_Q5;

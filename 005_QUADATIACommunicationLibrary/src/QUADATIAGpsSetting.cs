@@ -7,7 +7,7 @@ namespace QUADATIA.CommunicationLibrary
     /// Holds the receiver's last known readings. The hardware version selects the model checks, and
     /// the firmware version selects which features each model supports.
     /// </summary>
-    public class QuadatiaGpsSetting
+    public partial class QuadatiaGpsSetting
     {
         public GPSBordType GpsBordType
         {

@@ -74,6 +74,14 @@ namespace QUADATIA.CommunicationLibrary
         {
             Reset();
         }
+
+        /// <summary>
+        /// 没有模块时：识别号、版本、类型和功率回到未知值，状态保持为无。
+        /// </summary>
+        public void SetDefaultError()
+        {
+            Reset();
+        }
     }
     #endregion
 

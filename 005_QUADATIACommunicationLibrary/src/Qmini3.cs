@@ -7,7 +7,7 @@ namespace QUADATIA.CommunicationLibrary {
     /// Describes a sounder connection to the surveying application; it shares the connection list
     /// held by the base class.
     /// </summary>
-    public class Qmini3 : HpcType {
+    public class Qmini3 : DescribedHpcType {
         public override List<HpcType.ConnectType> GetConnectTypes() {
             return this.m_Tyeps;
         }

@@ -5,7 +5,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// Hpc對象類型定義為QminiM3E
     /// </summary>
-    public class QminiM3E : HpcType
+    public class QminiM3E : TypedHpcType
     {
         #region 構造函數
         /// <summary>

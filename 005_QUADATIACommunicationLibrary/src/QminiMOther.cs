@@ -5,7 +5,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// HPC其它设备
     /// </summary>
-    public class QminiMOther : HpcType
+    public class QminiMOther : ManualHpcType
     {
         /// <summary>
         /// 连接HPC设备类别
@@ -20,7 +20,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <summary>
         /// 获取HPC设备类别图片
         /// </summary>
-        public override Byte[] GetImage()
+        public override object GetImage()
         {
             // This type shares the HPC_Q5 picture and manual with QStar6.
             return QUADATIA.CommunicationLibrary.Properties.Resources.HPC_Q5;

@@ -5,7 +5,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// Hpc對象類型定義為 QminiMTB
     /// </summary>
-    public class QminiMTB : HpcType
+    public class QminiMTB : TypedHpcType
     {
         #region 構造函數
         /// <summary>

@@ -67,6 +67,16 @@ namespace QUADATIA.CommunicationLibrary
             }
         }
 
+        public QuadatiaGps(ICommunication comm, ProtocolGps dataAnalyzer, ProtocolQuadatiaGps quadatiaCmd, ProtocolGprs gprs, GpsCfg.QUADATIA_Type gpsTypeName)
+            : base(comm, dataAnalyzer)
+        {
+            this._quadatiaCmd = quadatiaCmd;
+            this._Gprs = gprs;
+            this._gpsTypeName = gpsTypeName;
+            this._demoSatellites = new Dictionary<int, satellite>();
+            this._tmUpdateView = new System.Threading.Timer(new System.Threading.TimerCallback(this.UpdateDemoView), null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+        }
+
         public override void Dispose()
         {
             if (this._connectStatus == ConnectStatus.Demo)

@@ -47,6 +47,28 @@ namespace QUADATIA.CommunicationLibrary
 		/// <summary>
 		/// Always reports true; no check is made on the held settings.
 		/// </summary>
+		/// <summary>
+		/// 接收机设置，即GeneralSetting。
+		/// </summary>
+		public QuadatiaGpsSetting Setting
+		{
+			get { return generalSetting; }
+		}
+		/// <summary>
+		/// AT指令，即AtCommand。
+		/// </summary>
+		public AT_Command AT_Command
+		{
+			get { return atCommand; }
+		}
+		/// <summary>
+		/// 网络设置，即Wireless。
+		/// </summary>
+		public WirelessSetting WirelessData
+		{
+			get { return wirelessSetting; }
+			set { wirelessSetting = value; }
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool RealTimeCheck()
 		{

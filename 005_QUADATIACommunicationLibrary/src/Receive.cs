@@ -185,16 +185,16 @@ namespace QUADATIA.CommunicationLibrary
             set
             {
                 string[] devSet = this.DeviceSetting.Split(GPSXml.Split_s.ToCharArray());
-                devSet[0] = value.ToString();
+                devSet[0] = GPSXml.COM + value.ToString();
                 string tmp = string.Empty;
                 // This loop starts at 1 because field 0 has already been replaced and is written
                 // separately in the format call.
                 for (int i = 1; i < devSet.Length - 1; i++)
                     tmp = tmp + devSet[i].ToString() + GPSXml.Split_s;
                 tmp += devSet[devSet.Length - 1].ToString();
-                // The string is put back together with a literal "." after the port field and
-                // Split_s between the other fields, so it only round-trips when Split_s is ".".
-                this.DeviceSetting = string.Format("{0}.{1}", devSet[0], tmp);
+                // The port field and the others are joined with Split_s, the separator the getter
+                // and the links split on, so the setting round-trips.
+                this.DeviceSetting = string.Format("{0}{1}{2}", devSet[0], GPSXml.Split_s, tmp);
             }
         }
 

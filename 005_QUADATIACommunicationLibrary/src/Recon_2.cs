@@ -3,7 +3,7 @@ using QUADATIA.CommunicationLibrary.Properties;
 
 namespace QUADATIA.CommunicationLibrary
 {
-    public class Recon_2 : HpcType
+    public class Recon_2 : InitHpcType
     {
 
         public override void Init()

@@ -126,6 +126,7 @@ namespace QUADATIA.CommunicationLibrary
             {
                 serialPort.Open();
                 // The handler is attached only after Open returns without throwing.
+                serialPort.DataReceived -= new Win32Serial.Port.CommEvent(this.serialPort_DataReceived);
                 serialPort.DataReceived += new Win32Serial.Port.CommEvent(this.serialPort_DataReceived);
             }
             catch

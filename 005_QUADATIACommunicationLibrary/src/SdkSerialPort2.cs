@@ -150,6 +150,7 @@ namespace QUADATIA.CommunicationLibrary
                 // The handler is added after every successful Open and is never removed in Close.
                 // After a Close and a second Open, each arrival raises DataReceived once for every
                 // earlier Open.
+                _serialPort.DataReceived -= new MySerialPort.SerialDataReceivedEventHandler(_serialPort_DataReceived);
                 _serialPort.DataReceived += new MySerialPort.SerialDataReceivedEventHandler(_serialPort_DataReceived);
             }
             catch
@@ -278,6 +279,7 @@ namespace QUADATIA.CommunicationLibrary
         /// </summary>
         public void DiscardInBuffer()
         {
+            _serialPort.DiscardInBuffer();
         }
 
         /// <summary>

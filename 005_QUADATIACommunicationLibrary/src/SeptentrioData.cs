@@ -8,6 +8,12 @@ namespace QUADATIA.CommunicationLibrary
     public RealTimeData<OemInfo> OemInfo;
     public RealTimeData<MeasEpochCollection> MeasEpochs;
 
+    public SeptentrioData()
+    {
+      OemInfo = new RealTimeData<OemInfo>();
+      MeasEpochs = new RealTimeData<MeasEpochCollection>();
+    }
+
     /// <summary>
     /// Adds nothing to the base reset.
     /// </summary>

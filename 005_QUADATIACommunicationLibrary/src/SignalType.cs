@@ -121,6 +121,8 @@ namespace QUADATIA.CommunicationLibrary
         RTCM23_CMR=11,
         RTCM30_CMR=12,
         RTCM23_30_CMR=13,
+        RTCM23BD2=14,
+        RTCM30BD2=15,
     }
 
     //产品出语言

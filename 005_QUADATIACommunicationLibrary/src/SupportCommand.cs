@@ -47,5 +47,13 @@ namespace QUADATIA.CommunicationLibrary
         public SupportCommand.SCL0 data0;
         public SupportCommand.SCL1 data1;
         public SupportCommand.SCL2 data2;
+
+        /// <summary>
+        /// 接收机的指令集是否含有该指令。
+        /// </summary>
+        public static bool Exsit(QuadatiaGpsSetting setting, SCL2 command)
+        {
+            return (setting.SupportCmd.data2 & command) == command;
+        }
     }
 }

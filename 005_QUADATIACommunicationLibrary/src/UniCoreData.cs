@@ -14,6 +14,14 @@ namespace QUADATIA.CommunicationLibrary
         public RealTimeData<Bestpos> Bestpos;
         ///<summary>OemInfo</summary>
         public RealTimeData<OemVersion> OemInfo;
+
+        public UniCoreData()
+        {
+            TrackSts = new RealTimeData<TrackStatusCollection>();
+            Satvis = new RealTimeData<SatVis>();
+            Bestpos = new RealTimeData<Bestpos>();
+            OemInfo = new RealTimeData<OemVersion>();
+        }
         /// <summary>
         /// RTK data reset
         /// </summary>

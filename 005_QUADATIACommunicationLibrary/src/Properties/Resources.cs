@@ -1286,5 +1286,212 @@ namespace QUADATIA.CommunicationLibrary.Properties {
                 return ResourceManager.GetString("Txt_UserNameLengthOver", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string CloseRegKey {
+            get {
+                return ResourceManager.GetString("CloseRegKey", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string CloseRegValue {
+            get {
+                return ResourceManager.GetString("CloseRegValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string GPRSOtherConfPath {
+            get {
+                return ResourceManager.GetString("GPRSOtherConfPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string CodeBaseOldText {
+            get {
+                return ResourceManager.GetString("CodeBaseOldText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string CodeBaseNewText {
+            get {
+                return ResourceManager.GetString("CodeBaseNewText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string GPRSConfigFileName {
+            get {
+                return ResourceManager.GetString("GPRSConfigFileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DefaultIP {
+            get {
+                return ResourceManager.GetString("DefaultIP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DefaultPort {
+            get {
+                return ResourceManager.GetString("DefaultPort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DefaultUserID {
+            get {
+                return ResourceManager.GetString("DefaultUserID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DefaultPassWord {
+            get {
+                return ResourceManager.GetString("DefaultPassWord", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DialEntryName {
+            get {
+                return ResourceManager.GetString("DialEntryName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DomainMark {
+            get {
+                return ResourceManager.GetString("DomainMark", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string GPRS_CmdRequestOnline {
+            get {
+                return ResourceManager.GetString("GPRS_CmdRequestOnline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string GPRS_CmdLogin {
+            get {
+                return ResourceManager.GetString("GPRS_CmdLogin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string GPRS_label_Disconnect {
+            get {
+                return ResourceManager.GetString("GPRS_label_Disconnect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string GPRS_label_PowerOff {
+            get {
+                return ResourceManager.GetString("GPRS_label_PowerOff", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DeviceNamesocket {
+            get {
+                return ResourceManager.GetString("DeviceNamesocket", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DeviceNamecmd {
+            get {
+                return ResourceManager.GetString("DeviceNamecmd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DeviceNamehttp {
+            get {
+                return ResourceManager.GetString("DeviceNamehttp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Com_SBF {
+            get {
+                return ResourceManager.GetString("Com_SBF", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string SetBase_Line_RTD {
+            get {
+                return ResourceManager.GetString("SetBase_Line_RTD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string STR_WIRELESSSETTING_IP_FORMAT {
+            get {
+                return ResourceManager.GetString("STR_WIRELESSSETTING_IP_FORMAT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   The padding character of a CORS node name (a NUL, which a .resx cannot hold).
+        /// </summary>
+        internal static string STR_WIRELESSSETTING_CORSNODE_ESCAPE {
+            get {
+                return "\0";
+            }
+        }
     }
 }

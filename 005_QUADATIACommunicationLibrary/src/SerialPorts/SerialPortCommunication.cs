@@ -4,7 +4,7 @@ using QUADATIA.CommunicationLibrary;
 
 namespace QUADATIA.CommunicationLibrary.SerialPorts
 {
-	internal partial class SerialPortCommunication : ICommunication
+	public partial class OpenNetCFSerialPort : ICommunication
 	{
 		private OpenNETCF14.IO.Serial.Port port;
 
@@ -37,7 +37,7 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 			{
 				// Built from the same separator the setter splits on, so the getter's output can
 				// be assigned back to DeviceSetting unchanged.
-				return (string)Concat3(GetPortName(port), f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(320), ((int)((OpenNETCF14.IO.Serial.BasicPortSettings)GetSettings(port)).BaudRate).ToString());
+				return (string)Concat3(GetPortName(port), GPSXml.Split_s, ((int)((OpenNETCF14.IO.Serial.BasicPortSettings)GetSettings(port)).BaudRate).ToString());
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
@@ -45,7 +45,7 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 				// The value must be "name", separator, "baud". With no separator array[1] does not
 				// exist and the indexer throws. A baud part that is not a number makes int.Parse
 				// throw.
-				string[] array = value.Split(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(320).ToCharArray());
+				string[] array = value.Split(GPSXml.Split_s.ToCharArray());
 				SetPortName(port, array[0]);
 				// A new BasicPortSettings replaces the whole settings object, so only the baud
 				// rate is carried over from the string.
@@ -135,7 +135,7 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SerialPortCommunication()
+		public OpenNetCFSerialPort()
 		{
 			// Runs before the port is created, which is the first work the constructor does.
 			InitializeRuntime();
@@ -161,6 +161,7 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 			try
 			{
 				OpenPort(port);
+				port.DataReceived -= OnPortDataReceived;
 				AddDataReceived(port, new OpenNETCF14.IO.Serial.Port.CommEvent(OnPortDataReceived));
 			}
 			catch
@@ -205,24 +206,22 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 		public string ReadExisting()
 		{
 			byte[] input = port.Input;
-			// Formats the bytes as hyphen-separated hex pairs, for example {0x0A, 0x1B} becomes
-			// "0A-1B".
-			return (string)BytesToHex(input, 0);
+			// Decoded as ASCII, like the other links, so text replies can be searched.
+			return (string)DecodeString(GetAsciiEncoding(), input, 0, input.Length);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int Read(byte[] buffer, int offset, int count)
 		{
+			// At most count bytes are taken from the port, so bytes beyond count stay buffered,
+			// and they are copied to buffer at offset. With count 10 and 4 bytes buffered, 4 bytes
+			// are copied and 4 is returned.
+			int inputLen = GetInputLength(port);
+			SetInputLength(port, count);
 			byte[] array = port.Input;
-			// The result is at most count bytes and the actual number copied is returned. With
-			// count 10 and 4 bytes buffered, 4 bytes are copied and 4 is returned.
-			if (array.Length <= count)
-			{
-				CopyArrayPrefix(array, buffer, array.Length);
-				return array.Length;
-			}
-			CopyArray(array, 0, buffer, 0, count);
-			return count;
+			SetInputLength(port, inputLen);
+			CopyArray(array, 0, buffer, offset, array.Length);
+			return array.Length;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -248,15 +247,9 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Write(string value)
 		{
-			value = (string)Concat2(value, NewLine);
-			// Each character is written as its own Output assignment, two bytes at a time.
-			for (int num = 0; num < GetLength(value); num++)
-			{
-				// BitConverter.GetBytes(char) yields two bytes per character in machine byte
-				// order. On a little-endian device 'A' becomes 41 00.
-				byte[] bytes = BitConverter.GetBytes(GetChar(value, num));
-				Write(bytes, 0, bytes.Length);
-			}
+			// The text goes out as ASCII in one Output assignment, one byte per character.
+			byte[] bytes = System.Text.Encoding.ASCII.GetBytes(value);
+			Write(bytes, 0, bytes.Length);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

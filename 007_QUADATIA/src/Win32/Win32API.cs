@@ -64,5 +64,84 @@ namespace QUADATIA.Win32
 
         [DllImport("coredll.dll")]
         public static extern uint GetLastError();
+
+        // Serial port (MySerialPort, 005). Handles are 32-bit as on Windows CE.
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct DCB
+        {
+            public int DCBlength;
+            public int BaudRate;
+            public uint flags;
+            public ushort wReserved;
+            public ushort XonLim;
+            public ushort XoffLim;
+            public byte ByteSize;
+            public byte Parity;
+            public byte StopBits;
+            public byte XonChar;
+            public byte XoffChar;
+            public byte ErrorChar;
+            public byte EofChar;
+            public byte EvtChar;
+            public ushort wReserved1;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct COMSTAT
+        {
+            public uint flags;
+            public int cbInQue;
+            public int cbOutQue;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct COMMTIMEOUTS
+        {
+            public int ReadIntervalTimeout;
+            public int ReadTotalTimeoutMultiplier;
+            public int ReadTotalTimeoutConstant;
+            public int WriteTotalTimeoutMultiplier;
+            public int WriteTotalTimeoutConstant;
+        }
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern uint CreateFile(string lpFileName, uint dwDesiredAccess, int dwShareMode, int lpSecurityAttributes, int dwCreationDisposition, int dwFlagsAndAttributes, int hTemplateFile);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool CloseHandle(uint hObject);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool SetCommMask(uint hFile, int dwEvtMask);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool WaitCommEvent(uint hFile, ref uint lpEvtMask, IntPtr lpOverlapped);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool ClearCommError(uint hFile, ref uint lpErrors, ref COMSTAT lpStat);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool GetCommState(uint hFile, ref DCB lpDCB);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool SetCommState(uint hFile, ref DCB lpDCB);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool GetCommTimeouts(uint hFile, ref COMMTIMEOUTS lpCommTimeouts);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool SetCommTimeouts(uint hFile, ref COMMTIMEOUTS lpCommTimeouts);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool ReadFile(uint hFile, byte[] lpBuffer, int nNumberOfBytesToRead, ref int lpNumberOfBytesRead, IntPtr lpOverlapped);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool WriteFile(uint hFile, byte[] lpBuffer, int nNumberOfBytesToWrite, ref int lpNumberOfBytesWritten, IntPtr lpOverlapped);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool PurgeComm(uint hFile, int dwFlags);
+
+        [DllImport("coredll.dll", SetLastError = true)]
+        public static extern bool SetupComm(uint hFile, uint dwInQueue, int dwOutQueue);
     }
 }

@@ -3,7 +3,7 @@ namespace QUADATIA.Data
     /// <summary>
     /// WGS84地心坐标系坐标
     /// </summary>
-    public struct Position
+    public struct XYZ
     {
         /// <summary>
         /// X坐标分量
@@ -20,7 +20,7 @@ namespace QUADATIA.Data
     }
     /// <summary>
     /// Geodetic latitude, longitude and ellipsoidal height, the counterpart of the Earth-centred
-    /// Position; the angle unit is not fixed by this struct.
+    /// XYZ; the angle unit is not fixed by this struct.
     /// </summary>
     public struct BLH
     {
