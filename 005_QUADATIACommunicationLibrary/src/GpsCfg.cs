@@ -431,9 +431,10 @@ namespace QUADATIA.CommunicationLibrary
                     return new ProtocolSiRF(comm);
                 case OEM_Type.SiRF_IT600:
                     return new ProtocolSiRF_IT600(comm);
+                case OEM_Type.UniCore:
+                    return new ProtocolUniCore(comm);
                 // Ublox and TaiDou have no parser here and also fall through to this branch.
                 case OEM_Type.unknow:
-                case OEM_Type.UniCore:
                 default:
                     {
                         MessageBox.Show(string.Format("{0} {1}", Resources.Exception_UnsupportGpsBoard, (int)ot));
@@ -484,6 +485,10 @@ namespace QUADATIA.CommunicationLibrary
             if (pg is ProtocolSiRF_IT600)
             {
                 return OEM_Type.SiRF_IT600;
+            }
+            if (pg is ProtocolUniCore)
+            {
+                return OEM_Type.UniCore;
             }
 
             return OEM_Type.unknow;

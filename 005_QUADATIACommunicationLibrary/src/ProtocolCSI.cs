@@ -222,7 +222,7 @@ namespace QUADATIA.CommunicationLibrary
                 // Position sentence. Field 1 is hhmmss.sss time of day. The date comes from the
                 // last known Msg.Time, because this sentence carries no date.
                 str = System.Text.Encoding.ASCII.GetString(nmeaGGA, 0, nmeaGGA.Length);
-                strs = str.Split("*".ToCharArray());
+                strs = str.Split(",*".ToCharArray());
                 // The time fields are clamped into a range DateTime accepts. Any clamp clears
                 // bUpdateTime, so the clamped value is stored but not flagged as new.
                 if (strs[1] != "")
@@ -337,9 +337,8 @@ namespace QUADATIA.CommunicationLibrary
                     Msg.Time.Data = new DateTime(yearTmp, monthTmp, dayTmp, hourTmp, minTmp, secTmp, msecTmp);
                     if (nextDay == true)
                     {
-                        // DateTime is immutable, so the result of AddDays here is discarded and
-                        // Msg.Time.Data keeps the original day.
-                        Msg.Time.Data.AddDays(1);
+                        // DateTime is immutable, so the result of AddDays is stored back.
+                        Msg.Time.Data = Msg.Time.Data.AddDays(1);
                     }
                     if (bUpdateTime)
                     {
@@ -436,7 +435,7 @@ namespace QUADATIA.CommunicationLibrary
             if (nmeaGSA != null)
             {
                 str = System.Text.Encoding.ASCII.GetString(nmeaGSA, 0, nmeaGSA.Length);
-                strs = str.Split("*".ToCharArray());
+                strs = str.Split(",*".ToCharArray());
                 try
                 {
                     // Precision sentence. The DOP values are counted from the end, so a varying
@@ -481,7 +480,7 @@ namespace QUADATIA.CommunicationLibrary
                     Msg.Ephemeris.Data.Clear();
                     for (int sentence = 0; sentence < gsvStrs.Length; sentence++)
                     {
-                        string[] fields = gsvStrs[sentence].Split("*".ToCharArray());
+                        string[] fields = gsvStrs[sentence].Split(",*".ToCharArray());
                         // Each satellite takes 4 fields (PRN, elevation, azimuth, SNR) after 4
                         // leading fields. Entries with an empty PRN are skipped.
                         int satCount = (fields.Length - 5) / 4;
@@ -610,7 +609,7 @@ namespace QUADATIA.CommunicationLibrary
             if (nmeaZDA != null)
             {
                 str = System.Text.Encoding.ASCII.GetString(nmeaZDA, 0, nmeaZDA.Length);
-                strs = str.Split("*".ToCharArray());
+                strs = str.Split(",*".ToCharArray());
                 if (strs[1] != "")
                 {
                     string[] timeParts = new string[3];
@@ -720,7 +719,7 @@ namespace QUADATIA.CommunicationLibrary
                     Msg.Time.Data = new DateTime(yearTmp, monthTmp, dayTmp, hourTmp, minTmp, secTmp, msecTmp);
                     if (nextDay == true)
                     {
-                        Msg.Time.Data.AddDays(1);
+                        Msg.Time.Data = Msg.Time.Data.AddDays(1);
                     }
                     if (bUpdateTime)
                     {
@@ -735,7 +734,7 @@ namespace QUADATIA.CommunicationLibrary
                 try
                 {
                     str = System.Text.Encoding.ASCII.GetString(nmeaGST, 0, nmeaGST.Length);
-                    strs = str.Split("*".ToCharArray());
+                    strs = str.Split(",*".ToCharArray());
                     // Error-statistics sentence. Field 1 time also refreshes Msg.Time using the
                     // stored date. Fields 6 to 8 fill the RMS values.
                     if (string.Compare(strs[1], "") != 0)
@@ -848,7 +847,7 @@ namespace QUADATIA.CommunicationLibrary
                             Msg.Time.Data = new DateTime(yearTmp, monthTmp, dayTmp, hourTmp, minTmp, secTmp, msecTmp);
                             if (nextDay == true)
                             {
-                                Msg.Time.Data.AddDays(1);
+                                Msg.Time.Data = Msg.Time.Data.AddDays(1);
                             }
                             if (bUpdateTime)
                             {
@@ -1176,7 +1175,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             System.Text.RegularExpressions.Match tmp;
             WriteLine("");
-            tmp = SendCommand("$PASHQ,RID", "$PASHR,RID,(.*),(.*),(.*)", System.Text.RegularExpressions.RegexOptions.None, 1, 1000);
+            tmp = SendCommand("$PASHQ,RID", @"\$PASHR,RID,(?<SN>[^,]*),(?<VerFirmware>[^,]*),(.*)", System.Text.RegularExpressions.RegexOptions.None, 1, 1000);
             if (!tmp.Success)
             {
                 return false;
@@ -1282,7 +1281,7 @@ namespace QUADATIA.CommunicationLibrary
         public override bool TestConnect()
         {
             WriteLine("");
-            System.Text.RegularExpressions.Match tmp = SendCommand("$PASHQ,RID", "$PASHR,RID,(.*),(.*),(.*)", System.Text.RegularExpressions.RegexOptions.None, 1, 1000);
+            System.Text.RegularExpressions.Match tmp = SendCommand("$PASHQ,RID", @"\$PASHR,RID,(?<SN>[^,]*),(?<VerFirmware>[^,]*),(.*)", System.Text.RegularExpressions.RegexOptions.None, 1, 1000);
             return tmp.Success;
         }
         #endregion

@@ -196,7 +196,7 @@ namespace QUADATIA.CommunicationLibrary
                                 // header is invalid and is discarded.
                                 if (s > 604800d)
                                 {
-                                    buf.RemoveRange(0, 28);
+                                    buf.RemoveRange(start, 28);
                                     continue;
                                 }
 
@@ -210,9 +210,9 @@ namespace QUADATIA.CommunicationLibrary
                                 uint getvalcrv = BitConverter.ToUInt32(data, 所有数据长度);
                                 if (filecrc != getvalcrv)
                                 {
-                                    // On a CRC mismatch the header and body bytes are removed, so
-                                    // this sync pattern is not matched again.
-                                    buf.RemoveRange(start, 所有数据长度);
+                                    // On a CRC mismatch the whole frame, CRC included, is removed,
+                                    // so this sync pattern is not matched again.
+                                    buf.RemoveRange(start, 所有数据长度 + 4);
                                 }
                                 else
                                 {
@@ -235,12 +235,12 @@ namespace QUADATIA.CommunicationLibrary
                                     // the earlier body.
                                     _Protocol[logindex] = new byte[Messagelength];
                                     buf.CopyTo((int)messagelen + start, _Protocol[logindex], 0, Messagelength);
-                                    buf.RemoveRange(start, 所有数据长度);
+                                    buf.RemoveRange(start, 所有数据长度 + 4);
 
-                                    // Offsets the index++ below so the scan restarts at the same
-                                    // position, which now holds the bytes that followed the
-                                    // removed frame.
-                                    index--;
+                                    // Offsets the index++ below so the scan restarts at the frame's
+                                    // start, which now holds the bytes that followed the removed
+                                    // frame.
+                                    index = start - 1;
                                 }
                             }
                         }
@@ -1046,12 +1046,12 @@ namespace QUADATIA.CommunicationLibrary
             WriteLine(string.Format("unlogall thisport"));
             WriteLine(string.Format("datumzone 2"));
 
-            var refNames = new string[5];
-            refNames[0] = "cmr";
-            refNames[1] = "rtcm23";
-            refNames[2] = "rtcm32";
-            refNames[3] = "rtca";
-            refNames[4] = "rtcm32";
+            var refNames = new string[(int)RefType.RTCM32 + 1];
+            refNames[(int)RefType.CMR] = "cmr";
+            refNames[(int)RefType.RTCM23] = "rtcm23";
+            refNames[(int)RefType.RTCM30] = "rtcm32";
+            refNames[(int)RefType.RTCA] = "rtca";
+            refNames[(int)RefType.RTCM32] = "rtcm32";
             WriteLine(string.Format("psrdiffsource {0}", refNames[(int)baseProperty.RefType_Out]));
 
             WriteLine(string.Format("elevationcutoff {0}", baseProperty.ecutoff));
@@ -1506,12 +1506,12 @@ namespace QUADATIA.CommunicationLibrary
                     }
                     else
                     {
-                        NovAtelMsg().OemInfo.Data.FirmWareVersion = m.Groups["FirmWareVersion"].Value;
+                        NovAtelMsg().OemInfo.Data.FirmWareVersion = m.Groups["BootCodeVersion"].Value;
                     }
                 }
                 else
                 {
-                    NovAtelMsg().OemInfo.Data.FirmWareVersion = m.Groups["FirmWareVersion"].Value;
+                    NovAtelMsg().OemInfo.Data.FirmWareVersion = m.Groups["ReceiverFWVersion"].Value;
                 }
                 m = SendCommand("version a", @"FirmwareVersion:(?<FirmwareCompileTimeDate>.*)", RegexOptions.None, 2, 1000);
                 NovAtelMsg().OemInfo.Data.FirmWareCompileDate = m.Groups["FirmwareCompileTimeDate"].Value;
@@ -1594,9 +1594,11 @@ namespace QUADATIA.CommunicationLibrary
                 NovAtelMsg().OemInfo.Data.OutType = (RefType)(j == -1 ? (int)RefType.RTCM23 : j);
 
                 //通过命令来匹配传输频率文本信息
-                var diffBaudRate = m.Groups["DiffBaudRate"].Value;
-
-                NovAtelMsg().OemInfo.Data.DiffBaudRate = ulong.Parse(diffBaudRate);
+                // The interface-mode reply carries no baud rate, so the stored one stays unless a
+                // reply gives it.
+                ulong diffBaudRate;
+                if (ulong.TryParse(m.Groups["DiffBaudRate"].Value, out diffBaudRate))
+                    NovAtelMsg().OemInfo.Data.DiffBaudRate = diffBaudRate;
             }
             catch
             {

@@ -242,7 +242,7 @@ namespace QUADATIA.CommunicationLibrary
 									BlockBuf[index] = new byte[Length - 14];
 									buf.CopyTo(k + 14, BlockBuf[index], 0, Length - 14);
 									buf.RemoveRange(k, Length);
-									i -= 1;
+									i = k - 1;
 								}
 							}
 						}
@@ -497,6 +497,7 @@ namespace QUADATIA.CommunicationLibrary
 			//SNR值
 			if (BlockBuf[0] != null)
 			{
+				Msg.MeasEpochs.Data.Clear();
 				byte N1 = BlockBuf[0][0];
 				Msg.Position.Data.TrackNum[0] = N1;
 				getNew = true;

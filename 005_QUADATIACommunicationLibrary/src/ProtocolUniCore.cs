@@ -187,7 +187,7 @@ namespace QUADATIA.CommunicationLibrary
                                     // the header is discarded.
                                     if (gpstime > 7 * 24 * 60 * 60)
                                     {
-                                        buf.RemoveRange(0, 28);
+                                        buf.RemoveRange(headerStart, 28);
                                         continue;
                                     }
                                     int length = headerLength + messageLength;
@@ -200,7 +200,7 @@ namespace QUADATIA.CommunicationLibrary
                                     if (crc != dataCrc)
                                     {
                                         //discard the wrong message
-                                        buf.RemoveRange(headerStart, length);
+                                        buf.RemoveRange(headerStart, length + 4);
                                     }
                                     else
                                     {
@@ -218,10 +218,11 @@ namespace QUADATIA.CommunicationLibrary
                                         // message is decoded.
                                         _messageData[dataIndex] = new byte[messageLength];
                                         buf.CopyTo(headerLength + headerStart, _messageData[dataIndex], 0, messageLength);
-                                        buf.RemoveRange(headerStart, length);
+                                        buf.RemoveRange(headerStart, length + 4);
                                         // Balances the index++ at the end of the loop after the
-                                        // frame bytes have been removed.
-                                        index--;
+                                        // frame bytes have been removed, so the scan goes on at the
+                                        // frame's start.
+                                        index = headerStart - 1;
                                     }
                                 }
                             }
@@ -526,7 +527,7 @@ namespace QUADATIA.CommunicationLibrary
                 for (int j = 0; j < 5; j++)
                 {
                     // All five ID characters are taken from byte 36.
-                    Msg.BasePos.Data.ID[j] = (char)_messageData[4][36];
+                    Msg.BasePos.Data.ID[j] = (char)_messageData[4][36 + j];
                 }
                 Msg.BasePos.GetNew = true;
             }
