@@ -105,6 +105,58 @@ namespace QUADATIA.Tests
             return Concat(new[] { (byte)'$', (byte)'@' }, BitConverter.GetBytes(crc), rest);
         }
 
+        /// <summary>Big-endian bytes of a value (Trimble GSOF and SiRF are big-endian).</summary>
+        public static byte[] BE(object v)
+        {
+            byte[] b = v is double ? BitConverter.GetBytes((double)v)
+                : v is float ? BitConverter.GetBytes((float)v)
+                : v is ushort ? BitConverter.GetBytes((ushort)v)
+                : v is short ? BitConverter.GetBytes((short)v)
+                : BitConverter.GetBytes((int)v);
+            Array.Reverse(b);
+            return b;
+        }
+
+        /// <summary>Trimble GSOF report (02 status 40 length, transmission/page/pages, records, checksum, 03).</summary>
+        public static byte[] Gsof(params byte[][] records)
+        {
+            byte[] data = Concat(new byte[] { 1, 0, 0 }, Concat(records));
+            byte[] head = { 0x02, 0x00, 0x40, (byte)data.Length };
+            int sum = 0;
+            for (int i = 1; i < head.Length; i++)
+                sum += head[i];
+            foreach (byte b in data)
+                sum += b;
+            return Concat(head, data, new[] { (byte)sum, (byte)0x03 });
+        }
+
+        public static byte[] Record(byte type, params byte[][] fields)
+        {
+            byte[] body = Concat(fields);
+            return Concat(new[] { type, (byte)body.Length }, body);
+        }
+
+        /// <summary>SiRF binary message: A0 A2, length, payload, 15-bit checksum, B0 B3 (big-endian).</summary>
+        public static byte[] Sirf(byte[] payload)
+        {
+            int sum = 0;
+            foreach (byte b in payload)
+                sum += b;
+            sum &= 0x7FFF;
+            return Concat(new byte[] { 0xA0, 0xA2, (byte)(payload.Length >> 8), (byte)payload.Length }, payload,
+                new[] { (byte)(sum >> 8), (byte)sum, (byte)0xB0, (byte)0xB3 });
+        }
+
+        /// <summary>CMC binary message: 01, id, ~id, length, payload, 16-bit sum of all before it.</summary>
+        public static byte[] Cmc(byte id, byte[] payload)
+        {
+            byte[] head = Concat(new[] { (byte)1, id, (byte)(0xFF - id), (byte)payload.Length }, payload);
+            int sum = 0;
+            foreach (byte b in head)
+                sum += b;
+            return Concat(head, BitConverter.GetBytes((ushort)sum));
+        }
+
         /// <summary>The frame with one byte changed, so its check fails.</summary>
         public static byte[] Corrupt(byte[] frame, int at)
         {

@@ -112,5 +112,125 @@ namespace QUADATIA.Tests
             Assert.Equal(200, beacon.MSKRate);
             Assert.Equal(18.0f, beacon.SignalNoiseRatio);
         }
-    }
+    
+        static double Rad(double deg) { return deg * Math.PI / 180; }
+
+        [Fact]
+        public void TrimbleGsofReportsGivePositionDopSigmaAndSatellites()
+        {
+            byte[] sats = Record(34, new byte[] { 2 },
+                new byte[] { 5, 0, 0, 0, 45 }, BE((ushort)120), new byte[] { 180, 160, 0 },
+                new byte[] { 12, 0, 0, 0, 30 }, BE((ushort)200), new byte[] { 176, 0, 0 });
+            byte[] first = Gsof(
+                Record(1, BE(100000000), BE((ushort)2400), new byte[] { 12, 0x03, 0x07, 0 }),
+                Record(2, BE(Rad(22.5)), BE(Rad(114.25)), BE(18.0)),
+                Record(9, BE(1.5f), BE(0.9f), BE(1.2f), BE(0.8f)),
+                Record(12, BE(0.01f), BE(0.012f), BE(0.015f), BE(0f), BE(0.03f), BE(0.02f), BE(0.01f), BE(45f), BE(1f), BE((short)10)),
+                sats);
+            byte[] corrupt = Gsof(Record(9, BE(9.9f), BE(9.9f), BE(9.9f), BE(9.9f)));
+            corrupt = Corrupt(corrupt, corrupt.Length - 2);
+            byte[] second = Gsof(
+                Record(1, BE(100001000), BE((ushort)2400), new byte[] { 11, 0x03, 0x01, 0 }),
+                Record(2, BE(Rad(22.5001)), BE(Rad(114.2501)), BE(18.5)));
+            ProtocolTrimble p = Feed(c => new ProtocolTrimble(c), first, corrupt, second);
+            GpsData m = p.Msg;
+            Assert.Equal(22.5001, Deg(m.Position.Data.Blh84.B), 9);
+            Assert.Equal(18.5, m.Position.Data.Blh84.H, 9);
+            Assert.Equal(GpsPositionType.RTD, m.Position.Data.PositionType);
+            Assert.Equal(GpsTime(2400, 100001), m.Time.Data);
+            Assert.Equal(1.5, m.Pdop.Data, 6);
+            Assert.Equal(0.015, m.Position.Data.XRms, 6);
+            Assert.Equal(40, m.Ephemeris.Data[5].SignalToNoiseL2);
+            Assert.Equal(120, m.Ephemeris.Data[5].Azimuth);
+            Assert.Equal(2, m.Ephemeris.Data.Count);
+
+            // From NMEA: the fix quality is read from its digits (GGA 1 single, GGK 3 RTK fixed).
+            ProtocolTrimble nmea = Feed(c => new ProtocolTrimble(c) { FromNmea = true },
+                Nmea("GPGGA,083015.00,2230.0000,N,11415.0000,E,1,12,0.8,20.5,M,-2.5,M,,"),
+                Nmea("PTNL,GGK,083016.00,121426,2230.0060,N,11415.0120,E,3,11,1.2,EHT18.500,M"));
+            Assert.Equal(GpsPositionType.Fix, nmea.Msg.Position.Data.PositionType);
+        }
+
+        [Fact]
+        public void SirfNavigationAndTrackerMessagesGivePositionVelocityAndSatellites()
+        {
+            Func<int, byte, byte[]> nav = (lat, navType) =>
+            {
+                byte[] payload = new byte[91];
+                payload[0] = 41;
+                payload[4] = navType;
+                Array.Copy(BE((ushort)2026), 0, payload, 11, 2);
+                payload[13] = 12; payload[14] = 14; payload[15] = 8; payload[16] = 30;
+                Array.Copy(BE((ushort)15000), 0, payload, 17, 2);
+                payload[21] = 0x08; payload[22] = 0x10;
+                Array.Copy(BE(lat), 0, payload, 23, 4);
+                Array.Copy(BE(1142500000), 0, payload, 27, 4);
+                Array.Copy(BE(1850), 0, payload, 31, 4);
+                Array.Copy(BE((ushort)150), 0, payload, 40, 2);
+                Array.Copy(BE((ushort)4500), 0, payload, 42, 2);
+                payload[88] = 9; payload[89] = 2;
+                return Sirf(payload);
+            };
+            byte[] tracker = new byte[188];
+            tracker[0] = 4; tracker[7] = 12;
+            tracker[8] = 5; tracker[9] = 80; tracker[10] = 90; tracker[13] = 42;
+            tracker[23] = 12; tracker[24] = 100; tracker[25] = 60; tracker[28] = 38;
+            tracker[38] = 7; tracker[41] = 35;
+            byte[] corrupt = nav(450000000, 4);
+            corrupt[corrupt.Length - 1] = 0xB4;
+            ProtocolSiRF p = Feed(c => new ProtocolSiRF(c), nav(225000000, 4), corrupt, Sirf(tracker), nav(225001000, 0x84));
+            GpsData m = p.Msg;
+            Assert.Equal(22.5001, Deg(m.Position.Data.Blh84.B), 9);
+            Assert.Equal(18.5, m.Position.Data.Blh84.H, 9);
+            Assert.Equal(GpsPositionType.RTD, m.Position.Data.PositionType);
+            Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), m.Time.Data);
+            Assert.Equal(1.5, m.Velocity.Data.dVel, 6);
+            Assert.Equal(2.0, m.Pdop.Data);
+            Assert.Equal(new[] { 5, 12 }, m.Ephemeris.Data.Keys.OrderBy(k => k).ToArray());
+            Assert.Equal(120, m.Ephemeris.Data[5].Azimuth);
+            Assert.Equal(45, m.Ephemeris.Data[5].Elevation);
+        }
+
+        [Fact]
+        public void CmcPositionAndSatelliteMessagesAreDecodedAndConsumed()
+        {
+            Func<double, byte[]> position = b => Cmc(0x14, Body(34, 0, (byte)8, 1, (byte)30, 2, 15.0, 10, (byte)14, 11, (byte)12,
+                12, (ushort)2026, 14, Rad(b), 22, Rad(114.25), 30, 18.5f));
+            byte[] corrupt = Corrupt(position(45.0), 20);
+            byte[] satellites = Cmc(0x21, Body(11, 0, (byte)2, 1, (byte)5, 2, (byte)45, 3, (ushort)120, 5, (byte)45,
+                6, (byte)12, 7, (byte)30, 8, (ushort)200, 10, (byte)44));
+            ProtocolCMC p = Feed(c => new ProtocolCMC(c), position(22.5), corrupt, satellites, position(22.5001));
+            GpsData m = p.Msg;
+            Assert.Equal(22.5001, Deg(m.Position.Data.Blh84.B), 9);
+            Assert.Equal(18.5, m.Position.Data.Blh84.H, 6);
+            Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), m.Time.Data);
+            Assert.Equal(120, m.Ephemeris.Data[5].Azimuth);
+            Assert.Equal(44, m.Ephemeris.Data[12].SignalToNoiseL1);
+        }
+
+        [Fact]
+        public void TrimbleAndSirfCommandsGoOutInTheirFormats()
+        {
+            using (PseudoTerminal pty = new PseudoTerminal())
+            {
+                CommLibGlobal.SerialPortType = SerialPortType.OpenNetCF;
+                ICommunication comm = CommLibGlobal.CreateSerialPortInstance();
+                comm.NewLine = "\r\n";
+                comm.DeviceSetting = pty.SlavePath + ",9600";
+                Assert.True(comm.Open());
+                new ProtocolTrimble(comm).SetEcutoff(15);
+                // DCOL packet 64h (application file): paging header, then the general controls
+                // record (type 1, 8 bytes: mask 15, 1 Hz, PDOP 7, low-latency RTK).
+                byte[] data = { 0, 0, 0, 3, 0, 1, 0, 1, 8, 15, 0, 7, 0, 0, 1, 0, 0 };
+                int sum = 0x64 + data.Length + data.Sum(b => b);
+                Assert.Equal(Concat(new byte[] { 2, 0, 0x64, (byte)data.Length }, data, new[] { (byte)sum, (byte)3 }), pty.Receive(1000));
+
+                new ProtocolSiRF(comm) { FromNmea = true }.LogPdop(LogType.once, 2);
+                string sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));
+                comm.Close();
+                int check = "PASHQ,GSA,W,2,2".Aggregate(0, (x, ch) => x ^ ch);
+                Assert.EndsWith("$PASHQ,GSA,W,2,2*" + check.ToString("x2") + "\r\n", sent);
+            }
+        }
+}
 }

@@ -48,7 +48,7 @@ namespace QUADATIA.CommunicationLibrary
                     // 2. This rejects a stray 0x01 that is not a header.
                     if ((buf[index + 1] + buf[index + 2]) != 0xff)
                     {
-                        buf.RemoveRange(0, 1);
+                        buf.RemoveRange(index, 1);
                         continue;
                     }
                     // The frame is still incomplete, so the buffer is kept untouched until more
@@ -74,7 +74,7 @@ namespace QUADATIA.CommunicationLibrary
                     }
                     if (actualSum != expectedSum)
                     {
-                        buf.RemoveRange(0, 6);
+                        buf.RemoveRange(index, 6);
                         continue;
                     }
                     // Only ids 0x14 (position) and 0x21 (satellites) are kept. Other valid frames
@@ -93,6 +93,9 @@ namespace QUADATIA.CommunicationLibrary
                             buf.CopyTo(index, this.satelliteFrame, 0, length + 6);
                             break;
                     }
+                    // The frame has been taken, so its bytes leave the buffer.
+                    buf.RemoveRange(index, length + 6);
+                    continue;
                 }
                 index++;
             }
@@ -152,7 +155,7 @@ namespace QUADATIA.CommunicationLibrary
                 item.Elevation = this.satelliteFrame[(index * 5) + 6];
                 // The azimuth is a UInt16 starting at record offset 3, so it reads offsets 3 and 4
                 // of the record.
-                item.Azimuth = ReadUInt16(this.satelliteFrame, (index * 5) + 8);
+                item.Azimuth = ReadUInt16(this.satelliteFrame, (index * 5) + 7);
                 item.SignalToNoiseL1 = this.satelliteFrame[(index * 5) + 9];
                 // Dictionary.Add throws ArgumentException if a PRN appears twice in one frame.
                 this.Msg.Ephemeris.Data.Add(item.Prn, item);

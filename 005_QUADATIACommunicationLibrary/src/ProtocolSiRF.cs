@@ -71,6 +71,8 @@ namespace QUADATIA.CommunicationLibrary
                         // A consumed frame is removed, whether or not its id was kept. Shorter or
                         // unknown messages are dropped here.
                         buf.RemoveRange(i, length + 8);
+                        // The loop's ++i then looks at the byte that followed the frame.
+                        --i;
                     }
                     
                 }
@@ -601,8 +603,10 @@ namespace QUADATIA.CommunicationLibrary
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void WriteNmea(string sentence)
         {
-            // The checksum covers every character after the first, as two lowercase hex digits.
-            WriteLine(string.Concat(sentence, "*", GetNmeaChecksum(sentence.Substring(1))));
+            // The sentence goes out with its "$" (callers pass it with or without one); the
+            // checksum covers every character after the "$", as two lowercase hex digits.
+            sentence = sentence.TrimStart('$');
+            WriteLine(string.Concat("$", sentence, "*", GetNmeaChecksum(sentence)));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

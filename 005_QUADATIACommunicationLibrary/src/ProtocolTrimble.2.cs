@@ -187,32 +187,33 @@ namespace QUADATIA.CommunicationLibrary
                     #endregion
                     #region 解状态
                     GpsPositionType posType = GpsPositionType.NONE;
+                    // GGA fix quality: 0 none, 1 autonomous, 2 differential, 3 PPS, 4 RTK fixed,
+                    // 5 RTK float, 6 estimated, 9 SBAS.
                     switch (items[6])
                     {
                         case "":
-                        case "GGA":
-                        case "GGK":
+                        case "0":
                             posType = GpsPositionType.NONE;
                             break;
-                        case "GLL":
+                        case "1":
                             posType = GpsPositionType.SINGLE;
                             break;
-                        case "GSA":
+                        case "2":
                             posType = GpsPositionType.DIFF;
                             break;
-                        case "GSV":
+                        case "4":
                             posType = GpsPositionType.RTK;
                             break;
-                        case "VTG":
+                        case "5":
                             posType = GpsPositionType.FLOAT;
                             break;
-                        case "ZDA":
+                        case "3":
                             posType = GpsPositionType.DIFF;
                             break;
-                        case "ZNV":
+                        case "9":
                             posType = GpsPositionType.WAAS;
                             break;
-                        case "ZPS":
+                        case "6":
                             posType = GpsPositionType.SINGLE;
                             break;
                         default:
@@ -269,34 +270,36 @@ namespace QUADATIA.CommunicationLibrary
                     // and the finally block still clears the buffer.
                     string text = Encoding.ASCII.GetString(ptnlGGK, 0, ptnlGGK.Length);
                     string[] items = text.Split(",".ToCharArray());
+                    // GGK fix quality: 0 none, 1 autonomous, 2/6/8 RTK float (single base, 3D and
+                    // 2D network), 10 OmniSTAR HP/XP, 12 location RTK, 15 xFill, 3/7 RTK fixed,
+                    // 4 DGPS, 5 SBAS, 13 beacon DGPS, 14 RTX (PPP).
                     switch (items[8])
                     {
                         case "":
-                        case "GGA":
-                        case "GGK":
+                        case "0":
                             Msg.Position.Data.PositionType = GpsPositionType.NONE;
                             break;
-                        case "GLL":
+                        case "1":
                             Msg.Position.Data.PositionType = GpsPositionType.SINGLE;
                             break;
-                        case "GSA":
-                        case "ZDA":
-                        case "GNS":
-                        case "ZPS":
-                        case "GRS":
-                        case "GST":
+                        case "2":
+                        case "6":
+                        case "8":
+                        case "10":
+                        case "12":
+                        case "15":
                             Msg.Position.Data.PositionType = GpsPositionType.FLOAT;
                             break;
-                        case "HDT":
-                        case "ZNV":
+                        case "3":
+                        case "7":
                             Msg.Position.Data.PositionType = GpsPositionType.RTK;
                             break;
-                        case "GSV":
-                        case "RMC":
-                        case "ROT":
+                        case "4":
+                        case "5":
+                        case "13":
                             Msg.Position.Data.PositionType = GpsPositionType.DIFF;
                             break;
-                        case "VTG":
+                        case "14":
                             Msg.Position.Data.PositionType = GpsPositionType.PPP;
                             break;
                         default:
@@ -375,7 +378,7 @@ namespace QUADATIA.CommunicationLibrary
                         // The satellites-used count at byte 8 is read only when flags2 bit 0 is
                         // set.
                         Msg.Position.Data.SharedNum = m_bz40h_1[8];
-                        if (flag2Bit4 == 1)
+                        if (flag2Bit4 != 0)
                         {
                             Msg.Position.Data.PositionType = GpsPositionType.WAAS;
                         }
@@ -385,7 +388,7 @@ namespace QUADATIA.CommunicationLibrary
                         // When flags2 bit 0 is clear, flags1 bit 0 alone decides between a single
                         // fix and no fix.
                         Msg.Position.Data.PositionType = flag1Bit0 != 0 ? GpsPositionType.SINGLE : GpsPositionType.NONE;
-                        if (flag1Bit4 == 1 || flag1Bit5 == 1 || flag1Bit6 == 1 || flag1Bit7 == 1)
+                        if (flag1Bit4 != 0 || flag1Bit5 != 0 || flag1Bit6 != 0 || flag1Bit7 != 0)
                         {
                             Msg.Position.Data.PositionType = GpsPositionType.UNKNOWN;
                         }

@@ -329,10 +329,9 @@ namespace QUADATIA.CommunicationLibrary
                 n = new Trimble.Command();
                 n.ID = Trimble.CommandTypes.NMEA_GGA;
                 n.port = 2;
-                // The frequency enum holds milliseconds, so a GGA interval of 5 s gives 5000; the
-                // result is cast without a check, so an interval with no matching member gives an
-                // undefined enum value.
-                n.Frequency = (Trimble.CommandFrequency)(roverProperty.GgaInterval * 1000);
+                // The GGA interval in milliseconds is rounded up to a rate the frequency enum
+                // offers, so 5 s gives MS___5000.
+                n.Frequency = Trimble.ParseCommandFrequency(roverProperty.GgaInterval * 1000);
                 cmdList.Add(n);
             }
 

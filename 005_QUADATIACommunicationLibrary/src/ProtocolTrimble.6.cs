@@ -47,13 +47,11 @@ namespace QUADATIA.CommunicationLibrary
                     }
                 case LogType.interval:
                     {
-                        // The interval is sent as whole milliseconds cast straight into the
-                        // frequency enum, so 0.5 s becomes 500 and fractions below 1 ms are
-                        // truncated. An interval that truncates to 0 produces a frequency value
-                        // with no named meaning in this code.
-                        cmdGSOF.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f));
-                        req_GsofUnits.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f));
-                        req_GsofSensor.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f));
+                        // The interval in milliseconds is rounded up to the next rate the
+                        // frequency enum offers, so 0.5 s becomes MS____500.
+                        cmdGSOF.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f));
+                        req_GsofUnits.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f));
+                        req_GsofSensor.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f));
                         break;
                     }
             }
@@ -101,7 +99,7 @@ namespace QUADATIA.CommunicationLibrary
                     }
                 case LogType.interval:
                     {
-                        cmdGSOF.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f));
+                        cmdGSOF.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f));
                         break;
                     }
             }
@@ -146,7 +144,7 @@ namespace QUADATIA.CommunicationLibrary
                     }
                 case LogType.interval:
                     {
-                        cmdGSOF.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f));
+                        cmdGSOF.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f));
                         break;
                     }
             }
@@ -190,7 +188,7 @@ namespace QUADATIA.CommunicationLibrary
                     }
                 case LogType.interval:
                     {
-                        cmdGSOF.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f));
+                        cmdGSOF.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f));
                         break;
                     }
             }
@@ -234,7 +232,7 @@ namespace QUADATIA.CommunicationLibrary
                     } 
                 case LogType.interval: 
                     { 
-                        cmdGSOF.Frequency = (CommandFrequency)((int)(intervalSecond * 1000f)); 
+                        cmdGSOF.Frequency = Trimble.ParseCommandFrequency((int)(intervalSecond * 1000f)); 
                         break;
                     } 
             } 

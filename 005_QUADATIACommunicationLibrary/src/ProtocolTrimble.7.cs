@@ -30,6 +30,14 @@ namespace QUADATIA.CommunicationLibrary
             return WaitCommSingel(timeout);
         }
 
+        /// <summary>
+        /// 所有来源处理完后按解状态整理定位结果（基准站取其坐标）。
+        /// </summary>
+        protected override void UpdateCoordinates(GpsPoint point)
+        {
+            CheckPointQuality(point);
+        }
+
         private void DiscardReceivedData()
         {
             _comm.DiscardInBuffer();
