@@ -57,9 +57,10 @@ namespace QUADATIA.CommunicationLibrary
                 // A payload longer than 160 bytes means the longer layout, which SendQuadatiaData2
                 // later relies on to pick a 190-byte frame.
                 ThisIsNewGC = dataLength > 160;
-                // A nonzero byte 28 with 170 in byte 29 marks extended credentials: the first 28
-                // chars stay and 30 more are read from offset 166, giving 58 chars in all.
-                if ((UserNameAndPassword[28] != 0) && (UserNameAndPassword[29] == 170))
+                // A zero byte 28 with 170 in byte 29 marks extended credentials (as the writer puts
+                // them): the first 28 chars stay and 30 more are read from offset 166, giving 58
+                // chars in all.
+                if ((UserNameAndPassword[28] == 0) && (UserNameAndPassword[29] == 170))
                 {
                     WirelessData.UserNameAndPassword = new char[58];
                     Array.Copy(UserNameAndPassword, WirelessData.UserNameAndPassword, 30);

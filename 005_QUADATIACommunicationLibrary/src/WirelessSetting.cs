@@ -272,9 +272,9 @@ namespace QUADATIA.CommunicationLibrary {
         public string CityNumberString {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
-                // Each part is padded to at least two digits, so 10 and 123 read back as "10-123".
-                // That is not the 7-char form the setter accepts.
-                return string.Format("{0:00}-{1:00}", CityNumber[0], CityNumber[1]);
+                // The 7-char form the setter accepts: 4 digits, then 3, so 10 and 123 read back as
+                // "0010123".
+                return string.Format("{0:0000}{1:000}", CityNumber[0], CityNumber[1]);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
