@@ -59,6 +59,7 @@ namespace QUADATIA.CommunicationLibrary
             Ublox,
             TaiDou,
             BlueStar,
+            Septentrio,
             Unicoq = UniCore,
         }
 
@@ -433,7 +434,12 @@ namespace QUADATIA.CommunicationLibrary
                     return new ProtocolSiRF_IT600(comm);
                 case OEM_Type.UniCore:
                     return new ProtocolUniCore(comm);
-                // Ublox and TaiDou have no parser here and also fall through to this branch.
+                case OEM_Type.Septentrio:
+                    return new ProtocolSeptentrio(comm);
+                case OEM_Type.Ublox:
+                    return new ProtocolUblox(comm);
+                case OEM_Type.TaiDou:
+                    return new ProtocolTaiDou(comm);
                 case OEM_Type.unknow:
                 default:
                     {
@@ -466,6 +472,10 @@ namespace QUADATIA.CommunicationLibrary
             {
                 return OEM_Type.Csi;
             }
+            if (pg is ProtocolUblox)
+            {
+                return OEM_Type.Ublox;
+            }
             if (pg is ProtocolISuite)
             {
                 return OEM_Type.ISuite;
@@ -489,6 +499,14 @@ namespace QUADATIA.CommunicationLibrary
             if (pg is ProtocolUniCore)
             {
                 return OEM_Type.UniCore;
+            }
+            if (pg is ProtocolSeptentrio)
+            {
+                return OEM_Type.Septentrio;
+            }
+            if (pg is ProtocolTaiDou)
+            {
+                return OEM_Type.TaiDou;
             }
 
             return OEM_Type.unknow;

@@ -170,9 +170,8 @@ namespace QUADATIA.CommunicationLibrary
         {
             CommLibGlobal.isDemo_temp = false;
             this._connectStatus = ConnectStatus.OffLine;
-            // A period of -1 disables repeats. The due time of 0 still allows one more callback to
-            // run.
-            this._tmUpdateView.Change(0, -1);
+            // Both times infinite: no further callback refills what is cleared below.
+            this._tmUpdateView.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             // Clear the demo position flag and the satellite list, so consumers do not keep
             // showing simulated data after the demo ends.
             DataAnalyzer.Msg.Position.Data.log = 0.0;
@@ -339,7 +338,7 @@ namespace QUADATIA.CommunicationLibrary
                 // condition starts above 1.
                 a.SignalToNoiseL1 = 20 + rnd.Next(-2, 2);
                 a.SignalToNoiseL2 = 20 + rnd.Next(-2, 2);
-                if ((a.Prn > 1) && (a.Prn <= 32))
+                if ((a.Prn >= 1) && (a.Prn <= 32))
                 {
                     a.SignalToNoiseL1 += (40 * a.Elevation) / 90;
                     a.SignalToNoiseL2 += (35 * a.Elevation) / 90;
@@ -403,7 +402,8 @@ namespace QUADATIA.CommunicationLibrary
                 this._quadatiaCmd.SetAutoRequestMode(false);
                 // Send the disconnect command and switch off auto-request before the port closes.
                 // Closing a port that is not open counts as success.
-                bool isClosed = base.Close();
+                // Receive.Close gives whether the link is still open.
+                bool isClosed = !base.Close();
                 this._connectStatus = ConnectStatus.OffLine;
                 this._quadatiaCmd.Setting.Reset();
                 return isClosed;
@@ -848,10 +848,10 @@ namespace QUADATIA.CommunicationLibrary
 
         public bool TryParse(string line)
         {
-            // Split on CR and LF separately, so "a\r\nb" gives "a", "", "b". The last two entries
-            // are therefore the type and the OEM code, mirroring ToString. Input with fewer than
-            // two entries throws.
-            string[] strArray = line.Split("\r\n".ToCharArray());
+            // Split on CR and LF with the empty entries between them dropped, so "a\r\nb" gives
+            // "a", "b": the type and the OEM code, mirroring ToString. Input with fewer than two
+            // entries throws.
+            string[] strArray = line.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
             this._gpsTypeName = (GpsCfg.QUADATIA_Type)this.ParseInt(strArray[strArray.Length - 2]);
             base.DataAnalyzer = (ProtocolGps)GpsCfg.GetProtocol((GpsCfg.OEM_Type)this.ParseInt(strArray[strArray.Length - 1]), base.m_comm);

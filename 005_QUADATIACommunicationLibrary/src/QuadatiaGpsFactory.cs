@@ -92,8 +92,13 @@ namespace QUADATIA.CommunicationLibrary
                     break;
                 // Unknown and UniCore boards get a message box and a null result; callers must
                 // check for null.
-                case GpsCfg.OEM_Type.unknow:
                 case GpsCfg.OEM_Type.UniCore:
+                    zpg = new ProtocolUniCore(ic_c);
+                    break;
+                case GpsCfg.OEM_Type.Septentrio:
+                    zpg = new ProtocolSeptentrio(ic_c);
+                    break;
+                case GpsCfg.OEM_Type.unknow:
                 default:
                     System.Windows.Forms.MessageBox.Show(
                                            string.Format(
@@ -104,6 +109,7 @@ namespace QUADATIA.CommunicationLibrary
             // protocols on the same link.
             QuadatiaGps gps = new QuadatiaGps(ic_c, zpg, new ProtocolQuadatiaGps(ic_c), new ProtocolGprs(ic_c), GpsTypeName);
             gps.CommunicationBy = commType;
+            gps._commType = commType;
             return gps;
 
         }
@@ -134,9 +140,8 @@ namespace QUADATIA.CommunicationLibrary
             while (Path.GetPathRoot(filePath) != Path.GetDirectoryName(filePath))
                 filePath = Path.GetDirectoryName(filePath);
             filePath = filePath + @"\";
-            // With a trailing backslash this names a folder, so File.Exists is false and the
-            // dialog is always forced on.
-            if (!File.Exists(filePath))
+            // Without the connection dialog's saved settings at that root the dialog is forced on.
+            if (!File.Exists(filePath + StringTable.Get(120)))
                 isShowHpcConfig = true;
 
             FrmConnectSet cs = new FrmConnectSet(parent, isShowHpcConfig);

@@ -259,7 +259,8 @@ namespace QUADATIA.CommunicationLibrary
                     default:
                         break;
                 }
-                Application.DoEvents();
+                // A step that did not pass is retried after a pause.
+                Thread.Sleep(50);
             }
 
             // Reached only when the loop ends through cancel, which closes the dialog with Cancel.
