@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using QUADATIA.CommunicationLibrary;
 using QUADATIA.CoordLib;
 using QUADATIA.Data;
 
@@ -31,6 +32,7 @@ namespace QUADATIA.App
         private QUADATIADatumPar activeDatum;
         private QUADATIATempPar ellipsoids;
         private string activeDatumName = "";
+        private QuadatiaGps gps;
 
         public MainForm()
         {
@@ -43,6 +45,7 @@ namespace QUADATIA.App
             Menu = mainMenu;
             menuOpenStakePoints.Click += menuOpenStakePoints_Click;
             menuDatum.Click += menuDatum_Click;
+            menuConnect.Click += menuConnect_Click;
             positionLabel.Dock = DockStyle.Bottom;
             positionLabel.Height = 40;
             positionLabel.Text = "Datum: none";
@@ -80,6 +83,19 @@ namespace QUADATIA.App
                     positionLabel.Text = "Datum: " + activeDatumName;
                 }
             }
+        }
+
+        /// <summary>
+        /// The connection dialog builds the receiver; its link is opened and the receiver checked.
+        /// </summary>
+        private void menuConnect_Click(object sender, EventArgs e)
+        {
+            QuadatiaGps newGps = QuadatiaGpsFactory.CreateByForm(this, null);
+            if (newGps == null)
+                return;
+            gps = newGps;
+            if (gps.Open(this, null))
+                gps.TestQUADATIAGps(this, true);
         }
 
         private void menuOpenStakePoints_Click(object sender, EventArgs e)

@@ -8,6 +8,13 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class Dolphin9500_1:HpcType
     {
+        public Dolphin9500_1()
+        {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetImage();
+            HpcDescription = (string)GetDescription();
+        }
+
         internal static void ClearConnectTypes(List<HpcType.ConnectType> connectTypes)
         {
             // Empties the caller's list in place, leaving this model with no connection types.

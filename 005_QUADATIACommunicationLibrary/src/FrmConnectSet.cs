@@ -72,8 +72,12 @@ namespace QUADATIA.CommunicationLibrary
 
             parentForm = pForm;
             // The assembly CodeBase is cut down by the regex and its separators are replaced,
-            // giving the assembly's file path.
-            string path = Regex.Match(Assembly.GetExecutingAssembly().GetName().CodeBase, StringTable.Get(70)).Groups[1].Value.Replace(StringTable.Get(108), StringTable.Get(114));
+            // giving the assembly's folder (the whole match).
+            string path = Regex.Match(Assembly.GetExecutingAssembly().GetName().CodeBase, StringTable.Get(70)).Groups[0].Value.Replace(StringTable.Get(108), StringTable.Get(114));
+            // Where the CodeBase does not match (Mono's file:/// form), the file name alone keeps
+            // the configuration in the working folder.
+            if (path.Length == 0)
+                path = Path.GetFileName(Assembly.GetExecutingAssembly().Location);
             appDirectory = path;
             fileName = path;
             // Walks up to the root of that path, so the configuration file lives at the root of
@@ -130,7 +134,7 @@ namespace QUADATIA.CommunicationLibrary
             {
                 // The +1 skips the extra entry between the two groups. For example, with 5 QUADATIA
                 // names the OEM value 2 is at index 8.
-                cmbGpsType.SelectedIndex = (int)oemType + GpsCfg.QUADATIA_Type_String.Length + 1;
+                cmbGpsType.SelectedIndex = (int)oemType + GpsCfg.Quadatia_Types.Length + 1;
             }
             else
             {
@@ -705,7 +709,7 @@ namespace QUADATIA.CommunicationLibrary
                     oemType = newHpc.OEMType;
                     quadatiaType = newHpc.QUADATIAType;
                 }
-                else if (cmbGpsType.SelectedIndex <= GpsCfg.QUADATIA_Type_String.Length)
+                else if (cmbGpsType.SelectedIndex <= GpsCfg.Quadatia_Types.Length)
                 {
                     quadatiaType = GpsCfg.Quadatia_Types[cmbGpsType.SelectedIndex];
                     isHaveInnerGps = true;

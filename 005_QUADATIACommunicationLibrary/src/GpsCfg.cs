@@ -159,11 +159,11 @@ namespace QUADATIA.CommunicationLibrary
                         {
                             return new String[] {
                                 "Q8", "V9", "V30", "IRTK",
-                                "H32", "Q9H", "HD5800", "HD6000" };
+                                "H32", "Q9H", "Q8H", "HD5800", "HD6000" };
                         }
                         return new String[] {
                             "Q8", "V9", "V30", "IRTK",
-                            "H32", "Q9H", "HD5800", "HD6000" };
+                            "H32", "Q9H", "Q8H", "HD5800", "HD6000" };
 
                     case CommLibMode.Beacon:
                         return new String[] {
@@ -210,8 +210,8 @@ namespace QUADATIA.CommunicationLibrary
         };
 
         /// <summary>
-        /// RTK mode keeps the first nine Full mode models in the same order, matching the eight
-        /// names of the RTK display list plus the lengths that must agree.
+        /// RTK mode keeps the first nine Full mode models in the same order, matching the nine
+        /// names of the RTK display list.
         /// </summary>
         private static QUADATIA_Type[] RtkTypes =
         {

@@ -175,6 +175,12 @@ namespace QUADATIA.CommunicationLibrary
     {
         public DescribedHpcType()
         {
+            // PC机经串口或网络连接接收机；连接设置窗口把网络放在第二项。
+            m_Tyeps.Add(ConnectType.USB);
+            ConnectType network = new ConnectType();
+            network.commType = GpsCfg.CommType.GPRS;
+            network.ports = new List<int>();
+            m_Tyeps.Add(network);
             HpcImage = GetImage() as Bitmap;
             HpcDescription = GetDiscription();
         }

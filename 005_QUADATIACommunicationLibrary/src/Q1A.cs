@@ -8,6 +8,13 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class Q1A : HpcType
     {
+        public Q1A()
+        {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetImage();
+            HpcDescription = (string)GetDescription();
+        }
+
         internal static void ClearConnectTypes(List<HpcType.ConnectType> connectTypes)
         {
             // Empties the passed list in place, so no connection types remain for this model.

@@ -11,6 +11,13 @@ namespace QUADATIA.CommunicationLibrary
 	/// </summary>
 	public class Q1H : HpcType
 	{
+		public Q1H()
+		{
+			ClearConnectTypes(ConnectTypes);
+			HpcImage = (System.Drawing.Bitmap)GetHpcImage();
+			HpcDescription = (string)GetHpcText();
+		}
+
 		/// <summary>
 		/// Empties the caller's list in place; any other argument type makes the cast throw.
 		/// </summary>

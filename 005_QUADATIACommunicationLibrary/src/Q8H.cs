@@ -8,6 +8,13 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class Q8H : HpcType
     {
+        public Q8H()
+        {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetImage();
+            HpcDescription = (string)GetDescription();
+        }
+
         internal static void ClearConnectTypes(List<HpcType.ConnectType> connectTypes)
         {
             // Clears the caller's list in place; afterwards this model offers no connection types.

@@ -7,6 +7,13 @@ namespace QUADATIA.CommunicationLibrary
     /// </summary>
     public class QminiM3T : HpcType
     {
+        public QminiM3T()
+        {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetImage();
+            HpcDescription = (string)GetDescription();
+        }
+
         internal static void ClearConnectTypes(List<HpcType.ConnectType> connectTypes)
         {
             // Clears the caller's list in place, so this model ends up with no connection types.

@@ -3,11 +3,18 @@ using System.Runtime.CompilerServices;
 namespace QUADATIA.CommunicationLibrary
 {
     /// <summary>
-    /// Device-type entry for this controller model. All members are static helpers returning fixed
-    /// resources or flags, so no instance state is kept.
+    /// Device-type entry for this controller model. The constructor takes the picture and text from
+    /// the static helpers, which return fixed resources or flags.
     /// </summary>
     public class QStar8 : HpcType
     {
+        public QStar8()
+        {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetImage();
+            HpcDescription = (string)GetText();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void InitializeRuntime()
         {

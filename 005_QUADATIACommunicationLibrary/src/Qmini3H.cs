@@ -11,6 +11,13 @@ namespace QUADATIA.CommunicationLibrary
 	/// </summary>
 	public class Qmini3H : HpcType
 	{
+		public Qmini3H()
+		{
+			ClearConnectTypes(ConnectTypes);
+			HpcImage = (System.Drawing.Bitmap)GetHpcImage();
+			HpcDescription = (string)GetHpcText();
+		}
+
 		/// <summary>
 		/// The argument must be a List of ConnectType, or the cast throws; the list is emptied in
 		/// place.

@@ -7,6 +7,12 @@ namespace QUADATIA.CommunicationLibrary {
     /// Controller model entry whose members match QminiM3, including its resources.
     /// </summary>
     public class Qmini3P : HpcType {
+        public Qmini3P() {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetDeviceImage();
+            HpcDescription = (string)GetDeviceText();
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void InitializeRuntime() {
             g1ehZDuSwymkg2CkjP.DcEsj98ufARAXcNrWl.PLFJmLtRudK3x();

@@ -8,6 +8,12 @@ namespace QUADATIA.CommunicationLibrary {
     /// handheld.
     /// </summary>
     public class QminiM3 : HpcType {
+        public QminiM3() {
+            ClearConnectTypes(ConnectTypes);
+            HpcImage = (System.Drawing.Bitmap)GetDeviceImage();
+            HpcDescription = (string)GetDeviceText();
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void InitializeRuntime() {
             g1ehZDuSwymkg2CkjP.DcEsj98ufARAXcNrWl.PLFJmLtRudK3x();

@@ -11,6 +11,13 @@ namespace QUADATIA.CommunicationLibrary
 	/// </summary>
 	public class QminiMEOther : HpcType
 	{
+		public QminiMEOther()
+		{
+			ClearConnectTypes(ConnectTypes);
+			HpcImage = (System.Drawing.Bitmap)GetHpcImage();
+			HpcDescription = (string)GetHpcText();
+		}
+
 		/// <summary>
 		/// Throws InvalidCastException unless the argument is a List of ConnectType; a null
 		/// argument fails before Clear.

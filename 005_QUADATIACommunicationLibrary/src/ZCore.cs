@@ -394,14 +394,6 @@ namespace QUADATIA.CommunicationLibrary
             if (b_Register)
                 return;
 
-            // Off Windows CE, ZCore.dll and coredll.dll are not called. b_Register stays false, so
-            // this branch runs again on every read.
-            if (Environment.OSVersion.Platform != PlatformID.WinCE)
-            {
-                hpctype = new General();
-                return;
-            }
-
             // Init is only the starting state. Any later value, including Unknow, skips detection.
             if (m_SQtype == QType.Init)
             {
