@@ -224,10 +224,9 @@ namespace QUADATIA.CommunicationLibrary
             CommTransStatus.RunMode oldmod;
 
             Cursor.Current = Cursors.WaitCursor;
-            // Keeps only the part of the setting before the first colon and forces the rate to
-            // 9600, e.g. "COM5:115200" becomes "COM5:9600". The setting must be a string
-            // containing the port name, or the cast throws.
-            comm.DeviceSetting = ((string)comm.DeviceSetting).Split(":".ToCharArray())[0] + ":9600";
+            // Keeps only the port of the setting and forces the rate to 9600, e.g. "COM5,115200"
+            // becomes "COM5,9600".
+            comm.DeviceSetting = ((string)comm.DeviceSetting).Split(GPSXml.Split_s.ToCharArray())[0] + GPSXml.Split_s + "9600";
             reValu = false;
             int cnt = 0;
             while (cnt < 2)

@@ -95,9 +95,10 @@ namespace QUADATIA.CommunicationLibrary
             ZCore.OpenBT();
             m_address = address;
             m_commDev = comm;
-            // Keeps only the text before the first comma and appends "RFCOMM,". For example,
-            // "COM5:,9600" becomes "COM5:RFCOMM,".
-            m_commDev.DeviceSetting = m_commDev.DeviceSetting.Split(",".ToCharArray())[0] + "RFCOMM,";
+            // Appends "RFCOMM" to the port and keeps the rate. For example, "COM5,9600" becomes
+            // "COM5RFCOMM,9600".
+            string[] setting = m_commDev.DeviceSetting.Split(",".ToCharArray());
+            m_commDev.DeviceSetting = setting[0] + "RFCOMM," + setting[1];
             // The port gets two open-and-command attempts. A failed command closes the port before
             // the next try, but a failed open gives up at once.
             for (num = 0; num < 2; num++)

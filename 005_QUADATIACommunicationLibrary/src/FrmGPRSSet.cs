@@ -40,18 +40,17 @@ namespace QUADATIA.CommunicationLibrary
         /// <param name="deviceString">GPS主机类型</param>
         public FrmGPRSSet(Form pForm, string deviceString)
         {
-            //设置快捷键事件
-            CHotKey HotKey2 = new CHotKey(this, true);
-            //绑定事件
-            HotKey2.HotKeyMap.Add(Keys.Return, new EventHandler(OnReturnClick));
-            HotKey2.HotKeyMap.Add(Keys.Escape, new EventHandler(OnEscapeClick));
-
             IPString = string.Empty;
             PortString = string.Empty;
             UserIDString = string.Empty;
             PassWordString = string.Empty;
             configPath = string.Empty;
             InitializeComponent();
+            //设置快捷键事件（控件建好之后，才能挂到每个子控件上）
+            CHotKey HotKey2 = new CHotKey(this, true);
+            //绑定事件
+            HotKey2.HotKeyMap.Add(Keys.Return, new EventHandler(OnReturnClick));
+            HotKey2.HotKeyMap.Add(Keys.Escape, new EventHandler(OnEscapeClick));
             parentForm = pForm;
             try
             {
@@ -64,7 +63,11 @@ namespace QUADATIA.CommunicationLibrary
             }
             catch { }
 
-            string path = Regex.Match(Assembly.GetExecutingAssembly().GetName().CodeBase, @"^.+(?=(\\))").Groups[1].Value.Replace(Resources.CodeBaseOldText, Resources.CodeBaseNewText);
+            string path = Regex.Match(Assembly.GetExecutingAssembly().GetName().CodeBase, @"^.+(?=(\\))").Groups[0].Value.Replace(Resources.CodeBaseOldText, Resources.CodeBaseNewText);
+            // Where the CodeBase does not match (Mono's file:/// form), the file name alone keeps
+            // the configuration in the working folder.
+            if (path.Length == 0)
+                path = Path.GetFileName(Assembly.GetExecutingAssembly().Location);
             while (Path.GetPathRoot(path) != Path.GetDirectoryName(path))
             {
                 path = Path.GetDirectoryName(path);
@@ -533,7 +536,7 @@ namespace QUADATIA.CommunicationLibrary
                     socket.Receive(buffer5);
                     buffer.AddRange(buffer5);
 
-                    for (int num = 0; buffer.Count - num >= 6; num++)
+                    for (int num = 0; buffer.Count - num >= 7; num++)
                     {
                         if (buffer[num] == '$' && buffer[num + 1] == '$' && buffer[num + 2] == 'N' && buffer[num + 3] == 'R')
                         {
@@ -581,7 +584,7 @@ namespace QUADATIA.CommunicationLibrary
                     socket.Receive(inBuffer);
                     recieveBuffer.AddRange(inBuffer);
 
-                    for (int ii = 0; recieveBuffer.Count - ii >= 6; ii++)
+                    for (int ii = 0; recieveBuffer.Count - ii >= 7; ii++)
                     {
                         if (recieveBuffer[ii] == '$' && recieveBuffer[ii + 1] == '$' && recieveBuffer[ii + 2] == 'N' && recieveBuffer[ii + 3] == 'L')
                         {

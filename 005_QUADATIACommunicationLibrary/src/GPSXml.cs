@@ -12,6 +12,7 @@ namespace QUADATIA.CommunicationLibrary
         public static readonly string CommType_Serial = StringTable.Get(1130);
         public static readonly string CommType_Serial_Q_Inner = StringTable.Get(1136);
         public static readonly string CommType_BlueTooth_Stollmann = GpsCfg.CommType.BlueTooth_Stollmann.ToString();
-        public static readonly string CommType_BlueTooth_IC = GpsCfg.CommType.BlueTooth_IC.ToString();
+        // 蓝牙搜索窗体写最近连接文件时的首行。
+        public static readonly string CommType_BlueTooth_IC = StringTable.Get(1160);
     }
 }

@@ -86,7 +86,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <param name="whichFlag"></param>
         /// <param name="setting"></param>
         /// <param name="dcb"></param>
-        public static void SetDcbFlag(int whichFlag, int setting, Win32API.DCB dcb)
+        public static void SetDcbFlag(int whichFlag, int setting, ref Win32API.DCB dcb)
         {
             uint num;
             setting <<= whichFlag;
@@ -156,18 +156,18 @@ namespace QUADATIA.CommunicationLibrary
             lpdcb.StopBits = 0;
             lpdcb.Parity = 0;
             // Bit 0 is fBinary, which Win32 requires to be set.
-            SetDcbFlag(0, 1, lpdcb);
-            SetDcbFlag(1, 0, lpdcb);
-            SetDcbFlag(2, 0, lpdcb);
-            SetDcbFlag(3, 0, lpdcb);
-            SetDcbFlag(4, 0, lpdcb);
-            SetDcbFlag(6, 0, lpdcb);
-            SetDcbFlag(9, 1, lpdcb);
-            SetDcbFlag(8, 0, lpdcb);
-            SetDcbFlag(10, 0, lpdcb);
-            SetDcbFlag(11, 0, lpdcb);
-            SetDcbFlag(12, 0, lpdcb);
-            SetDcbFlag(14, 0, lpdcb);
+            SetDcbFlag(0, 1, ref lpdcb);
+            SetDcbFlag(1, 0, ref lpdcb);
+            SetDcbFlag(2, 0, ref lpdcb);
+            SetDcbFlag(3, 0, ref lpdcb);
+            SetDcbFlag(4, 0, ref lpdcb);
+            SetDcbFlag(6, 0, ref lpdcb);
+            SetDcbFlag(9, 1, ref lpdcb);
+            SetDcbFlag(8, 0, ref lpdcb);
+            SetDcbFlag(10, 0, ref lpdcb);
+            SetDcbFlag(11, 0, ref lpdcb);
+            SetDcbFlag(12, 0, ref lpdcb);
+            SetDcbFlag(14, 0, ref lpdcb);
             lpdcb.wReserved = 0;
             lpdcb.XonLim = 0;
             lpdcb.XoffLim = 0;

@@ -145,7 +145,7 @@ namespace QUADATIA.CommunicationLibrary
 
       public override string ToString()
       {
-          return string.Format("{0}_{1}", Address, Alias);
+          return string.Format("{0},{1}", Address, Alias);
       }
 
       /// <summary>

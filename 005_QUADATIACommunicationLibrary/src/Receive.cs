@@ -455,16 +455,16 @@ namespace QUADATIA.CommunicationLibrary
                     {
                         CommunicationBy = GpsCfg.CommType.BlueTooth_Stollmann;
                         _btDeviceName = vpStreamReader.ReadLine();
-                        // For Bluetooth types line 2 is the device name and tail stays empty, so
-                        // the setting becomes line 3 followed by a trailing Split_s.
-                        DeviceSetting = vpStreamReader.ReadLine() + GPSXml.Split_s + tail;
+                        // For Bluetooth types line 2 is the device name and the file holds no rate,
+                        // so the link keeps its own.
+                        DeviceSetting = vpStreamReader.ReadLine() + GPSXml.Split_s + Baudrate;
                         return true;
                     }
                     else if (cmd == GPSXml.CommType_BlueTooth_IC)
                     {
                         CommunicationBy = GpsCfg.CommType.BlueTooth_IC;
                         _btDeviceName = vpStreamReader.ReadLine();
-                        DeviceSetting = vpStreamReader.ReadLine() + GPSXml.Split_s + tail;
+                        DeviceSetting = vpStreamReader.ReadLine() + GPSXml.Split_s + Baudrate;
                         return true;
                     }
                     else
@@ -670,7 +670,15 @@ namespace QUADATIA.CommunicationLibrary
                         m_comm.Close();
                         break;
                     case GpsCfg.CommType.BlueTooth_Stollmann:
-                        BTSerial.Close_STM_BT(m_comm, CTS);
+                        // Closed through the family that opened it, as for Q5 below.
+                        if (ConnectLastGPS)
+                        {
+                            BTSerialNoUI.Close_STM_BT(m_comm, CTS);
+                        }
+                        else
+                        {
+                            BTSerial.Close_STM_BT(m_comm, CTS);
+                        }
                         m_comm.Close();
                         break;
                     case GpsCfg.CommType.BlueTooth_Q5:

@@ -95,17 +95,17 @@ namespace QUADATIA.CommunicationLibrary
                 string[] strShow = new string[7];
 
                 strShow[0] = strIP;
-                strShow[1] = Resources.DeviceNamesocket;
+                strShow[1] = GPSXml.Split_s;
                 strShow[2] = strPort;
-                strShow[3] = Resources.DeviceNamesocket;
+                strShow[3] = GPSXml.Split_s;
                 strShow[4] = m_strUserID;
-                strShow[5] = Resources.DeviceNamesocket;
+                strShow[5] = GPSXml.Split_s;
                 strShow[6] = m_strPassWord;
                 return string.Concat(strShow);
             }
             set
             {
-                string[] strShow = value.Split(Resources.DeviceNamesocket.ToCharArray());
+                string[] strShow = value.Split(GPSXml.Split_s.ToCharArray());
                 strIP = strShow[0];
                 strPort = strShow[1];
                 m_strUserID = strShow[2];
@@ -702,7 +702,7 @@ namespace QUADATIA.CommunicationLibrary
                             {
                                 if (list_bytevalue[i + 3] == 'R')
                                 {
-                                    if (list_bytevalue[i + 6] == '0')	//收到成功注册信息
+                                    if (list_bytevalue[i + 6] == 0)	//收到成功注册信息
                                         return true;
                                     else
                                         return false;
@@ -770,7 +770,7 @@ namespace QUADATIA.CommunicationLibrary
                         if (list_bytevalue[i + 1] == '$')
                             if (list_bytevalue[i + 2] == 'N')
                                 if (list_bytevalue[i + 3] == 'L')
-                                    if (list_bytevalue[i + 6] == '0')//收到成功验证信息
+                                    if (list_bytevalue[i + 6] == 0)//收到成功验证信息
                                     {
                                         return true;
                                     }

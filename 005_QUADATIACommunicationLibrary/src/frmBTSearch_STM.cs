@@ -71,7 +71,11 @@ namespace QUADATIA.CommunicationLibrary
 
             {
                 string currentDir = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-                currentDir = Regex.Match(currentDir, CodeBasePattern).Groups[1].Value.Replace(CodeBaseOldText, CodeBaseNewText);
+                currentDir = Regex.Match(currentDir, CodeBasePattern).Groups[0].Value.Replace(CodeBaseOldText, CodeBaseNewText);
+                // Where the CodeBase does not match (Mono's file:/// form), the file name alone
+                // keeps the configuration in the working folder.
+                if (currentDir.Length == 0)
+                    currentDir = Path.GetFileName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
                 // Walks up until the parent of currentDir is the root, leaving the top-level
                 // folder under the root. The config file is placed directly inside it.
@@ -157,15 +161,6 @@ namespace QUADATIA.CommunicationLibrary
         {
             try
             {
-                // The progress form runs its own message loop on a separate thread. It is closed
-                // from other threads through pgb.Invoke by setting Running to false.
-                Thread t = new Thread(new ThreadStart(delegate
-                {
-                    pgb = new frmProgressBar(global::QUADATIA.CommunicationLibrary.Properties.Resources.Txt_BTConnecting);
-                    Application.Run(pgb);
-                }));
-                t.Start();
-
                 if (listBox1.Items.Count == 0)
                 {
                     return;
@@ -175,6 +170,15 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     return;
                 }
+
+                // The progress form runs its own message loop on a separate thread. It is closed
+                // from other threads through pgb.Invoke by setting Running to false.
+                Thread t = new Thread(new ThreadStart(delegate
+                {
+                    pgb = new frmProgressBar(global::QUADATIA.CommunicationLibrary.Properties.Resources.Txt_BTConnecting);
+                    Application.Run(pgb);
+                }));
+                t.Start();
 
                 // Relies on listBox1 items matching _deviceHistory entries one to one and in the
                 // same order. Both are filled and cleared together elsewhere.

@@ -8,9 +8,14 @@
 //    (StringStore.Get(id): "#" and the id in hex). It keeps the settings written to it and reads them back. It reports
 //    no valid registration (end day 2000-01-01) and never acknowledges a registration code;
 //  - answers the GPRS modem's AT commands with OK and, after AT+CIPSTART, relays the link to the
-//    given address (the caster stand-in, Caster.cs).
+//    given address (the caster stand-in, Caster.cs);
+//  - answers the handheld's Bluetooth module commands that come through the same port as the
+//    program parses the replies ("!$%..." → "#!$OK"; S32, SM,1, DA,A000, ST,10 and a device
+//    address → "OK"; ATD1<address> → "999", connected). Anything else unframed (such as the
+//    module's hidden search commands) gets no answer and is dropped after half a second.
 // Usage: QUADATIA.Receiver.exe <latitude> <longitude> <height>   (degrees, metres)
 //        QUADATIA.Receiver.exe --caster <port> <mount> [<mount> ...]
+//        QUADATIA.Receiver.exe --gateway <port> <user> <password> <latitude> <longitude> <height> [<seconds>]
 
 using System;
 using System.Collections.Generic;
@@ -30,6 +35,11 @@ namespace QUADATIA.Receiver
             if (args.Length > 0 && args[0] == "--caster")
             {
                 Caster.Run(int.Parse(args[1]), args);
+                return;
+            }
+            if (args.Length > 0 && args[0] == "--gateway")
+            {
+                Gateway.Run(args);
                 return;
             }
             double lat = double.Parse(args[0], CultureInfo.InvariantCulture);
@@ -87,14 +97,18 @@ namespace QUADATIA.Receiver
             stream.Start();
             List<byte> input = new List<byte>();
             byte[] buffer = new byte[4096];
+            DateTime last = DateTime.UtcNow;
             while (true)
             {
                 int n = (int)read(_master, buffer, (IntPtr)buffer.Length);
                 if (n <= 0)
                 {
+                    if (input.Count > 0 && (DateTime.UtcNow - last).TotalMilliseconds > 500)
+                        input.Clear();     // an unanswered command, or a frame that never completed
                     Thread.Sleep(20);      // nothing sent, or no program has the port open
                     continue;
                 }
+                last = DateTime.UtcNow;
                 for (int i = 0; i < n; i++)
                     input.Add(buffer[i]);
                 Handle(input);
@@ -140,6 +154,8 @@ namespace QUADATIA.Receiver
                         Answer(head, id, data);
                     continue;
                 }
+                if (Module(input))
+                    continue;
                 int end = input.IndexOf((byte)'\n');
                 if (end < 0)
                     return;
@@ -309,8 +325,39 @@ namespace QUADATIA.Receiver
             return reply;
         }
 
+        private static readonly string[] ModuleCommands = { "!$%XD0", "!$%XD3", "!$%BD000", "!$%BR", "S32", "SM,1", "DA,A000", "ST,10" };
+
+        /// <summary>
+        /// A Bluetooth module command written without a line end, or a device address to connect to.
+        /// </summary>
+        private bool Module(List<byte> input)
+        {
+            string text = Encoding.ASCII.GetString(input.ToArray());
+            foreach (string command in ModuleCommands)
+            {
+                if (text.StartsWith(command))
+                {
+                    input.RemoveRange(0, command.Length);
+                    Send(command.StartsWith("!") ? "#!$OK\r\n" : "OK\r\n");
+                    return true;
+                }
+            }
+            if (Regex.IsMatch(text, "^[0-9A-Fa-f]{12}$"))
+            {
+                input.Clear();
+                Send("OK\r\n");
+                return true;
+            }
+            return false;
+        }
+
         private void Modem(string line)
         {
+            if (line.StartsWith("ATD1"))
+            {
+                Send("999\r\n");
+                return;
+            }
             Match start = Regex.Match(line, "AT\\+CIPSTART=\"\\w+\",\"([^\"]+)\",\"(\\d+)\"");
             if (start.Success)
             {
@@ -360,37 +407,41 @@ namespace QUADATIA.Receiver
             while (true)
             {
                 if (!_shutDown)
-                {
-                    DateTime now = DateTime.UtcNow;
-                    double lat = _lat + (now - _start).TotalSeconds * 0.1 / 6378137.0 * 180 / Math.PI;
-                    string time = now.ToString("HHmmss.ff", CultureInfo.InvariantCulture);
-                    Send(Nmea(string.Format(CultureInfo.InvariantCulture, "GPGGA,{0},{1},{2},4,12,0.8,{3:F3},M,0.0,M,1.0,0001", time, Dm(lat, true), Dm(_lon, false), _height)));
-                    Send(Nmea("GPGSA,A,3,02,05,09,12,15,18,21,25,,,,,1.6,0.8,1.4"));
-                    Send(Nmea("GPGSV,2,1,08,02,62,045,48,05,40,120,45,09,25,200,40,12,70,300,50"));
-                    Send(Nmea("GPGSV,2,2,08,15,15,080,36,18,33,160,43,21,50,240,47,25,20,330,39"));
-                    Send(Nmea("GPZDA," + time + now.ToString(",dd,MM,yyyy", CultureInfo.InvariantCulture) + ",00,00"));
-                    Send(Nmea(string.Format(CultureInfo.InvariantCulture, "GPRMC,{0},A,{1},{2},0.19,0.0,{3},,,R", time, Dm(lat, true), Dm(_lon, false), now.ToString("ddMMyy"))));
-                    double seconds = (now - new DateTime(1980, 1, 6)).TotalSeconds + 18;
-                    ushort week = (ushort)(seconds / 604800);
-                    uint ms = (uint)((seconds - week * 604800.0) * 1000);
-                    byte[] bestpos = new byte[72];
-                    BitConverter.GetBytes(50).CopyTo(bestpos, 4);                    // NARROW_INT
-                    BitConverter.GetBytes(lat).CopyTo(bestpos, 8);
-                    BitConverter.GetBytes(_lon).CopyTo(bestpos, 16);
-                    BitConverter.GetBytes(_height).CopyTo(bestpos, 24);
-                    BitConverter.GetBytes(0.01f).CopyTo(bestpos, 40);
-                    BitConverter.GetBytes(0.01f).CopyTo(bestpos, 44);
-                    BitConverter.GetBytes(0.02f).CopyTo(bestpos, 48);
-                    Encoding.ASCII.GetBytes("0001").CopyTo(bestpos, 52);
-                    bestpos[64] = 12; bestpos[65] = 12; bestpos[66] = 12;
-                    Send(NovAtel(42, week, ms, bestpos));
-                    byte[] dop = new byte[28];
-                    BitConverter.GetBytes(1.6f).CopyTo(dop, 4);
-                    BitConverter.GetBytes(0.8f).CopyTo(dop, 8);
-                    Send(NovAtel(174, week, ms, dop));
-                }
+                    SendEpoch(Send);
                 Thread.Sleep(1000);
             }
+        }
+
+        /// <summary>One second's output: NMEA and the NovAtel BESTPOS and PSRDOP logs.</summary>
+        public void SendEpoch(Action<byte[]> Send)
+        {
+            DateTime now = DateTime.UtcNow;
+            double lat = _lat + (now - _start).TotalSeconds * 0.1 / 6378137.0 * 180 / Math.PI;
+            string time = now.ToString("HHmmss.ff", CultureInfo.InvariantCulture);
+            Send(Nmea(string.Format(CultureInfo.InvariantCulture, "GPGGA,{0},{1},{2},4,12,0.8,{3:F3},M,0.0,M,1.0,0001", time, Dm(lat, true), Dm(_lon, false), _height)));
+            Send(Nmea("GPGSA,A,3,02,05,09,12,15,18,21,25,,,,,1.6,0.8,1.4"));
+            Send(Nmea("GPGSV,2,1,08,02,62,045,48,05,40,120,45,09,25,200,40,12,70,300,50"));
+            Send(Nmea("GPGSV,2,2,08,15,15,080,36,18,33,160,43,21,50,240,47,25,20,330,39"));
+            Send(Nmea("GPZDA," + time + now.ToString(",dd,MM,yyyy", CultureInfo.InvariantCulture) + ",00,00"));
+            Send(Nmea(string.Format(CultureInfo.InvariantCulture, "GPRMC,{0},A,{1},{2},0.19,0.0,{3},,,R", time, Dm(lat, true), Dm(_lon, false), now.ToString("ddMMyy"))));
+            double seconds = (now - new DateTime(1980, 1, 6)).TotalSeconds + 18;
+            ushort week = (ushort)(seconds / 604800);
+            uint ms = (uint)((seconds - week * 604800.0) * 1000);
+            byte[] bestpos = new byte[72];
+            BitConverter.GetBytes(50).CopyTo(bestpos, 4);                    // NARROW_INT
+            BitConverter.GetBytes(lat).CopyTo(bestpos, 8);
+            BitConverter.GetBytes(_lon).CopyTo(bestpos, 16);
+            BitConverter.GetBytes(_height).CopyTo(bestpos, 24);
+            BitConverter.GetBytes(0.01f).CopyTo(bestpos, 40);
+            BitConverter.GetBytes(0.01f).CopyTo(bestpos, 44);
+            BitConverter.GetBytes(0.02f).CopyTo(bestpos, 48);
+            Encoding.ASCII.GetBytes("0001").CopyTo(bestpos, 52);
+            bestpos[64] = 12; bestpos[65] = 12; bestpos[66] = 12;
+            Send(NovAtel(42, week, ms, bestpos));
+            byte[] dop = new byte[28];
+            BitConverter.GetBytes(1.6f).CopyTo(dop, 4);
+            BitConverter.GetBytes(0.8f).CopyTo(dop, 8);
+            Send(NovAtel(174, week, ms, dop));
         }
 
         private static string Dm(double degrees, bool isLat)
