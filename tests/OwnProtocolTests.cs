@@ -22,6 +22,18 @@ namespace QUADATIA.Tests
             Address = process.StandardOutput.ReadLine();
         }
 
+        /// <summary>Pauses or resumes the stand-in (a device that stops answering for a while).</summary>
+        public void Pause(bool paused)
+        {
+            Process.Start("kill", (paused ? "-STOP " : "-CONT ") + process.Id).WaitForExit();
+        }
+
+        /// <summary>The stand-in's next line of output (a second port's path).</summary>
+        public string ReadLine()
+        {
+            return process.StandardOutput.ReadLine();
+        }
+
         /// <summary>A receiver object for a V8 (NovAtel board) on the stand-in's port, opened as the program opens it.</summary>
         public QuadatiaGps OpenReceiver()
         {
@@ -35,7 +47,8 @@ namespace QUADATIA.Tests
 
         public void Dispose()
         {
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
             process.WaitForExit(2000);
         }
     }

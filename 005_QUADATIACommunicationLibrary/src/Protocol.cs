@@ -49,8 +49,9 @@ namespace QUADATIA.CommunicationLibrary
 
             _msg = msg;
             // Only the port name and baud rate are taken from the SerialPort, joined as
-            // "name,baud", for example "COM1,9600"; other port settings are not carried over.
-            _comm = new SystemSerialPort();
+            // "name,baud", for example "COM1,9600"; other port settings are not carried over. The
+            // link is of the kind CommLibGlobal.SerialPortType chooses.
+            _comm = CommLibGlobal.CreateSerialPortInstance();
             _comm.DeviceSetting = comm.PortName + "," + comm.BaudRate.ToString();
         }
 

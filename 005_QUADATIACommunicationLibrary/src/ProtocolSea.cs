@@ -8,6 +8,19 @@ namespace QUADATIA.CommunicationLibrary {
         private SeaProtocol  m_SP = null;
         private bool isInitError;
 
+        public ProtocolSea(ICommunication comm)
+            : base(new SeaData(), comm)
+        {
+        }
+
+        /// <summary>
+        /// 水深字段的文本，按十进制数读取；不是数字时为0。
+        /// </summary>
+        private double MyParse(string s)
+        {
+            return Trans.ParseDouble(s.Trim());
+        }
+
         /// <summary>
         /// When no protocol has been set, the first entry of SeaProtocol.Protocols is used.
         /// </summary>

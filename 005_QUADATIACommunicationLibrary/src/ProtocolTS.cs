@@ -805,7 +805,11 @@ namespace QUADATIA.CommunicationLibrary
             else if (IsRunInTS)
             {
                 M_ProtocolTSAngle_OBJ.GetLastAngle();
-                _m_xAngle = M_ProtocolTSAngle_OBJ.Msg;
+                // The corrections go into a copy of the reading: a tick that brings no new reading
+                // corrects the raw angles again, not the already corrected ones.
+                _m_xAngle = new TSAngleData();
+                _m_xAngle.ObsType = M_ProtocolTSAngle_OBJ.Msg.ObsType;
+                _m_xAngle.AngleValue = M_ProtocolTSAngle_OBJ.Msg.AngleValue;
                 cur_Angle = _m_xAngle.AngleValue;
                 GetTiltCompensation();
                 AngleAdjust();

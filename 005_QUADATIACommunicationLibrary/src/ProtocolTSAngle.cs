@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using System.IO.Ports;
 
 namespace QUADATIA.CommunicationLibrary
 {
@@ -27,6 +28,12 @@ namespace QUADATIA.CommunicationLibrary
         private bool m_IsRec = false;
 
         #endregion
+
+        public ProtocolTSAngle(TSAngleData msg, SerialPort comm)
+            : base(msg, comm)
+        {
+        }
+
         #region 方法
         /// <summary>
         /// 测角

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using System.IO.Ports;
 
 namespace QUADATIA.CommunicationLibrary
 {
@@ -19,6 +20,11 @@ namespace QUADATIA.CommunicationLibrary
         /// </summary>
         private Boolean blasorMode = false;
         #endregion
+
+        public ProtocolTSDistance(TSDistData msg, SerialPort comm)
+            : base(msg, comm)
+        {
+        }
 
         #region 方法
 
@@ -194,7 +200,7 @@ namespace QUADATIA.CommunicationLibrary
             Count = matches.Count;
             if (Count >= 1)
             {
-                s = matches[Count - 1].Value;
+                s = matches[Count - 1].Groups[1].Value;
                 // Cleared after a match so the next call cannot report the same reading again.
                 recData = string.Empty;
                 Msg.ObsType = TSObsdataType.Valid;

@@ -11,7 +11,7 @@ namespace QUADATIA
         /// <summary>
         /// 程序所在目录，以目录分隔符结尾。
         /// </summary>
-        public static string CurrentPath = AppDomain.CurrentDomain.BaseDirectory;
+        public static string CurrentPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
         /// <summary>
         /// 在文件末尾追加文本，目录不存在时先创建；写日志失败不影响调用者。

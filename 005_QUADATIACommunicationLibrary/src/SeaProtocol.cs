@@ -242,7 +242,7 @@ namespace QUADATIA.CommunicationLibrary
 
         private static string Extract(string line, string pattern)
         {
-            Regex reg = new Regex("(?<=" + pattern + ")");
+            Regex reg = new Regex(pattern);
             if (reg.IsMatch(line))
                 return reg.Match(line).Value;
             else

@@ -8,6 +8,14 @@ namespace QUADATIA.CommunicationLibrary
         public ICommunication Comm = null;
         public SeaSetting S360Setting;
 
+        public SeaProtocol360(ICommunication comm, string name, byte[] head, byte[] end, byte[] mark,
+            int s1, int l1, int s2, int l2, int errorIndex, char errorChar, double depthParameter)
+            : base(name, head, end, mark, s1, l1, s2, l2, errorIndex, errorChar, depthParameter)
+        {
+            Comm = comm;
+            S360Setting = new SeaSetting();
+        }
+
         /// <summary>
         /// 发送封装的命令
         /// </summary>

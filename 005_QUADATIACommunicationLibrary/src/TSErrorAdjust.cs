@@ -124,10 +124,8 @@ namespace QUADATIA.CommunicationLibrary
         public static double VToU(double v)
         {
             if (v > 4.71238898038469)
-                return -v + 6.283185307179586;
-            if (v < 1.5707963267948966)
-                return -v;
-            return v - 3.141592653589793;
+                return v - 4.71238898038469;
+            return 1.5707963267948966 - v;
         }
 
         public static double VToZ(double v)

@@ -92,9 +92,8 @@ namespace QUADATIA.CommunicationLibrary
             PackageType.Add("PAC#7012;");
             this.ack = new byte[1];
             this.ack[0] = (byte)0x06;
-            // The NAK array is never assigned a value here, so it holds the default single byte of
-            // zero.
             this.nak = new byte[1];
+            this.nak[0] = (byte)0x15;
             SetSerialPort();
             //串口绑定接收回调函数
             m_SerialPort.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);

@@ -2,6 +2,16 @@ using BrabeRo.Data;
 
 namespace QUADATIA.CommunicationLibrary
 {
+    /// <summary>
+    /// 观测数据状态：无效、有效、演示。
+    /// </summary>
+    public enum TSObsdataType
+    {
+        Invalid,
+        Valid,
+        Demo
+    }
+
     public abstract class TSbaseData : IDataType
     {
         /// <summary>

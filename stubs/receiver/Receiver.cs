@@ -16,6 +16,8 @@
 // Usage: QUADATIA.Receiver.exe <latitude> <longitude> <height>   (degrees, metres)
 //        QUADATIA.Receiver.exe --caster <port> <mount> [<mount> ...]
 //        QUADATIA.Receiver.exe --gateway <port> <user> <password> <latitude> <longitude> <height> [<seconds>]
+//        QUADATIA.Receiver.exe --total-station <horizontal DDDMMSS> <vertical DDDMMSS> <distance>
+//        QUADATIA.Receiver.exe --sounder <high-frequency depth> <low-frequency depth>
 
 using System;
 using System.Collections.Generic;
@@ -40,6 +42,16 @@ namespace QUADATIA.Receiver
             if (args.Length > 0 && args[0] == "--gateway")
             {
                 Gateway.Run(args);
+                return;
+            }
+            if (args.Length > 0 && args[0] == "--total-station")
+            {
+                TotalStation.Run(args);
+                return;
+            }
+            if (args.Length > 0 && args[0] == "--sounder")
+            {
+                Sounder.Run(args);
                 return;
             }
             double lat = double.Parse(args[0], CultureInfo.InvariantCulture);
@@ -81,15 +93,8 @@ namespace QUADATIA.Receiver
 
         public void Run()
         {
-            _master = posix_openpt(2 | 0x100 | 0x800);
-            grantpt(_master);
-            unlockpt(_master);
-            string path = Marshal.PtrToStringAnsi(ptsname(_master));
-            byte[] termios = new byte[256];
-            int slave = open(path, 2 | 0x100);
-            tcgetattr(slave, termios);
-            cfmakeraw(termios);
-            tcsetattr(slave, 0, termios);
+            string path;
+            _master = OpenPty(out path);
             Console.WriteLine(path);
             Console.Out.Flush();
             Thread stream = new Thread(Stream);
@@ -113,6 +118,21 @@ namespace QUADATIA.Receiver
                     input.Add(buffer[i]);
                 Handle(input);
             }
+        }
+
+        /// <summary>Opens a raw pseudo-terminal pair (master non-blocking); the program opens the path.</summary>
+        internal static int OpenPty(out string path)
+        {
+            int master = posix_openpt(2 | 0x100 | 0x800);
+            grantpt(master);
+            unlockpt(master);
+            path = Marshal.PtrToStringAnsi(ptsname(master));
+            byte[] termios = new byte[256];
+            int slave = open(path, 2 | 0x100);
+            tcgetattr(slave, termios);
+            cfmakeraw(termios);
+            tcsetattr(slave, 0, termios);
+            return master;
         }
 
         private void Send(byte[] data)
@@ -488,8 +508,8 @@ namespace QUADATIA.Receiver
         [DllImport("libc")] private static extern IntPtr ptsname(int fd);
         [DllImport("libc")] private static extern int open(string path, int flags);
         [DllImport("libc")] private static extern int close(int fd);
-        [DllImport("libc")] private static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
-        [DllImport("libc")] private static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
+        [DllImport("libc")] internal static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
+        [DllImport("libc")] internal static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
         [DllImport("libc")] private static extern int tcgetattr(int fd, byte[] termios);
         [DllImport("libc")] private static extern int tcsetattr(int fd, int actions, byte[] termios);
         [DllImport("libc")] private static extern void cfmakeraw(byte[] termios);
