@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using QUADATIA.CommunicationLibrary;
 using QUADATIA.CoordLib;
 using QUADATIA.Data;
+using QUADATIA.UI.Controls;
 
 namespace QUADATIA.App
 {
@@ -24,6 +25,9 @@ namespace QUADATIA.App
         private readonly MenuItem menuOpenStakePoints = new MenuItem("Open...");
         private readonly StakePointCollection stakePoints = new StakePointCollection();
         private readonly Label positionLabel = new Label();
+        private readonly ctlSatInViewIndicator satellites = new ctlSatInViewIndicator();
+        private readonly ctlSolutionTypeIndicator solution = new ctlSolutionTypeIndicator();
+        private readonly QUADATIAMapCE map = new QUADATIAMapCE();
         private readonly string geoPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GeoPath");
 
         /// <summary>
@@ -33,6 +37,17 @@ namespace QUADATIA.App
         private QUADATIATempPar ellipsoids;
         private string activeDatumName = "";
         private QuadatiaGps gps;
+
+        /// <summary>
+        /// The last position on the grid of the active datum (north, east), for the map cursor.
+        /// </summary>
+        private bool hasGridPosition;
+        private double gridNorth, gridEast;
+
+        /// <summary>
+        /// Where Receiver > Demo starts (radians, metres).
+        /// </summary>
+        private const double DemoB = 30 * Math.PI / 180, DemoL = 114 * Math.PI / 180, DemoH = 50;
 
         public MainForm()
         {
@@ -46,10 +61,105 @@ namespace QUADATIA.App
             menuOpenStakePoints.Click += menuOpenStakePoints_Click;
             menuDatum.Click += menuDatum_Click;
             menuConnect.Click += menuConnect_Click;
+            menuDemo.Click += menuDemo_Click;
+            menuDisconnect.Click += menuDisconnect_Click;
             positionLabel.Dock = DockStyle.Bottom;
             positionLabel.Height = 40;
             positionLabel.Text = "Datum: none";
-            Controls.Add(positionLabel);
+            satellites.Location = new Point(4, 4);
+            satellites.Size = new Size(90, 26);
+            solution.Location = new Point(100, 4);
+            solution.Size = new Size(110, 26);
+            map.Location = new Point(0, 34);
+            map.Size = new Size(ClientSize.Width, ClientSize.Height - 34 - positionLabel.Height);
+            map.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            map.DrawBackground += stakePoints.Draw;
+            map.DrawCurrentCursor += map_DrawCurrentCursor;
+            Controls.AddRange(new Control[] { satellites, solution, map, positionLabel });
+        }
+
+        /// <summary>
+        /// Demo mode of the receiver object (a V8 when none was connected): a moving fixed
+        /// position, satellites and DOP, shown as a receiver's data is.
+        /// </summary>
+        private void menuDemo_Click(object sender, EventArgs e)
+        {
+            if (gps == null)
+                gps = QuadatiaGpsFactory.FromGpsType(GpsCfg.QUADATIA_Type.V8, GpsCfg.CommType.Serial);
+            Listen();
+            gps.RunDemo(null, DemoB, DemoL, DemoH);
+        }
+
+        private void menuDisconnect_Click(object sender, EventArgs e)
+        {
+            if (gps == null)
+                return;
+            if (gps.IsDemo)
+                gps.StopDemo();
+            gps.Close();
+        }
+
+        /// <summary>
+        /// Direct mode: the data arrive on the link's thread through OnData (no window message).
+        /// </summary>
+        private void Listen()
+        {
+            gps.IsMessageMode = false;
+            gps.OnData -= gps_OnData;
+            gps.OnData += gps_OnData;
+        }
+
+        private void gps_OnData(GpsData m, byte[] raw)
+        {
+            if (!m.Position.GetNew)
+                return;
+            GpsPoint point = (GpsPoint)m.Position.Data.Clone();
+            int inView = m.Ephemeris.Data.Count;
+            double pdop = m.Pdop.Data;
+            try
+            {
+                BeginInvoke(new MethodInvoker(() => ShowPosition(point, inView, pdop)));
+            }
+            catch (InvalidOperationException)
+            {
+                // The window is closing.
+            }
+        }
+
+        /// <summary>
+        /// The indicators, the B/L/H and grid label and the map cursor for one position.
+        /// </summary>
+        private void ShowPosition(GpsPoint point, int inView, double pdop)
+        {
+            satellites.SatInCommon = point.SharedNum;
+            satellites.SatInView = inView;
+            satellites.PDOP = pdop;
+            solution.SolutionTypeLevel = (int)point.PositionType;
+            satellites.Invalidate();
+            solution.Invalidate();
+            string text = string.Format("B {0:F8}°  L {1:F8}°  H {2:F3} m", point.Blh84.B * 180 / Math.PI,
+                point.Blh84.L * 180 / Math.PI, point.Blh84.H);
+            if (activeDatum != null)
+            {
+                double x = 0, y = 0, h = 0;
+                Coord.BLHtoxyh(activeDatum, ellipsoids, point.Blh84.B, point.Blh84.L, point.Blh84.H, ref x, ref y, ref h);
+                text += string.Format("\nx {0:F3}  y {1:F3}  h {2:F3} ({3})", x, y, h, activeDatumName);
+                gridNorth = x;
+                gridEast = y;
+                hasGridPosition = true;
+                // The view follows the position when it leaves the map.
+                if (gridEast < map.DScreenSurveyLeft || gridEast > map.DScreenSurveyRight
+                    || gridNorth > map.DScreenSurveyTop || gridNorth < map.DScreenSurveyBottom)
+                    map.AutoFit(gridEast + 50, gridEast - 50, gridNorth + 50, gridNorth - 50);
+                map.Invalidate();
+            }
+            positionLabel.Text = text;
+        }
+
+        private void map_DrawCurrentCursor(Graphics g, ScreenPointConvertor convertor)
+        {
+            if (hasGridPosition)
+                QUADATIAMapCE.DefaultDrawCurrentCursor(gridEast, gridNorth, 0, Color.Red, g, convertor, CursorStyles.Arrow, map);
         }
 
         /// <summary>
@@ -94,6 +204,7 @@ namespace QUADATIA.App
             if (newGps == null)
                 return;
             gps = newGps;
+            Listen();
             if (gps.Open(this, null))
                 gps.TestQUADATIAGps(this, true);
         }
@@ -108,8 +219,28 @@ namespace QUADATIA.App
                 stakePoints.FileName = dialog.FileName;
                 if (!stakePoints.LoadFile())
                     MessageBox.Show(this, "Not a stake-point file: " + dialog.FileName, Text);
+                FitStakePoints();
                 Invalidate(true);
             }
+        }
+
+        /// <summary>
+        /// The map shows all stake points (east to the right, north up), with a margin.
+        /// </summary>
+        private void FitStakePoints()
+        {
+            double minN = double.MaxValue, maxN = double.MinValue, minE = double.MaxValue, maxE = double.MinValue;
+            foreach (BrabeRo.Data.TSStakePoint point in stakePoints)
+            {
+                minN = Math.Min(minN, point.Xyh.x);
+                maxN = Math.Max(maxN, point.Xyh.x);
+                minE = Math.Min(minE, point.Xyh.y);
+                maxE = Math.Max(maxE, point.Xyh.y);
+            }
+            if (minN > maxN)
+                map.InvalidBackground();
+            else
+                map.AutoFit(maxE + 10, minE - 10, maxN + 10, minN - 10);
         }
     }
 }

@@ -28,6 +28,18 @@ namespace WM1J7HNk2gf1h1P8F2
     }
 }
 
+namespace QYCtskYYTMUnv6kFkx
+{
+    /// <summary>Decryptor called by the UI controls' resources (006).</summary>
+    public static class zknZTFfbrmMUcYYSbg
+    {
+        public static string T7G3EJEXGC(int id)
+        {
+            return "#" + id;
+        }
+    }
+}
+
 namespace f8bf2iLxBppysLEKFN
 {
     /// <summary>Decryptor called by the communication library (005).</summary>

@@ -22,6 +22,28 @@ namespace g1ehZDuSwymkg2CkjP
     }
 }
 
+namespace QfiN5FT7E4NUcVPTDV
+{
+    /// <summary>Runtime start-up called by the UI controls and geometry classes (006).</summary>
+    public static class OYUtqNw3mq803Jskbx
+    {
+        public static void m7YRIpdYPgJeX()
+        {
+        }
+    }
+}
+
+namespace QUADATIA.UI.Optimizations
+{
+    /// <summary>The same kind of start-up hook, called by GroupBox (006).</summary>
+    public static class Optimizator
+    {
+        public static void init()
+        {
+        }
+    }
+}
+
 namespace RuntimeSupport
 {
     /// <summary>The same start-up under another name, called by handheld model files (005).</summary>

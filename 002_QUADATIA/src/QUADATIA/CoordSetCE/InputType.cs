@@ -14,5 +14,9 @@ namespace QUADATIA.CoordSetCE
         Longitude = 3,
         Numeric = 4,
         Int = 5,
+        /// <summary>
+        /// 注册码，由RegeditCodeInput处理。
+        /// </summary>
+        RegistCode = 6,
     }
 }

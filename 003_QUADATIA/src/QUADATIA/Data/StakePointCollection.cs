@@ -173,6 +173,24 @@ namespace QUADATIA.Data
         }
 
         /// <summary>
+        /// 在地图上画出所有点：QUADATIAMapCE.DrawBackground的处理函数（东坐标向右，北坐标向上）。
+        /// </summary>
+        public void Draw(Graphics g, ScreenPointConvertor convertor)
+        {
+            Pen pen = new Pen(Color.Black);
+            SolidBrush brush = new SolidBrush(Color.Black);
+            foreach (StakePoint point in this)
+            {
+                double x = 0, y = 0;
+                convertor.ToClientPoint(point.Xyh.y, point.Xyh.x, ref x, ref y);
+                if (!double.IsNaN(x) && !double.IsNaN(y))
+                    DrawIt(point, g, pen, brush, (int)x, (int)y);
+            }
+            brush.Dispose();
+            pen.Dispose();
+        }
+
+        /// <summary>
         /// 美化使用画图 
         /// </summary>
         /// <param name="point">测定点</param>

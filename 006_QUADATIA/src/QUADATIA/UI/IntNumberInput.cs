@@ -15,11 +15,10 @@ namespace QUADATIA.UI
             get { return _iNumber; }
             set
             {
-                // A value above maxvalue is stored as minvalue, not maxvalue. For example, with a
-                // range of 0 to 10, setting 15 stores 0.
+                // A value outside the range is held at the nearer limit.
                 if (value > maxvalue)
                 {                    
-                    _iNumber = minvalue;
+                    _iNumber = maxvalue;
                 }
                 else if (value < minvalue)
                 {

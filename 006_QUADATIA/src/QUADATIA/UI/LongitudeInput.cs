@@ -198,13 +198,11 @@ namespace QUADATIA.UI
 
                     // The pattern is not anchored, so it only needs to occur somewhere in the
                     // value. The "." matches any character, not just a decimal point.
-                    regtest = new Regex(@"-?\d{1,3}°\d{1,2}′\d{1,2}(.\d+)?″");
+                    regtest = new Regex(@"-?\d{1,3}°\d{1,2}′\d{1,2}(.\d+)?[″-]");
                     strvalue = value.Substring(0, value.Length - 1);
-                    char[] delimiter = new char[1];
-                    delimiter[0] = ':';
-                    // Only ':' is trimmed from the ends, and the split below uses ':' as well.
-                    // Text in the degree-symbol form has no ':', so it gives one field, and
-                    // Double.Parse on that field can throw.
+                    // The text is split at its own degree and minute marks; the last character is
+                    // the sign marker ("″" east, "-" west).
+                    char[] delimiter = new char[] { '°', '′' };
                     strvalue = strvalue.Trim(delimiter);
 
                     if (!regtest.IsMatch(value))
@@ -433,9 +431,9 @@ namespace QUADATIA.UI
             // the current text.
             this.strLongText = this.textbox.Text;
             text = new string[3];
-            // This expects the "d:m:s" colon form. Any other field count resets the stored text to
-            // zero, although the text box itself is left unchanged.
-            text = this.strLongText.Substring(0, this.strLongText.Length - 1).Split(':');
+            // The text is split at its degree and minute marks. Any other field count resets the
+            // stored text to zero, although the text box itself is left unchanged.
+            text = this.strLongText.Substring(0, this.strLongText.Length - 1).Split('°', '′');
             if (text.Length == 3)
             {
                 d = Double.Parse(text[0]);

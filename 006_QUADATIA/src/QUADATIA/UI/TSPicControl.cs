@@ -324,11 +324,11 @@ namespace QUADATIA.UI
                 gra = Graphics.FromImage((Bitmap)pb_disp.Image);
             }
 
-            // This draws green lines to every target, not only the measured ones, and it redraws
-            // them every tick.
+            // Green lines go to the measured targets only, as SurveyDone draws them.
             foreach (var item in EndPts)
             {
-                gra.DrawLine(penG, pt0.X, pt0.Y, item.pt.X, item.pt.Y);
+                if (item.isDrawDone)
+                    gra.DrawLine(penG, pt0.X, pt0.Y, item.pt.X, item.pt.Y);
             }
             gra.Dispose();
 

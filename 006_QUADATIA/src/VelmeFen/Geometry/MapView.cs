@@ -1,17 +1,19 @@
 using System;
 using System.Drawing;
 using System.Runtime.CompilerServices;
+using QUADATIA.UI.Geometry;
+using VelmeFen.Points;
 
-namespace VelmeFen.Geometry
+namespace QUADATIA.UI.ChartHelper
 {
-	internal partial class MapView
+	internal partial class ChartScale
 	{
 		/// <summary>
 		/// Axis-aligned rectangle in world or pixel units. MinX &lt;= MaxX and MinY &lt;= MaxY are
 		/// assumed, but nothing enforces them. CenterX and CenterY are only set by the six-argument
 		/// constructor.
 		/// </summary>
-		public struct Extent
+		public struct ORange
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public double Area()
@@ -32,26 +34,26 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool ExceedsBounds(MapView.Extent other)
+			public bool ExceedsBounds(ChartScale.ORange other)
 			{
 				return this.MinX < other.MinX || this.MaxX > other.MaxX || this.MinY < other.MinY || this.MaxY > other.MaxY;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool IsDisjoint(MapView.Extent other)
+			public bool IsDisjoint(ChartScale.ORange other)
 			{
 				return this.MaxX < other.MinX || this.MinX > other.MaxX || this.MinY > other.MaxY || this.MaxY < other.MinY;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool Contains(MapView.Extent other)
+			public bool Contains(ChartScale.ORange other)
 			{
 				// Edges that touch count as contained, so an extent contains itself.
 				return other.MinY - this.MinY >= 0.0 && this.MaxX - other.MaxX >= 0.0 && other.MinX - this.MinX >= 0.0 && (double)this.MaxY - other.MaxY >= 0.0;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool Overlaps(MapView.Extent other)
+			public bool Overlaps(ChartScale.ORange other)
 			{
 				// This is a size test, not an edge test. It is true when the two areas added
 				// together exceed the area of their bounding box. For example, 2x2 boxes offset by
@@ -63,15 +65,15 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool ContainsPoint(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			public bool ContainsPoint(PointD point)
 			{
-				return point.qN23s58iVw >= this.MinX && point.qN23s58iVw <= this.MaxX && point.tG33mLgq0D >= this.MinY && point.tG33mLgq0D <= this.MaxY;
+				return point.X >= this.MinX && point.X <= this.MaxX && point.Y >= this.MinY && point.Y <= this.MaxY;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool ContainsCoordinate(i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn coordinate)
+			public bool ContainsCoordinate(WorldPoint coordinate)
 			{
-				return coordinate.BSi3NaITp8 >= this.MinX && coordinate.BSi3NaITp8 <= this.MaxX && coordinate.ddN38IfrML >= this.MinY && coordinate.ddN38IfrML <= this.MaxY;
+				return coordinate.X >= this.MinX && coordinate.X <= this.MaxX && coordinate.Y >= this.MinY && coordinate.Y <= this.MaxY;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -81,7 +83,7 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public bool IsSameAs(MapView.Extent other)
+			public bool IsSameAs(ChartScale.ORange other)
 			{
 				// Each edge is compared with a tolerance of 1E-08, so tiny rounding differences
 				// still count as equal.
@@ -97,9 +99,9 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public MapView.Extent Union(MapView.Extent other)
+			public ChartScale.ORange Union(ChartScale.ORange other)
 			{
-				MapView.Extent result = default(MapView.Extent);
+				ChartScale.ORange result = default(ChartScale.ORange);
 				result.MinX = Math.Min(this.MinX, other.MinX);
 				result.MaxY = Math.Max(this.MaxY, other.MaxY);
 				result.MinY = Math.Min(this.MinY, other.MinY);
@@ -108,18 +110,18 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public MapView.Extent ExpandToInclude(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			public ChartScale.ORange ExpandToInclude(PointD point)
 			{
-				MapView.Extent result = default(MapView.Extent);
-				result.MinX = Math.Min(this.MinX, point.qN23s58iVw);
-				result.MinY = Math.Min(this.MinY, point.tG33mLgq0D);
-				result.MaxX = Math.Max(this.MaxX, point.qN23s58iVw);
-				result.MaxY = Math.Max(this.MaxY, point.tG33mLgq0D);
+				ChartScale.ORange result = default(ChartScale.ORange);
+				result.MinX = Math.Min(this.MinX, point.X);
+				result.MinY = Math.Min(this.MinY, point.Y);
+				result.MaxX = Math.Max(this.MaxX, point.X);
+				result.MaxY = Math.Max(this.MaxY, point.Y);
 				return result;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public double DistanceTo(MapView.Extent other)
+			public double DistanceTo(ChartScale.ORange other)
 			{
 				double val;
 				// Each axis gap is negative when the extents overlap on that axis. The smaller of
@@ -146,24 +148,24 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public double DistanceX(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			public double DistanceX(PointD point)
 			{
 				// A point inside the extent measures to MaxX, not to the nearest edge.
-				if (point.qN23s58iVw < this.MinX)
+				if (point.X < this.MinX)
 				{
-					return Math.Abs(this.MinX - point.qN23s58iVw);
+					return Math.Abs(this.MinX - point.X);
 				}
-				return Math.Abs(this.MaxX - point.qN23s58iVw);
+				return Math.Abs(this.MaxX - point.X);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public double DistanceY(jDgBQ5UppsHTplZlZ4.LJ71mJ2eNfeeTi5p6u point)
+			public double DistanceY(PointD point)
 			{
-				if (point.tG33mLgq0D < this.MinY)
+				if (point.Y < this.MinY)
 				{
-					return Math.Abs(this.MinY - point.tG33mLgq0D);
+					return Math.Abs(this.MinY - point.Y);
 				}
-				return Math.Abs(this.MaxY - point.tG33mLgq0D);
+				return Math.Abs(this.MaxY - point.Y);
 			}
 
 			public double MinX;
@@ -179,7 +181,7 @@ namespace VelmeFen.Geometry
 			public float CenterY;
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Extent(double minX, double minY, double maxX, double maxY, float centerX, float centerY)
+			public ORange(double minX, double minY, double maxX, double maxY, float centerX, float centerY)
 			{
 				QfiN5FT7E4NUcVPTDV.OYUtqNw3mq803Jskbx.m7YRIpdYPgJeX();
 				this.MinX = minX;
@@ -191,7 +193,7 @@ namespace VelmeFen.Geometry
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Extent(double minX, double minY, double maxX, double maxY)
+			public ORange(double minX, double minY, double maxX, double maxY)
 			{
 				QfiN5FT7E4NUcVPTDV.OYUtqNw3mq803Jskbx.m7YRIpdYPgJeX();
 				this.MinX = minX;
@@ -203,7 +205,7 @@ namespace VelmeFen.Geometry
 			}
 		}
 
-		public struct ViewParameters
+		public struct Transform
 		{
 			public double OffsetY;
 
@@ -213,19 +215,19 @@ namespace VelmeFen.Geometry
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn ScreenToWorld(MapView.ViewParameters view, int screenX, int screenY)
+		public static WorldPoint ToWorld(ChartScale.Transform view, int screenX, int screenY)
 		{
 			// Screen Y maps to the first coordinate field and is inverted. Screen X maps to the
-			// second field. This must stay the exact inverse of WorldToScreen.
-			return new i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn
+			// second field. This must stay the exact inverse of ToScreen.
+			return new WorldPoint
 			{
-				BSi3NaITp8 = (view.OffsetY - (double)screenY) / view.Scale,
-				ddN38IfrML = ((double)screenX - view.OffsetX) / view.Scale
+				X = (view.OffsetY - (double)screenY) / view.Scale,
+				Y = ((double)screenX - view.OffsetX) / view.Scale
 			};
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static Point WorldToScreen(MapView.ViewParameters view, double x, double y)
+		public static Point ToScreen(ChartScale.Transform view, double x, double y)
 		{
 			// World y goes across the screen and world x goes up it. That is why y pairs with
 			// OffsetX and -x pairs with OffsetY.
@@ -237,13 +239,13 @@ namespace VelmeFen.Geometry
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static MapView.ViewParameters CreateViewParameters(MapView.Extent world, MapView.Extent screen)
+		public static ChartScale.Transform CalculateRange(ChartScale.ORange world, ChartScale.ORange screen)
 		{
-			MapView.ViewParameters view = default(MapView.ViewParameters);
+			ChartScale.Transform view = default(ChartScale.Transform);
 			int width = (int)(screen.MaxX - screen.MinX);
 			int height = (int)(screen.MaxY - screen.MinY);
-			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn center = new i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn((world.MaxX - world.MinX) / 2.0 + world.MinX, (world.MaxY - world.MinY) / 2.0 + world.MinY);
-			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn screenCenter = new i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn((double)width * 1.0 / 2.0, (double)height * 1.0 / 2.0);
+			WorldPoint center = new WorldPoint((world.MaxX - world.MinX) / 2.0 + world.MinX, (world.MaxY - world.MinY) / 2.0 + world.MinY);
+			WorldPoint screenCenter = new WorldPoint((double)width * 1.0 / 2.0, (double)height * 1.0 / 2.0);
 			double screenRatio = (double)width * 1.0 / (double)height;
 			// Each axis has its own degenerate tolerance. If both ranges collapse, Scale falls
 			// back to 1 so later divisions by Scale stay finite.
@@ -270,24 +272,24 @@ namespace VelmeFen.Geometry
 			{
 				view.Scale = (double)height / (world.MaxX - world.MinX);
 			}
-			center.BSi3NaITp8 *= view.Scale;
-			center.ddN38IfrML *= view.Scale;
+			center.X *= view.Scale;
+			center.Y *= view.Scale;
 			// These offsets place the world centre at the screen centre. The height term undoes
 			// the flip of the screen Y axis.
-			view.OffsetX = screenCenter.BSi3NaITp8 - center.ddN38IfrML;
-			view.OffsetY = -(screenCenter.ddN38IfrML - center.BSi3NaITp8) + (double)height;
+			view.OffsetX = screenCenter.X - center.Y;
+			view.OffsetY = -(screenCenter.Y - center.X) + (double)height;
 			return view;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void Pan(ref ViewParameters view, ref Extent extent, int offsetX, int offsetY, Rectangle bounds)
+		public static void Translate(ref Transform view, ref ORange extent, int offsetX, int offsetY, Rectangle bounds)
 		{
-			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn origin = MapView.ScreenToWorld(view, 0, 0);
-			i2CliB8uYKVNA1ot0i.HJCMkGNqOKmRiwpcLn unit = MapView.ScreenToWorld(view, 1, 1);
+			WorldPoint origin = ChartScale.ToWorld(view, 0, 0);
+			WorldPoint unit = ChartScale.ToWorld(view, 1, 1);
 			// World distance covered by one pixel on each axis, taken from the view before it
 			// moves. It works out to -1/Scale and 1/Scale.
-			double num = unit.BSi3NaITp8 - origin.BSi3NaITp8;
-			double num2 = unit.ddN38IfrML - origin.ddN38IfrML;
+			double num = unit.X - origin.X;
+			double num2 = unit.Y - origin.Y;
 			view.OffsetX += (double)offsetX;
 			view.OffsetY += (double)offsetY;
 			// The extent shifts the opposite way to the pixels so it stays in step with the new
@@ -299,7 +301,7 @@ namespace VelmeFen.Geometry
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void Zoom(ref ViewParameters view, ref Extent extent, double factor, Rectangle bounds)
+		public static void ZoomToFactor(ref Transform view, ref ORange extent, double factor, Rectangle bounds)
 		{
 			double num;
 			double num2;
@@ -330,11 +332,11 @@ namespace VelmeFen.Geometry
 			}
 			// The view is rebuilt from the new extent so that offsets and scale match the client
 			// size.
-			view = MapView.CreateViewParameters(extent, new Extent(0.0, 0.0, (double)bounds.Width, (double)bounds.Height));
+			view = ChartScale.CalculateRange(extent, new ORange(0.0, 0.0, (double)bounds.Width, (double)bounds.Height));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public MapView()
+		public ChartScale()
 		{
 			QfiN5FT7E4NUcVPTDV.OYUtqNw3mq803Jskbx.m7YRIpdYPgJeX();
 			WO8FQ7RQPdSyraU1clp(this);

@@ -394,6 +394,7 @@ namespace QUADATIA.UI.Controls
         /// </summary>
         protected override void OnClick(EventArgs e)
         {
+            base.OnClick(e);
         }
 
         protected override void OnPaint(PaintEventArgs pe)

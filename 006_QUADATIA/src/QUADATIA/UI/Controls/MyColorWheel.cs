@@ -228,11 +228,10 @@ namespace QUADATIA.UI.Controls {
 
                   // The hue is truncated, so a click at 359.9 degrees gives 359 and never 360.
                   intH = (int)((dblAngleRadians / (Math.PI * 2)) * 360);
-                  // Saturation is capped at 100. The ratio is applied after dividing by 91, so
-                  // with a ratio of 2 a radius of 45 gives 45 / 91 * 2 * 100, about 98, not the 49
-                  // that SetPoint would map back.
+                  // Saturation is capped at 100: the radius over the scaled wheel radius, as
+                  // SetPoint maps it back.
                   intS =
-                      (int)Math.Min(100d, dblRadius / 91 * m_ScreenRatio * 100d);
+                      (int)Math.Min(100d, dblRadius / (91 * m_ScreenRatio) * 100d);
                   InvalidatePoint(new Point(X, Y));
                   ColorCurrent = HSBColor.ToRGB(HSBColor.FromHSB(intH, intS, 100));
             }

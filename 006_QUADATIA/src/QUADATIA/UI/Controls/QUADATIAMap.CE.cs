@@ -405,6 +405,7 @@ namespace QUADATIA.UI.Controls
 		[System.Diagnostics.DebuggerStepThrough()]
 		protected override void OnClick(EventArgs e)
 		{
+			base.OnClick(e);
 		}
 
 		/// <summary>
@@ -574,12 +575,12 @@ namespace QUADATIA.UI.Controls
 			gdg.DrawLine(pen, WidthStep * 4, (int)(HeightStep * 5.8 - 1), WidthStep * 6, (int)(HeightStep * 5.8 - 1));
 			gdg.DrawLine(pen, WidthStep * 4, (int)(HeightStep * 5.8), WidthStep * 6, (int)(HeightStep * 5.8));
 
-			unit = "n miles";
+			unit = "m";
 			// Scale is pixels per survey unit, so this is the survey length of the two grid cells
 			// spanned by the scale bar.
 			Stepped = WidthStep / Converter.Scale * 2;
 			// Values over 1000 are shown divided by 1000 as km; very small values are multiplied
-			// by 100 but keep the same unit label.
+			// by 100 and shown as cm.
 			if (Stepped > 1000)
 			{
 				Stepped /= 1000d;
@@ -588,7 +589,7 @@ namespace QUADATIA.UI.Controls
 			else if (Stepped < 0.01)
 			{
 				Stepped *= 100d;
-				unit = "n miles";
+				unit = "cm";
 			}
 
 			buffStr = Stepped.ToString("F1") + unit;

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using QUADATIA.UI.InputValiable;
+using InputType = QUADATIA.CoordSetCE.InputType;
 
 namespace QUADATIA.UI.Controls
 {
@@ -14,8 +15,8 @@ namespace QUADATIA.UI.Controls
     {
         #region 变量
         private System.ComponentModel.IContainer components;//组建容器
-        private AngleInput angleInput1;//角度输入数据验证
-        private LatitudeInput latInput1;//纬度输入数据验证
+        private QUADATIA.CoordSetCE.AngleInput angleInput1;//角度输入数据验证
+        private QUADATIA.CoordSetCE.LatitudeInput latInput1;//纬度输入数据验证
         private LongitudeInput longInput1;//经度输入数据验证
         private NumberInput numInput1;//数字输入验证
         private IntNumberInput intInput1;//整数输入验证
@@ -70,8 +71,8 @@ namespace QUADATIA.UI.Controls
         public QUADATIATextBox()
         {
             _CaptionText = string.Empty;
-            angleInput1 = new AngleInput();
-            latInput1 = new LatitudeInput();
+            angleInput1 = new QUADATIA.CoordSetCE.AngleInput();
+            latInput1 = new QUADATIA.CoordSetCE.LatitudeInput();
             longInput1 = new LongitudeInput();
             numInput1 = new NumberInput();
             intInput1 = new IntNumberInput();
@@ -206,9 +207,9 @@ namespace QUADATIA.UI.Controls
                     case InputType.Text:
                         break;
                 }
-                // For Text mode a number is read back only when the text contains a decimal point.
-                // For example "12.5" gives 12.5, while "12" has no point and gives 0.0.
-                string pattern = @"[-+]?\d*\.\d*";
+                // For Text mode a number is read back when the text holds one, with or without a
+                // decimal point: "12.5" gives 12.5 and "12" gives 12.
+                string pattern = @"[-+]?\d*\.?\d+";
                 Match m = Regex.Match(this.Text, pattern);
                 // A match only shows that a decimal-looking piece appears somewhere in the text.
                 // double.Parse then reads the whole text, so surrounding characters such as "a1.2"
@@ -352,11 +353,9 @@ namespace QUADATIA.UI.Controls
                     case InputType.Latitude:
                     case InputType.Longitude:
                     case InputType.Numeric:
-                        // For Angle, Latitude, Longitude and Numeric the reported maximum is
-                        // always double.MaxValue, even though the setter stores a value in the Int
-                        // validator.
-                        return double.MaxValue;
                     case InputType.Int:
+                        // All numeric modes report the Int validator's maximum, where the setter
+                        // stores it, as Min does.
                         return intInput1.maxvalue;
                     case InputType.RegistCode:
                         break;

@@ -310,7 +310,12 @@ namespace QUADATIA.UI.Controls
         /// OnPaintBackground
         /// </summary>
         /// <param name="e"></param>
-        protected override void OnPaintBackground(PaintEventArgs e) => DrawDiagram();
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            DrawDiagram();
+            // The diagram also goes onto the surface being painted, which may be a bitmap.
+            e.Graphics.DrawImage(bitmap, 0, 0);
+        }
 
         /// <summary>
         /// OnPaint

@@ -451,9 +451,9 @@ namespace QUADATIA.UI.Controls
             WorldPoint point;
             if (cType == ChartType.Plane)
             {
-                // A release that shares X or Y with the press counts as a click and shows the
-                // world coordinate; any other release pans by the rest of the movement.
-                if (e.X == mouseDownPoint.X || e.Y == mouseDownPoint.Y)
+                // A release where the press was counts as a click and shows the world coordinate;
+                // any other release pans by the rest of the movement.
+                if (e.X == mouseDownPoint.X && e.Y == mouseDownPoint.Y)
                 {
                     point = ChartScale.ToWorld(transform, e.X, e.Y);
                     MessageBox.Show(point.X.ToString("F3") + "," + point.Y.ToString("F3"));
