@@ -29,7 +29,7 @@ namespace QUADATIA.UI.Controls
         }
         #endregion
          
-        public static double BasicScreenWidth;
+        public static double BasicScreenWidth = 240;
         /// <summary>
         /// At 1.0, column widths are taken unchanged when columns are assigned.
         /// </summary>
@@ -39,7 +39,7 @@ namespace QUADATIA.UI.Controls
 
         private Bitmap bufferBitmap;
 
-        private int headerHeight;
+        private int headerHeight = 15;
 
         /// <summary>
         /// This is used both as the scrollbar thickness and as the size of its end buttons in the
@@ -51,11 +51,11 @@ namespace QUADATIA.UI.Controls
 
         private int rowHeight = 15;
 
-        private List<CustomListViewItem> items;
+        private List<CustomListViewItem> items = new List<CustomListViewItem>();
 
-        private List<subItem> columns;
+        private List<subItem> columns = new List<subItem>();
 
-        private Color gridLineColor;
+        private Color gridLineColor = Color.LightGray;
 
         private bool showGridLines = true;
 
@@ -90,7 +90,7 @@ namespace QUADATIA.UI.Controls
 
         private List<int> columnLefts;
 
-        private List<int> columnRights;
+        private List<int> columnRights = new List<int>();
 
         private int selectedIndex;
 
@@ -104,7 +104,7 @@ namespace QUADATIA.UI.Controls
 
         private bool isDragging;
 
-        private Color headerBackColor;
+        private Color headerBackColor = Color.Gainsboro;
 
         private Color headerForeColor;
 
@@ -148,14 +148,14 @@ namespace QUADATIA.UI.Controls
 
         public event CustomListView.dClickColumnHeader ClickColumnHead
         {
+            // The same event as ClickColumnHeader, which the control raises.
             add
             {
-                // Handlers are combined into a single multicast delegate field.
-                clickColumnHeadHandler = (CustomListView.dClickColumnHeader)Delegate.Combine(clickColumnHeadHandler, value);
+                ClickColumnHeader += value;
             }
             remove
             {
-                clickColumnHeadHandler = (CustomListView.dClickColumnHeader)Delegate.Remove(clickColumnHeadHandler, value);
+                ClickColumnHeader -= value;
             }
         }
 
@@ -163,13 +163,14 @@ namespace QUADATIA.UI.Controls
         
         public event CustomListView.dSelectIndexChanged SelectedIndexChanged
         {
+            // The same event as SelectIndexChanged, which the control raises.
             add
             {
-                selectedIndexChangedHandler = (CustomListView.dSelectIndexChanged)Delegate.Combine(selectedIndexChangedHandler, value);
+                SelectIndexChanged += value;
             }
             remove
             {
-                selectedIndexChangedHandler = (CustomListView.dSelectIndexChanged)Delegate.Remove(selectedIndexChangedHandler, value);
+                SelectIndexChanged -= value;
             }
         }
 
