@@ -135,6 +135,15 @@ namespace QUADATIA.Receiver
             return master;
         }
 
+        /// <summary>Waits for the program's next bytes on a stand-in's port.</summary>
+        internal static int ReadWaiting(int port, byte[] buffer)
+        {
+            int n;
+            while ((n = (int)read(port, buffer, (IntPtr)buffer.Length)) <= 0)
+                Thread.Sleep(10);
+            return n;
+        }
+
         private void Send(byte[] data)
         {
             lock (_writeLock)

@@ -45,12 +45,7 @@ namespace QUADATIA.Receiver
             byte[] buffer = new byte[256];
             while (true)
             {
-                int n = (int)Receiver.read(port, buffer, (IntPtr)buffer.Length);
-                if (n <= 0)
-                {
-                    Thread.Sleep(10);
-                    continue;
-                }
+                int n = Receiver.ReadWaiting(port, buffer);
                 for (int i = 0; i < n; i++)
                     input.Add(buffer[i]);
                 while (input.Count >= 5)

@@ -44,12 +44,7 @@ namespace QUADATIA.Receiver
             byte[] buffer = new byte[256];
             while (true)
             {
-                int n = (int)Receiver.read(port, buffer, (IntPtr)buffer.Length);
-                if (n <= 0)
-                {
-                    Thread.Sleep(10);
-                    continue;
-                }
+                int n = Receiver.ReadWaiting(port, buffer);
                 input.Append(Encoding.ASCII.GetString(buffer, 0, n));
                 while (input.Length > 0)
                 {

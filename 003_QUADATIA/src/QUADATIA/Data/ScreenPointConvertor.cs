@@ -28,10 +28,8 @@ namespace QUADATIA.Data
         /// </summary>
         public void ToClientPoint(double X, double Y, ref double x, ref double y)
         {
-            double clientX = ParentWidth / 2.0 + (X - CenterX) * Scale;
-            double clientY = ParentHeight / 2.0 - (Y - CenterY) * Scale;
-            x = clientX;
-            y = clientY;
+            x = ParentWidth / 2.0 + (X - CenterX) * Scale;
+            y = ParentHeight / 2.0 - (Y - CenterY) * Scale;
         }
 
         public object Clone()
