@@ -172,6 +172,33 @@ namespace QUADATIA.Tests
             Assert.Equal(12.05, Coord.HFixCalus(Coord.HFixEnum.Pane, hpar, 3403200 + 1000, 498400 - 1000), 6);
         }
 
+        [Fact]
+        public void QuadraticHeightFitReturnsTheSurfaceOverTensAndFewKilometres()
+        {
+            foreach (double span in new[] { 90000.0, 3000.0 })
+            {
+                int n = span > 10000 ? 8 : 9;
+                Func<double, double, double> surface = (x, y) =>
+                {
+                    double u = (x - 3400000) / span, v = (y - 500000) / span;
+                    return -4 + 0.3 * u - 0.5 * v + 0.8 * u * u - 0.6 * v * v + 0.4 * u * v;
+                };
+                var pts = new QUADATIACalusH[n];
+                var xs = new double[n];
+                var ys = new double[n];
+                for (int i = 0; i < n; i++)
+                {
+                    xs[i] = 3400000 + span * Math.Cos(i * 2.3) * (0.3 + 0.08 * i);
+                    ys[i] = 500000 + span * Math.Sin(i * 2.3) * (0.9 - 0.07 * i);
+                    pts[i] = new QUADATIACalusH { X = xs[i], Y = ys[i], Z = 50 + i, H = 50 + i - surface(xs[i], ys[i]) };
+                }
+                var par = new ZHDHFixPar();
+                Assert.True(Coord.GetHFixPar(pts, n, Coord.HFixEnum.Curve, ref par));
+                for (int i = 0; i < n; i++)
+                    Assert.Equal(surface(xs[i], ys[i]), Coord.HFixCalus(Coord.HFixEnum.Curve, par, xs[i], ys[i]), 3);
+            }
+        }
+
         static void WriteGrid(string path, double west, double south, double step, int cols, int rows, Func<double, double, double[]> value)
         {
             using (var w = new BinaryWriter(File.Create(path)))

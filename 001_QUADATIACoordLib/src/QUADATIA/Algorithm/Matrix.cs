@@ -45,7 +45,7 @@ namespace QUADATIA.Algorithm
         public int Columns { get { return elements.GetLength(1); } }
 
         /// <summary>
-        /// 精度: singular values below it count as zero in InvertUV (0: a relative tolerance).
+        /// 精度: singular values at or below it count as zero in InvertUV (0: every non-zero one is kept).
         /// </summary>
         public double Eps
         {
@@ -98,7 +98,8 @@ namespace QUADATIA.Algorithm
         }
 
         /// <summary>
-        /// 求广义逆: this = U·S·V', AP = V·S⁺·U'. Returns false when the decomposition fails.
+        /// 求广义逆: this = U·S·V', AP = V·S⁺·U', keeping every singular value above eps (a matrix
+        /// of full rank gets its true inverse). Returns false when the decomposition fails.
         /// </summary>
         public bool InvertUV(Matrix mtxAP, Matrix mtxU, Matrix mtxV, double eps)
         {
@@ -106,11 +107,9 @@ namespace QUADATIA.Algorithm
             {
                 var svd = ToMathNet().Svd(true);
                 Vector<double> s = svd.S;
-                double max = s.Count > 0 ? s.AbsoluteMaximum() : 0;
-                double tol = Math.Max(eps, max * Math.Max(Rows, Columns) * 2.2e-16);
                 Matrix<double> sPlus = Matrix<double>.Build.Dense(Columns, Rows);
                 for (int i = 0; i < s.Count; i++)
-                    if (s[i] > tol)
+                    if (s[i] > eps)
                         sPlus[i, i] = 1.0 / s[i];
                 mtxU.elements = svd.U.ToArray();
                 mtxV.elements = svd.VT.Transpose().ToArray();
