@@ -204,9 +204,10 @@ namespace QUADATIA.App
             if (newGps == null)
                 return;
             gps = newGps;
-            Listen();
-            if (gps.Open(this, null))
-                gps.TestQUADATIAGps(this, true);
+            gps.IsMessageMode = false;
+            // The receiver's data are shown only once its check (registration included) passes.
+            if (gps.Open(this, null) && gps.TestQUADATIAGps(this, true))
+                Listen();
         }
 
         private void menuOpenStakePoints_Click(object sender, EventArgs e)

@@ -12,8 +12,8 @@ namespace QUADATIA.Tests
     /// </summary>
     public class ConnectionDialogTests : IDisposable
     {
-        // Off the handheld the dialog keeps its settings beside the working folder.
-        readonly string configFile = Path.GetFileName(typeof(FrmConnectSet).Assembly.Location) + StringTable.Get(120);
+        // Off the handheld the dialog keeps its settings in the working folder under its own name.
+        readonly string configFile = StringTable.Get(120);
 
         public ConnectionDialogTests()
         {

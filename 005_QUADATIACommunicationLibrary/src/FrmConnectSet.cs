@@ -74,10 +74,11 @@ namespace QUADATIA.CommunicationLibrary
             // The assembly CodeBase is cut down by the regex and its separators are replaced,
             // giving the assembly's folder (the whole match).
             string path = Regex.Match(Assembly.GetExecutingAssembly().GetName().CodeBase, StringTable.Get(70)).Groups[0].Value.Replace(StringTable.Get(108), StringTable.Get(114));
-            // Where the CodeBase does not match (Mono's file:/// form), the file name alone keeps
-            // the configuration in the working folder.
+            // Where the CodeBase does not match (Mono's file:/// form), there is no folder (null,
+            // which the walk below leaves as it is), so the file name alone keeps the
+            // configuration in the working folder.
             if (path.Length == 0)
-                path = Path.GetFileName(Assembly.GetExecutingAssembly().Location);
+                path = null;
             appDirectory = path;
             fileName = path;
             // Walks up to the root of that path, so the configuration file lives at the root of
@@ -87,7 +88,7 @@ namespace QUADATIA.CommunicationLibrary
                 fileName = Path.GetDirectoryName(fileName);
             }
             fileName += StringTable.Get(120);
-            appDirectory = new FileInfo(appDirectory).Directory.FullName;
+            appDirectory = new FileInfo(appDirectory ?? fileName).Directory.FullName;
 
             LoadConfig();
 

@@ -64,10 +64,11 @@ namespace QUADATIA.CommunicationLibrary
             catch { }
 
             string path = Regex.Match(Assembly.GetExecutingAssembly().GetName().CodeBase, @"^.+(?=(\\))").Groups[0].Value.Replace(Resources.CodeBaseOldText, Resources.CodeBaseNewText);
-            // Where the CodeBase does not match (Mono's file:/// form), the file name alone keeps
-            // the configuration in the working folder.
+            // Where the CodeBase does not match (Mono's file:/// form), there is no folder (null,
+            // which the walk below leaves as it is), so the file name alone keeps the
+            // configuration in the working folder.
             if (path.Length == 0)
-                path = Path.GetFileName(Assembly.GetExecutingAssembly().Location);
+                path = null;
             while (Path.GetPathRoot(path) != Path.GetDirectoryName(path))
             {
                 path = Path.GetDirectoryName(path);

@@ -125,10 +125,11 @@ namespace QUADATIA.CommunicationLibrary
 			InitializeComponent();
 			string path = Assembly.GetExecutingAssembly().GetName().CodeBase;
 			path = Regex.Match(path, f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(70)).Groups[0].Value.Replace(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(108), f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(114));
-			// Where the CodeBase does not match (Mono's file:/// form), the file name alone keeps
-			// the configuration in the working folder.
+			// Where the CodeBase does not match (Mono's file:/// form), there is no folder (null,
+			// which the walk below leaves as it is), so the file name alone keeps the
+			// configuration in the working folder.
 			if (path.Length == 0)
-				path = Path.GetFileName(Assembly.GetExecutingAssembly().Location);
+				path = null;
 			// Walks up until the parent equals the root, leaving the top-level folder directly
 			// under the root; the config file is stored there rather than next to the assembly.
 			while (Path.GetPathRoot(path) != Path.GetDirectoryName(path))

@@ -72,10 +72,11 @@ namespace QUADATIA.CommunicationLibrary
             {
                 string currentDir = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
                 currentDir = Regex.Match(currentDir, CodeBasePattern).Groups[0].Value.Replace(CodeBaseOldText, CodeBaseNewText);
-                // Where the CodeBase does not match (Mono's file:/// form), the file name alone
-                // keeps the configuration in the working folder.
+                // Where the CodeBase does not match (Mono's file:/// form), there is no folder
+                // (null, which the walk below leaves as it is), so the file name alone keeps the
+                // configuration in the working folder.
                 if (currentDir.Length == 0)
-                    currentDir = Path.GetFileName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                    currentDir = null;
 
                 // Walks up until the parent of currentDir is the root, leaving the top-level
                 // folder under the root. The config file is placed directly inside it.
