@@ -54,6 +54,8 @@ namespace QUADATIA.Tests
                 NovAtel(42, 2400, 100000000, Bestpos(50, 22.5, 114.25, 20.0)),
                 Corrupt(NovAtel(42, 2400, 100000000, Bestpos(16, 45.0, 10.0, 5.0)), 50),
                 NovAtel(175, 2400, 100001000, Body(44, 0, 1, 4, -2418093.0, 12, 5386201.0, 20, 2426476.0, 32, 1, 36, "ABCDE")),
+                NovAtel(48, 2400, 100001000, Body(92, 0, 1, 4, 1, 8, 2, 12, (ushort)3, 20, 45.0, 28, 120.0, 52, (ushort)17, 60, 30.0, 68, 200.0)),
+                NovAtel(83, 2400, 100001000, Body(136, 0, 3, 4, (ushort)3, 36, 47f, 48, (ushort)3, 80, 40.5f, 92, (ushort)17, 124, 39f)),
                 NovAtel(42, 2400, 100002000, Bestpos(34, 22.5002, 114.2502, 21.0)));
             GpsData m = p.Msg;
             Assert.Equal(22.5002, Deg(m.Position.Data.Blh84.B), 9);
@@ -62,16 +64,23 @@ namespace QUADATIA.Tests
             Assert.True(m.BasePos.Data.valid);
             Assert.Equal(RefType.RTCM23, m.BasePos.Data.BaseType);
             Assert.Equal("ABCDE", new string(m.BasePos.Data.ID));
+            // PRN 3 has an L2 record after its L1 one; PRN 17, the next, has none.
+            Assert.Equal(40, m.Ephemeris.Data[3].SignalToNoiseL2);
+            Assert.Equal(39, m.Ephemeris.Data[17].SignalToNoiseL1);
+            Assert.Equal(0, m.Ephemeris.Data[17].SignalToNoiseL2);
         }
 
         [Fact]
         public void SeptentrioGivesGgaPositionsSbfSignalsAndBase()
         {
-            byte[] meas = Sbf(4096, 100000000, 2400, Body(32, 0, (byte)1, 1, (byte)20, 2, (byte)4,
-                7, (byte)0, 8, (byte)5, 21, (byte)180, 25, (byte)1, 26, (byte)3, 28, (byte)160));
+            // Three satellites: PRN 5 with L2, PRN 12 without, PRN 29 with L2 ending the block.
+            byte[] meas = Sbf(4096, 100000000, 2400, Body(74, 0, (byte)3, 1, (byte)20, 2, (byte)4,
+                7, (byte)0, 8, (byte)5, 21, (byte)180, 25, (byte)1, 26, (byte)3, 28, (byte)160,
+                31, (byte)0, 32, (byte)12, 45, (byte)176, 49, (byte)0,
+                51, (byte)0, 52, (byte)29, 65, (byte)172, 69, (byte)1, 70, (byte)3, 72, (byte)140));
             ProtocolSeptentrio p = Feed(c => new ProtocolSeptentrio(c),
                 Nmea("GPGGA,083015.00,2230.0000,N,11415.0000,E,1,12,0.8,20.5,M,-2.5,M,,"),
-                Nmea("GPGSV,1,1,01,05,45,120,44"),
+                Nmea("GPGSV,1,1,03,05,45,120,44,12,30,200,40,29,60,80,42"),
                 meas,
                 Sbf(4097, 100000000, 2400, Body(32, 0, (ushort)'7', 2, (byte)0, 3, (byte)8, 6, -2418093.0, 14, 5386201.0, 22, 2426476.0)),
                 Corrupt(Sbf(4097, 100000000, 2400, Body(32, 6, 1.0)), 20),
@@ -81,10 +90,13 @@ namespace QUADATIA.Tests
             Assert.Equal(-22.5001, Deg(m.Position.Data.Blh84.B), 6);
             Assert.Equal(-114.2502, Deg(m.Position.Data.Blh84.L), 6);
             Assert.Equal(GpsPositionType.Float, m.Position.Data.PositionType);
+            Assert.Equal("0001", m.Position.Data.ReferenceStationID);
             Assert.Equal(50, m.Ephemeris.Data[5].SignalToNoiseL2);
+            Assert.Equal(0, m.Ephemeris.Data[12].SignalToNoiseL2);
+            Assert.Equal(45, m.Ephemeris.Data[29].SignalToNoiseL2);
             Assert.Equal(5386201.0, m.BasePos.Data.posXYZ.Y);
             Assert.Equal(RefType.RTCM30, m.BasePos.Data.BaseType);
-            Assert.Single(((SeptentrioData)m).MeasEpochs.Data);
+            Assert.Equal(new[] { 5, 12, 29 }, ((SeptentrioData)m).MeasEpochs.Data.Select(e => e.Prn).ToArray());
         }
 
         [Fact]
@@ -111,6 +123,7 @@ namespace QUADATIA.Tests
             Assert.Equal(307.0f, beacon.Frequency);
             Assert.Equal(200, beacon.MSKRate);
             Assert.Equal(18.0f, beacon.SignalNoiseRatio);
+            Assert.Equal("0123", beacon.StationID);
         }
     
         static double Rad(double deg) { return deg * Math.PI / 180; }
@@ -168,7 +181,7 @@ namespace QUADATIA.Tests
                 Array.Copy(BE(1850), 0, payload, 31, 4);
                 Array.Copy(BE((ushort)150), 0, payload, 40, 2);
                 Array.Copy(BE((ushort)4500), 0, payload, 42, 2);
-                payload[88] = 9; payload[89] = 2;
+                payload[88] = 9; payload[89] = 6;
                 return Sirf(payload);
             };
             byte[] tracker = new byte[188];
@@ -185,7 +198,8 @@ namespace QUADATIA.Tests
             Assert.Equal(GpsPositionType.RTD, m.Position.Data.PositionType);
             Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), m.Time.Data);
             Assert.Equal(1.5, m.Velocity.Data.dVel, 6);
-            Assert.Equal(2.0, m.Pdop.Data);
+            Assert.Equal(1.2, m.Pdop.Data, 9);
+            Assert.Equal(1.2, m.DOP.Data.HDop, 9);
             Assert.Equal(new[] { 5, 12 }, m.Ephemeris.Data.Keys.OrderBy(k => k).ToArray());
             Assert.Equal(120, m.Ephemeris.Data[5].Azimuth);
             Assert.Equal(45, m.Ephemeris.Data[5].Elevation);

@@ -59,7 +59,7 @@ namespace QUADATIA.Tests
 
                     TSDistData distance = new TSDistData();
                     ts.SetDistMode(DistSurveyMode.MediumSeparate);
-                    ts.GetSD(distance);
+                    Assert.True(ts.GetSD(distance));
                     Assert.Equal(TSObsdataType.Valid, distance.ObsType);
                     Assert.Equal(123.4567, distance.DistValue, 4);
                     // Ticks that bring no new reading keep the corrected angle as it was.

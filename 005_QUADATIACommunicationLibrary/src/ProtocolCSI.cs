@@ -876,7 +876,7 @@ namespace QUADATIA.CommunicationLibrary
                 try
                 {
                     str = System.Text.Encoding.ASCII.GetString(PCsiInfo, 0, PCsiInfo.Length);
-                    strs = str.Split(',');
+                    strs = str.Split(",*".ToCharArray());
                     // Fields up to index 12 are read below, so this guard still allows exactly 12
                     // fields and an out-of-range read on strs[12]. The catch logs that case.
                     if (strs.Length < 12)

@@ -270,7 +270,7 @@ namespace QUADATIA.CommunicationLibrary
 			{
 				string s = Encoding.ASCII.GetString(nmeaGGA, 0, nmeaGGA.Length);
 				str = s;
-				words = s.Split(Convert.ToChar(","));
+				words = s.Split(",*".ToCharArray());
 
 				if (words[1] != string.Empty)
 				{
@@ -507,11 +507,11 @@ namespace QUADATIA.CommunicationLibrary
 					byte SB1_L = BlockBuf[0][1];
 					byte SB2_L = BlockBuf[0][2];
 					index = 6;
-					MeasEpoch measEpoch = new MeasEpoch();
 
 					while (index <= BlockBuf[0].Length)
 					{
-						if (index + SB1_L >= BlockBuf[0].Length)
+						MeasEpoch measEpoch = new MeasEpoch();
+						if (index + SB1_L > BlockBuf[0].Length)
 						{
 							break;
 						}
@@ -524,7 +524,7 @@ namespace QUADATIA.CommunicationLibrary
 						if (measEpoch.Prn == 0 || measEpoch.Prn == 62)
 						{
 							index += SB1_L + SB2_L * N2;
-							if (index + SB1_L >= BlockBuf[0].Length)
+							if (index + SB1_L > BlockBuf[0].Length)
 							{
 								break;
 							}
@@ -553,7 +553,7 @@ namespace QUADATIA.CommunicationLibrary
 						if (BlockBuf[0][index + 15] == 0xFF)
 						{
 							index += SB1_L + SB2_L * N2;
-							if (index + SB1_L >= BlockBuf[0].Length)
+							if (index + SB1_L > BlockBuf[0].Length)
 							{
 								break;
 							}
@@ -562,7 +562,7 @@ namespace QUADATIA.CommunicationLibrary
 						{
 							measEpoch.SetSnr(signaltype, BlockBuf[0][index + 15] * 0.25);//cn0=byte*0.25
 							index += SB1_L;
-							if (index + N2 * SB2_L >= BlockBuf[0].Length)
+							if (index + N2 * SB2_L > BlockBuf[0].Length)
 							{
 								break;
 							}

@@ -263,8 +263,8 @@ namespace QUADATIA.CommunicationLibrary
                 Msg.Velocity.GetNew = true;
                 #endregion NAV-VELNED
                 #region NAV-DOP
-                // The single byte 89 is used unscaled for both HDop and PDop.
-                Msg.DOP.Data.HDop = Msg.DOP.Data.PDop = (double)m_bzPTData[89];
+                // The single byte 89 is HDOP × 5; it is used for both HDop and PDop.
+                Msg.DOP.Data.HDop = Msg.DOP.Data.PDop = (double)m_bzPTData[89] / 5;
                 Msg.Pdop.Data = Msg.DOP.Data.PDop;
                 Msg.DOP.GetNew = true;
                 Msg.Pdop.GetNew = true;

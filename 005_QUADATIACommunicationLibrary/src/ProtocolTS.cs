@@ -612,7 +612,7 @@ namespace QUADATIA.CommunicationLibrary
                     dist.ObsType = _m_xDist.ObsType;
                     _m_xTSData.SlopeDist = dist.DistValue;
                     _m_bDistDataUpdated = true;
-                    return !(_m_xDist.ObsType == TSObsdataType.Valid);
+                    return _m_xDist.ObsType == TSObsdataType.Valid;
                 }
                 return false;
             }

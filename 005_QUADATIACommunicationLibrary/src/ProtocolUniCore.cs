@@ -421,9 +421,9 @@ namespace QUADATIA.CommunicationLibrary
                 // 0 and the SNR float is at 32.
                 _msg.TrackSts.Data.Clear();
                 int index = 4;
-                TrackStatus track = new TrackStatus();
                 while (index + 2 < _messageData[2].Length)
                 {
+                    TrackStatus track = new TrackStatus();
                     track.Prn = BitConverter.ToUInt16(_messageData[2], index);
                     // Records with PRN 0 are empty channels and are skipped.
                     while (track.Prn == 0)
