@@ -60,7 +60,11 @@ namespace QUADATIA.Tests
             var back = new TSStakePointCollection();
             Assert.True(back.ImportCsvFile(csv));
             Assert.Equal(2, back.Count);
-            Assert.Equal("B", back["P2"].RefPtName[1]);
+            // A plain point stays plain; a relative one keeps its references.
+            Assert.False(back["P1"].Relative);
+            Assert.Equal(new string[2], back["P1"].RefPtName);
+            Assert.True(back["P2"].Relative);
+            Assert.Equal(new[] { "A", "B" }, back["P2"].RefPtName);
             Assert.Equal(201.25, back["P2"].Xyh.y);
         }
 

@@ -115,8 +115,9 @@ namespace BrabeRo.Data
         {
             string[] strs;
 
-            // The CSV layout always includes both reference names, whatever Relative holds. For
-            // example, a point at 1, 2, 3 gives "P1,1.000,2.000,3.000,C,O,A,B".
+            // The two reference names are written only for a relative point, as ToString does. For
+            // example, a point at 1, 2, 3 gives "P1,1.000,2.000,3.000,C,O", or
+            // "P1,1.000,2.000,3.000,C,O,A,B" relative to A and B.
             strs = new string[15];
             strs[0] = PointName;
             strs[1] = ",";
@@ -129,10 +130,13 @@ namespace BrabeRo.Data
             strs[8] = Code.ToString();
             strs[9] = ",";
             strs[10] = Order;
-            strs[11] = ",";
-            strs[12] = RefPtName[0];
-            strs[13] = ",";
-            strs[14] = RefPtName[1];
+            if (Relative)
+            {
+                strs[11] = ",";
+                strs[12] = RefPtName[0];
+                strs[13] = ",";
+                strs[14] = RefPtName[1];
+            }
             return string.Concat(strs);
         }
 
@@ -174,7 +178,7 @@ namespace BrabeRo.Data
                         newHDPoint.IsStaked = false;
                 }
                 // A line longer than seven fields is taken as a relative point, matching the
-                // fifteen-part layout that ToString and ToCsvString write.
+                // fifteen-part layout that ToString and ToCsvString write for a relative point.
                 if (strs.Length > 7)
                 {
                     newHDPoint.Relative = true;
