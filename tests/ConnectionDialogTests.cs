@@ -70,6 +70,34 @@ namespace QUADATIA.Tests
         }
 
         [Fact]
+        public void SavedChoiceBuildsTheReceiverWithoutTheDialogUntilTheFileIsGone()
+        {
+            CommLibGlobal.SerialPortType = SerialPortType.OpenNetCF;
+            using (FrmConnectSet form = new FrmConnectSet(null))
+            {
+                form.Show();
+                ComboBox port = Find<ComboBox>(form, 1336), baud = Find<ComboBox>(form, 1540);
+                Find<ComboBox>(form, 1564).SelectedIndex = 1;
+                port.SelectedIndex = port.Items.IndexOf("7");
+                baud.SelectedIndex = baud.Items.IndexOf("115200");
+                Find<Button>(form, 1300).PerformClick();
+            }
+            bool shown = false;
+            EventHandler perCreate = (sender, e) =>
+            {
+                Form dialog = (Form)sender;
+                dialog.Shown += delegate { shown = true; dialog.DialogResult = DialogResult.Cancel; };
+            };
+            QuadatiaGps gps = QuadatiaGpsFactory.CreateByForm(null, perCreate, false);
+            Assert.False(shown);
+            Assert.Equal(GpsCfg.CommType.GPRS, gps.CommunicationBy);
+            Assert.Equal("COM7,115200,,", gps.DeviceSetting);
+            File.Delete(configFile);
+            Assert.Null(QuadatiaGpsFactory.CreateByForm(null, perCreate, false));
+            Assert.True(shown);
+        }
+
+        [Fact]
         public void PickedModelShowsItsPictureDescriptionLinksAndHelp()
         {
             using (FrmConnectSet form = new FrmConnectSet(null))
