@@ -265,7 +265,10 @@ namespace QUADATIA.CoordLib
                 pdsxy[tt].Y = ty;
                 pdsxy[tt].Z = pCalus[tt].h;
             }
-            GetSevenPar_Helmert(nNum, pdsxy, pdft, ref sevenPar);
+            if (!GetSevenPar_Helmert(nNum, pdsxy, pdft, ref sevenPar))
+            {
+                return false;
+            }
             sevenPar.WZ = -ttwz1;
             double tdz = 0;
             for (tt = 0; tt < nNum; tt++)
@@ -343,7 +346,7 @@ namespace QUADATIA.CoordLib
                 fPar.WZ = lfPLi[5];
                 fPar.K = lfPLi[6] * 1000000.00;
             }
-            return true;
+            return ret != 0;
         }
 
         /// <summary>
@@ -385,7 +388,7 @@ namespace QUADATIA.CoordLib
                 fPar.WZ = 0;
                 fPar.K = 0;
             }
-            return true;
+            return ret != 0;
         }
 
         /// <summary>
@@ -446,7 +449,7 @@ namespace QUADATIA.CoordLib
                 fPar.WZ = 0;
                 fPar.K = lfPLi[5] * 1000000.00;
             }
-            return true;
+            return ret != 0;
         }
         #endregion
         #endregion
