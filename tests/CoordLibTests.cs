@@ -64,6 +64,13 @@ namespace QUADATIA.Tests
             Assert.StartsWith("40", zy.ToString());
             Coord.Btox(Coord.ProjectionEnum.Guass6, 6378137, 298.257223563, z, D(30), D(120.5), ref h0, ref zx, ref zy, true, true);
             Assert.Equal(20, z.Add);
+            // Back from the grid with no stored zone, the 6° zone's meridian is 6n - 3: 117°E.
+            var six = new QUADATIAProjPars { Lo = D(117) };
+            double sx = 0, sy = 0, sB = 0, sL = 0, sH = 0;
+            Coord.Btox(Coord.ProjectionEnum.Guass6, 6378137, 298.257223563, six, D(30), D(117.5), ref h0, ref sx, ref sy, true, true);
+            six.Add = 0;
+            Coord.xtoB(Coord.ProjectionEnum.Guass6, 6378137, 298.257223563, six, sx, sy, 0, ref sB, ref sL, ref sH, true, true);
+            Assert.Equal(117.5, sL * 180 / Math.PI, 6);
         }
 
         [Fact]

@@ -396,6 +396,10 @@ namespace QUADATIA.CoordLib
                         alpha = absVal;
                     }
                 }
+                if (alpha == 0)
+                {
+                    return 0;
+                }
                 norm = 0;
                 for (i = k; i <= m - 1; i++)
                 {
@@ -653,7 +657,7 @@ namespace QUADATIA.CoordLib
                     if (par.Add == 0)
                     {
                         par.Add = (int)Math.Round((par.Lo * 180.0 / Math.PI + 3.0) / 6);
-                        par.Lo = par.Add * 6 * Math.PI / 180.0;
+                        par.Lo = (par.Add * 6 - 3) * Math.PI / 180.0;
                     }
                     break;
             }
