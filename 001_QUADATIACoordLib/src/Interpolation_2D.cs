@@ -39,9 +39,9 @@ namespace QUADATIA.CoordLib
                 return -1;
             }
 
-            // Unlike the 1D reader, there is no 0.05 tolerance here, so a span that divides to
-            // just under a whole number yields one node fewer per row.
-            fwi = (long)((nl - cenem) / wi + 1);
+            // As in the 1D reader, a 0.05 tolerance is added here, so a span that divides to
+            // just under a whole number still yields the full node count per row.
+            fwi = (long)((nl - cenem) / wi + 1.05);
 
             if ((east <= cenem + wi) || (east >= nl - wi) || (north <= cennl + hi) || (north >= em - hi))
             {
