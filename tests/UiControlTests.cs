@@ -166,6 +166,21 @@ namespace QUADATIA.Tests
             Assert.Equal(value, again.data, 6);
         }
 
+        [Theory]
+        [InlineData(InputType.Angle)]
+        [InlineData(InputType.Latitude)]
+        [InlineData(InputType.Longitude)]
+        public void TypedTextBoxEmptiedByCutReadsZero(InputType type)
+        {
+            QUADATIATextBox box = new QUADATIATextBox();
+            box.InputType = type;
+            box.data = 0.5;
+            box.SelectAll();
+            box.SelectedText = "";
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Control | Keys.X) });
+            Assert.Equal(0, box.data);
+        }
+
         [Fact]
         public void TypedTextBoxKeepsItsRules()
         {

@@ -374,7 +374,9 @@ namespace QUADATIA.CoordSetCE
 
                         // Overwrites one character to try the result against the pattern before
                         // committing it.
-                        string newText = curText.Substring(0, index) + e.KeyChar.ToString() + curText.Substring(index + 1);
+                        string newText = index < curText.Length
+                            ? curText.Substring(0, index) + e.KeyChar.ToString() + curText.Substring(index + 1)
+                            : curText + e.KeyChar.ToString();
 
                         Regex r = new Regex(@"^(?:(?<d>\d|0?[0-8]\d)((:(?<min>\d|[0-5]\d)(:(?<sec>((?:\d|[0-5]\d)(?:\.\d{0,6})?|(60(?:\.0*)?))))?)?|(:(60(:(?<sec>00?(?:.0{0,6})?))?)?)?)|(?<d>90)(:(?<min>00?)(:(?<sec>00?(?:.0{0,6})?))?)?)(?<mark>[NEWS])?$");
 
@@ -394,9 +396,9 @@ namespace QUADATIA.CoordSetCE
                         }
 
                         //输入数值
-                        curText = curText.Remove(index, 1);
+                        if (index < curText.Length) curText = curText.Remove(index, 1);
                         box.Text = curText;
-                        box.SelectionStart = index;
+                        box.SelectionStart = Math.Min(index, curText.Length);
                     }
                 }
                 else if (index == box.MaxLength - 1)
@@ -432,13 +434,22 @@ namespace QUADATIA.CoordSetCE
             string[] strArr = new string[3];
             // Expects exactly three colon-separated fields before the letter; anything else counts
             // as zero.
-            strArr = text.Substring(0, text.Length - 1).Split(':');
+            strArr = text.Length > 0 ? text.Substring(0, text.Length - 1).Split(':') : new string[0];
 
             if (strArr.Length == 3)
             {
-                df = Double.Parse(strArr[0]);
-                dg = Double.Parse(strArr[1]);
-                dh = Double.Parse(strArr[2]);
+                try
+                {
+                    df = Double.Parse(strArr[0]);
+                    dg = Double.Parse(strArr[1]);
+                    dh = Double.Parse(strArr[2]);
+                }
+                catch (FormatException)
+                {
+                    dh = dg = df = 0;
+
+                    text = "00:00:00.000000N";
+                }
             }
             else
             {
