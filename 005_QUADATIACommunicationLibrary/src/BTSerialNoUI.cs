@@ -138,6 +138,7 @@ namespace QUADATIA.CommunicationLibrary
             // The step is set and the buffer cleared before subscribing, so the handler judges
             // only data that arrives after the address is written.
             m_lastreceivestep = SerialStep.WaitConnect;
+            m_connected = false;
             m_StrReceived.Remove(0, m_StrReceived.Length);
             m_commDev.DataReceived += new DataReceiveEventHandler(OnICDataReceived);
             Thread.Sleep(0x3e8);
@@ -220,6 +221,13 @@ namespace QUADATIA.CommunicationLibrary
                 // Clears the failure flag so a later attempt is not ended by a stale result.
                 m_connectFailed = false;
             }
+            else
+            {
+                m_serialState = SerialState.None;
+                m_commDev.DataReceived -= new DataReceiveEventHandler(OnSTMDataReceived);
+                m_StrReceived.Remove(0, m_StrReceived.Length);
+                m_commDev.Close();
+            }
             return false;
         }
 
@@ -300,6 +308,7 @@ namespace QUADATIA.CommunicationLibrary
                 return;
             }
             m_retryCount++;
+            m_StrReceived.Remove(0, m_StrReceived.Length);
             if (m_retryCount <= 8)
             {
                 if (!bIsWM)
