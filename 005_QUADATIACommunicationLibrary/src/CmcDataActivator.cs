@@ -35,9 +35,10 @@ namespace QUADATIA.CommunicationLibrary
             double fen = (du - d) * 60;
             int f = (int)Math.Floor(fen);
             double m = (fen - f) * 60;
-            // The seconds text must contain a '.', or s[1] throws; the separator follows the
-            // current culture.
-            string[] s = m.ToString().Split('.');
+            // The seconds text uses the invariant culture and gets ".0" when it has no fraction,
+            // so s[1] always exists.
+            string mStr = m.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            string[] s = (mStr.Contains(".") ? mStr : mStr + ".0").Split('.');
             dms = d + ":" + f + ":" + s[0] + "." + s[1];
             if (s[0].Length < 2)
             {
@@ -79,9 +80,9 @@ namespace QUADATIA.CommunicationLibrary
             int lowBytes = size << 24;
             lowBytes = (int)((uint)lowBytes >> 24);
             // The low byte is removed before shifting, so this is the sum's upper bits; a sum of
-            // 0x1A3 gives low "A3" and high "1", output "A31" with no zero padding on either part.
+            // 0x1A3 gives low "A3" and high "01", output "A301" with each part padded to two digits.
             int tempCheckSum = (size ^ lowBytes) >> 8;
-            string CheckSum = lowBytes.ToString("X") + tempCheckSum.ToString("X");
+            string CheckSum = lowBytes.ToString("X2") + tempCheckSum.ToString("X2");
             return CheckSum;
         }
         /// <summary>
