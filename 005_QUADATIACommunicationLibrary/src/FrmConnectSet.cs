@@ -835,9 +835,10 @@ namespace QUADATIA.CommunicationLibrary
                 return;
             }
 
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = File.OpenText(path);
+                sr = File.OpenText(path);
                 string[] deviceName = sr.ReadLine().Split(new char[] { ',' });
                 hpcName = deviceName[0];
                 oemType = (GpsCfg.OEM_Type)(int.Parse(deviceName[1]));
@@ -862,6 +863,11 @@ namespace QUADATIA.CommunicationLibrary
                 oemType = GpsCfg.OEM_Type.NovAtel;
                 baudrate = 19200;
                 DefaultHpcConfig();
+            }
+            finally
+            {
+                if (sr != null)
+                    sr.Close();
             }
         }
 
