@@ -172,16 +172,16 @@ namespace QUADATIA.CommunicationLibrary
             GpsPoint p = new GpsPoint();
             // The coordinate object and the Reserve array are shared with the source, not copied.
             p.Blh84 = this.Blh84;
-            // The RMS values go through the getters, so when scaling applies the clone stores
-            // already scaled values and scales them again on read.
-            p.HRms = HRms;
+            // The RMS values are copied from the stored fields, so the clone applies scaling
+            // only once on read.
+            p.hRms = hRms;
             p.log = log;
             p.PositionType = PositionType;
             p.ReferenceStationID = ReferenceStationID;
             p.Reserve = Reserve;
             p.SharedNum = SharedNum;
-            p.XRms = XRms;
-            p.YRms = YRms;
+            p.nRms = nRms;
+            p.eRms = eRms;
             p.undulation = undulation;
             // Only two entries are copied, which needs both source arrays to hold at least two
             // elements or an IndexOutOfRangeException is thrown.
