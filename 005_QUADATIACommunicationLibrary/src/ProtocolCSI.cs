@@ -62,7 +62,7 @@ namespace QUADATIA.CommunicationLibrary
         }
         /// <summary>
         /// Adds up the first MsgLength bytes as unsigned values into a 32-bit total. The caller
-        /// compares this total with a 16-bit checksum, so a sum above 0xFFFF can never match.
+        /// keeps the low 16 bits of this total and compares them with a 16-bit checksum.
         /// Example: bytes 0x01, 0x02, 0xFF give 0x102.
         /// </summary>
         private uint sumCheck(byte[] a, uint MsgLength)
@@ -156,6 +156,7 @@ namespace QUADATIA.CommunicationLibrary
                         if ((buf.Count == count) && ((Types != 0x4C) && (Types != 0x42)))
                         {
                             buf.RemoveRange(beg, 8);
+                            j = 10;
                             continue;
                         }
                         return;
@@ -164,7 +165,7 @@ namespace QUADATIA.CommunicationLibrary
                     // checksum is read from offset MsgLength.
                     byte[] tmp = new byte[MsgLength + 4];
                     buf.CopyTo(beg + 8, tmp, 0, MsgLength + 4);
-                    uint nSum = sumCheck(tmp, MsgLength);
+                    uint nSum = sumCheck(tmp, MsgLength) & 0xFFFF;
                     uint nCkSum = BitConverter.ToUInt16(tmp, MsgLength);//check sum of message
                     // A frame whose checksum does not match is still removed below, so a corrupt
                     // frame cannot stall the buffer.
@@ -1033,7 +1034,7 @@ namespace QUADATIA.CommunicationLibrary
                     WriteLine("");
                     return true;
                 case BaseType.RTD:
-                    if (!base.SendCommand("$PCSIM,FREFMD,I,RTK", "$PCSI,ACK,RTD", 2, 1000, ref i))
+                    if (!base.SendCommand("$PCSIM,FREFMD,I,RTD", "$PCSI,ACK,RTD", 2, 1000, ref i))
                     {
                         WriteLine("");
                         Thread.Sleep(2000);
