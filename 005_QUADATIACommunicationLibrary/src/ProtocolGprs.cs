@@ -121,7 +121,7 @@ namespace QUADATIA.CommunicationLibrary
             }
 
             this.WritePresentStatus(Resources.TXT_GPRS_CONNECT_STEP3, false, false);
-            this.result = this.SendCommand(string.Format("AT+CSTT='{0}'", ws.ISP), @"OK", 2, 0x3e8, ref num);
+            this.result = this.SendCommand(string.Format("AT+CSTT=\"{0}\"", ws.ISP), @"OK", 2, 0x3e8, ref num);
             if (!Protocol<GprsData>.Running)
             {
                 this.WritePresentStatus(Resources.TXT_GPRS_CANCEL, true, false);
@@ -180,6 +180,7 @@ namespace QUADATIA.CommunicationLibrary
             // Reached only after every step succeeded. Each failure path above returns with result
             // false.
             this.result = true;
+            this.WritePresentStatus(Resources.TXT_GPRS_CORRECT, true, true);
         }
 
         public void GetSourceTable(WirelessSetting ws)
