@@ -104,7 +104,7 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     data = new byte[190];
                 }
-                else if (WirelessData.UserNameAndPassword.Length < 30)
+                else if (WirelessData.UserNameAndPassword.Length <= 30)
                 {
                     data = new byte[160];
                 }
@@ -161,7 +161,7 @@ namespace QUADATIA.CommunicationLibrary
             {
                 data[87] = 0;
                 data[88] = 0xAA;
-                for (int i = 0; i < 30; i++)
+                for (int i = 0; i < 30 && i + 28 < WirelessData.UserNameAndPassword.Length; i++)
                 {
                     data[i + 160] = (byte)WirelessData.UserNameAndPassword[i + 28];
                 }
