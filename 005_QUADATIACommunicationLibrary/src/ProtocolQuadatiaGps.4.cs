@@ -106,7 +106,7 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     pData = new byte[190];
                 }
-                else if (WirelessData.UserNameAndPassword.Length < 30)
+                else if (WirelessData.UserNameAndPassword.Length <= 30)
                 {
                     pData = new byte[160];
                 }
@@ -160,7 +160,7 @@ namespace QUADATIA.CommunicationLibrary
             // For long credentials, bytes 87 and 88 become the 0/170 marker that Getmachineinfo
             // tests, and the rest of the credential is written from offset 160, with byte 189
             // ending it.
-            if (WirelessData.UserNameAndPassword.Length >= 30 && UseOrNO)
+            if (WirelessData.UserNameAndPassword.Length > 30 && UseOrNO)
             {
                 pData[87] = 0;
                 pData[88] = 170;
