@@ -180,9 +180,9 @@ namespace QUADATIA.CommunicationLibrary
             {
                 return false;
             }
-            byte buffer = OvJFCvvVvi[11];
-            // Recording counts only when bits 5 and 4 of byte 11 are both set.
-            if ((buffer & 0x20) >> 5 == 1 && (buffer & 0x10) >> 4 == 1)
+            byte buffer = OvJFCvvVvi[14];
+            // Recording counts only when byte 14 is 1.
+            if (buffer == 1)
             {
                 isRecording = true;
             }
@@ -273,13 +273,11 @@ namespace QUADATIA.CommunicationLibrary
             year = ((buffer & 0xFE00) >> 9+0) % 128;
             if (year <= 127) year += 1980;
             else year = 1980;
-            // The hour is shifted forward 8 hours and wraps past midnight, but the day is not
-            // moved with it.
-            hour = (hour + 8) % 24;
+            // The time is shifted forward 8 hours, and the date moves with it past midnight.
             // If the fields form no valid date, create_time keeps whatever the caller passed in.
             try
             {
-                create_time = new DateTime(year, mon, day, hour, min, sec);
+                create_time = new DateTime(year, mon, day, hour, min, sec).AddHours(8);
             }
             catch (System.ArgumentOutOfRangeException)
             {
@@ -287,10 +285,10 @@ namespace QUADATIA.CommunicationLibrary
 
 
             //已经录制的时间
-            record_seconds = (uint)OvJFCvvVvi[23] * 255 * 255 * 255 + (uint)OvJFCvvVvi[24] * 255 * 255 + (uint)OvJFCvvVvi[25] * 255 + (uint)OvJFCvvVvi[26];
+            record_seconds = (uint)OvJFCvvVvi[23] * 256 * 256 * 256 + (uint)OvJFCvvVvi[24] * 256 * 256 + (uint)OvJFCvvVvi[25] * 256 + (uint)OvJFCvvVvi[26];
 
             //当前文件大小
-            file_size = (uint)OvJFCvvVvi[15] * 255 * 255 * 255 + (uint)OvJFCvvVvi[16] * 255 * 255 + (uint)OvJFCvvVvi[17] * 255 + (uint)OvJFCvvVvi[18];
+            file_size = (uint)OvJFCvvVvi[15] * 256 * 256 * 256 + (uint)OvJFCvvVvi[16] * 256 * 256 + (uint)OvJFCvvVvi[17] * 256 + (uint)OvJFCvvVvi[18];
 
             //录制状态
             if (OvJFCvvVvi[14] == 1)
