@@ -151,7 +151,7 @@ namespace QUADATIA.CommunicationLibrary
                 hexData = ConstructCommand((Int32)COMMAND.QUAT_NET, hexData);
 
                 if (!SendQuadatiaCommand(hexData, OvJFCvvVvi, 4000, 2000))
-                    return true;
+                    return false;
 
                 // The reply length is little-endian, low byte at 4 and high byte at 5. For
                 // example, 0x64, 0x00 gives 100. A reply shorter than 100 cannot hold the two
