@@ -305,6 +305,7 @@ namespace QUADATIA.CommunicationLibrary
             }
             catch
             {
+                CTS.Mode = CommTransStatus.RunMode.Data;
                 return false;
             }
         }
@@ -351,7 +352,7 @@ namespace QUADATIA.CommunicationLibrary
             if (REXSuccess(r))
             {
                 AT_Command.SNR_rssi = BoxToInt(Regex.Match(r.Value, "(?<=SOL,1,).[^|]*").Value);
-                AT_Command.SNR_ber = BoxToInt(Regex.Match(r.Value, "(?<=SOL,1,)[^|]*").Value);
+                AT_Command.SNR_ber = BoxToInt(Regex.Match(r.Value, @"(?<=SOL,1,[^|]*\|)[^|]*").Value);
             }
             return REXSuccess(r);
         }
