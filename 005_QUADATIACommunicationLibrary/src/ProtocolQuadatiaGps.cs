@@ -178,8 +178,8 @@ namespace QUADATIA.CommunicationLibrary
         private bool WriteWorkMode()
         {
             byte[] buffer = new byte[1];
-            // Base station with the internal UHF link has no code here, although reading maps raw
-            // 7 to that pair; any combination not listed leaves the byte at zero, which the
+            // Base station with the internal UHF link uses code 7, as reading maps raw 7 to that
+            // pair; any combination not listed leaves the byte at zero, which the
             // receiver reads as base station with GPRS.
             switch (this.Setting.Mode)
             {
@@ -213,6 +213,10 @@ namespace QUADATIA.CommunicationLibrary
 
                         case DataLinKMode.OuterDataLink:
                             buffer[0] = 1;
+                            break;
+
+                        case DataLinKMode.InnerUHF:
+                            buffer[0] = 7;
                             break;
                     }
                     break;
