@@ -72,9 +72,14 @@ namespace QUADATIA.CommunicationLibrary {
                         if (buf[num3] != this.SP.Head[num3])
                         {
                             flag = false;
-                            return;
+                            break;
                         }
                         num3++;
+                    }
+                    if (!flag)
+                    {
+                        buf.RemoveAt(0);
+                        continue;
                     }
 
                     // A complete message needs more than L_ALL bytes; otherwise the bytes stay in
