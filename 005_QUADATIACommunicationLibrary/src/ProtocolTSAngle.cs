@@ -51,6 +51,7 @@ namespace QUADATIA.CommunicationLibrary
             }
             // Cleared before reading so the result reflects only a reply found by this call.
             m_IsRec = false;
+            Msg.ObsType = TSObsdataType.Invalid;
             //读取
             while (_comm.BytesToRead > 0 && !m_IsRec)
             {
@@ -60,8 +61,7 @@ namespace QUADATIA.CommunicationLibrary
                 m_Buffer.AddRange(buf);
                 SearchOne(m_Buffer);
             }
-            // Analyze returns early when no reply was found, so ObsType then keeps the value
-            // SearchOne last set.
+            // Analyze returns early when no reply was found, so ObsType then stays Invalid.
             Analyze();
             return Msg.ObsType != TSObsdataType.Invalid;
         }
