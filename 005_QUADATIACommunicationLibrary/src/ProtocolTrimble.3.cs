@@ -111,15 +111,15 @@ namespace QUADATIA.CommunicationLibrary
                     id41Msg.RemoveAt(0);
                 }
 
-                if (id41Msg.Count > 3)
+                while (id41Msg.Count > 3)
                 {
                     // Frame layout as parsed here: 0x02 start, status byte, type byte, length
                     // byte, then len data bytes, checksum, 0x03 end; a whole frame is len + 6
                     // bytes, so the end byte sits at index len + 5.
                     int len = id41Msg[3];
                     // Only a type 0x07 reply with its full length received and 0x03 in the end
-                    // position is accepted; otherwise keep reading until the 2000 ms window runs
-                    // out.
+                    // position is accepted; a partial one waits for more bytes, and anything else
+                    // is dropped up to the next 0x02, until the 2000 ms window runs out.
                     if (id41Msg[2] == 0x07
                         && id41Msg.Count >= len + 6
                         && id41Msg[len + 5] == 0x03)
@@ -147,6 +147,15 @@ namespace QUADATIA.CommunicationLibrary
                         CTS.Mode = CommTransStatus.RunMode.Data;
 
                         return true;
+                    }
+                    if (id41Msg[2] == 0x07 && id41Msg.Count < len + 6)
+                    {
+                        break;
+                    }
+                    id41Msg.RemoveAt(0);
+                    while (id41Msg.Count > 3 && id41Msg[0] != 0x02)
+                    {
+                        id41Msg.RemoveAt(0);
                     }
                 }
                 Thread.Sleep(100);
