@@ -177,6 +177,11 @@ namespace QUADATIA.CommunicationLibrary
                         ReadVersionRecord(blockBytes, packetLength);
                         versionReceived = true;
                     }
+                    else if (blockBytes[2] != 75 && blockBytes[2] != 7)
+                    {
+                        blockBytes.RemoveAt(0);
+                        continue;
+                    }
                     else
                     {
                         Thread.Sleep(100);
