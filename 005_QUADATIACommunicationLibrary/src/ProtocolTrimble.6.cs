@@ -58,6 +58,8 @@ namespace QUADATIA.CommunicationLibrary
 
             //-------------------------------------------
             cmdGSOF.port = Port;//将哪个端口输出
+            req_GsofUnits.port = Port;
+            req_GsofSensor.port = Port;
 
             // Order of the list is the order the records appear in the application file sent to
             // the receiver.
