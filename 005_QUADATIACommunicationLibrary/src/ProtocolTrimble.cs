@@ -234,6 +234,10 @@ namespace  QUADATIA.CommunicationLibrary
                 index++;
             }
 
+            //移除已扫描过的无效字节
+            if (!FromNmea && index > 0)
+                buf.RemoveRange(0, index);
+
             if (FromNmea)
                 base.SearchOne(buf);
         }
