@@ -282,6 +282,8 @@ namespace QUADATIA.CommunicationLibrary
             {
                 this._bzBuffer.Clear();
             }
+            try
+            {
             while (m_comm.IsOpen && m_comm.BytesToRead > 0)
             {
                 int readBytes = m_comm.BytesToRead;
@@ -300,7 +302,8 @@ namespace QUADATIA.CommunicationLibrary
             // Releasing the event here hands the buffer over to Dispatch; every path that returns
             // after a successful WaitOne has to call Set, or both this handler and Dispatch time
             // out from then on.
-            MessageEvent.Set();
+            }
+            finally { MessageEvent.Set(); }
         }
         /// <summary>
         /// 消息解析。
