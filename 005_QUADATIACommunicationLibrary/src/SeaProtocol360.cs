@@ -29,7 +29,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             int v = 0, locate = 0, responseTimes = 0;
             byte[] vBuffer=null;
-            double waitstart;
+            int waitstart;
             List<byte> dataBuffer = null;
 
             // Stale input is dropped only once, before the first send. Bytes that arrive late from
@@ -88,7 +88,7 @@ namespace QUADATIA.CommunicationLibrary
         public bool SendCommand(ICommunication comm,byte[] cmd, string ack, int sendtime, int waitackms)
         {
             int i = 0;
-            double waitstart;
+            int waitstart;
             System.Text.StringBuilder resultbuilder=null;
 
             comm.DiscardInBuffer();
@@ -124,7 +124,7 @@ namespace QUADATIA.CommunicationLibrary
             System.Text.StringBuilder builder = null;
             int v = 0;
             int responseTimes = 0;
-            double waitstart;
+            int waitstart;
 
             comm.DiscardInBuffer();
             builder = new System.Text.StringBuilder(1024);
