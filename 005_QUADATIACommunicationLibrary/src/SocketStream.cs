@@ -810,7 +810,11 @@ namespace QUADATIA.CommunicationLibrary
         {
             try
             {
-                m_socket.Shutdown(SocketShutdown.Both);
+                try
+                {
+                    m_socket.Shutdown(SocketShutdown.Both);
+                }
+                catch (SocketException) { }
 
                 m_socket.Close();
 
