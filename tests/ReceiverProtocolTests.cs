@@ -238,6 +238,12 @@ namespace QUADATIA.Tests
                 byte[] data = { 0, 0, 0, 3, 0, 1, 0, 1, 8, 15, 0, 7, 0, 0, 1, 0, 0 };
                 int sum = 0x64 + data.Length + data.Sum(b => b);
                 Assert.Equal(Concat(new byte[] { 2, 0, 0x64, (byte)data.Length }, data, new[] { (byte)sum, (byte)3 }), pty.Receive(1000));
+                // A longer application file is paged: 241 file bytes after the first page's four
+                // header bytes, then 245 a page, so 487 bytes take three pages and come out whole.
+                byte[] file = Enumerable.Range(0, 487).Select(i => (byte)(i % 251)).ToArray();
+                byte pages = Trimble.GetApplicationFilePageCount(file);
+                Assert.Equal(3, pages);
+                Assert.Equal(file, Enumerable.Range(0, pages).SelectMany(n => Trimble.GetApplicationFilePagedBytes(file, (byte)n).Skip(n == 0 ? 7 : 3)));
 
                 new ProtocolSiRF(comm) { FromNmea = true }.LogPdop(LogType.once, 2);
                 string sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));

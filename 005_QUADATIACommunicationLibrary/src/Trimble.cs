@@ -678,10 +678,11 @@ namespace QUADATIA.CommunicationLibrary
         /// <returns></returns>
         public static Byte GetApplicationFilePageCount(Byte[] Afile)
         {
-            // Files under 245 bytes take one page. Otherwise the page count is the length divided
-            // by 245, rounded up by adding 0.999999: 500 bytes give 3, while 490 gives exactly 2.
+            // Files under 245 bytes take one page. Otherwise the page count is the length plus the
+            // four first-page header bytes, divided by 245, rounded up by adding 0.999999: 487
+            // bytes give 3, while 486 gives exactly 2.
             // The result is cast to a byte, so more than 255 pages wrap.
-            return Afile.Length < 245 ? (Byte)1 : (Byte)((Double)Afile.Length / 245 + 0.999999);
+            return Afile.Length < 245 ? (Byte)1 : (Byte)((Double)(Afile.Length + 4) / 245 + 0.999999);
         }
 
         /// <summary>
@@ -700,13 +701,13 @@ namespace QUADATIA.CommunicationLibrary
                 if (nPage == pCount - 1)
                 {
                     //写最后一个包
-                    Byte Tlength = (Byte)(Afile.Length - nPage * 245);
+                    Byte Tlength = (Byte)(Afile.Length + 7 - nPage * 245);
                     bs = new Byte[Tlength];
                     // Every page starts with a length byte, the page index and the page count.
                     bs[0] = Tlength;
                     bs[1] = nPage;
                     bs[2] = pCount;
-                    Array.Copy(Afile, 0, bs, 3, Tlength);
+                    Array.Copy(Afile, nPage * 245 - 4, bs, 3, Tlength - 3);
                 }
                 else if (nPage == 0)
                 {
@@ -730,7 +731,7 @@ namespace QUADATIA.CommunicationLibrary
                     bs[0] = 0xF8;
                     bs[1] = nPage;
                     bs[2] = pCount;
-                    Array.Copy(Afile, Afile.Length - (nPage - 1) * 245 + 4, bs, 3, 245);
+                    Array.Copy(Afile, nPage * 245 - 4, bs, 3, 245);
                 }
             }
             else
