@@ -386,12 +386,12 @@ namespace QUADATIA.CommunicationLibrary {
             ret.IPString = IPString;
             ret.CallNumberString = this.CallNumberString;
             ret.CityNumberString = this.CityNumberString;
-            // These two assignments share the source arrays instead of copying them. Any write
-            // through VPNUserName or VPNPassword on either object is seen by the other.
-            ret.NetUserName = this.NetUserName;
+            // These two assignments copy the source arrays, so each object keeps its own
+            // buffer for VPNUserName and VPNPassword.
+            ret.NetUserName = (char[])this.NetUserName.Clone();
             ret.WorkGroup = WorkGroup;
             ret.UserAndPassword = UserAndPassword;
-            ret.NetPassword = NetPassword;
+            ret.NetPassword = (char[])NetPassword.Clone();
             ret.ThisIsBase = ThisIsBase;
             // This copies the raw buffer over the value just written by UserAndPassword. It only
             // fills the clone's current buffer length, so its length follows the earlier
