@@ -361,6 +361,10 @@ namespace QUADATIA.CommunicationLibrary
 			// including any unparsed tail.
 			if (Regex.Match(text, f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3224)).Success)
 			{
+				// Cursor and state are set on this thread before UpdateButtons runs on the UI
+				// thread, so that call sees the finished state.
+				Cursor.Current = Cursors.Default;
+				state = SearchState.Finished;
 				try
 				{
 					Invoke(new EventHandler(UpdateButtonsHandler));
@@ -368,10 +372,6 @@ namespace QUADATIA.CommunicationLibrary
 				catch
 				{
 				}
-				// Cursor and state are set on this thread after UpdateButtons has already run on
-				// the UI thread, so that call still sees the earlier state.
-				Cursor.Current = Cursors.Default;
-				state = SearchState.Finished;
 				received.Remove(0, received.Length);
 			}
 		}
