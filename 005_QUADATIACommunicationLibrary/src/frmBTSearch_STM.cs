@@ -695,7 +695,7 @@ namespace QUADATIA.CommunicationLibrary
             // The first line must match the header pattern. Otherwise no entries are loaded and
             // the history stays empty. The header's version is passed to TryParse, so lines of
             // older formats can still be read.
-            Match m = Regex.Match(line, ConfigHeaderPattern);
+            Match m = Regex.Match(line ?? string.Empty, ConfigHeaderPattern);
             if (m.Success)
             {
                 configVersion = Trans.ParseDouble(m.Groups[VersionGroupName].Value);
@@ -755,7 +755,7 @@ namespace QUADATIA.CommunicationLibrary
                 // Elapsed time is the difference between TickCount values, in milliseconds. Each
                 // send waits up to waitackms for the ack text before sending again, up to sendtime
                 // sends.
-                double startTime = Environment.TickCount;
+                int startTime = Environment.TickCount;
                 while (Environment.TickCount - startTime < waitackms)
                 {
                     received.Append(comm.ReadExisting());
@@ -779,7 +779,7 @@ namespace QUADATIA.CommunicationLibrary
             {
                 _comm.WriteLine(send);
 
-                double startTime = Environment.TickCount;
+                int startTime = Environment.TickCount;
                 while (Environment.TickCount - startTime < waitackms)
                 {
                     received.Append(_comm.ReadExisting());
