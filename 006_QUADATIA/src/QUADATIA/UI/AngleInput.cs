@@ -69,6 +69,7 @@ namespace QUADATIA.UI
             {
                 while (value > 360.0) value -= 360.0;
                 _dblAngle = value;
+                _dblRadian = value / 180.0 * System.Math.PI;
                
                 int intDegree;
                 int intMin;
@@ -220,7 +221,7 @@ namespace QUADATIA.UI
             int intSelectionStart;
             string strWantedText;
 
-            Regex rNumber = new Regex(@"^\d{0,5}$");
+            Regex rNumber = new Regex(@"^\d{0,5}(:\d{0,5}){0,2}([.,]\d*)?$");
             Regex rDot = new Regex(@"^\d{1,2}$");
 
 
@@ -249,7 +250,7 @@ namespace QUADATIA.UI
 
             // The first character is kept for the sign, so strText and intSelectionStart refer to
             // the text after it.
-            strText = m_hostTextbox.Text.Substring(1);
+            strText = m_hostTextbox.Text.Length > 0 ? m_hostTextbox.Text.Substring(1) : "";
             intSelectionStart = m_hostTextbox.SelectionStart;
             // Shifts the caret index into strText, where it is one less than in the full text.
             if ((intSelectionStart != 0) || (e.KeyChar == 8) || (e.KeyChar == '-'))
@@ -282,10 +283,10 @@ namespace QUADATIA.UI
                 // A digit typed at a separator goes into the next position instead.
                 if ((intSelectionStart == 3) || (intSelectionStart == 6) || (intSelectionStart == 9)) intSelectionStart++;
 
-                strWantedText = strText.Substring(0, intSelectionStart) + e.KeyChar + strText.Substring(intSelectionStart + 1);
+                strWantedText = strText.Substring(0, System.Math.Min(intSelectionStart, strText.Length)) + e.KeyChar + (intSelectionStart < strText.Length ? strText.Substring(intSelectionStart + 1) : "");
                 if (rNumber.IsMatch(strWantedText))
                 {
-                    m_hostTextbox.Text = m_hostTextbox.Text.Substring(0, 1) + strWantedText;
+                    m_hostTextbox.Text = (m_hostTextbox.Text.Length > 0 ? m_hostTextbox.Text.Substring(0, 1) : "") + strWantedText;
                     // Plus one for the sign column and one to move the caret past the new digit.
                     m_hostTextbox.SelectionStart = intSelectionStart + 2;
                 }
@@ -316,7 +317,7 @@ namespace QUADATIA.UI
             _strText = m_hostTextbox.Text;
             // KeyUp re-reads the value after every key. Text without exactly three ":" parts after
             // the sign column resets the value to zero.
-            string[] strNumbers = _strText.Substring(1).Split(new char[] { ':' });
+            string[] strNumbers = ((_strText.Length > 0 && !char.IsDigit(_strText[0])) ? _strText.Substring(1) : _strText).Split(new char[] { ':' });
             if (strNumbers.Length == 3)
             {
                 dblDegree = Convert.ToDouble(strNumbers[0]);
