@@ -97,6 +97,10 @@ namespace QUADATIA.UI.Controls
                     Pen p = new Pen(Color.Gray);
                     try
                     {
+                        using (SolidBrush b = new SolidBrush(this.BackColor))
+                        {
+                            e.Graphics.FillRectangle(b, this.ClientRectangle);
+                        }
                         e.Graphics.DrawRectangle(p, 0, 0, this.Width - 1, this.Height - 1);
                     }
                     finally
@@ -210,6 +214,7 @@ namespace QUADATIA.UI.Controls
         {
             base.OnResize(e);
             this.OnTextChanged(this.Text);
+            this.Invalidate();
         }
 
         protected override void OnEnabledChanged(EventArgs e)
