@@ -169,6 +169,14 @@ namespace QUADATIA.UI.Controls
                 q2QXDM1xXD(this, new EventArgs());
             }
 
+            if (startColumn < 0)
+            {
+                startColumn = FNrX9anjiD().Count - 1;
+            }
+            if (endColumn < 0)
+            {
+                endColumn = FNrX9anjiD().Count - 1;
+            }
             max = Math.Max(startColumn, endColumn);
             for (int i = Math.Min(startColumn, endColumn); i <= max && i < FNrX9anjiD().Count; i++)
             {
