@@ -441,10 +441,10 @@ namespace QUADATIA.UI.Controls
 
                 if (this.ButtonBackground != null)
                 {
-                    // With a background image, text is drawn only when the image is narrower or
-                    // shorter than 2 pixels.
-                    isBackgroundValid = ButtonBackground.Width < 2
-                        || ButtonBackground.Height < 2;
+                    // With a background image, text is drawn only when the image is at least
+                    // 2 pixels wide and 2 pixels tall.
+                    isBackgroundValid = ButtonBackground.Width >= 2
+                        && ButtonBackground.Height >= 2;
                 }
 
                 //Texto del control
@@ -488,7 +488,8 @@ namespace QUADATIA.UI.Controls
 			base.OnGotFocus(e);
 
 			//Seleccionar checkbox
-			this.Checked = true;
+			if (!_AsSwitch)
+				this.Checked = true;
 
 			//Dar refresco
 			this.Refresh();
@@ -500,7 +501,8 @@ namespace QUADATIA.UI.Controls
 			base.OnLostFocus(e);
 
 			//Deseleccionar checkbox
-			this.Checked = false;
+			if (!_AsSwitch)
+				this.Checked = false;
 
 			//Redibujar control
 			this.Refresh();
