@@ -867,8 +867,8 @@ namespace QUADATIA.UI.Controls
 			// branch below applies a fixed shift instead of rotating.
 			if (azi != 0)
 			{
-				dCos = Math.Cos(azi + Math.PI / 2);
-				dSin = Math.Sin(azi + Math.PI / 2);
+				dCos = Math.Cos(azi);
+				dSin = Math.Sin(azi);
 			}
 
 			switch (cs)
@@ -893,7 +893,7 @@ namespace QUADATIA.UI.Controls
 			datai = new Point[data.Length];
 
 			// Moves the shape so that its local point (10, 10) lands on (x, y) after rotation by
-			// azi + PI/2.
+			// azi.
 			dX = x - (10 * dCos - 10 * dSin);
 			dY = y - (10 * dSin + 10 * dCos);
 
