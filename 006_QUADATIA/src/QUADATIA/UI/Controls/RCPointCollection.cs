@@ -56,6 +56,7 @@ namespace QUADATIA.UI.Controls
             set
             {
                 m_Points[index] = value;
+                GetBound();
             }
         }
         public void Add(RCPoint pt)
