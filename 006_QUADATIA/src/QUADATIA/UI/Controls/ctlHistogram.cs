@@ -364,6 +364,10 @@ namespace QUADATIA.UI.Controls
         /// </summary>
         public void DrawDiagram()
         {
+            if (Width <= 0 || Height <= 0)
+            {
+                return;
+            }
             Graphics graphics = null;
             try
             {
@@ -501,11 +505,10 @@ namespace QUADATIA.UI.Controls
                         verValue += verticalmarkValue;
                         string itemValue = verValue.ToString();
                         SizeF itemSize = graphics.MeasureString(itemValue, Font);
-                        // Vertical labels are measured upward from the control's bottom edge less
-                        // the margin, not from drawRectangle.Bottom. When the horizontal title
-                        // shrinks the plot, the labels and the grid lines drift apart.
+                        // Vertical labels are measured upward from drawRectangle.Bottom, so they
+                        // stay on the value scale when the horizontal title shrinks the plot.
                         graphics.DrawString(itemValue, Font, markT, 0,
-                            Height - (int)((i + 1) * verticalLength) - drawPoint.Y - (int)(itemSize.Height / 2));
+                            drawRectangle.Bottom - (int)((i + 1) * verticalLength) - (int)(itemSize.Height / 2));
                     }
                 }
 
