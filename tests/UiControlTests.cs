@@ -119,6 +119,17 @@ namespace QUADATIA.Tests
         }
 
         [Fact]
+        public void RmsChartHistogramPutsAnOutlierInTheLastClass()
+        {
+            ctlRmsChart chart = new ctlRmsChart { Size = new Size(200, 200), Appearance = ctlRmsChart.ChartType.Histogram_X };
+            for (int i = 0; i < 11; i++)
+                chart.AddPoint(new RCPoint("P" + i, 0, 0, 0));
+            Bitmap alike = Render(chart);
+            chart.AddPoint(new RCPoint("far", 9, 0, 0));
+            Assert.True(Differ(alike, Render(chart)));
+        }
+
+        [Fact]
         public void MapDrawsStakePointsAndCursorWhereTheConvertorPutsThem()
         {
             QUADATIAMapCE map = new QUADATIAMapCE { Size = new Size(300, 200) };

@@ -229,6 +229,9 @@ namespace QUADATIA.UI.Controls
 
             backGraphics.DrawImage(buffer, 3, 3);
             e.Graphics.DrawImage(backBuffer, 0, 0);
+
+            gfx.Dispose();
+            backGraphics.Dispose();
         }
 
         /// <summary>
@@ -335,8 +338,8 @@ namespace QUADATIA.UI.Controls
 
             int bucket = 0;
             // Values are sorted, so the limit only moves up; each value above the current limit
-            // moves to the next class and is counted there, even if it also lies above that
-            // class's limit.
+            // moves on class by class until it lies under that class's limit, and is counted
+            // there.
             for (int i = 0; i < values.Length; i++)
             {
                 if (values[i] <= limit)
@@ -345,8 +348,11 @@ namespace QUADATIA.UI.Controls
                 }
                 else
                 {
-                    limit += step;
-                    bucket++;
+                    while (values[i] > limit && bucket < 9)
+                    {
+                        limit += step;
+                        bucket++;
+                    }
                     counts[bucket]++;
                 }
             }
@@ -363,16 +369,14 @@ namespace QUADATIA.UI.Controls
 
             // indices[0] and indices[1] hold the first and last index in the sorted values of the
             // fullest class; indices[2] and indices[3] do the same for the second fullest.
-            // Example: counts 3, 5, ... give first=1, indices[0]=3+1=4 and indices[1]=5+3-1=7.
+            // Example: counts 3, 5, ... give first=1, indices[0]=3 and indices[1]=5+3-1=7.
             int[] indices = new int[4];
             for (int i = 0; i < first; i++)
                 indices[0] += counts[i];
             indices[1] = counts[first] + indices[0] - 1;
-            indices[0]++;
             for (int i = 0; i < second; i++)
                 indices[2] += counts[i];
             indices[3] = counts[second] + indices[2] - 1;
-            indices[2]++;
 
             // The average is the mean of the values at the bounds of the two fullest classes. When
             // all values are equal, step is zero and the average is shown as 0.
