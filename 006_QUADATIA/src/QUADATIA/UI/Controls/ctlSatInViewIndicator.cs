@@ -99,7 +99,8 @@ namespace QUADATIA.UI.Controls
       graphics.DrawString(s, this.Font, (Brush) solidBrush, (int) (17.0 * num1), 0.0f);
       // The PDOP line starts at mid-height beneath the counts and shows one decimal, so 2.345
       // reads "2.3".
-      graphics.DrawString(this.PDOP.ToString("f1"), new Font("00", 8f, FontStyle.Regular), (Brush) solidBrush, (int) (17.0 * num1), height / 2);
+      using (Font font = new Font("00", 8f, FontStyle.Regular))
+        graphics.DrawString(this.PDOP.ToString("f1"), font, (Brush) solidBrush, (int) (17.0 * num1), height / 2);
       pen.Dispose();
       solidBrush.Dispose();
     }
