@@ -154,6 +154,7 @@ namespace QUADATIA.UI.Controls
             String s = "";
 
             // Only levels 0 to 7, 9 and 10 have a label; any other value leaves the label empty.
+            Font oldFont = font;
             switch (_mSolutionTypeLevel)
             {
                 case 0:
@@ -198,6 +199,7 @@ namespace QUADATIA.UI.Controls
                     break;
             }
 
+            if (oldFont != font) oldFont.Dispose();
             graph.DrawString(s, font, blackBrush, (int)(17 * ratio), 0);
 
             float DifferentialAge = this.DifferentialAge;
