@@ -160,6 +160,11 @@ namespace QUADATIA.UI
                 }
 
                 //检查是否符合规则
+                if (strTextTemp == "-" && minvalue < 0)
+                {
+                    return;
+                }
+
                 if (!CheckValid(strTextTemp))
                 {
                     e.Handled = true;
@@ -173,6 +178,10 @@ namespace QUADATIA.UI
 
         private void KeyUpHander(object sender, KeyEventArgs e)
         {
+            if (m_Textbox.Text == "-" && minvalue < 0)
+            {
+                return;
+            }
             strText = (string)m_Textbox.Text;
         }
 
