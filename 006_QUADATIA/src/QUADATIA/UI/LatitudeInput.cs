@@ -169,7 +169,7 @@ namespace QUADATIA.UI
 
                     if (reg.IsMatch(value))
                     {
-                        string[] strs = strTexts.Split(':');
+                        string[] strs = strTexts.Split('-');
 
                         // Missing minute or second fields count as zero. More than three fields
                         // give zero degrees.
@@ -334,11 +334,17 @@ namespace QUADATIA.UI
                 if (selStart == 2 || selStart == 5 || selStart == 8)
                     selStart++;
 
+                if (selStart >= text.Length)
+                {
+                    e.Handled = true;
+                    return;
+                }
+
                 // The digit overwrites the character at the caret instead of being inserted.
                 string newText = text.Substring(0, selStart) + e.KeyChar.ToString() + text.Substring(selStart + 1);
 
                 reg = new Regex(@"^(?:[1-9][0-9]*(?:\.[0-9]+)?|0\.(?!0+$)[0-9]+)-([1-5][0-9]-[0-9]+(?:\.[0-9]+)?|0-[1-9][0-9]*(?:\.[0-9]+)?)[N|S]$");
-                if (reg.IsMatch(newText))
+                if (reg.IsMatch(newText) || Regex.IsMatch(newText, @"^[0-9]{2}:[0-5][0-9]:[0-5][0-9]\.[0-9]{5}[NS]$"))
                 {
                     m_txtControl.Text = newText;
                     m_txtControl.SelectionStart = selStart + 1;
@@ -351,7 +357,7 @@ namespace QUADATIA.UI
                 reg1 = new Regex(@"^\d+(\.\d+)?$");
                 if (reg1.IsMatch(newText))
                 {
-                    m_txtControl.Text = "000:00:00.00000N";
+                    m_txtControl.Text = "00:00:00.00000N";
                     m_txtControl.SelectionStart = 1;
                 }
                 e.Handled = true;
@@ -384,11 +390,11 @@ namespace QUADATIA.UI
             // through KeyPressEvent.
             m_strText = m_txtControl.Text;
 
-            strs = m_strText.Substring(0, m_strText.Length - 1).Split(':');
+            strs = m_strText.Length > 0 ? m_strText.Substring(0, m_strText.Length - 1).Split(':', '-') : new string[0];
 
-            // Only exactly three colon-separated fields are parsed. Otherwise the angles become
-            // zero and the text becomes the placeholder.
-            if (strs.Length == 3)
+            // Only exactly three colon- or dash-separated numeric fields are parsed. Otherwise the
+            // angles become zero and the text becomes the placeholder.
+            if (strs.Length == 3 && double.TryParse(strs[0], out dd) && double.TryParse(strs[1], out hh) && double.TryParse(strs[2], out ss))
             {
                 dd = double.Parse(strs[0]);
                 hh = double.Parse(strs[1]);
