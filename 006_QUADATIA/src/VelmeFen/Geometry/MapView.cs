@@ -55,13 +55,10 @@ namespace QUADATIA.UI.ChartHelper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public bool Overlaps(ChartScale.ORange other)
 			{
-				// This is a size test, not an edge test. It is true when the two areas added
-				// together exceed the area of their bounding box. For example, 2x2 boxes offset by
-				// 1 in X give 4 + 4 = 8, which is more than 3 x 2 = 6, so they overlap.
-				double num = (this.MaxX - this.MinX) * (this.MaxY - this.MinY);
-				double num2 = (other.MaxX - other.MinX) * (other.MaxY - other.MinY);
-				double num3 = (Math.Max(this.MaxX, other.MaxX) - Math.Min(this.MinX, other.MinX)) * (Math.Max(this.MaxY, other.MaxY) - Math.Min(this.MinY, other.MinY));
-				return num + num2 > num3;
+				// This is an edge test. It is true when the extents share area on both axes; edges
+				// that only touch do not count. For example, 2x2 boxes offset by 1 in X overlap,
+				// and so do a long horizontal and a long vertical strip crossing like a plus sign.
+				return this.MinX < other.MaxX && other.MinX < this.MaxX && this.MinY < other.MaxY && other.MinY < this.MaxY;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
