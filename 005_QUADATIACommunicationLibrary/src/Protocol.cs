@@ -160,13 +160,13 @@ namespace QUADATIA.CommunicationLibrary
                 this.WriteLine(command);
 
                 //等待指定时间，此间不停接收并检查数据
-                double timeout = Environment.TickCount;
+                int timeout = Environment.TickCount;
                 // Each send waits up to TimeOut ms. With polls of up to 50 ms, a TimeOut of 300
                 // allows about six read rounds.
                 while (Environment.TickCount - timeout < TimeOut && Running && ackFindIndex == -1)
                 {
                     //接收数据，确保尽量截取完整的一组数据
-                    double start = Environment.TickCount;
+                    int start = Environment.TickCount;
                     // Polls every 10 ms for up to 50 ms so a reply tends to be read in larger
                     // pieces.
                     while (_comm.BytesToRead <= 0 && Environment.TickCount - start < 50)
@@ -218,11 +218,11 @@ namespace QUADATIA.CommunicationLibrary
                 this.WriteLine(command);
 
                 //等待指定时间，此间不停接收并检查数据
-                double timeout = Environment.TickCount;
+                int timeout = Environment.TickCount;
                 while (Environment.TickCount - timeout < TimeOut && Running)
                 {
                     //接收数据，确保尽量截取完整的一组数据
-                    double start = Environment.TickCount;
+                    int start = Environment.TickCount;
                     while (this._comm.BytesToRead <= 0 && Environment.TickCount - start < 50)
                     {
                         Thread.Sleep(10);
@@ -297,11 +297,11 @@ namespace QUADATIA.CommunicationLibrary
                 this.Write(command, 0, command.Length);
 
                 //等待指定时间，此间不停接收并检查数据
-                double timeout = Environment.TickCount;
+                int timeout = Environment.TickCount;
                 while (Environment.TickCount - timeout < TimeOut && Running && ackFindIndex == -1)
                 {
                     //接收数据，确保尽量截取完整的一组数据
-                    double start = Environment.TickCount;
+                    int start = Environment.TickCount;
                     while (_comm.BytesToRead <= 0 && Environment.TickCount - start < 50 && ackFindIndex == -1)
                     {
                         Thread.Sleep(10);
