@@ -380,6 +380,11 @@ namespace QUADATIA.UI
                 {
                     iCursorPosition++;
                 }
+                if (iCursorPosition >= strOldText.Length)
+                {
+                    e.Handled = true;
+                    return;
+                }
                 // The new digit overwrites the character at the caret instead of being inserted,
                 // so the text length never changes.
                 string strNewText = strOldText.Substring(0, iCursorPosition) + e.KeyChar +
@@ -431,10 +436,11 @@ namespace QUADATIA.UI
             // the current text.
             this.strLongText = this.textbox.Text;
             text = new string[3];
-            // The text is split at its degree and minute marks. Any other field count resets the
-            // stored text to zero, although the text box itself is left unchanged.
-            text = this.strLongText.Substring(0, this.strLongText.Length - 1).Split('°', '′');
-            if (text.Length == 3)
+            // The text is split at its degree and minute marks. Any other field count, or a field
+            // that is not a number, resets the stored text to zero, although the text box itself
+            // is left unchanged.
+            text = this.strLongText.Length > 0 ? this.strLongText.Substring(0, this.strLongText.Length - 1).Split('°', '′') : new string[0];
+            if (text.Length == 3 && double.TryParse(text[0], out d) && double.TryParse(text[1], out f) && double.TryParse(text[2], out m))
             {
                 d = Double.Parse(text[0]);
                 f = Double.Parse(text[1]);
