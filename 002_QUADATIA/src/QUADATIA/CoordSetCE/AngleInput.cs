@@ -265,7 +265,7 @@ namespace QUADATIA.CoordSetCE
                 string curText = box.Text;
                 // curText drops the sign slot, so from here on index is a position in the unsigned
                 // body.
-                curText = curText.Substring(1);
+                curText = curText.Length > 0 ? curText.Substring(1) : "";
                 int index = box.SelectionStart;
                 // The caret at 0 (before the sign) is treated as position 1 unless the key is
                 // Backspace or '-', so digits typed there land in the first degree digit.
@@ -323,7 +323,9 @@ namespace QUADATIA.CoordSetCE
                                 break;
                         }
 
-                        string newText = curText.Substring(0, index) + e.KeyChar.ToString() + curText.Substring(index + 1);
+                        string newText = index < curText.Length
+                            ? curText.Substring(0, index) + e.KeyChar.ToString() + curText.Substring(index + 1)
+                            : curText + e.KeyChar.ToString();
 
                         Regex r = new Regex(@"^(?:(?<d>\d{0,2}|[0-2]\d{0,2}|3[0-5]\d{0,1})((:(?<min>\d|[0-5]\d)(:(?<sec>((?:\d|[0-5]\d)(?:\.\d{0,6})?|(60(?:\.0*)?))))?)?|(:(60(:(?<sec>00?(?:.0{0,6})?))?)?)?)|(?<d>360)(:(?<min>00?)(:(?<sec>00?(?:.0{0,6})?))?)?)$");
 
@@ -342,7 +344,7 @@ namespace QUADATIA.CoordSetCE
                             return;
                         }
 
-                        box.Text = box.Text.Substring(0, 1) + newText;
+                        box.Text = (box.Text.Length > 0 ? box.Text.Substring(0, 1) : " ") + newText;
                         // +2 allows for the sign slot and moves the caret past the digit just
                         // written.
                         box.SelectionStart = index + 2;
@@ -380,13 +382,22 @@ namespace QUADATIA.CoordSetCE
             double dh;
             string[] strArr = new string[3];
             // Skips the sign slot; the sign is applied afterwards from that first character.
-            strArr = text.Substring(1).Split(':');
+            strArr = text.Length > 0 ? text.Substring(1).Split(':') : new string[0];
 
             if (strArr.Length == 3)
             {
-                df = Double.Parse(strArr[0]);
-                dg = Double.Parse(strArr[1]);
-                dh = Double.Parse(strArr[2]);
+                try
+                {
+                    df = Double.Parse(strArr[0]);
+                    dg = Double.Parse(strArr[1]);
+                    dh = Double.Parse(strArr[2]);
+                }
+                catch (FormatException)
+                {
+                    dh = dg = df = 0;
+
+                    text = " 000:00:00.000000";
+                }
             }
             else
             {
