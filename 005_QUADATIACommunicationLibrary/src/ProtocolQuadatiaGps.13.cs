@@ -8,8 +8,7 @@ namespace QUADATIA.CommunicationLibrary
 {
     /// <summary>
     /// The members the other fragments call that are in none of them: the constructor, the
-    /// receive buffer and serial-number length under their obfuscated names, the helpers, and
-    /// the command heads. A head is a 4-character hidden string: the int forms are string-table
+    /// helpers, and the command heads. A head is a 4-character hidden string: the int forms are string-table
     /// ids (the XOR constants in .3 are such ids), looked up through StringStore.
     /// </summary>
     public partial class ProtocolQuadatiaGps : Protocol<QuadatiaGpsData>
@@ -18,23 +17,6 @@ namespace QUADATIA.CommunicationLibrary
             : base(new QuadatiaGpsData(), comm)
         {
             receiveBuffer = new byte[1024];
-        }
-
-        /// <summary>
-        /// 接收缓冲区，即receiveBuffer。
-        /// </summary>
-        private byte[] OvJFCvvVvi
-        {
-            get { return receiveBuffer; }
-        }
-
-        /// <summary>
-        /// 序列号长度，即snLen。
-        /// </summary>
-        private int hy7FgvEKlI
-        {
-            get { return snLen; }
-            set { snLen = value; }
         }
 
         public static byte[] ConstructCommand(int head, byte[] data)

@@ -13,39 +13,39 @@ namespace QUADATIA.CommunicationLibrary
             // The reply layout is fixed; byte offsets below are absolute positions in the receive
             // buffer.
             byte[] cmd = ConstructCommand(EnumProtocol.GetParameterEx, new byte[0]);
-            if (!SendQuadatiaCommand(cmd, OvJFCvvVvi, 1500, 500))
+            if (!SendQuadatiaCommand(cmd, receiveBuffer, 1500, 500))
             {
                 return false;
             }
             // The 16-bit length at offset 4 decides which optional blocks are read: above 125 the
             // URL block follows, above 160 the device takes the 190-byte set layout.
-            int length = BitConverter.ToUInt16(OvJFCvvVvi, 4);
-            WirelessData.Server = (WirelessSetting.ServerType)OvJFCvvVvi[6];
-            WirelessData.Wireless = (WirelessSetting.WirelessType)OvJFCvvVvi[7];
+            int length = BitConverter.ToUInt16(receiveBuffer, 4);
+            WirelessData.Server = (WirelessSetting.ServerType)receiveBuffer[6];
+            WirelessData.Wireless = (WirelessSetting.WirelessType)receiveBuffer[7];
             byte[] value = new byte[2];
             // Multi-byte fields arrive high byte first, so the pair is swapped before
             // BitConverter, which is little-endian here; bytes 0x12,0x34 give 0x1234.
-            value[0] = OvJFCvvVvi[9];
-            value[1] = OvJFCvvVvi[8];
+            value[0] = receiveBuffer[9];
+            value[1] = receiveBuffer[8];
             WirelessData.CityNumber[0] = BitConverter.ToUInt16(value, 0);
-            WirelessData.CityNumber[1] = OvJFCvvVvi[10];
-            WirelessData.WorkGroup = OvJFCvvVvi[11];
-            Array.Copy(OvJFCvvVvi, 12, WirelessData.IP, 0, 4);
-            value[0] = OvJFCvvVvi[17];
-            value[1] = OvJFCvvVvi[16];
+            WirelessData.CityNumber[1] = receiveBuffer[10];
+            WirelessData.WorkGroup = receiveBuffer[11];
+            Array.Copy(receiveBuffer, 12, WirelessData.IP, 0, 4);
+            value[0] = receiveBuffer[17];
+            value[1] = receiveBuffer[16];
             WirelessData.Port = BitConverter.ToUInt16(value, 0);
-            WirelessData.ThisIsBase = OvJFCvvVvi[18] == 1 ? true : false;
+            WirelessData.ThisIsBase = receiveBuffer[18] == 1 ? true : false;
             for (int i = 0; i < 16; i++)
             {
-                WirelessData.CallNumber[i] = (char)OvJFCvvVvi[i + 19];
+                WirelessData.CallNumber[i] = (char)receiveBuffer[i + 19];
             }
             Array.Clear(WirelessData._Apn, 0, 30);
             char[] userNameAndPassword = new char[30];
             for (int i = 0; i < 30; i++)
             {
-                WirelessData._Apn[i] = (char)OvJFCvvVvi[i + 35];
-                userNameAndPassword[i] = (char)OvJFCvvVvi[i + 65];
-                WirelessData.CorsNode[i] = (char)OvJFCvvVvi[i + 95];
+                WirelessData._Apn[i] = (char)receiveBuffer[i + 35];
+                userNameAndPassword[i] = (char)receiveBuffer[i + 65];
+                WirelessData.CorsNode[i] = (char)receiveBuffer[i + 95];
             }
             if (length > 160)
             {
@@ -65,7 +65,7 @@ namespace QUADATIA.CommunicationLibrary
                 Array.Copy(userNameAndPassword, WirelessData.UserNameAndPassword, 30);
                 for (int i = 0; i < 30; i++)
                 {
-                    WirelessData.UserNameAndPassword[i + 28] = (char)OvJFCvvVvi[i + 166];
+                    WirelessData.UserNameAndPassword[i + 28] = (char)receiveBuffer[i + 166];
                 }
             }
             else
@@ -75,11 +75,11 @@ namespace QUADATIA.CommunicationLibrary
             }
             if (length > 125)
             {
-                WirelessData.UseUrl = OvJFCvvVvi[125] == 1 ? true : false;
+                WirelessData.UseUrl = receiveBuffer[125] == 1 ? true : false;
                 char[] url = new char[40];
                 for (int i = 0; i < 40; i++)
                 {
-                    url[i] = (char)OvJFCvvVvi[i + 126];
+                    url[i] = (char)receiveBuffer[i + 126];
                 }
                 WirelessData.Url = new string(url);
             }
@@ -169,7 +169,7 @@ namespace QUADATIA.CommunicationLibrary
             }
             cmd = ConstructCommand(EnumProtocol.SetParameterEx, data);
             // Longer timeouts than the get allow the receiver to apply the settings.
-            return SendQuadatiaCommand(cmd, OvJFCvvVvi, 4000, 3000);
+            return SendQuadatiaCommand(cmd, receiveBuffer, 4000, 3000);
         }
         bool SetLc(bool value)
         {
@@ -183,7 +183,7 @@ namespace QUADATIA.CommunicationLibrary
                 data[0] = 0;
             }
             byte[] cmd = ConstructCommand(EnumProtocol.SetLcFlag, data);
-            return SendQuadatiaCommand(cmd, OvJFCvvVvi, 1500, 5000);
+            return SendQuadatiaCommand(cmd, receiveBuffer, 1500, 5000);
         }
         bool SetNoiseFilter(int value)
         {
@@ -198,19 +198,19 @@ namespace QUADATIA.CommunicationLibrary
             data[2] = 0xFF;
             data[3] = 0xFF;
             byte[] cmd = ConstructCommand(EnumProtocol.SetNoiseFilter, data);
-            if (!SendQuadatiaCommand(cmd, OvJFCvvVvi, 2000, 70000))
+            if (!SendQuadatiaCommand(cmd, receiveBuffer, 2000, 70000))
             {
                 return false;
             }
-            Setting.NoiseFilterStatus = (BRCReturnStatus)OvJFCvvVvi[7];
+            Setting.NoiseFilterStatus = (BRCReturnStatus)receiveBuffer[7];
             // A status byte of 1 carries no level or value, so the method returns before reading
             // them.
-            if (OvJFCvvVvi[7] == 1)
+            if (receiveBuffer[7] == 1)
             {
                 return true;
             }
-            Setting.NoiseFilterLevel = OvJFCvvVvi[8];
-            Setting.NoiseFilterValue = OvJFCvvVvi[9];
+            Setting.NoiseFilterLevel = receiveBuffer[8];
+            Setting.NoiseFilterValue = receiveBuffer[9];
             return true;
         }
     }

@@ -7,7 +7,7 @@ namespace QUADATIA.CommunicationLibrary
         private bool ReadGpsSetting()
         {
             byte[] array = ConstructCommand(0xE323 ^ 0xE3a7, new byte[0]);
-            if (!SendQuadatiaCommand(array, this.OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(array, this.receiveBuffer, 4000, 2000))
             {
                 return false;
             }
@@ -16,32 +16,32 @@ namespace QUADATIA.CommunicationLibrary
             int offset = 6;
             // A zero byte where the ID starts means the device did not answer in the older layout,
             // so a second command is sent to get the newer reply.
-            if (this.OvJFCvvVvi[offset] != 0)
+            if (this.receiveBuffer[offset] != 0)
             {
-                hy7FgvEKlI = 7;
+                snLen = 7;
                 Setting.ID = string.Empty;
-                for (int i = offset; i < offset + hy7FgvEKlI; i++)
+                for (int i = offset; i < offset + snLen; i++)
                 {
-                    Setting.ID += (char)this.OvJFCvvVvi[i];
+                    Setting.ID += (char)this.receiveBuffer[i];
                 }
-                int index = offset + hy7FgvEKlI;
+                int index = offset + snLen;
                 // Interval and rate come in tenths: a byte of 10 gives 1.0, a byte of 5 gives 0.5.
-                Setting.Interval = (double)(this.OvJFCvvVvi[index] / 10d);
-                Setting.Rate = (double)(this.OvJFCvvVvi[index + 1] / 10d);
-                Setting.BordType = (GPSBordType)this.OvJFCvvVvi[index + 2];
-                Setting.Mode = (WorkMode)this.OvJFCvvVvi[index + 3];
-                Setting.DataLinkMode = (DataLinKMode)this.OvJFCvvVvi[index + 4];
-                Setting.Frequency = this.OvJFCvvVvi[index + 5];
-                Setting.SH = this.OvJFCvvVvi[index + 6];
-                Setting.FH = this.OvJFCvvVvi[index + 7];
-                Setting.Power = this.OvJFCvvVvi[index + 8];
-                Setting.Channel = this.OvJFCvvVvi[index + 9];
-                Setting.MU.StatusMark = (V30Module.ErrorMark)this.OvJFCvvVvi[index + 21];
+                Setting.Interval = (double)(this.receiveBuffer[index] / 10d);
+                Setting.Rate = (double)(this.receiveBuffer[index + 1] / 10d);
+                Setting.BordType = (GPSBordType)this.receiveBuffer[index + 2];
+                Setting.Mode = (WorkMode)this.receiveBuffer[index + 3];
+                Setting.DataLinkMode = (DataLinKMode)this.receiveBuffer[index + 4];
+                Setting.Frequency = this.receiveBuffer[index + 5];
+                Setting.SH = this.receiveBuffer[index + 6];
+                Setting.FH = this.receiveBuffer[index + 7];
+                Setting.Power = this.receiveBuffer[index + 8];
+                Setting.Channel = this.receiveBuffer[index + 9];
+                Setting.MU.StatusMark = (V30Module.ErrorMark)this.receiveBuffer[index + 21];
                 // Only 1 and 2 are taken as antenna values; any other byte, including 0, falls
                 // back to HIGH.
-                if (this.OvJFCvvVvi[index + 22] == 1 || this.OvJFCvvVvi[index + 22] == 2)
+                if (this.receiveBuffer[index + 22] == 1 || this.receiveBuffer[index + 22] == 2)
                 {
-                    Setting.Sky = (SkyBaute)this.OvJFCvvVvi[index + 22];
+                    Setting.Sky = (SkyBaute)this.receiveBuffer[index + 22];
                 }
                 else
                 {
@@ -60,13 +60,13 @@ namespace QUADATIA.CommunicationLibrary
                     // firmware byte.
                     for (int k = index + 10; k < index + 17; k++)
                     {
-                        Setting.MU.ID += (char)this.OvJFCvvVvi[k];
+                        Setting.MU.ID += (char)this.receiveBuffer[k];
                     }
                     // Versions are also in tenths, so a byte of 12 reads as 1.2.
-                    Setting.MU.FirmwareVersion = this.OvJFCvvVvi[index + 17] / 10d;
-                    Setting.MU.HardwareVersion = this.OvJFCvvVvi[index + 18] / 10d;
-                    Setting.MU.Type = (V30Module.ModuleAllType)this.OvJFCvvVvi[index + 19];
-                    Setting.MU.Power = (V30Module.RadioPower)this.OvJFCvvVvi[index + 20];
+                    Setting.MU.FirmwareVersion = this.receiveBuffer[index + 17] / 10d;
+                    Setting.MU.HardwareVersion = this.receiveBuffer[index + 18] / 10d;
+                    Setting.MU.Type = (V30Module.ModuleAllType)this.receiveBuffer[index + 19];
+                    Setting.MU.Power = (V30Module.RadioPower)this.receiveBuffer[index + 20];
                 }
                 // The service bytes at index + 25 and index + 26 are read only when the device
                 // supports the RTK service. Otherwise the reply may not carry them.
@@ -78,43 +78,43 @@ namespace QUADATIA.CommunicationLibrary
                 int device = index + 26;
                 IRTKServiceInfo service = (IRTKServiceInfo)Setting.RTKServiceInfo;
                 // The low five bits of the flags byte are independent switches, one per service.
-                service.RemoteDiagnosisOn = ((this.OvJFCvvVvi[flags] & 1) == 1);
-                service.RemoteRemindOn = ((this.OvJFCvvVvi[flags] & 2) == 2);
-                service.RemoteUpdateOn = ((this.OvJFCvvVvi[flags] & 4) == 4);
-                service.RemoteRegistOn = ((this.OvJFCvvVvi[flags] & 8) == 8);
-                service.UsePPP = ((this.OvJFCvvVvi[flags] & 16) == 16);
+                service.RemoteDiagnosisOn = ((this.receiveBuffer[flags] & 1) == 1);
+                service.RemoteRemindOn = ((this.receiveBuffer[flags] & 2) == 2);
+                service.RemoteUpdateOn = ((this.receiveBuffer[flags] & 4) == 4);
+                service.RemoteRegistOn = ((this.receiveBuffer[flags] & 8) == 8);
+                service.UsePPP = ((this.receiveBuffer[flags] & 16) == 16);
                 // The low nibble of the device byte holds the device version (0 to 15). The high
                 // four bits are switches.
-                service.Device = (IRTKServiceInfo.DeviceVersion)(this.OvJFCvvVvi[device] & 15);
-                service.SoundDIYOn = ((this.OvJFCvvVvi[device] & 16) == 16);
-                service.RemoteAssistOn = ((this.OvJFCvvVvi[device] & 32) == 32);
-                service.RemoteDownloadOn = ((this.OvJFCvvVvi[device] & 64) == 64);
-                service.CommunicateBy3GOn = ((this.OvJFCvvVvi[device] & 128) == 128);
+                service.Device = (IRTKServiceInfo.DeviceVersion)(this.receiveBuffer[device] & 15);
+                service.SoundDIYOn = ((this.receiveBuffer[device] & 16) == 16);
+                service.RemoteAssistOn = ((this.receiveBuffer[device] & 32) == 32);
+                service.RemoteDownloadOn = ((this.receiveBuffer[device] & 64) == 64);
+                service.CommunicateBy3GOn = ((this.receiveBuffer[device] & 128) == 128);
                 return true;
             }
             else
             {
                 // The 8-character ID also marks the newer layout for WriteGpsSetting, so this must
                 // stay set before the second command is sent.
-                hy7FgvEKlI = 8;
+                snLen = 8;
                 array = ConstructCommand(0xE327 ^ 0xE2FF, new byte[0]);
-                if (!SendQuadatiaCommand(array, this.OvJFCvvVvi, 4000, 2000))
+                if (!SendQuadatiaCommand(array, this.receiveBuffer, 4000, 2000))
                 {
                     return false;
                 }
                 Setting.ID = string.Empty;
-                for (int c = offset; c < offset + hy7FgvEKlI; c++)
+                for (int c = offset; c < offset + snLen; c++)
                 {
-                    Setting.ID += (char)this.OvJFCvvVvi[c];
+                    Setting.ID += (char)this.receiveBuffer[c];
                 }
-                int index = offset + hy7FgvEKlI;
+                int index = offset + snLen;
                 // In the newer layout the fields move: interval and rate sit at index + 5 and + 6,
                 // and module data starts at index + 22.
-                Setting.Interval = (double)(this.OvJFCvvVvi[index + 5] / 10d);
-                Setting.Rate = (double)(this.OvJFCvvVvi[index + 6] / 10d);
+                Setting.Interval = (double)(this.receiveBuffer[index + 5] / 10d);
+                Setting.Rate = (double)(this.receiveBuffer[index + 6] / 10d);
                 // Reads at offset + 2*8 + 7, i.e. index + 15, the same byte the next lines read as
                 // Mode. Treat it as a separate field from the index-relative offsets.
-                byte language = this.OvJFCvvVvi[offset + hy7FgvEKlI + hy7FgvEKlI + 7];
+                byte language = this.receiveBuffer[offset + snLen + snLen + 7];
                 if (language == 0)
                 {
                     Setting.LanguageVersion = ProductVerByLang.English;
@@ -127,18 +127,18 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     Setting.LanguageVersion = ProductVerByLang.Other;
                 }
-                Setting.BordType = (GPSBordType)this.OvJFCvvVvi[index + 9];
-                Setting.Mode = (WorkMode)this.OvJFCvvVvi[index + 15];
-                Setting.DataLinkMode = (DataLinKMode)this.OvJFCvvVvi[index + 16];
-                Setting.Frequency = this.OvJFCvvVvi[index + 17];
-                Setting.SH = this.OvJFCvvVvi[index + 18];
-                Setting.FH = this.OvJFCvvVvi[index + 19];
-                Setting.Power = this.OvJFCvvVvi[index + 20];
-                Setting.Channel = this.OvJFCvvVvi[index + 21];
-                Setting.MU.StatusMark = (V30Module.ErrorMark)this.OvJFCvvVvi[index + 33];
-                if (this.OvJFCvvVvi[index + 34] == 1 || this.OvJFCvvVvi[index + 34] == 2)
+                Setting.BordType = (GPSBordType)this.receiveBuffer[index + 9];
+                Setting.Mode = (WorkMode)this.receiveBuffer[index + 15];
+                Setting.DataLinkMode = (DataLinKMode)this.receiveBuffer[index + 16];
+                Setting.Frequency = this.receiveBuffer[index + 17];
+                Setting.SH = this.receiveBuffer[index + 18];
+                Setting.FH = this.receiveBuffer[index + 19];
+                Setting.Power = this.receiveBuffer[index + 20];
+                Setting.Channel = this.receiveBuffer[index + 21];
+                Setting.MU.StatusMark = (V30Module.ErrorMark)this.receiveBuffer[index + 33];
+                if (this.receiveBuffer[index + 34] == 1 || this.receiveBuffer[index + 34] == 2)
                 {
-                    Setting.Sky = (SkyBaute)this.OvJFCvvVvi[index + 34];
+                    Setting.Sky = (SkyBaute)this.receiveBuffer[index + 34];
                 }
                 else
                 {
@@ -153,12 +153,12 @@ namespace QUADATIA.CommunicationLibrary
                     Setting.MU.ID = string.Empty;
                     for (int k = index + 22; k < index + 29; k++)
                     {
-                        Setting.MU.ID += (char)this.OvJFCvvVvi[k];
+                        Setting.MU.ID += (char)this.receiveBuffer[k];
                     }
-                    Setting.MU.FirmwareVersion = this.OvJFCvvVvi[index + 29] / 10d;
-                    Setting.MU.HardwareVersion = this.OvJFCvvVvi[index + 30] / 10d;
-                    Setting.MU.Type = (V30Module.ModuleAllType)this.OvJFCvvVvi[index + 31];
-                    Setting.MU.Power = (V30Module.RadioPower)this.OvJFCvvVvi[index + 32];
+                    Setting.MU.FirmwareVersion = this.receiveBuffer[index + 29] / 10d;
+                    Setting.MU.HardwareVersion = this.receiveBuffer[index + 30] / 10d;
+                    Setting.MU.Type = (V30Module.ModuleAllType)this.receiveBuffer[index + 31];
+                    Setting.MU.Power = (V30Module.RadioPower)this.receiveBuffer[index + 32];
                 }
                 if (!Setting.RTKServiceSupported)
                 {
@@ -167,16 +167,16 @@ namespace QUADATIA.CommunicationLibrary
                 int flags = index + 37;
                 int device = index + 38;
                 IRTKServiceInfo service = (IRTKServiceInfo)Setting.RTKServiceInfo;
-                service.RemoteDiagnosisOn = ((this.OvJFCvvVvi[flags] & 1) == 1);
-                service.RemoteRemindOn = ((this.OvJFCvvVvi[flags] & 2) == 2);
-                service.RemoteUpdateOn = ((this.OvJFCvvVvi[flags] & 4) == 4);
-                service.RemoteRegistOn = ((this.OvJFCvvVvi[flags] & 8) == 8);
-                service.UsePPP = ((this.OvJFCvvVvi[flags] & 16) == 16);
-                service.Device = (IRTKServiceInfo.DeviceVersion)(this.OvJFCvvVvi[device] & 15);
-                service.SoundDIYOn = ((this.OvJFCvvVvi[device] & 16) == 16);
-                service.RemoteAssistOn = ((this.OvJFCvvVvi[device] & 32) == 32);
-                service.RemoteDownloadOn = ((this.OvJFCvvVvi[device] & 64) == 64);
-                service.CommunicateBy3GOn = ((this.OvJFCvvVvi[device] & 128) == 128);
+                service.RemoteDiagnosisOn = ((this.receiveBuffer[flags] & 1) == 1);
+                service.RemoteRemindOn = ((this.receiveBuffer[flags] & 2) == 2);
+                service.RemoteUpdateOn = ((this.receiveBuffer[flags] & 4) == 4);
+                service.RemoteRegistOn = ((this.receiveBuffer[flags] & 8) == 8);
+                service.UsePPP = ((this.receiveBuffer[flags] & 16) == 16);
+                service.Device = (IRTKServiceInfo.DeviceVersion)(this.receiveBuffer[device] & 15);
+                service.SoundDIYOn = ((this.receiveBuffer[device] & 16) == 16);
+                service.RemoteAssistOn = ((this.receiveBuffer[device] & 32) == 32);
+                service.RemoteDownloadOn = ((this.receiveBuffer[device] & 64) == 64);
+                service.CommunicateBy3GOn = ((this.receiveBuffer[device] & 128) == 128);
                 return true;
             }
         }
@@ -195,16 +195,16 @@ namespace QUADATIA.CommunicationLibrary
             // The last byte is always 255. Its meaning isn't shown, but the device command expects
             // it, so keep it.
             array[6] = 255;
-            // hy7FgvEKlI is set only by ReadGpsSetting: 8 means the newer layout was detected, so
+            // snLen is set only by ReadGpsSetting: 8 means the newer layout was detected, so
             // the write uses the same command as that read. Any other value, including the unset
             // default, falls back to the older command.
-            if (hy7FgvEKlI == 8)
+            if (snLen == 8)
             {
                 byte[] array2 = ConstructCommand(0xE327 ^ 0xE2FF, array);
-                return SendQuadatiaCommand(array2, this.OvJFCvvVvi, 4000, 2000);
+                return SendQuadatiaCommand(array2, this.receiveBuffer, 4000, 2000);
             }
             byte[] array3 = ConstructCommand(0xE323 ^ 0xE3a7, array);
-            return SendQuadatiaCommand(array3, this.OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(array3, this.receiveBuffer, 4000, 2000);
         }
     }
 }

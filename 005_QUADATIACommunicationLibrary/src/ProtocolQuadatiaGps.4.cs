@@ -11,9 +11,9 @@ namespace QUADATIA.CommunicationLibrary
         private bool Getmachineinfo()
         {
             // Reads the receiver's start-up network settings into WirelessData; the reply lands in
-            // OvJFCvvVvi and fields are taken at fixed offsets from it.
+            // receiveBuffer and fields are taken at fixed offsets from it.
             byte[] cmdb = ConstructCommand((int)FunctionType.FT_GET_CONFIG, new byte[0]);
-            if (!SendQuadatiaCommand(cmdb, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(cmdb, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
@@ -25,34 +25,34 @@ namespace QUADATIA.CommunicationLibrary
 
                 // Payload length read from reply bytes 4-5 in the platform's byte order; it
                 // decides below whether the newer layout and the URL block are present.
-                int dataLength = BitConverter.ToInt16(OvJFCvvVvi, 4);
-                WirelessData.Server = (WirelessSetting.ServerType)OvJFCvvVvi[6];
-                WirelessData.Wireless = (WirelessSetting.WirelessType)OvJFCvvVvi[7];
+                int dataLength = BitConverter.ToInt16(receiveBuffer, 4);
+                WirelessData.Server = (WirelessSetting.ServerType)receiveBuffer[6];
+                WirelessData.Wireless = (WirelessSetting.WirelessType)receiveBuffer[7];
                 // The receiver sends 16-bit values high byte first, so the two bytes are swapped
                 // before BitConverter: bytes 8=0x01, 9=0x2C give CityNumber[0] = 300.
                 Temp = new byte[2];
-                Temp[0] = OvJFCvvVvi[9];
-                Temp[1] = OvJFCvvVvi[8];
+                Temp[0] = receiveBuffer[9];
+                Temp[1] = receiveBuffer[8];
                 WirelessData.CityNumber[0] = BitConverter.ToInt16(Temp, 0);
-                WirelessData.CityNumber[1] = OvJFCvvVvi[10];
-                WirelessData.WorkGroup = OvJFCvvVvi[11];
-                Buffer.BlockCopy(OvJFCvvVvi, 12, WirelessData.IP, 0, 4);
-                Temp[0] = OvJFCvvVvi[17];
-                Temp[1] = OvJFCvvVvi[16];
+                WirelessData.CityNumber[1] = receiveBuffer[10];
+                WirelessData.WorkGroup = receiveBuffer[11];
+                Buffer.BlockCopy(receiveBuffer, 12, WirelessData.IP, 0, 4);
+                Temp[0] = receiveBuffer[17];
+                Temp[1] = receiveBuffer[16];
                 WirelessData.Port = BitConverter.ToInt16(Temp, 0);
-                WirelessData.ThisIsBase = (OvJFCvvVvi[18] == 1);
+                WirelessData.ThisIsBase = (receiveBuffer[18] == 1);
                 for (int i = 0; i < 16; i++)
                 {
-                    WirelessData.CallNumber[i] = (char)OvJFCvvVvi[i + 19];
+                    WirelessData.CallNumber[i] = (char)receiveBuffer[i + 19];
                 }
                 // Only the APN is cleared; every slot is overwritten by the loop anyway.
                 Array.Clear(WirelessData._Apn, 0, 30);
                 UserNameAndPassword = new char[30];
                 for (int i = 0; i < 30; i++)
                 {
-                    WirelessData._Apn[i] = (char)OvJFCvvVvi[i + 35];
-                    UserNameAndPassword[i] = (char)OvJFCvvVvi[i + 65];
-                    WirelessData.CorsNode[i] = (char)OvJFCvvVvi[i + 95];
+                    WirelessData._Apn[i] = (char)receiveBuffer[i + 35];
+                    UserNameAndPassword[i] = (char)receiveBuffer[i + 65];
+                    WirelessData.CorsNode[i] = (char)receiveBuffer[i + 95];
                 }
                 // A payload longer than 160 bytes means the longer layout, which SendQuadatiaData2
                 // later relies on to pick a 190-byte frame.
@@ -66,7 +66,7 @@ namespace QUADATIA.CommunicationLibrary
                     Array.Copy(UserNameAndPassword, WirelessData.UserNameAndPassword, 30);
                     for (int i = 0; i < 30; i++)
                     {
-                        WirelessData.UserNameAndPassword[i + 28] = (char)OvJFCvvVvi[i + 166];
+                        WirelessData.UserNameAndPassword[i + 28] = (char)receiveBuffer[i + 166];
                     }
                 }
                 else
@@ -78,11 +78,11 @@ namespace QUADATIA.CommunicationLibrary
                 // reaches that far; otherwise Url and UseUrl keep their earlier values.
                 if (dataLength > 125)
                 {
-                    WirelessData.UseUrl = (OvJFCvvVvi[125] == 1);
+                    WirelessData.UseUrl = (receiveBuffer[125] == 1);
                     UrlChars = new char[40];
                     for (int i = 126; i < 166; i++)
                     {
-                        UrlChars[i - 126] = (char)OvJFCvvVvi[i];
+                        UrlChars[i - 126] = (char)receiveBuffer[i];
                     }
                     WirelessData.Url = new string(UrlChars);
                 }
@@ -173,7 +173,7 @@ namespace QUADATIA.CommunicationLibrary
 
             // The same function code as the read is used; a nonempty payload makes it a write.
             byte[] command = ConstructCommand((int)FunctionType.FT_GET_CONFIG, pData);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 4000, 3000);
+            return SendQuadatiaCommand(command, receiveBuffer, 4000, 3000);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool SendQuadatiaData1(bool isOpen)
@@ -192,7 +192,7 @@ namespace QUADATIA.CommunicationLibrary
                 cData[0] = 1;
                 pUndefined = ConstructCommand((int)FunctionType.FT_MODEL_POWER_ONOFF, cData);
             }
-            return SendQuadatiaCommand(pUndefined, OvJFCvvVvi, 1500, 5000);
+            return SendQuadatiaCommand(pUndefined, receiveBuffer, 1500, 5000);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool SendQuadatiaData3(int hourvalue)
@@ -211,14 +211,14 @@ namespace QUADATIA.CommunicationLibrary
             cData[3] = 0xff;
             byte[] command = ConstructCommand((int)FunctionType.FT_SET_MACH_ID, cData);
             // The 70-second wait gives the receiver time to reply to this command.
-            if (SendQuadatiaCommand(command, OvJFCvvVvi, 2000, 70000))
+            if (SendQuadatiaCommand(command, receiveBuffer, 2000, 70000))
             {
-                Setting.data = (BRCReturnStatus)OvJFCvvVvi[7];
+                Setting.data = (BRCReturnStatus)receiveBuffer[7];
                 // Bytes 8 and 9 are read only when the status byte is not 1.
-                if (OvJFCvvVvi[7] != 1)
+                if (receiveBuffer[7] != 1)
                 {
-                    Setting.data4 = OvJFCvvVvi[8];
-                    Setting.BartAntHeat = OvJFCvvVvi[9];
+                    Setting.data4 = receiveBuffer[8];
+                    Setting.BartAntHeat = receiveBuffer[9];
                 }
             }
             else return false;
@@ -270,11 +270,11 @@ namespace QUADATIA.CommunicationLibrary
             }
 
             byte[] command = ConstructCommand((int)FunctionType.FT_STATIC_START, cData);
-            if (SendQuadatiaCommand(command, OvJFCvvVvi, 5000, 2000))
+            if (SendQuadatiaCommand(command, receiveBuffer, 5000, 2000))
             {
                 // A reply sets lastError from byte 6; true means only that a reply came, so the
                 // caller must still check lastError.
-                lastError = OvJFCvvVvi[6];
+                lastError = receiveBuffer[6];
             }
             else
             {
@@ -288,7 +288,7 @@ namespace QUADATIA.CommunicationLibrary
             byte[] cData;
             cData = new byte[0];
             byte[] command = ConstructCommand((int)FunctionType.FT_STATIC_STOP, cData);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(command, receiveBuffer, 4000, 2000);
         }
 
     }

@@ -37,16 +37,16 @@ namespace QUADATIA.CommunicationLibrary
             // first on a little-endian device.
             Buffer.BlockCopy(BitConverter.GetBytes(startIndex), 0, sloadreq, 1, 2);
             byte[] sreq = ConstructCommand(CMD_STATIC_FILE_LIST, sloadreq);
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 5000, 2000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 5000, 2000))
             {
                 return false;
             }
             // Bytes 4 and 5 hold a byte count, low byte first, and each entry takes 32 bytes. For
             // example, 0x0060 gives 96 / 32 = 3 entries.
-            len = (uint)((OvJFCvvVvi[5]<<8 | OvJFCvvVvi[4])/32);//接下来要下载的文件列表长度
+            len = (uint)((receiveBuffer[5]<<8 | receiveBuffer[4])/32);//接下来要下载的文件列表长度
             // Caps the count at the number of whole entries the reply buffer holds, so the loop
             // below never indexes past its end.
-            uint maxLen = OvJFCvvVvi.Length > 6 ? (uint)((OvJFCvvVvi.Length - 6) / 32) : 0;
+            uint maxLen = receiveBuffer.Length > 6 ? (uint)((receiveBuffer.Length - 6) / 32) : 0;
             if (len > maxLen)
             {
                 len = maxLen;
@@ -59,20 +59,20 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     // Each 32-byte entry starts at offset 6: name at +0..7, extension at +8..10,
                     // time at +14..15, date at +16..17, size at +28..31.
-                    basename[j] = (char)OvJFCvvVvi[6 + i * 32 + j];
+                    basename[j] = (char)receiveBuffer[6 + i * 32 + j];
                 }
                 for (j = 0; j < 3; j++)
                 {
-                    extname[j] = (char)OvJFCvvVvi[14 + i * 32 + j];
+                    extname[j] = (char)receiveBuffer[14 + i * 32 + j];
                 }
                 filename = new string(basename) + "." + new string(extname);
                 fileNameList.Add(filename);
 
-                fileSizeList.Add((int)BitConverter.ToUInt32(OvJFCvvVvi, 6 + i * 32 + 28));
+                fileSizeList.Add((int)BitConverter.ToUInt32(receiveBuffer, 6 + i * 32 + 28));
 
                 byte[] sloadreq2 = new byte[2];
-                sloadreq2[0] = OvJFCvvVvi[6 + i * 32 + 16];
-                sloadreq2[1] = OvJFCvvVvi[6 + i * 32 + 17];
+                sloadreq2[0] = receiveBuffer[6 + i * 32 + 16];
+                sloadreq2[1] = receiveBuffer[6 + i * 32 + 17];
                 buffer = BitConverter.ToUInt16(sloadreq2, 0);
                 // The date word packs year-1980 into bits 9-15, month into bits 5-8 and day into
                 // bits 0-4. Out-of-range month and day are forced into the nearest valid value.
@@ -83,8 +83,8 @@ namespace QUADATIA.CommunicationLibrary
                 if (day < 1) day = 1;
 
                 buffer = 0;
-                sloadreq2[0] = OvJFCvvVvi[6 + i * 32 + 14];
-                sloadreq2[1] = OvJFCvvVvi[6 + i * 32 + 15];
+                sloadreq2[0] = receiveBuffer[6 + i * 32 + 14];
+                sloadreq2[1] = receiveBuffer[6 + i * 32 + 15];
                 buffer = BitConverter.ToUInt16(sloadreq2, 0);
                 // The time word packs the hour into bits 11-15, minutes into bits 5-10 and
                 // seconds/2 into bits 0-4. For example, 0x4C25 gives 9:33:10.
@@ -98,8 +98,8 @@ namespace QUADATIA.CommunicationLibrary
                 if (hour < 0) hour = 0;
                 else if (hour > 23) hour = 0;
                 buffer = 0;
-                sloadreq2[0] = OvJFCvvVvi[6 + i * 32 + 16];
-                sloadreq2[1] = OvJFCvvVvi[6 + i * 32 + 17];
+                sloadreq2[0] = receiveBuffer[6 + i * 32 + 16];
+                sloadreq2[1] = receiveBuffer[6 + i * 32 + 17];
                 buffer = BitConverter.ToUInt16(sloadreq2, 0);
                 // The result is at most 127, so the else branch is never taken.
                 year = (int)((buffer & 0xFE00) >> 9) % 128;
@@ -161,12 +161,12 @@ namespace QUADATIA.CommunicationLibrary
             byte[] sreq = ConstructCommand(CMD_DELETE_STATIC_FILE, sload);
             // Deleting can take long, so both timeouts are 60 s. Byte 6 of the reply is returned
             // as lastError on success and on failure.
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 60000, 60000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 60000, 60000))
             {
-                lastError = OvJFCvvVvi[6];
+                lastError = receiveBuffer[6];
                 return false;
             }
-            lastError = OvJFCvvVvi[6];
+            lastError = receiveBuffer[6];
             return true;
         }
 
@@ -176,11 +176,11 @@ namespace QUADATIA.CommunicationLibrary
         public bool Static_IsRecording(ref bool isRecording)
         {
             byte[] sreq = ConstructCommand(CMD_GET_STATIC_STATE, new byte[0]);
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
-            byte buffer = OvJFCvvVvi[14];
+            byte buffer = receiveBuffer[14];
             // Recording counts only when byte 14 is 1.
             if (buffer == 1)
             {
@@ -200,7 +200,7 @@ namespace QUADATIA.CommunicationLibrary
             sreq1[0] = (byte)interval; //采样间隔
             sreq1[1] = (byte)cutoff; //截止高度角
             byte[] sReq = ConstructCommand(CMD_STATIC_SET, sreq1);
-            return SendQuadatiaCommand(sReq, OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(sReq, receiveBuffer, 4000, 2000);
         }
 
         public bool Static_GetStatic(ref int interval, ref int cutoff)
@@ -208,12 +208,12 @@ namespace QUADATIA.CommunicationLibrary
             // This is the same command as the setter, but with an empty payload it reads the
             // settings back instead.
             byte[] sreq = ConstructCommand(CMD_STATIC_SET, new byte[0]);
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
-            interval = (byte)OvJFCvvVvi[6];
-            cutoff = (byte)OvJFCvvVvi[7];
+            interval = (byte)receiveBuffer[6];
+            cutoff = (byte)receiveBuffer[7];
             return true;
         }
 
@@ -230,7 +230,7 @@ namespace QUADATIA.CommunicationLibrary
             int min;
             int sec;
             byte[] sreq = ConstructCommand(CMD_GET_STATIC_STATE, new byte[0]);
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
@@ -240,12 +240,12 @@ namespace QUADATIA.CommunicationLibrary
             {
                 // The state reply carries the 8-character base name at bytes 6..13. The extension
                 // is always taken as ".dat".
-                basename[i] = (char)OvJFCvvVvi[6 + i];
+                basename[i] = (char)receiveBuffer[6 + i];
             }
             filename = new string(basename) + ".dat";
             // 当前文件的建立时间
-            sloadreq[0] = OvJFCvvVvi[20];
-            sloadreq[1] = OvJFCvvVvi[19];
+            sloadreq[0] = receiveBuffer[20];
+            sloadreq[1] = receiveBuffer[19];
             buffer = BitConverter.ToUInt16(sloadreq, 0);
             mon = (buffer & 0x01E0) >> 5;
             if (mon < 1) mon = 1;
@@ -254,8 +254,8 @@ namespace QUADATIA.CommunicationLibrary
             if (day < 1) day = 1;
 
             buffer = 0;
-            sloadreq[0] = OvJFCvvVvi[22];
-            sloadreq[1] = OvJFCvvVvi[21];
+            sloadreq[0] = receiveBuffer[22];
+            sloadreq[1] = receiveBuffer[21];
             buffer = BitConverter.ToUInt16(sloadreq, 0);
             sec = (buffer & 0x001F) * 2;
             if (sec < 0) sec = 0;
@@ -267,8 +267,8 @@ namespace QUADATIA.CommunicationLibrary
             if (hour < 0) hour = 0;
             else if (hour > 23) hour = 0;
             buffer = 0;
-            sloadreq[0] = OvJFCvvVvi[20];
-            sloadreq[1] = OvJFCvvVvi[19];
+            sloadreq[0] = receiveBuffer[20];
+            sloadreq[1] = receiveBuffer[19];
             buffer = BitConverter.ToUInt16(sloadreq, 0);
             year = ((buffer & 0xFE00) >> 9+0) % 128;
             if (year <= 127) year += 1980;
@@ -285,13 +285,13 @@ namespace QUADATIA.CommunicationLibrary
 
 
             //已经录制的时间
-            record_seconds = (uint)OvJFCvvVvi[23] * 256 * 256 * 256 + (uint)OvJFCvvVvi[24] * 256 * 256 + (uint)OvJFCvvVvi[25] * 256 + (uint)OvJFCvvVvi[26];
+            record_seconds = (uint)receiveBuffer[23] * 256 * 256 * 256 + (uint)receiveBuffer[24] * 256 * 256 + (uint)receiveBuffer[25] * 256 + (uint)receiveBuffer[26];
 
             //当前文件大小
-            file_size = (uint)OvJFCvvVvi[15] * 256 * 256 * 256 + (uint)OvJFCvvVvi[16] * 256 * 256 + (uint)OvJFCvvVvi[17] * 256 + (uint)OvJFCvvVvi[18];
+            file_size = (uint)receiveBuffer[15] * 256 * 256 * 256 + (uint)receiveBuffer[16] * 256 * 256 + (uint)receiveBuffer[17] * 256 + (uint)receiveBuffer[18];
 
             //录制状态
-            if (OvJFCvvVvi[14] == 1)
+            if (receiveBuffer[14] == 1)
                 is_recording = true;
             else
                 is_recording = false;
@@ -304,15 +304,15 @@ namespace QUADATIA.CommunicationLibrary
         public bool GetNetConnectStatus(ref byte netType, ref byte netConnectStep, ref byte netConnectStatus)
         {
             byte[] sreq = ConstructCommand(CMD_GET_NETCONNECT_STATE, new byte[0]);
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
             // The status reply puts type, step and status in bytes 6, 7 and 8.
             int index = 6;
-            netType = OvJFCvvVvi[index];
-            netConnectStep = OvJFCvvVvi[index + 1];
-            netConnectStatus = OvJFCvvVvi[index + 2];
+            netType = receiveBuffer[index];
+            netConnectStep = receiveBuffer[index + 1];
+            netConnectStatus = receiveBuffer[index + 2];
             return true;
         }
 
@@ -324,10 +324,10 @@ namespace QUADATIA.CommunicationLibrary
             int i;
             // When this field is 8, the ID is that many characters read from the config reply
             // starting at byte 6. Otherwise the heartbeat reply is used.
-            if (hy7FgvEKlI == 8)
+            if (snLen == 8)
             {
                 sreq = ConstructCommand(CMD_CONFIG_GET, new byte[0]);
-                if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 4000, 2000))
+                if (!SendQuadatiaCommand(sreq, receiveBuffer, 4000, 2000))
                 {
                     return false;
                 }
@@ -335,14 +335,14 @@ namespace QUADATIA.CommunicationLibrary
                 // Cleared first so the characters below are appended to an empty ID rather than to
                 // an old one.
                 Setting.ID = String.Empty;
-                for (i = start; i < (start + hy7FgvEKlI); i++)
+                for (i = start; i < (start + snLen); i++)
                 {
-                    Setting.ID += (char)OvJFCvvVvi[i];
+                    Setting.ID += (char)receiveBuffer[i];
                 }
                 return true;
             }
             sreq = ConstructCommand(CMD_GPS_HEARTBEAT, new byte[0]);
-            if (!SendQuadatiaCommand(sreq, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(sreq, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
@@ -351,7 +351,7 @@ namespace QUADATIA.CommunicationLibrary
             // ID.
             for (i = 7; i < 26; i++)
             {
-                decoded[i - 7] = (byte)(OvJFCvvVvi[i] ^ 0xAA);
+                decoded[i - 7] = (byte)(receiveBuffer[i] ^ 0xAA);
             }
             Setting.ID = Encoding.Default.GetString(decoded, 0, 7);
             // An empty result counts as failure, even though the command itself succeeded.

@@ -12,10 +12,10 @@ namespace QUADATIA.CommunicationLibrary
             int year;
             int month;
             int day;
-            if (this.hy7FgvEKlI != 8)
+            if (this.snLen != 8)
             {
                 byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3800), new byte[0]);
-                if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 4000, 2000))
+                if (!this.SendQuadatiaCommand(buffer, this.receiveBuffer, 4000, 2000))
                 {
                     return false;
                 }
@@ -23,22 +23,22 @@ namespace QUADATIA.CommunicationLibrary
                 // the code, the date and the checks are read.
                 for (int i = 7; i < 0x1a; i++)
                 {
-                    this.OvJFCvvVvi[i] = (byte) (this.OvJFCvvVvi[i] ^ 170);
+                    this.receiveBuffer[i] = (byte) (this.receiveBuffer[i] ^ 170);
                 }
                 char[] chars = new char[7];
-                chars[0] = (char) this.OvJFCvvVvi[7];
+                chars[0] = (char) this.receiveBuffer[7];
                 // A raw zero byte becomes 170 after the XOR, so that value is shown as the digit
                 // '0'.
                 if (chars[0] == 170)
                 {
                     chars[0] = '0';
                 }
-                chars[1] = (char) this.OvJFCvvVvi[8];
-                chars[2] = (char) this.OvJFCvvVvi[9];
-                chars[3] = (char) this.OvJFCvvVvi[10];
-                chars[4] = (char) this.OvJFCvvVvi[11];
-                chars[5] = (char) this.OvJFCvvVvi[12];
-                chars[6] = (char) this.OvJFCvvVvi[13];
+                chars[1] = (char) this.receiveBuffer[8];
+                chars[2] = (char) this.receiveBuffer[9];
+                chars[3] = (char) this.receiveBuffer[10];
+                chars[4] = (char) this.receiveBuffer[11];
+                chars[5] = (char) this.receiveBuffer[12];
+                chars[6] = (char) this.receiveBuffer[13];
                 this.Setting.RegistCode = new string(chars);
                 byte check = 0;
                 uint sum = 0;
@@ -46,13 +46,13 @@ namespace QUADATIA.CommunicationLibrary
                 // day. Both must match, or the whole reply is rejected before any date is read.
                 for (int i = 7; i < 0x12; i++)
                 {
-                    check = (byte) (check ^ this.OvJFCvvVvi[i]);
-                    sum += this.OvJFCvvVvi[i];
+                    check = (byte) (check ^ this.receiveBuffer[i]);
+                    sum += this.receiveBuffer[i];
                 }
                 // The two bytes form a big-endian 16-bit sum. For example, 0x01 and 0x2C give 300.
                 // Sums over 65535 can never match.
-                uint expected = (this.OvJFCvvVvi[0x13] * 0x100u) + this.OvJFCvvVvi[20];
-                if (check != this.OvJFCvvVvi[0x12])
+                uint expected = (this.receiveBuffer[0x13] * 0x100u) + this.receiveBuffer[20];
+                if (check != this.receiveBuffer[0x12])
                 {
                     return false;
                 }
@@ -61,28 +61,28 @@ namespace QUADATIA.CommunicationLibrary
                     return false;
                 }
                 // The year is big-endian base 256. For example, 0x07 and 0xE3 give 2019.
-                year = (this.OvJFCvvVvi[14] * 0x100) + this.OvJFCvvVvi[15];
-                month = this.OvJFCvvVvi[0x10];
-                day = this.OvJFCvvVvi[0x11];
+                year = (this.receiveBuffer[14] * 0x100) + this.receiveBuffer[15];
+                month = this.receiveBuffer[0x10];
+                day = this.receiveBuffer[0x11];
             }
             else
             {
                 byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3650), new byte[0]);
-                if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 4000, 2000))
+                if (!this.SendQuadatiaCommand(buffer, this.receiveBuffer, 4000, 2000))
                 {
                     return false;
                 }
                 int start = 6;
                 this.Setting.RegistCode = string.Empty;
-                for (int i = start; i < start + this.hy7FgvEKlI; i++)
+                for (int i = start; i < start + this.snLen; i++)
                 {
-                    this.Setting.RegistCode = this.Setting.RegistCode + (char) this.OvJFCvvVvi[i];
+                    this.Setting.RegistCode = this.Setting.RegistCode + (char) this.receiveBuffer[i];
                 }
                 // In this reply the year is two base-100 bytes. For example, 20 and 19 give 2019.
                 // The date starts right after the code, whose length is the field's value.
-                year = (this.OvJFCvvVvi[start + this.hy7FgvEKlI] * 100) + this.OvJFCvvVvi[start + this.hy7FgvEKlI + 1];
-                month = this.OvJFCvvVvi[start + this.hy7FgvEKlI + 2];
-                day = this.OvJFCvvVvi[start + this.hy7FgvEKlI + 3];
+                year = (this.receiveBuffer[start + this.snLen] * 100) + this.receiveBuffer[start + this.snLen + 1];
+                month = this.receiveBuffer[start + this.snLen + 2];
+                day = this.receiveBuffer[start + this.snLen + 3];
             }
             // Out-of-range parts fall back to 1970, January or the 1st. A day that does not exist
             // in its month still throws and is caught below.
@@ -117,13 +117,13 @@ namespace QUADATIA.CommunicationLibrary
         public bool GetVersion()
         {
             byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3590), new byte[0]);
-            if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0xfa0, 0x7d0))
+            if (!this.SendQuadatiaCommand(buffer, this.receiveBuffer, 0xfa0, 0x7d0))
             {
                 return false;
             }
             // The byte holds the product id times ten. For example, 51 gives 5.1. A zero means no
             // usable answer.
-            this.Setting.ProductId = this.OvJFCvvVvi[7] / 10.0;
+            this.Setting.ProductId = this.receiveBuffer[7] / 10.0;
             if (this.Setting.ProductId == 0.0)
             {
                 return false;
@@ -140,7 +140,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             byte[] bytes = new byte[] { 3 };
             byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3674), bytes);
-            this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0x7d0, 0x7d0);
+            this.SendQuadatiaCommand(buffer, this.receiveBuffer, 0x7d0, 0x7d0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -148,14 +148,14 @@ namespace QUADATIA.CommunicationLibrary
         {
             byte[] bytes = new byte[] { 1 };
             byte[] buffer3 = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xefc), bytes);
-            this.SendQuadatiaCommand(buffer3, this.OvJFCvvVvi, 0x7d0, 0x3e8);
+            this.SendQuadatiaCommand(buffer3, this.receiveBuffer, 0x7d0, 0x3e8);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LogRTCMTransOff()
         {
             byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xefc), new byte[1]);
-            this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0x7d0, 0x3e8);
+            this.SendQuadatiaCommand(buffer, this.receiveBuffer, 0x7d0, 0x3e8);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -164,12 +164,12 @@ namespace QUADATIA.CommunicationLibrary
             byte[] bArray2 = new byte[1];
             bArray2[0] = isAuto ? ((byte) 1) : ((byte) 0);
             byte[] buffer = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0xf08), bArray2);
-            if (!this.SendQuadatiaCommand(buffer, this.OvJFCvvVvi, 0x3e8, 500))
+            if (!this.SendQuadatiaCommand(buffer, this.receiveBuffer, 0x3e8, 500))
             {
                 return false;
             }
             // Byte 6 of the reply is the status. Zero means the device accepted the setting.
-            return this.OvJFCvvVvi[6] == 0;
+            return this.receiveBuffer[6] == 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -181,7 +181,7 @@ namespace QUADATIA.CommunicationLibrary
             errorCode = -1;
             registCode = registCode.Replace(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(0x48e), "");
             byte[] buf = null;
-            if (this.hy7FgvEKlI == 8)
+            if (this.snLen == 8)
             {
                 if (registCode.Length != 0x18)
                 {
@@ -317,21 +317,21 @@ namespace QUADATIA.CommunicationLibrary
                 }
             }
             byte[] command = ConstructCommand(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(3812), buf);
-            bool flag = this.SendQuadatiaCommand(command, this.OvJFCvvVvi, 0xfa0, 0x7d0);
+            bool flag = this.SendQuadatiaCommand(command, this.receiveBuffer, 0xfa0, 0x7d0);
             // Only the 8 branch checks the reply beyond the send result.
-            if ((this.hy7FgvEKlI != 8) || !flag)
+            if ((this.snLen != 8) || !flag)
             {
                 return flag;
             }
             // The four bytes from offset 4 are read little-endian. A zero value counts as a
             // rejection, and so does a positive value with a nonzero byte 6.
-            int status = BitConverter.ToInt32(this.OvJFCvvVvi, 4);
+            int status = BitConverter.ToInt32(this.receiveBuffer, 4);
             if (status == 0)
             {
                 errorCode = -4;
                 return false;
             }
-            if ((status > 0) && (this.OvJFCvvVvi[6] > 0))
+            if ((status > 0) && (this.receiveBuffer[6] > 0))
             {
                 errorCode = -4;
                 return false;

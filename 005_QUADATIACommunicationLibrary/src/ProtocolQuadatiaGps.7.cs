@@ -150,13 +150,13 @@ namespace QUADATIA.CommunicationLibrary
                 hexData = new Byte[0];
                 hexData = ConstructCommand((Int32)COMMAND.QUAT_NET, hexData);
 
-                if (!SendQuadatiaCommand(hexData, OvJFCvvVvi, 4000, 2000))
+                if (!SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000))
                     return false;
 
                 // The reply length is little-endian, low byte at 4 and high byte at 5. For
                 // example, 0x64, 0x00 gives 100. A reply shorter than 100 cannot hold the two
                 // 50-byte fields at offsets 6 and 56.
-                index = OvJFCvvVvi[5] * 256 + OvJFCvvVvi[4];
+                index = receiveBuffer[5] * 256 + receiveBuffer[4];
 
                 if (index < 100)
                     return false;
@@ -165,9 +165,9 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     // If multi-byte UTF-8 decodes to fewer than 50 chars, Array.Copy throws, and
                     // the catch turns that into false.
-                    Array.Copy(Encoding.UTF8.GetString(OvJFCvvVvi, 6, 50).ToCharArray(),
+                    Array.Copy(Encoding.UTF8.GetString(receiveBuffer, 6, 50).ToCharArray(),
                         WirelessData.NetUserName, 50);
-                    Array.Copy(Encoding.UTF8.GetString(OvJFCvvVvi, 56, 50).ToCharArray(),
+                    Array.Copy(Encoding.UTF8.GetString(receiveBuffer, 56, 50).ToCharArray(),
                         WirelessData.NetPassword, 50);
                 }
                 catch
@@ -248,7 +248,7 @@ namespace QUADATIA.CommunicationLibrary
 
                 hexData = ConstructCommand((Int32)COMMAND.QUAT_NET, hexData);
 
-                return SendQuadatiaCommand(hexData, OvJFCvvVvi, 4000, 2000);
+                return SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000);
             }
 
             return true;
@@ -271,28 +271,28 @@ namespace QUADATIA.CommunicationLibrary
          
             hexData = ConstructCommand((Int32)COMMAND.QIRTK_PARA, hexData);
 
-            if (!SendQuadatiaCommand(hexData, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000))
                 return false;
 
-            Setting.VoiceType = (IRTKVoiceType)OvJFCvvVvi[6];
-            Setting.PermitCorrect = OvJFCvvVvi[7] == 1;
-            Setting.AlarmType = OvJFCvvVvi[8] == 1;
-            Setting.UseAutoPowerOff = OvJFCvvVvi[9] == 1;
-            Setting.IsCellMessage4G = OvJFCvvVvi[10] == 1;
-            Setting.CellFenceName = Encoding.GetEncoding(QuadatiaGpsSetting.ENCODENAME).GetString(OvJFCvvVvi, 11, 20);
+            Setting.VoiceType = (IRTKVoiceType)receiveBuffer[6];
+            Setting.PermitCorrect = receiveBuffer[7] == 1;
+            Setting.AlarmType = receiveBuffer[8] == 1;
+            Setting.UseAutoPowerOff = receiveBuffer[9] == 1;
+            Setting.IsCellMessage4G = receiveBuffer[10] == 1;
+            Setting.CellFenceName = Encoding.GetEncoding(QuadatiaGpsSetting.ENCODENAME).GetString(receiveBuffer, 11, 20);
 
             // The payload length is little-endian at bytes 4 and 5. Byte 36 is read only when the
             // receiver reports more than 30 bytes.
-            index = OvJFCvvVvi[4] + OvJFCvvVvi[5] * 256;
+            index = receiveBuffer[4] + receiveBuffer[5] * 256;
             if (index > 30)
             {
-                Setting.EnableBluetooth = OvJFCvvVvi[36];
+                Setting.EnableBluetooth = receiveBuffer[36];
             }
             // The frequency arrives high byte first at 31 and low at 32. The bytes are swapped
             // into buf because BitConverter reads little-endian here. For example, 0x01, 0x2C
             // gives 300.
-            buf[1] = OvJFCvvVvi[31];
-            buf[0] = OvJFCvvVvi[32];
+            buf[1] = receiveBuffer[31];
+            buf[0] = receiveBuffer[32];
             Setting.CellMessageFrequency = BitConverter.ToChar(buf, 0);
 
             return true;
@@ -335,7 +335,7 @@ namespace QUADATIA.CommunicationLibrary
             hexData[30] = (Byte)Setting.AlarmBelow;
 
             hexData = ConstructCommand((Int32)COMMAND.UIRTK_PARA, hexData);
-            if (!SendQuadatiaCommand(hexData, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000))
                 return false;
 
             return true;

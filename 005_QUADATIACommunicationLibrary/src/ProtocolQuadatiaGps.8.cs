@@ -20,38 +20,38 @@ namespace QUADATIA.CommunicationLibrary
                 return true;
 
             command = ConstructCommand(DataType.GET_STATIC_PARAMETER_EXT2, new byte[0]);
-            // The reply lands in OvJFCvvVvi; the payload offsets read below count from the start
+            // The reply lands in receiveBuffer; the payload offsets read below count from the start
             // of the whole reply frame, so the frame layout before byte 6 must stay as
             // ConstructCommand and the receiver define it.
-            if (!SendQuadatiaCommand(command, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(command, receiveBuffer, 4000, 2000))
                 return false;
 
             // Byte 6 is 0 when producing, so any nonzero value reads as false.
-            Setting.GPSParameter.IsProduce = OvJFCvvVvi[6] == 0;
-            Setting.GPSParameter.Interval = (BaseType)OvJFCvvVvi[7];
-            Setting.GPSParameter.UpdateType = (RefType)OvJFCvvVvi[8];
-            Setting.GPSParameter.Reset = OvJFCvvVvi[9];
+            Setting.GPSParameter.IsProduce = receiveBuffer[6] == 0;
+            Setting.GPSParameter.Interval = (BaseType)receiveBuffer[7];
+            Setting.GPSParameter.UpdateType = (RefType)receiveBuffer[8];
+            Setting.GPSParameter.Reset = receiveBuffer[9];
             // Byte 10 holds three flags: bit 0 GnGGA, bit 1 auto power-on, bit 2 height from low
             // position.
-            Setting.GPSParameter.IsGnGGa = (OvJFCvvVvi[10] & 0x01) == 1;
-            Setting.GPSParameter.IsAutoPowerOn = (OvJFCvvVvi[10] & 0x02) == 0x02;
-            Setting.GPSParameter.IsGetHPosByLPos = (OvJFCvvVvi[10] & 0x04) == 0x04;
-            Setting.GPSParameter.Cutangle = OvJFCvvVvi[11];
+            Setting.GPSParameter.IsGnGGa = (receiveBuffer[10] & 0x01) == 1;
+            Setting.GPSParameter.IsAutoPowerOn = (receiveBuffer[10] & 0x02) == 0x02;
+            Setting.GPSParameter.IsGetHPosByLPos = (receiveBuffer[10] & 0x04) == 0x04;
+            Setting.GPSParameter.Cutangle = receiveBuffer[11];
             // B, L, H, undulation and antenna height are consecutive 8-byte doubles at 12, 20, 28,
             // 36 and 44, decoded in the handheld's byte order.
-            pos.B = System.BitConverter.ToDouble(OvJFCvvVvi, 12);
-            pos.L = System.BitConverter.ToDouble(OvJFCvvVvi, 20);
-            pos.H = System.BitConverter.ToDouble(OvJFCvvVvi, 28);
+            pos.B = System.BitConverter.ToDouble(receiveBuffer, 12);
+            pos.L = System.BitConverter.ToDouble(receiveBuffer, 20);
+            pos.H = System.BitConverter.ToDouble(receiveBuffer, 28);
             Setting.GPSParameter.BasePos = pos;
-            Setting.GPSParameter.Undulation = System.BitConverter.ToDouble(OvJFCvvVvi, 36);
-            Setting.GPSParameter.AntennaHeight = System.BitConverter.ToDouble(OvJFCvvVvi, 44);
-            Setting.IsEnglish = OvJFCvvVvi[52] == 1;
+            Setting.GPSParameter.Undulation = System.BitConverter.ToDouble(receiveBuffer, 36);
+            Setting.GPSParameter.AntennaHeight = System.BitConverter.ToDouble(receiveBuffer, 44);
+            Setting.IsEnglish = receiveBuffer[52] == 1;
             // The serial number is a fixed 10-byte ASCII field at 53..62; padding bytes stay in
             // the string.
-            Setting.SerialNumber = System.Text.Encoding.ASCII.GetString(OvJFCvvVvi, 53, 10);
+            Setting.SerialNumber = System.Text.Encoding.ASCII.GetString(receiveBuffer, 53, 10);
             // Byte 63 bit 0 is GPGSV output and bit 1 is sending the arc coordinates.
-            Setting.GPSParameter.Gpgsv = (OvJFCvvVvi[63] & 1) == 1;
-            Setting.GPSParameter.IsSendPBLH = (OvJFCvvVvi[63] & 2) == 2; //发送园弧坐标
+            Setting.GPSParameter.Gpgsv = (receiveBuffer[63] & 1) == 1;
+            Setting.GPSParameter.IsSendPBLH = (receiveBuffer[63] & 2) == 2; //发送园弧坐标
             return true;
         }
 
@@ -75,7 +75,7 @@ namespace QUADATIA.CommunicationLibrary
             System.Buffer.BlockCopy(H, 0, all, 16, H.Length);
             System.Buffer.BlockCopy(Undulation, 0, all, 24, Undulation.Length);
             command = ConstructCommand(DataType.FACTORY_BASE_CM, all);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(command, receiveBuffer, 4000, 2000);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace QUADATIA.CommunicationLibrary
             // The same command code as the read request is used; sending a non-empty payload is
             // what makes it a write.
             command = ConstructCommand(DataType.GET_STATIC_PARAMETER_EXT2, data);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(command, receiveBuffer, 4000, 2000);
         }
 
         /// <summary>
@@ -133,18 +133,18 @@ namespace QUADATIA.CommunicationLibrary
                 return true;
 
             command = ConstructCommand(DataType.UPGRADE_MESSAGE_CM, new byte[0]);
-            if (!SendQuadatiaCommand(command, OvJFCvvVvi, 3000, 2000))
+            if (!SendQuadatiaCommand(command, receiveBuffer, 3000, 2000))
                 return false;
             // A nonzero status byte means no upgrade message is available.
-            if (OvJFCvvVvi[6] != 0)
+            if (receiveBuffer[6] != 0)
                 return false;
 
             // The length is little-endian in bytes 4 and 5; for example 0x2A,0x01 gives 298. The
             // text starts at byte 11 and runs len - 5 bytes.
-            len = OvJFCvvVvi[4] + OvJFCvvVvi[5] * 256;
+            len = receiveBuffer[4] + receiveBuffer[5] * 256;
             // The reply must hold exactly three '&'-separated parts: receiver, GPS and AD
             // messages.
-            msg = GetEncodingByte().GetString(this.OvJFCvvVvi, 11, len - 5).Split('&');
+            msg = GetEncodingByte().GetString(this.receiveBuffer, 11, len - 5).Split('&');
             if (msg.Length != 3)
                 return false;
 
@@ -189,7 +189,7 @@ namespace QUADATIA.CommunicationLibrary
             data[2] = type;
             data[3] = isShowAgain ? (byte)0 : (byte)1;
             command = ConstructCommand(DataType.UPGRADE_MESSAGE_CM, data);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 2000, 2000);
+            return SendQuadatiaCommand(command, receiveBuffer, 2000, 2000);
 
         }
         /// <summary>
@@ -212,16 +212,16 @@ namespace QUADATIA.CommunicationLibrary
             command = ConstructCommand(DataType.UPGRADE_MESSAGE_CM, data);
             // The long 40 s timeouts give the receiver time to answer after an immediate upgrade
             // request; any send failure is reported as 2, unsupported.
-            if (!SendQuadatiaCommand(command, OvJFCvvVvi, 40000, 40000))
+            if (!SendQuadatiaCommand(command, receiveBuffer, 40000, 40000))
                 return 2;
 
             // Only a reply with status 2 carries a result in byte 10; any other status counts as
             // success.
-            if (OvJFCvvVvi[6] != 2)
+            if (receiveBuffer[6] != 2)
                 return 1;
-            if (OvJFCvvVvi[10] == 0)
+            if (receiveBuffer[10] == 0)
                 return 0;
-            if (OvJFCvvVvi[10] == 2)
+            if (receiveBuffer[10] == 2)
                 return 2;
             return 1;
             
@@ -245,7 +245,7 @@ namespace QUADATIA.CommunicationLibrary
             data[2] = 0;
             data[3] = isShowAgain ? (byte)0 : (byte)1;
             command = ConstructCommand(DataType.UPGRADE_MESSAGE_CM, data);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 2000, 2000);
+            return SendQuadatiaCommand(command, receiveBuffer, 2000, 2000);
 
         }
 
@@ -257,7 +257,7 @@ namespace QUADATIA.CommunicationLibrary
                 return true;
 
             command = ConstructCommand(DataType.IRTKCFG, new byte[0]);
-            // The reply is written into the caller's buffer rather than OvJFCvvVvi, so ack must be
+            // The reply is written into the caller's buffer rather than receiveBuffer, so ack must be
             // large enough for the whole frame.
             return SendQuadatiaCommand(command, ack, 2000, 2000);
         }
@@ -269,7 +269,7 @@ namespace QUADATIA.CommunicationLibrary
                 return true;
 
             command = ConstructCommand(DataType.IRTKCFG, data);
-            return SendQuadatiaCommand(command, OvJFCvvVvi, 2000, 2000);
+            return SendQuadatiaCommand(command, receiveBuffer, 2000, 2000);
         }
 
         /// <summary>

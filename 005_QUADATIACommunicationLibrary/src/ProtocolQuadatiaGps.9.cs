@@ -47,13 +47,13 @@ namespace QUADATIA.CommunicationLibrary
             }
             //获取命令集版本
             byte[] cmd = ConstructCommand(World.CmdSupport, new byte[] { });
-            if (!SendQuadatiaCommand(cmd, OvJFCvvVvi, 4000, 2000))
+            if (!SendQuadatiaCommand(cmd, receiveBuffer, 4000, 2000))
             {
                 return false;
             }
-            ((SupportCommand)Setting.CommandSet).data0 = (SupportCommand.SCL0)OvJFCvvVvi[6];
-            ((SupportCommand)Setting.CommandSet).data1 = (SupportCommand.SCL1)OvJFCvvVvi[7];
-            ((SupportCommand)Setting.CommandSet).data2 = (SupportCommand.SCL2)OvJFCvvVvi[8];
+            ((SupportCommand)Setting.CommandSet).data0 = (SupportCommand.SCL0)receiveBuffer[6];
+            ((SupportCommand)Setting.CommandSet).data1 = (SupportCommand.SCL1)receiveBuffer[7];
+            ((SupportCommand)Setting.CommandSet).data2 = (SupportCommand.SCL2)receiveBuffer[8];
             Setting.IsLowVersion = true;
             return true;
         }
@@ -125,23 +125,23 @@ namespace QUADATIA.CommunicationLibrary
                                 // appended on the next read.
                                 if (lstBuffer.Count - StartIndex >= CommandLength)
                                 {
-                                    Array.Clear(OvJFCvvVvi, 0, OvJFCvvVvi.Length);
-                                    TDX.CopyBytes(lstBuffer.ToArray(), StartIndex, OvJFCvvVvi, 0, CommandLength);
+                                    Array.Clear(receiveBuffer, 0, receiveBuffer.Length);
+                                    TDX.CopyBytes(lstBuffer.ToArray(), StartIndex, receiveBuffer, 0, CommandLength);
 
                                     // The last byte of the frame is its XOR check. The copy into
                                     // the reply buffer comes after clearing it, so bytes from a
                                     // longer earlier reply cannot enter the check.
-                                    if (TDX.CalcXor(OvJFCvvVvi) == OvJFCvvVvi[CommandLength - 1])
+                                    if (TDX.CalcXor(receiveBuffer) == receiveBuffer[CommandLength - 1])
                                     {
                                         // Byte 6 equal to 1 means the link is up. Any other valid
                                         // status drops the frame and keeps polling until the time
                                         // runs out.
-                                        if (OvJFCvvVvi[6] == 0x01)
+                                        if (receiveBuffer[6] == 0x01)
                                             return true;
                                         lstBuffer.RemoveRange(0, StartIndex + CommandLength);
                                         continue;
                                     }
-                                    Array.Clear(OvJFCvvVvi, 0, OvJFCvvVvi.Length);
+                                    Array.Clear(receiveBuffer, 0, receiveBuffer.Length);
                                 }
                             }
                         }
@@ -227,14 +227,14 @@ namespace QUADATIA.CommunicationLibrary
                                         }
                                         if (lstBuffer.Count - StartIndex >= CommandLength)
                                         {
-                                            Array.Clear(OvJFCvvVvi, 0, OvJFCvvVvi.Length);
-                                            TDX.CopyBytes(lstBuffer.ToArray(), StartIndex, OvJFCvvVvi, 0, CommandLength);
+                                            Array.Clear(receiveBuffer, 0, receiveBuffer.Length);
+                                            TDX.CopyBytes(lstBuffer.ToArray(), StartIndex, receiveBuffer, 0, CommandLength);
 
-                                            if (TDX.CalcXor(OvJFCvvVvi) == OvJFCvvVvi[CommandLength - 1])
+                                            if (TDX.CalcXor(receiveBuffer) == receiveBuffer[CommandLength - 1])
                                             {
                                                 // A valid frame with status other than 1 ends this
                                                 // read window and triggers a resend of the command.
-                                                if (OvJFCvvVvi[6] != 0x01)
+                                                if (receiveBuffer[6] != 0x01)
                                                 {
                                                     resend = true;
                                                     break;
@@ -244,7 +244,7 @@ namespace QUADATIA.CommunicationLibrary
                                                 lstBuffer.RemoveRange(0, StartIndex + CommandLength);
                                                 break;
                                             }
-                                            Array.Clear(OvJFCvvVvi, 0, OvJFCvvVvi.Length);
+                                            Array.Clear(receiveBuffer, 0, receiveBuffer.Length);
                                         }
                                     }
                                 }
@@ -321,7 +321,7 @@ namespace QUADATIA.CommunicationLibrary
                 cmd[i + 1] = (byte)WirelessData.CorsNode[i];
             }
             byte[] quadatiaCmd = ConstructCommand(World.CmdNet, cmd);
-            return SendQuadatiaCommand(quadatiaCmd, OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(quadatiaCmd, receiveBuffer, 4000, 2000);
         }
 
         public bool Gprs_SetSourceNode(string sourceCode)
@@ -337,7 +337,7 @@ namespace QUADATIA.CommunicationLibrary
                 cmd[i + 1] = (byte)chars[i];
             }
             byte[] quadatiaCmd = ConstructCommand(World.CmdNet, cmd);
-            return SendQuadatiaCommand(quadatiaCmd, OvJFCvvVvi, 4000, 2000);
+            return SendQuadatiaCommand(quadatiaCmd, receiveBuffer, 4000, 2000);
         }
         #endregion
 
@@ -413,7 +413,7 @@ namespace QUADATIA.CommunicationLibrary
                 buf[0] = (status ? (byte)1 : (byte)0);
 
                 byte[] cmd = ConstructCommand(strCMD, buf);
-                return SendQuadatiaCommand(cmd, OvJFCvvVvi, 1500, 500);
+                return SendQuadatiaCommand(cmd, receiveBuffer, 1500, 500);
             }
             else
             {
