@@ -29,7 +29,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <summary>
         /// 当天已过的时间，单位毫秒（指令超时以毫秒计）。
         /// </summary>
-        public static double TimeOfDayInMicroseconds(this System.DateTime time)
+        public static double TimeOfDayInMilliseconds(this System.DateTime time)
         {
             return time.TimeOfDay.TotalMilliseconds;
         }

@@ -28,14 +28,14 @@ namespace QUADATIA.CommunicationLibrary
             }
             Running = true;
             List<byte> buffer = new List<byte>(4096);
-            double startTemp = DateTime.Now.TimeOfDayInMicroseconds();
-            while (Running && (DateTime.Now.TimeOfDayInMicroseconds() - startTemp < cmdMaxMillisecond || cmdMaxMillisecond == -1))
+            double startTemp = DateTime.Now.TimeOfDayInMilliseconds();
+            while (Running && (DateTime.Now.TimeOfDayInMilliseconds() - startTemp < cmdMaxMillisecond || cmdMaxMillisecond == -1))
             {
                 _comm.DiscardInBuffer();
                 Write(command, 0, command.Length);
-                double ackStartTime = DateTime.Now.TimeOfDayInMicroseconds();
+                double ackStartTime = DateTime.Now.TimeOfDayInMilliseconds();
                 buffer.Clear();
-                while (Running && (DateTime.Now.TimeOfDayInMicroseconds() - ackStartTime < ackMillisecond || ackMillisecond == -1))
+                while (Running && (DateTime.Now.TimeOfDayInMilliseconds() - ackStartTime < ackMillisecond || ackMillisecond == -1))
                 {
                     int len = _comm.BytesToRead;
                     if (len <= 0)
@@ -112,14 +112,14 @@ namespace QUADATIA.CommunicationLibrary
             }
             Running = true;
             List<byte> buffer = new List<byte>(4096);
-            double startTemp = DateTime.Now.TimeOfDayInMicroseconds();
-            while (Running && (DateTime.Now.TimeOfDayInMicroseconds() - startTemp < cmdMaxMillisecond || cmdMaxMillisecond == -1))
+            double startTemp = DateTime.Now.TimeOfDayInMilliseconds();
+            while (Running && (DateTime.Now.TimeOfDayInMilliseconds() - startTemp < cmdMaxMillisecond || cmdMaxMillisecond == -1))
             {
                 _comm.DiscardInBuffer();
                 Write(command, 0, command.Length);
-                double expectedArriveTime = DateTime.Now.TimeOfDayInMicroseconds();
+                double expectedArriveTime = DateTime.Now.TimeOfDayInMilliseconds();
                 buffer.Clear();
-                while (Running && (DateTime.Now.TimeOfDayInMicroseconds() - expectedArriveTime < ackMillisecond || ackMillisecond == -1))
+                while (Running && (DateTime.Now.TimeOfDayInMilliseconds() - expectedArriveTime < ackMillisecond || ackMillisecond == -1))
                 {
                     int len = _comm.BytesToRead;
                     if (len <= 0)
