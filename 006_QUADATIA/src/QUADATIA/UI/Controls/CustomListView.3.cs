@@ -18,119 +18,119 @@ namespace QUADATIA.UI.Controls
         /// <param name="e"></param>
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            ogR1x6XQMG9R4LcRaFp(this, e);
-            sGWLQr7kPi = false;
-            if (NUnyyFXgo7n61ga7pCg() != MouseButtons.Left)
+            base.OnMouseMove(e);
+            m_isSelectingRect = false;
+            if (Control.MouseButtons != MouseButtons.Left)
             {
                 return;
             }
 
             int offset;
-            if (g14Lip1eNS == GDC7XLRHTayoG0ioO6.HScrollBar)
+            if (dragTarget == DragTarget.HScrollBar)
             {
-                R6mLuIE0fk = true;
-                LW9LxicYgB = true;
+                m_isShowHScroller = true;
+                isDragging = true;
                 // Thumb and content move in opposite directions. The offset is the pointer delta
                 // since the last move, and the anchor is updated right away so each event applies
                 // only its own delta.
-                offset = IUjtHeXiK4fbyfbhp5N(e) - ObRLyjraWK.X;
-                ObRLyjraWK.X = IUjtHeXiK4fbyfbhp5N(e);
+                offset = e.X - lastMousePoint.X;
+                lastMousePoint.X = e.X;
                 // Clamp the thumb to the track. The left limit is the track start plus one arrow
                 // width; the right limit is the track end minus an arrow width minus the thumb
                 // width.
-                if (offset + oO0XQPKNlo() < cYmL5kwaKZ + FbkL408d0m)
+                if (offset + HorizontalThumbPosition < contentLeft + scrollbarWidth)
                 {
                     // The offset is cut to the distance actually travelled, so the drag origin
                     // below advances only as far as the thumb did.
-                    offset = cYmL5kwaKZ + FbkL408d0m - oO0XQPKNlo();
-                    srPXwmmHb2(cYmL5kwaKZ + FbkL408d0m);
+                    offset = contentLeft + scrollbarWidth - HorizontalThumbPosition;
+                    HorizontalThumbPosition = contentLeft + scrollbarWidth;
                     // With the thumb at the left stop, the content offset returns to the origin,
                     // showing the first column.
-                    RjEL6jLJIZ = cYmL5kwaKZ;
+                    m_drawStartX = contentLeft;
                 }
-                else if (offset + oO0XQPKNlo() <= cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl())
+                else if (offset + HorizontalThumbPosition <= contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength)
                 {
-                    srPXwmmHb2(oO0XQPKNlo() + offset);
+                    HorizontalThumbPosition = HorizontalThumbPosition + offset;
                     // The content offset is the thumb position inside the track, scaled by the
-                    // ratio QdELExUEEg over the track length minus both arrows, and negated. For
+                    // ratio contentWidth over the track length minus both arrows, and negated. For
                     // example, a thumb 50 into a 200 track with ratio 600 gives -150.
-                    RjEL6jLJIZ = -(oO0XQPKNlo() - cYmL5kwaKZ - FbkL408d0m) * QdELExUEEg / (JplXOtF4hb() - 2 * FbkL408d0m) + cYmL5kwaKZ;
+                    m_drawStartX = -(HorizontalThumbPosition - contentLeft - scrollbarWidth) * contentWidth / (ViewWidth - 2 * scrollbarWidth) + contentLeft;
                 }
                 else
                 {
-                    offset = cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl() - oO0XQPKNlo();
-                    srPXwmmHb2(cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl());
+                    offset = contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength - HorizontalThumbPosition;
+                    HorizontalThumbPosition = contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength;
                     // At the right stop, the content is shifted left by exactly the total column
                     // width minus the visible width, so the last column ends at the right edge.
-                    RjEL6jLJIZ = cYmL5kwaKZ - (GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD()) - JplXOtF4hb());
+                    m_drawStartX = contentLeft - (GetColumnsWidth(columns.Count - 1, columns) - ViewWidth);
                 }
-                xpgLJuUNRb.X += offset;
-                HWwI5LXx0bwvWcCNukr(this);
+                currentMousePoint.X += offset;
+                this.Invalidate();
             }
-            else if (g14Lip1eNS == GDC7XLRHTayoG0ioO6.VScrollBar)
+            else if (dragTarget == DragTarget.VScrollBar)
             {
-                iYdLaXTWnv = true;
-                R6mLuIE0fk = true;
-                offset = sW7UCjX95CAKgMEnKma(e) - ObRLyjraWK.Y;
-                ObRLyjraWK.Y = sW7UCjX95CAKgMEnKma(e);
+                m_isShowVScroller = true;
+                m_isShowHScroller = true;
+                offset = e.Y - lastMousePoint.Y;
+                lastMousePoint.Y = e.Y;
                 // The vertical drag follows the same clamp as the horizontal one, but its top
-                // limit also subtracts JAUXz2KY33.
-                if (vwSXy24Kp6() + offset < tckLpreUs1 - JAUXz2KY33 + FbkL408d0m)
+                // limit also subtracts headerHeight.
+                if (VerticalThumbPosition + offset < contentTop - headerHeight + scrollbarWidth)
                 {
-                    offset = tckLpreUs1 - JAUXz2KY33 + FbkL408d0m - vwSXy24Kp6();
-                    HA2LHtgeAP = tckLpreUs1;
-                    gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m);
+                    offset = contentTop - headerHeight + scrollbarWidth - VerticalThumbPosition;
+                    m_drawStartY = contentTop;
+                    VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth;
                 }
-                else if (vwSXy24Kp6() + offset <= tckLpreUs1 + PkoXMB96LG() - QjtXN8FrUf() - FbkL408d0m)
+                else if (VerticalThumbPosition + offset <= contentTop + ViewHeight - VerticalThumbLength - scrollbarWidth)
                 {
-                    gsZXJlPILG(vwSXy24Kp6() + offset);
+                    VerticalThumbPosition = VerticalThumbPosition + offset;
                     // The thumb position is mapped to a content offset over the total row height
                     // (row count times row height). The result is then snapped so the top row
                     // starts on a row boundary.
-                    HA2LHtgeAP = tckLpreUs1 - (vwSXy24Kp6() - tckLpreUs1 + 2) * (puULLofmnK * haH7fFXj7Kv79i4BDYJ(PPuXPFye9e())) / (PkoXMB96LG() - 2 * FbkL408d0m + JAUXz2KY33);
-                    int scrolled = ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1);
+                    m_drawStartY = contentTop - (VerticalThumbPosition - contentTop + 2) * (rowHeight * items.Count) / (ViewHeight - 2 * scrollbarWidth + headerHeight);
+                    int scrolled = Math.Abs(m_drawStartY - contentTop);
                     ConvertToItemStarty(ref scrolled);
-                    HA2LHtgeAP = tckLpreUs1 - scrolled;
+                    m_drawStartY = contentTop - scrolled;
                 }
                 else
                 {
-                    offset = tckLpreUs1 + PkoXMB96LG() - FbkL408d0m - QjtXN8FrUf() - vwSXy24Kp6();
+                    offset = contentTop + ViewHeight - scrollbarWidth - VerticalThumbLength - VerticalThumbPosition;
                     // At the bottom stop, the content offset is the total row height minus the
                     // visible height, so the last row is flush with the bottom.
-                    HA2LHtgeAP = tckLpreUs1 - (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK - PkoXMB96LG());
-                    gsZXJlPILG(tckLpreUs1 + i1mLBNdS9C - FbkL408d0m - QjtXN8FrUf() + 1);
+                    m_drawStartY = contentTop - (items.Count * rowHeight - ViewHeight);
+                    VerticalThumbPosition = contentTop + viewHeight - scrollbarWidth - VerticalThumbLength + 1;
                 }
-                xpgLJuUNRb.Y += offset;
-                HWwI5LXx0bwvWcCNukr(this);
+                currentMousePoint.Y += offset;
+                this.Invalidate();
             }
-            else if (g14Lip1eNS == GDC7XLRHTayoG0ioO6.ColumnResize)
+            else if (dragTarget == DragTarget.ColumnResize)
             {
                 // The value -1 means no column edge was hit on mouse down. Without this check,
                 // indexing zColItems would throw.
-                if (mfVLYiP9J0 == -1)
+                if (resizeColumnIndex == -1)
                 {
                     return;
                 }
-                subItem item = zColItems[mfVLYiP9J0];
+                subItem item = zColItems[resizeColumnIndex];
                 // The column width grows by the pointer delta since the last move. The anchor is
                 // then moved to the pointer, so the next event adds only new movement.
-                YMNLu8XpKDTX95eZu7y(item, cEiTMkXeuVoFGRKB3Hf(item) + (IUjtHeXiK4fbyfbhp5N(e) - xpgLJuUNRb.X));
-                xpgLJuUNRb.X += IUjtHeXiK4fbyfbhp5N(e) - xpgLJuUNRb.X;
-                QS8XLFj9Rm();
+                item.Width = item.Width + (e.X - currentMousePoint.X);
+                currentMousePoint.X += e.X - currentMousePoint.X;
+                AdjustHeaderSize();
                 // If the columns no longer fill the visible width, the layout is recomputed. This
                 // can remove or reset the horizontal scroll.
-                if (GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD()) < JplXOtF4hb())
+                if (GetColumnsWidth(columns.Count - 1, columns) < ViewWidth)
                 {
                     Reposition();
                 }
-                HWwI5LXx0bwvWcCNukr(this);
+                this.Invalidate();
             }
-            else if (g14Lip1eNS == GDC7XLRHTayoG0ioO6.ItemSelect)
+            else if (dragTarget == DragTarget.ItemSelect)
             {
-                xpgLJuUNRb.X = IUjtHeXiK4fbyfbhp5N(e);
-                xpgLJuUNRb.Y = sW7UCjX95CAKgMEnKma(e);
-                sGWLQr7kPi = true;
-                HWwI5LXx0bwvWcCNukr(this);
+                currentMousePoint.X = e.X;
+                currentMousePoint.Y = e.Y;
+                m_isSelectingRect = true;
+                this.Invalidate();
             }
         }
 
@@ -143,56 +143,56 @@ namespace QUADATIA.UI.Controls
         /// <param name="e"></param>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            ItuCYmXh0c9APrecQFE(this, e);
-            sGWLQr7kPi = false;
+            base.OnMouseUp(e);
+            m_isSelectingRect = false;
             // The resize column is cleared so that a later move without a new mouse down cannot
             // keep resizing.
-            mfVLYiP9J0 = -1;
-            if (g14Lip1eNS == GDC7XLRHTayoG0ioO6.ItemSelect)
+            resizeColumnIndex = -1;
+            if (dragTarget == DragTarget.ItemSelect)
             {
                 // The end point is compared with the drag start. Depending on the result,
-                // C2HXsE0rxj is called with the start alone, or qXxX2xO0dT is called with both
+                // FillIndex is called with the start alone, or SelectRange is called with both
                 // points.
-                if (AxRnH5XAaSMhsAV0pZN(xpgLJuUNRb, T9FLnU48AR))
+                if (currentMousePoint == mouseDownPoint)
                 {
-                    C2HXsE0rxj(T9FLnU48AR);
+                    FillIndex(mouseDownPoint);
                 }
                 else
                 {
-                    qXxX2xO0dT(T9FLnU48AR, xpgLJuUNRb);
+                    SelectRange(mouseDownPoint, currentMousePoint);
                 }
-                if (REYQXuXRdbPNAqSu0a4(SelectRowIndexList) != 0)
+                if (SelectRowIndexList.Count != 0)
                 {
-                    BUOLrHb4kI = true;
+                    m_isRowSelected = true;
                 }
             }
             // The drag mode is reset before the popups close, so a move event that comes in during
             // cleanup is ignored.
-            g14Lip1eNS = GDC7XLRHTayoG0ioO6.None;
-            // The popup parts and the selection event are handled only when l4FLw8sg9c is set. The
+            dragTarget = DragTarget.None;
+            // The popup parts and the selection event are handled only when m_isResizingColumn is set. The
             // flag is then cleared so they run once per release.
-            if (l4FLw8sg9c)
+            if (m_isResizingColumn)
             {
-                if (r36LCYVaks != null)
+                if (TitleChanged != null)
                 {
-                    Yx2N8SXKyqTo8g5ivQv(r36LCYVaks);
+                    TitleChanged();
                 }
-                if (IibLvZtyBn != null)
+                if (ContentChanged != null)
                 {
-                    wsQggAXNismdKs3sEIU(IibLvZtyBn);
+                    ContentChanged();
                 }
-                if (uGELWEOpgT != null)
+                if (HScrollBlockChanged != null)
                 {
-                    mnG0d8XzDbrn5frZHXS(uGELWEOpgT);
+                    HScrollBlockChanged();
                 }
-                if (q2QXDM1xXD != null)
+                if (SelectIndexChanged != null)
                 {
-                    tGvogOXbW3stXfqimT3(q2QXDM1xXD, this, new EventArgs());
+                    SelectIndexChanged(this, new EventArgs());
                 }
-                l4FLw8sg9c = false;
-                HWwI5LXx0bwvWcCNukr(this);
+                m_isResizingColumn = false;
+                this.Invalidate();
             }
-            fixkURXk1OoBBJHm47r(this);
+            this.Invalidate();
         }
         #endregion
 
@@ -203,7 +203,7 @@ namespace QUADATIA.UI.Controls
         /// <param name="e"></param>
         protected override void OnClick(EventArgs e)
         {
-            qDZbOw7H7udv0XtO1qj(this, e);
+            base.OnClick(e);
         }
         #endregion
 
@@ -220,36 +220,36 @@ namespace QUADATIA.UI.Controls
                 }
                 EnSureVisible(SelectRowIndex);
             }
-            else if (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK > PkoXMB96LG())
+            else if (items.Count * rowHeight > ViewHeight)
             {
                 // The thumb travel for one row is the usable track divided by the row count.
-                int step = (PkoXMB96LG() + JAUXz2KY33 - 2 * FbkL408d0m) / haH7fFXj7Kv79i4BDYJ(PPuXPFye9e());
-                if (vwSXy24Kp6() - step >= tckLpreUs1 - JAUXz2KY33 + FbkL408d0m)
+                int step = (ViewHeight + headerHeight - 2 * scrollbarWidth) / items.Count;
+                if (VerticalThumbPosition - step >= contentTop - headerHeight + scrollbarWidth)
                 {
                     // Content moves down by one row height. It is capped at the origin so it
                     // cannot scroll above the first row.
-                    HA2LHtgeAP += puULLofmnK;
-                    if (HA2LHtgeAP > tckLpreUs1)
+                    m_drawStartY += rowHeight;
+                    if (m_drawStartY > contentTop)
                     {
-                        HA2LHtgeAP = tckLpreUs1;
+                        m_drawStartY = contentTop;
                     }
                     // The thumb is placed proportionally to the content offset, then clamped to
                     // the bottom stop below.
-                    gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m + ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1) * (JAUXz2KY33 + PkoXMB96LG() - 2 * FbkL408d0m) / (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK));
-                    if (vwSXy24Kp6() > tckLpreUs1 + i1mLBNdS9C - FbkL408d0m - QjtXN8FrUf())
+                    VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth + Math.Abs(m_drawStartY - contentTop) * (headerHeight + ViewHeight - 2 * scrollbarWidth) / (items.Count * rowHeight);
+                    if (VerticalThumbPosition > contentTop + viewHeight - scrollbarWidth - VerticalThumbLength)
                     {
-                        gsZXJlPILG(tckLpreUs1 + i1mLBNdS9C - FbkL408d0m - QjtXN8FrUf());
+                        VerticalThumbPosition = contentTop + viewHeight - scrollbarWidth - VerticalThumbLength;
                     }
                 }
                 else
                 {
                     // If one more step would pass the top stop, both the content and the thumb
                     // snap to the top.
-                    HA2LHtgeAP = tckLpreUs1;
-                    gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m);
+                    m_drawStartY = contentTop;
+                    VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth;
                 }
             }
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
         #endregion
 
@@ -259,37 +259,37 @@ namespace QUADATIA.UI.Controls
             if (SelectRowIndex != -1)
             {
                 // The selection stops at the last row index, which is the row count minus 1.
-                if (SelectRowIndex < haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) - 1)
+                if (SelectRowIndex < items.Count - 1)
                 {
                     SelectRowIndex += 1;
                 }
                 EnSureVisible(SelectRowIndex);
             }
-            else if (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK > PkoXMB96LG())
+            else if (items.Count * rowHeight > ViewHeight)
             {
-                int step = (PkoXMB96LG() + JAUXz2KY33 - 2 * FbkL408d0m) / haH7fFXj7Kv79i4BDYJ(PPuXPFye9e());
-                if (vwSXy24Kp6() + step + FbkL408d0m + QjtXN8FrUf() <= PkoXMB96LG() + tckLpreUs1)
+                int step = (ViewHeight + headerHeight - 2 * scrollbarWidth) / items.Count;
+                if (VerticalThumbPosition + step + scrollbarWidth + VerticalThumbLength <= ViewHeight + contentTop)
                 {
-                    HA2LHtgeAP -= puULLofmnK;
+                    m_drawStartY -= rowHeight;
                     // The content offset is floored at the bottom limit, so the last row cannot
                     // scroll past the bottom edge.
-                    if (HA2LHtgeAP < tckLpreUs1 - (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK - PkoXMB96LG()))
+                    if (m_drawStartY < contentTop - (items.Count * rowHeight - ViewHeight))
                     {
-                        HA2LHtgeAP = tckLpreUs1 - (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK - PkoXMB96LG());
+                        m_drawStartY = contentTop - (items.Count * rowHeight - ViewHeight);
                     }
-                    gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m + ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1) * (JAUXz2KY33 + PkoXMB96LG() - 2 * FbkL408d0m) / (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK));
-                    if (vwSXy24Kp6() > tckLpreUs1 + i1mLBNdS9C - FbkL408d0m - QjtXN8FrUf())
+                    VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth + Math.Abs(m_drawStartY - contentTop) * (headerHeight + ViewHeight - 2 * scrollbarWidth) / (items.Count * rowHeight);
+                    if (VerticalThumbPosition > contentTop + viewHeight - scrollbarWidth - VerticalThumbLength)
                     {
-                        gsZXJlPILG(tckLpreUs1 + i1mLBNdS9C - FbkL408d0m - QjtXN8FrUf());
+                        VerticalThumbPosition = contentTop + viewHeight - scrollbarWidth - VerticalThumbLength;
                     }
                 }
                 else
                 {
-                    HA2LHtgeAP = tckLpreUs1 - (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK - PkoXMB96LG());
-                    gsZXJlPILG(tckLpreUs1 + i1mLBNdS9C - FbkL408d0m - QjtXN8FrUf());
+                    m_drawStartY = contentTop - (items.Count * rowHeight - ViewHeight);
+                    VerticalThumbPosition = contentTop + viewHeight - scrollbarWidth - VerticalThumbLength;
                 }
             }
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
         #endregion
 
@@ -298,31 +298,31 @@ namespace QUADATIA.UI.Controls
         {
             int totalWidth = 0;
             // If there are no columns, the total width stays 0, so no scroll happens.
-            if (NwxoZfXlk5reLTR3QsN(loWLRdfsoN) > 0)
+            if (columns.Count > 0)
             {
-                totalWidth = GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD());
+                totalWidth = GetColumnsWidth(columns.Count - 1, columns);
             }
-            if (totalWidth > JplXOtF4hb())
+            if (totalWidth > ViewWidth)
             {
-                // The content step JsxLUKt9jV is converted to thumb pixels by the ratio of track
+                // The content step horizontalScrollStep is converted to thumb pixels by the ratio of track
                 // length to total column width.
-                int step = JsxLUKt9jV * (JplXOtF4hb() - 2 * FbkL408d0m) / totalWidth;
-                if (oO0XQPKNlo() - step <= cYmL5kwaKZ + FbkL408d0m)
+                int step = horizontalScrollStep * (ViewWidth - 2 * scrollbarWidth) / totalWidth;
+                if (HorizontalThumbPosition - step <= contentLeft + scrollbarWidth)
                 {
-                    srPXwmmHb2(cYmL5kwaKZ + FbkL408d0m);
-                    RjEL6jLJIZ = cYmL5kwaKZ;
+                    HorizontalThumbPosition = contentLeft + scrollbarWidth;
+                    m_drawStartX = contentLeft;
                 }
                 else
                 {
-                    RjEL6jLJIZ += JsxLUKt9jV;
-                    srPXwmmHb2(cYmL5kwaKZ + FbkL408d0m + ShjnSPXn65B3xEs4Ylp(RjEL6jLJIZ - cYmL5kwaKZ) * (JplXOtF4hb() - 2 * FbkL408d0m) / GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD()));
-                    if (oO0XQPKNlo() > cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl())
+                    m_drawStartX += horizontalScrollStep;
+                    HorizontalThumbPosition = contentLeft + scrollbarWidth + Math.Abs(m_drawStartX - contentLeft) * (ViewWidth - 2 * scrollbarWidth) / GetColumnsWidth(columns.Count - 1, columns);
+                    if (HorizontalThumbPosition > contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength)
                     {
-                        srPXwmmHb2(cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl());
+                        HorizontalThumbPosition = contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength;
                     }
                 }
             }
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
         #endregion
 
@@ -330,28 +330,28 @@ namespace QUADATIA.UI.Controls
         public void MoveRight(object sender, EventArgs e)
         {
             int totalWidth = 0;
-            if (NwxoZfXlk5reLTR3QsN(loWLRdfsoN) > 0)
+            if (columns.Count > 0)
             {
-                totalWidth = GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD());
+                totalWidth = GetColumnsWidth(columns.Count - 1, columns);
             }
-            if (totalWidth > JplXOtF4hb())
+            if (totalWidth > ViewWidth)
             {
-                int step = JsxLUKt9jV * (JplXOtF4hb() - 2 * FbkL408d0m) / totalWidth;
-                if (step + oO0XQPKNlo() <= cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl())
+                int step = horizontalScrollStep * (ViewWidth - 2 * scrollbarWidth) / totalWidth;
+                if (step + HorizontalThumbPosition <= contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength)
                 {
                     // The content moves left by one step, and the thumb is recomputed
                     // proportionally. Unlike MoveLeft, no extra clamp follows, because the branch
                     // test already bounds it.
-                    RjEL6jLJIZ -= JsxLUKt9jV;
-                    srPXwmmHb2(cYmL5kwaKZ + FbkL408d0m + ShjnSPXn65B3xEs4Ylp(RjEL6jLJIZ - cYmL5kwaKZ) * (JplXOtF4hb() - 2 * FbkL408d0m) / GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD()));
+                    m_drawStartX -= horizontalScrollStep;
+                    HorizontalThumbPosition = contentLeft + scrollbarWidth + Math.Abs(m_drawStartX - contentLeft) * (ViewWidth - 2 * scrollbarWidth) / GetColumnsWidth(columns.Count - 1, columns);
                 }
                 else
                 {
-                    srPXwmmHb2(cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m - NJTX1H06Gl());
-                    RjEL6jLJIZ = cYmL5kwaKZ - (GetColumnsWidth(NwxoZfXlk5reLTR3QsN(FNrX9anjiD()) - 1, FNrX9anjiD()) - JplXOtF4hb());
+                    HorizontalThumbPosition = contentLeft + ViewWidth - scrollbarWidth - HorizontalThumbLength;
+                    m_drawStartX = contentLeft - (GetColumnsWidth(columns.Count - 1, columns) - ViewWidth);
                 }
             }
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         #endregion

@@ -19,65 +19,65 @@ namespace QUADATIA.UI.Controls
         private void AdjustHeaderSize()
         {
             int i = 0;
-            foreach (subItem si in FNrX9anjiD())
+            foreach (subItem si in columns)
             {
                 i += si.Width;
             }
 
-            // Total width that fits, or no columns at all, leaves GkcLmbBueG at zero.
-            if (i <= trVL3i3h6l || i <= 0)
+            // Total width that fits, or no columns at all, leaves horizontalThumbLength at zero.
+            if (i <= viewWidth || i <= 0)
             {
-                GkcLmbBueG = 0;
+                horizontalThumbLength = 0;
             }
             else
             {
                 // Columns are wider than the area, so this value is scaled by area over total
-                // width after taking two FbkL408d0m margins off. For example, 400 * (400 - 2 * 10)
+                // width after taking two scrollbarWidth margins off. For example, 400 * (400 - 2 * 10)
                 // / 800 gives 190.
-                kCOXfrB86w(trVL3i3h6l * (trVL3i3h6l - 2 * FbkL408d0m) / i);
+                HorizontalThumbLength = viewWidth * (viewWidth - 2 * scrollbarWidth) / i;
                 // If the new size pushes past the right edge, step back by exactly the overshoot
                 // so the end lands on the limit.
-                if (oO0XQPKNlo() + NJTX1H06Gl() > cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m)
+                if (HorizontalThumbPosition + HorizontalThumbLength > contentLeft + ViewWidth - scrollbarWidth)
                 {
-                    srPXwmmHb2(oO0XQPKNlo() - (oO0XQPKNlo() + NJTX1H06Gl() - (cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m)));
+                    HorizontalThumbPosition = HorizontalThumbPosition - (HorizontalThumbPosition + HorizontalThumbLength - (contentLeft + ViewWidth - scrollbarWidth));
                 }
             }
 
-            // The stored total never drops below vVX7BrXaOAN56vt3HaM(this).
-            QdELExUEEg = i;
+            // The stored total never drops below this.Width.
+            contentWidth = i;
 
-            this.QdELExUEEg = this.QdELExUEEg < vVX7BrXaOAN56vt3HaM(this) ? vVX7BrXaOAN56vt3HaM(this) : this.QdELExUEEg;
+            this.contentWidth = this.contentWidth < this.Width ? this.Width : this.contentWidth;
 
-            // The flag is true only when GkcLmbBueG is positive.
-            if (GkcLmbBueG > 0)
+            // The flag is true only when horizontalThumbLength is positive.
+            if (horizontalThumbLength > 0)
             {
-                R6mLuIE0fk = true;
+                m_isShowHScroller = true;
             }
             else
             {
-                R6mLuIE0fk = false;
+                m_isShowHScroller = false;
             }
 
-            // When l4FLw8sg9c is set, the sizes are still updated but none of the three follow-up
+            // When m_isResizingColumn is set, the sizes are still updated but none of the three follow-up
             // calls below run.
-            if (l4FLw8sg9c)
+            if (m_isResizingColumn)
             {
                 return;
             }
 
-            if (IibLvZtyBn != null)
+            if (ContentChanged != null)
             {
-                wsQggAXNismdKs3sEIU(IibLvZtyBn);
+                ContentChanged();
             }
 
-            if (r36LCYVaks != null)
+            if (TitleChanged != null)
             {
-                Yx2N8SXKyqTo8g5ivQv(r36LCYVaks);
+                TitleChanged();
             }
 
-            if (uGELWEOpgT != null)
+            if (HScrollBlockChanged != null)
             {
-                mnG0d8XzDbrn5frZHXS(uGELWEOpgT);
+                HScrollBlockChanged();
             }
         }
 
@@ -87,65 +87,65 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void AdjustItemSize()
         {
-            int l = haH7fFXj7Kv79i4BDYJ(PPuXPFye9e());
+            int l = items.Count;
 
-            // Keep the previous wcyL2rWf72 so that the position below can be shifted by how much
+            // Keep the previous verticalThumbLength so that the position below can be shifted by how much
             // it changed.
-            int e = wcyL2rWf72;
+            int e = verticalThumbLength;
 
             // Both the total height and the row count must be positive here, which also keeps the
             // divisor from being zero.
-            if (l * puULLofmnK > i1mLBNdS9C && l * puULLofmnK > 0)
+            if (l * rowHeight > viewHeight && l * rowHeight > 0)
             {
-                hRDX8oSQXY(i1mLBNdS9C * (i1mLBNdS9C + JAUXz2KY33 - 2 * FbkL408d0m) / (l * puULLofmnK));
+                VerticalThumbLength = viewHeight * (viewHeight + headerHeight - 2 * scrollbarWidth) / (l * rowHeight);
             }
             else
             {
-                wcyL2rWf72 = 0;
+                verticalThumbLength = 0;
             }
 
             // A previous value of zero means there is nothing to shift from.
             if (e != 0)
             {
-                gsZXJlPILG(vwSXy24Kp6() - (wcyL2rWf72 - e));
+                VerticalThumbPosition = VerticalThumbPosition - (verticalThumbLength - e);
             }
 
-            // Maps the current position back to a start offset relative to tckLpreUs1. The divisor
-            // can be zero when PkoXMB96LG() equals 2 * FbkL408d0m - JAUXz2KY33.
-            HA2LHtgeAP = tckLpreUs1 - (vwSXy24Kp6() - tckLpreUs1 + 2) * (puULLofmnK * haH7fFXj7Kv79i4BDYJ(PPuXPFye9e())) / (PkoXMB96LG() - 2 * FbkL408d0m + JAUXz2KY33);
+            // Maps the current position back to a start offset relative to contentTop. The divisor
+            // can be zero when ViewHeight equals 2 * scrollbarWidth - headerHeight.
+            m_drawStartY = contentTop - (VerticalThumbPosition - contentTop + 2) * (rowHeight * items.Count) / (ViewHeight - 2 * scrollbarWidth + headerHeight);
 
-            // Content height is the row count times the row height puULLofmnK. For example, 25
+            // Content height is the row count times the row height rowHeight. For example, 25
             // rows * 20 gives 500.
-            EqTLgANQHI = haH7fFXj7Kv79i4BDYJ(Om5LjX46OT) * puULLofmnK;
+            contentHeight = items.Count * rowHeight;
 
-            // Take the offset from tckLpreUs1, let ConvertToItemStarty adjust it, then rebuild the
+            // Take the offset from contentTop, let ConvertToItemStarty adjust it, then rebuild the
             // start from it.
-            int dvalue = ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1);
+            int dvalue = Math.Abs(m_drawStartY - contentTop);
             ConvertToItemStarty(ref dvalue);
-            HA2LHtgeAP = tckLpreUs1 - dvalue;
+            m_drawStartY = contentTop - dvalue;
 
-            if (EqTLgANQHI > PkoXMB96LG())
+            if (contentHeight > ViewHeight)
             {
-                iYdLaXTWnv = true;
+                m_isShowVScroller = true;
             }
             else
             {
-                iYdLaXTWnv = false;
+                m_isShowVScroller = false;
             }
 
-            if (IibLvZtyBn != null)
+            if (ContentChanged != null)
             {
-                wsQggAXNismdKs3sEIU(IibLvZtyBn);
+                ContentChanged();
             }
 
-            if (paiLIGc43i != null)
+            if (VScrollBlockChanged != null)
             {
-                QS2Tdh7PyhhygdY6kSM(paiLIGc43i);
+                VScrollBlockChanged();
             }
 
-            if (q2QXDM1xXD != null)
+            if (SelectIndexChanged != null)
             {
-                tGvogOXbW3stXfqimT3(q2QXDM1xXD, this, new EventArgs());
+                SelectIndexChanged(this, new EventArgs());
             }
         }
         #endregion
@@ -158,23 +158,23 @@ namespace QUADATIA.UI.Controls
         public void EnSureVisible(int index)
         {
             // An out-of-range index is ignored with no exception and no redraw.
-            if (index < 0 || index >= haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()))
+            if (index < 0 || index >= items.Count)
             {
                 return;
             }
 
             // The row starts above the visible area, so its top is aligned with the top edge.
-            if (ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1) > index * puULLofmnK)
+            if (Math.Abs(m_drawStartY - contentTop) > index * rowHeight)
             {
-                HA2LHtgeAP = tckLpreUs1 - index * puULLofmnK;
+                m_drawStartY = contentTop - index * rowHeight;
                 // The second value is scaled by (count * row height), which is zero on an empty
                 // list. That cannot happen here because of the range check above.
-                gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m + ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1) * (tckLpreUs1 + PkoXMB96LG() - 2 * FbkL408d0m) / (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK));
+                VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth + Math.Abs(m_drawStartY - contentTop) * (contentTop + ViewHeight - 2 * scrollbarWidth) / (items.Count * rowHeight);
             }
-            else if ((index + 1) * puULLofmnK > ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1) + PkoXMB96LG())
+            else if ((index + 1) * rowHeight > Math.Abs(m_drawStartY - contentTop) + ViewHeight)
             {
-                HA2LHtgeAP = tckLpreUs1 + PkoXMB96LG() - (index + 1) * puULLofmnK;
-                gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m + ShjnSPXn65B3xEs4Ylp(HA2LHtgeAP - tckLpreUs1) * (tckLpreUs1 + PkoXMB96LG() - 2 * FbkL408d0m) / (haH7fFXj7Kv79i4BDYJ(PPuXPFye9e()) * puULLofmnK));
+                m_drawStartY = contentTop + ViewHeight - (index + 1) * rowHeight;
+                VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth + Math.Abs(m_drawStartY - contentTop) * (contentTop + ViewHeight - 2 * scrollbarWidth) / (items.Count * rowHeight);
             }
             else
             {
@@ -182,7 +182,7 @@ namespace QUADATIA.UI.Controls
                 return;
             }
 
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         /// <summary>
@@ -193,14 +193,14 @@ namespace QUADATIA.UI.Controls
         {
             // Scroll offsets go back to their origins and both selections are cleared before the
             // redraw.
-            RjEL6jLJIZ = cYmL5kwaKZ;
-            HA2LHtgeAP = tckLpreUs1;
+            m_drawStartX = contentLeft;
+            m_drawStartY = contentTop;
             SelectColumnIndex = -1;
             SelectRowIndex = -1;
-            srPXwmmHb2(cYmL5kwaKZ + FbkL408d0m);
-            gsZXJlPILG(tckLpreUs1 - JAUXz2KY33 + FbkL408d0m);
-            wcyL2rWf72 = 0;
-            HWwI5LXx0bwvWcCNukr(this);
+            HorizontalThumbPosition = contentLeft + scrollbarWidth;
+            VerticalThumbPosition = contentTop - headerHeight + scrollbarWidth;
+            verticalThumbLength = 0;
+            this.Invalidate();
         }
         #endregion
 
@@ -215,26 +215,26 @@ namespace QUADATIA.UI.Controls
             get
             {
                 // Only the upper bound is checked here.
-                if (i >= NwxoZfXlk5reLTR3QsN(loWLRdfsoN))
+                if (i >= columns.Count)
                 {
                     throw new ArgumentOutOfRangeException("i", "要查找的行小于添加的行数。");
                 }
 
-                return (string)K8AIXB7177Btnj91GWn(loWLRdfsoN[i]);
+                return (string)columns[i].Text;
             }
             set
             {
-                if (i >= NwxoZfXlk5reLTR3QsN(loWLRdfsoN))
+                if (i >= columns.Count)
                 {
                     throw new ArgumentOutOfRangeException("i", "要查找的行小于添加的行数。");
                 }
                 else
                 {
-                    vvsN0m7suiJpubxpYfg(loWLRdfsoN[i], value);
+                    columns[i].Text = value;
                 }
                 // Header text changes layout, so sizes are recomputed before the redraw.
                 AdjustHeaderSize();
-                HWwI5LXx0bwvWcCNukr(this);
+                this.Invalidate();
             }
         }
 
@@ -248,34 +248,34 @@ namespace QUADATIA.UI.Controls
         {
             get
             {
-                if (i >= haH7fFXj7Kv79i4BDYJ(Om5LjX46OT))
+                if (i >= items.Count)
                 {
-                    throw new ArgumentOutOfRangeException(i.ToString(), (string)ymGo3J7Xa57MNhZEHrf(i.ToString(), "的行索引未查找到对应的行"));
+                    throw new ArgumentOutOfRangeException(i.ToString(), (string)i.ToString() + "的行索引未查找到对应的行");
                 }
-                if (j >= twHn2a77MnPwKuk5mDQ(Om5LjX46OT[i].SubItems))
+                if (j >= (items[i].SubItems).Count)
                 {
-                    throw new ArgumentOutOfRangeException(j.ToString(), (string)ymGo3J7Xa57MNhZEHrf(j.ToString(), "的行索引未查找到对应的行"));
+                    throw new ArgumentOutOfRangeException(j.ToString(), (string)j.ToString() + "的行索引未查找到对应的行");
                 }
-                return (string)GjvPhO7vqCNBeqwZKHC(Om5LjX46OT[i].SubItems[j]);
+                return (string)items[i].SubItems[j].Text;
             }
             set
             {
 
-                if (i >= haH7fFXj7Kv79i4BDYJ(Om5LjX46OT))
+                if (i >= items.Count)
                 {
-                    throw new ArgumentOutOfRangeException(i.ToString(), (string)ymGo3J7Xa57MNhZEHrf(i.ToString(), "的行索引未查找到对应的行"));
+                    throw new ArgumentOutOfRangeException(i.ToString(), (string)i.ToString() + "的行索引未查找到对应的行");
                 }
-                else if (j >= twHn2a77MnPwKuk5mDQ(Om5LjX46OT[i].SubItems))
+                else if (j >= (items[i].SubItems).Count)
                 {
-                    throw new ArgumentOutOfRangeException(j.ToString(), (string)ymGo3J7Xa57MNhZEHrf(j.ToString(), "的行索引未查找到对应的行"));
+                    throw new ArgumentOutOfRangeException(j.ToString(), (string)j.ToString() + "的行索引未查找到对应的行");
                 }
                 else
                 {
-                    p6pGiW7IhkZPKJTRil2(Om5LjX46OT[i].SubItems[j], value);
+                    items[i].SubItems[j].Text = value;
                 }
                 // Row sizes are recomputed before the redraw.
                 AdjustItemSize();
-                HWwI5LXx0bwvWcCNukr(this);
+                this.Invalidate();
             }
         }
 
@@ -286,7 +286,7 @@ namespace QUADATIA.UI.Controls
         {
             get
             {
-                return haH7fFXj7Kv79i4BDYJ(Om5LjX46OT);
+                return items.Count;
             }
         }
         #endregion
@@ -299,31 +299,31 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void RemoveAt(int index)
         {
-            Om5LjX46OT.RemoveAt(index);
+            items.RemoveAt(index);
 
-            // dsPL0sG6Yf holds 0, h, 2h and so on, one entry per row, so dropping the last entry
+            // m_rowOffsets holds 0, h, 2h and so on, one entry per row, so dropping the last entry
             // keeps the sequence matching the new row count whichever row was removed.
-            dsPL0sG6Yf.RemoveAt(dsPL0sG6Yf.Count - 1);
+            m_rowOffsets.RemoveAt(m_rowOffsets.Count - 1);
             AdjustItemSize();
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void RemoveRange(int index, int count)
         {
-            Om5LjX46OT.RemoveRange(index, count);
+            items.RemoveRange(index, count);
             // Removes the same number of entries from the end, for the same reason as single
             // removal.
-            dsPL0sG6Yf.RemoveRange(dsPL0sG6Yf.Count - count, count);
+            m_rowOffsets.RemoveRange(m_rowOffsets.Count - count, count);
 
             // The row selection is cleared when count is at least the number of rows left.
-            if (count >= haH7fFXj7Kv79i4BDYJ(Om5LjX46OT))
+            if (count >= items.Count)
             {
                 SelectRowIndex = -1;
             }
 
             AdjustItemSize();
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         /// <summary>
@@ -333,11 +333,11 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Remove(CustomListViewItem item)
         {
-            Om5LjX46OT.Remove(item);
+            items.Remove(item);
 
-            dsPL0sG6Yf.RemoveAt(dsPL0sG6Yf.Count - 1);
+            m_rowOffsets.RemoveAt(m_rowOffsets.Count - 1);
             AdjustItemSize();
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         /// <summary>
@@ -347,20 +347,20 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Add(CustomListViewItem item)
         {
-            Om5LjX46OT.Add(item);
+            items.Add(item);
 
             // The first entry is 0, and each following entry is the previous one plus the row
-            // height puULLofmnK.
-            if (dsPL0sG6Yf.Count == 0)
+            // height rowHeight.
+            if (m_rowOffsets.Count == 0)
             {
-                dsPL0sG6Yf.Add(0);
+                m_rowOffsets.Add(0);
             }
             else
             {
-                dsPL0sG6Yf.Add(dsPL0sG6Yf[dsPL0sG6Yf.Count - 1] + puULLofmnK);
+                m_rowOffsets.Add(m_rowOffsets[m_rowOffsets.Count - 1] + rowHeight);
             }
             AdjustItemSize();
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         /// <summary>
@@ -370,23 +370,22 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Add(List<CustomListViewItem> items)
         {
-            Om5LjX46OT.AddRange(items);
+            this.items.AddRange(items);
 
-            if (dsPL0sG6Yf.Count == 0)
+            if (m_rowOffsets.Count == 0)
             {
-                dsPL0sG6Yf.Add(0);
+                m_rowOffsets.Add(0);
             }
             else
             {
                 for (int i = 0; i < items.Count; i++)
                 {
-                    dsPL0sG6Yf.Add(dsPL0sG6Yf[dsPL0sG6Yf.Count - 1] + puULLofmnK);
+                    m_rowOffsets.Add(m_rowOffsets[m_rowOffsets.Count - 1] + rowHeight);
                 }
             }
 
             AdjustItemSize();
 
-            // The list overload only invalidates rather than calling HWwI5LXx0bwvWcCNukr.
             Invalidate();
         }
 
@@ -401,26 +400,26 @@ namespace QUADATIA.UI.Controls
             // A negative index appends instead of inserting.
             if (index >= 0)
             {
-                Om5LjX46OT.Insert(index, item);
+                items.Insert(index, item);
             }
             else
             {
-                Om5LjX46OT.Add(item);
+                items.Add(item);
             }
 
-            if (dsPL0sG6Yf.Count == 0)
+            if (m_rowOffsets.Count == 0)
             {
-                dsPL0sG6Yf.Insert(0, 0);
+                m_rowOffsets.Insert(0, 0);
             }
             else
             {
                 // The offset list grows at the end whatever the insert position, because its
                 // values depend only on how many rows there are.
-                dsPL0sG6Yf.Add(dsPL0sG6Yf[dsPL0sG6Yf.Count - 1] + puULLofmnK);
+                m_rowOffsets.Add(m_rowOffsets[m_rowOffsets.Count - 1] + rowHeight);
             }
 
             AdjustItemSize();
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
         #endregion
 
@@ -432,13 +431,13 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void AddColHeader(subItem item)
         {
-            // The passed item is modified in place: its width is multiplied by zA0XtHMj46 and
+            // The passed item is modified in place: its width is multiplied by widthScale and
             // truncated. For example, 100 * 1.25 gives 125. Passing the same instance twice scales
             // it twice.
-            item.Width = (int)(item.Width * zA0XtHMj46);
-            FNrX9anjiD().Add(item);
+            item.Width = (int)(item.Width * widthScale);
+            columns.Add(item);
             AdjustHeaderSize();
-            HWwI5LXx0bwvWcCNukr(this);
+            this.Invalidate();
         }
 
         /// <summary>
@@ -451,8 +450,8 @@ namespace QUADATIA.UI.Controls
             foreach (subItem item in items)
             {
                 // Each header is scaled and added before a single size recomputation.
-                item.Width = (int)(item.Width * zA0XtHMj46);
-                FNrX9anjiD().Add(item);
+                item.Width = (int)(item.Width * widthScale);
+                columns.Add(item);
             }
             AdjustHeaderSize();
             Invalidate();
@@ -464,8 +463,8 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void ColClear()
         {
-            HL52Y7Xomgy4xmYYXF5(loWLRdfsoN);
-            // Recomputing after the clear resets GkcLmbBueG to zero, because the total width
+            columns.Clear();
+            // Recomputing after the clear resets horizontalThumbLength to zero, because the total width
             // becomes 0.
             AdjustHeaderSize();
         }
@@ -476,8 +475,8 @@ namespace QUADATIA.UI.Controls
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void ItemsClear()
         {
-            HUIVqrXyG01k3gxCaY2(Om5LjX46OT);
-            xhtc1eXTPoUVBPVAsNY(EmrL1m2LIo);
+            items.Clear();
+            m_rowOffsets.Clear();
             AdjustItemSize();
         }
         #endregion

@@ -17,7 +17,7 @@ namespace QUADATIA.UI.Controls
         {
             // Outline sits 2 px inside the cell: x is the column's start plus 2, y starts at 2,
             // and height is the row height minus 4, so the 2 px pen stays inside the row.
-            Rectangle rectangle = new Rectangle(GetColumnsStartX(columnIndex, FNrX9anjiD()) + 2, 2, FNrX9anjiD()[columnIndex].Width - 2, puULLofmnK - 4);
+            Rectangle rectangle = new Rectangle(GetColumnsStartX(columnIndex, columns) + 2, 2, columns[columnIndex].Width - 2, rowHeight - 4);
             Pen pen = new Pen(selectRowColor, 2f);
             Pen penBorder = new Pen(selectRowBorderColor, 2f);
             int left = rectangle.Left;
@@ -71,19 +71,19 @@ namespace QUADATIA.UI.Controls
 
         private void FillIndex(Point p)
         {
-            if (FNrX9anjiD() == null)
+            if (columns == null)
             {
                 return;
             }
-            if (FNrX9anjiD().Count < 1)
+            if (columns.Count < 1)
             {
                 return;
             }
 
             // r is the content-space y: the scroll distance plus the pointer's offset below the
             // header top.
-            int r = Math.Abs(HA2LHtgeAP - tckLpreUs1) + p.Y - tckLpreUs1;
-            if (p.Y <= tckLpreUs1 || r > PPuXPFye9e().Count * puULLofmnK)
+            int r = Math.Abs(m_drawStartY - contentTop) + p.Y - contentTop;
+            if (p.Y <= contentTop || r > items.Count * rowHeight)
             {
                 SelectRowIndex = -1;
             }
@@ -91,56 +91,56 @@ namespace QUADATIA.UI.Controls
             {
                 // Ceiling of r over the row height, minus one: with height 20, r 20 gives 0, r 21
                 // gives 1, and r 40 gives 1.
-                SelectRowIndex = r / puULLofmnK - 1 + (r % puULLofmnK > 0 ? 1 : 0);
+                SelectRowIndex = r / rowHeight - 1 + (r % rowHeight > 0 ? 1 : 0);
             }
 
             // k is the content-space x: the horizontal scroll distance plus the pointer's offset
             // from the left edge.
-            int k = p.X + Math.Abs(RjEL6jLJIZ - cYmL5kwaKZ) - cYmL5kwaKZ;
-            if (k > GetColumnsWidth(FNrX9anjiD().Count - 1, loWLRdfsoN) || p.X < cYmL5kwaKZ)
+            int k = p.X + Math.Abs(m_drawStartX - contentLeft) - contentLeft;
+            if (k > GetColumnsWidth(columns.Count - 1, columns) || p.X < contentLeft)
             {
                 SelectColumnIndex = -1;
                 return;
             }
-            SelectColumnIndex = GetColumnSubItemIndex(k, 0, FNrX9anjiD());
+            SelectColumnIndex = GetColumnSubItemIndex(k, 0, columns);
         }
 
         private void FC(Point p, ref int rowIndex, ref int columnIndex)
         {
             // Points above or below the visible area are clamped one pixel inside the view, so a
             // drag past an edge still maps to the first or last visible row.
-            int y = Math.Abs(HA2LHtgeAP - tckLpreUs1) + p.Y - tckLpreUs1;
-            if (p.Y <= tckLpreUs1)
+            int y = Math.Abs(m_drawStartY - contentTop) + p.Y - contentTop;
+            if (p.Y <= contentTop)
             {
-                y = Math.Abs(HA2LHtgeAP - tckLpreUs1) + 1;
+                y = Math.Abs(m_drawStartY - contentTop) + 1;
             }
-            else if (p.Y > tckLpreUs1 + i1mLBNdS9C)
+            else if (p.Y > contentTop + viewHeight)
             {
-                y = Math.Abs(HA2LHtgeAP - tckLpreUs1) + i1mLBNdS9C - 1;
+                y = Math.Abs(m_drawStartY - contentTop) + viewHeight - 1;
             }
             // Same ceiling-minus-one mapping as FillIndex, so hit testing and range selection
             // agree on which row a pixel belongs to.
-            rowIndex = y / puULLofmnK - 1 + (y % puULLofmnK > 0 ? 1 : 0);
+            rowIndex = y / rowHeight - 1 + (y % rowHeight > 0 ? 1 : 0);
 
-            int x = p.X + Math.Abs(RjEL6jLJIZ - cYmL5kwaKZ) - cYmL5kwaKZ;
-            if (p.X <= cYmL5kwaKZ)
+            int x = p.X + Math.Abs(m_drawStartX - contentLeft) - contentLeft;
+            if (p.X <= contentLeft)
             {
-                x = Math.Abs(RjEL6jLJIZ - cYmL5kwaKZ) + 1;
+                x = Math.Abs(m_drawStartX - contentLeft) + 1;
             }
-            else if (p.X > cYmL5kwaKZ + trVL3i3h6l)
+            else if (p.X > contentLeft + viewWidth)
             {
-                x = Math.Abs(RjEL6jLJIZ - cYmL5kwaKZ) + trVL3i3h6l - 1;
+                x = Math.Abs(m_drawStartX - contentLeft) + viewWidth - 1;
             }
-            columnIndex = GetColumnSubItemIndex(x, 0, FNrX9anjiD());
+            columnIndex = GetColumnSubItemIndex(x, 0, columns);
         }
 
         private void SelectRange(Point start, Point end)
         {
-            if (FNrX9anjiD() == null)
+            if (columns == null)
             {
                 return;
             }
-            if (FNrX9anjiD().Count < 1)
+            if (columns.Count < 1)
             {
                 return;
             }
@@ -158,29 +158,29 @@ namespace QUADATIA.UI.Controls
             int max = Math.Max(startRow, endRow);
             // The upper bound is capped by the row count, so a drag below the last row selects
             // only existing rows.
-            for (int i = Math.Min(startRow, endRow); i <= max && i < Om5LjX46OT.Count; i++)
+            for (int i = Math.Min(startRow, endRow); i <= max && i < items.Count; i++)
             {
                 SelectRowIndexList.Add(i);
             }
             // The handler is raised after the row list is filled and before the column list is
             // filled.
-            if (q2QXDM1xXD != null)
+            if (SelectIndexChanged != null)
             {
-                q2QXDM1xXD(this, new EventArgs());
+                SelectIndexChanged(this, new EventArgs());
             }
 
             if (startColumn < 0)
             {
-                startColumn = FNrX9anjiD().Count - 1;
+                startColumn = columns.Count - 1;
             }
             if (endColumn < 0)
             {
-                endColumn = FNrX9anjiD().Count - 1;
+                endColumn = columns.Count - 1;
             }
             max = Math.Max(startColumn, endColumn);
-            for (int i = Math.Min(startColumn, endColumn); i <= max && i < FNrX9anjiD().Count; i++)
+            for (int i = Math.Min(startColumn, endColumn); i <= max && i < columns.Count; i++)
             {
-                wVOLf62e3m.Add(i);
+                m_selectColumnIndex.Add(i);
             }
         }
 
@@ -210,16 +210,16 @@ namespace QUADATIA.UI.Controls
             // Each arrow image is taken from a 16 px source square and scaled to the scroll-bar
             // thickness.
             Rectangle srcRect = new Rectangle(0, 0, 16, 16);
-            Rectangle dstRect = new Rectangle(cYmL5kwaKZ, tckLpreUs1 + PkoXMB96LG(), FbkL408d0m, FbkL408d0m);
+            Rectangle dstRect = new Rectangle(contentLeft, contentTop + ViewHeight, scrollbarWidth, scrollbarWidth);
             g.DrawImage(dataGridView扩展类.Resource左三角, dstRect, srcRect, GraphicsUnit.Pixel);
-            dstRect.X = cYmL5kwaKZ + JplXOtF4hb() - FbkL408d0m;
-            dstRect.Y = tckLpreUs1 + PkoXMB96LG();
+            dstRect.X = contentLeft + ViewWidth - scrollbarWidth;
+            dstRect.Y = contentTop + ViewHeight;
             g.DrawImage(dataGridView扩展类.Resource右三角, dstRect, srcRect, GraphicsUnit.Pixel);
-            dstRect.X = cYmL5kwaKZ + JplXOtF4hb();
-            dstRect.Y = tckLpreUs1 - JAUXz2KY33;
+            dstRect.X = contentLeft + ViewWidth;
+            dstRect.Y = contentTop - headerHeight;
             g.DrawImage(dataGridView扩展类.Resource上三角, dstRect, srcRect, GraphicsUnit.Pixel);
-            dstRect.X = cYmL5kwaKZ + JplXOtF4hb();
-            dstRect.Y = tckLpreUs1 + PkoXMB96LG() - FbkL408d0m;
+            dstRect.X = contentLeft + ViewWidth;
+            dstRect.Y = contentTop + ViewHeight - scrollbarWidth;
             g.DrawImage(dataGridView扩展类.Resource下三角, dstRect, srcRect, GraphicsUnit.Pixel);
         }
 
@@ -228,9 +228,9 @@ namespace QUADATIA.UI.Controls
             Pen pen = new Pen(trackBarColor);
             Pen pen2 = new Pen(showBorderColor);
             Brush fillBrush = new SolidBrush(slideColor);
-            g.FillRectangle(fillBrush, cYmL5kwaKZ, tckLpreUs1 + i1mLBNdS9C, trVL3i3h6l + FbkL408d0m, FbkL408d0m + 2);
-            g.DrawLine(pen, cYmL5kwaKZ, tckLpreUs1 + i1mLBNdS9C, cYmL5kwaKZ + trVL3i3h6l, tckLpreUs1 + i1mLBNdS9C);
-            g.DrawLine(pen2, cYmL5kwaKZ, tckLpreUs1 + i1mLBNdS9C + FbkL408d0m - 1, cYmL5kwaKZ + trVL3i3h6l, tckLpreUs1 + i1mLBNdS9C + FbkL408d0m - 1);
+            g.FillRectangle(fillBrush, contentLeft, contentTop + viewHeight, viewWidth + scrollbarWidth, scrollbarWidth + 2);
+            g.DrawLine(pen, contentLeft, contentTop + viewHeight, contentLeft + viewWidth, contentTop + viewHeight);
+            g.DrawLine(pen2, contentLeft, contentTop + viewHeight + scrollbarWidth - 1, contentLeft + viewWidth, contentTop + viewHeight + scrollbarWidth - 1);
             pen.Dispose();
             pen2.Dispose();
             fillBrush.Dispose();
@@ -244,10 +244,10 @@ namespace QUADATIA.UI.Controls
             Pen pen2 = new Pen(showBorderColor);
             Brush fillBrush = new SolidBrush(slideColor);
        
-            g.FillRectangle(fillBrush, cYmL5kwaKZ + trVL3i3h6l, tckLpreUs1 - JAUXz2KY33, FbkL408d0m, JAUXz2KY33 + i1mLBNdS9C + FbkL408d0m);
-            g.DrawLine(pen, cYmL5kwaKZ + trVL3i3h6l, tckLpreUs1 - JAUXz2KY33, cYmL5kwaKZ + trVL3i3h6l, tckLpreUs1 + i1mLBNdS9C);
-            g.DrawLine(pen2, cYmL5kwaKZ + trVL3i3h6l + FbkL408d0m - 1, tckLpreUs1 - JAUXz2KY33, cYmL5kwaKZ + trVL3i3h6l + FbkL408d0m - 1,
-                       tckLpreUs1 + i1mLBNdS9C);
+            g.FillRectangle(fillBrush, contentLeft + viewWidth, contentTop - headerHeight, scrollbarWidth, headerHeight + viewHeight + scrollbarWidth);
+            g.DrawLine(pen, contentLeft + viewWidth, contentTop - headerHeight, contentLeft + viewWidth, contentTop + viewHeight);
+            g.DrawLine(pen2, contentLeft + viewWidth + scrollbarWidth - 1, contentTop - headerHeight, contentLeft + viewWidth + scrollbarWidth - 1,
+                       contentTop + viewHeight);
             pen.Dispose();
             pen2.Dispose();
             fillBrush.Dispose();
@@ -266,15 +266,15 @@ namespace QUADATIA.UI.Controls
           
             // num is how many rows fit in the visible height after the header and scroll-bar, plus
             // one partly shown row.
-            num = (this.Height - 2 - JAUXz2KY33 - FbkL408d0m) / puULLofmnK + 1;
+            num = (this.Height - 2 - headerHeight - scrollbarWidth) / rowHeight + 1;
             // When every row fits, there is nothing to scroll, so the start resets to the top.
-            if (num >= dsPL0sG6Yf.Count)
+            if (num >= m_rowOffsets.Count)
             {
                 _starty = 0;
                 return;
             }
             num2 = 0;
-            foreach (int row in dsPL0sG6Yf)
+            foreach (int row in m_rowOffsets)
             {
                 if (row <= _starty)
                 {
@@ -292,9 +292,9 @@ namespace QUADATIA.UI.Controls
                 }
                 // If snapping pushed the view past the last row start plus 18, it is pulled back
                 // so the bottom stays filled.
-                if (_starty + PkoXMB96LG() > dsPL0sG6Yf[dsPL0sG6Yf.Count - 1] + 18)
+                if (_starty + ViewHeight > m_rowOffsets[m_rowOffsets.Count - 1] + 18)
                 {
-                    _starty = EqTLgANQHI - PkoXMB96LG();
+                    _starty = contentHeight - ViewHeight;
                 }
                 break;
             }

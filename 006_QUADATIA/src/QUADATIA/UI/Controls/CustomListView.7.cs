@@ -83,7 +83,7 @@ namespace QUADATIA.UI.Controls
 
             #region 整体逻辑
 
-            if (QdELExUEEg == 0)
+            if (contentWidth == 0)
             {
                 return;
             }
@@ -91,33 +91,33 @@ namespace QUADATIA.UI.Controls
             // Rows that fit on screen: the height left after subtracting 2 and the two offsets,
             // divided by the row height, plus one. For example, with Height 200 and offsets 20 and
             // 10 and a row height of 24, that gives (200-2-20-10)/24 = 7, plus 1 = 8 rows.
-            count = (int)((this.Height - 2 - JAUXz2KY33 - FbkL408d0m) / puULLofmnK) + 1;
+            count = (int)((this.Height - 2 - headerHeight - scrollbarWidth) / rowHeight) + 1;
             // Draw at least a screen's worth of rows, so that empty rows still get a background
             // and grid lines when there are few items.
-            rowCount = PPuXPFye9e().Count > count ? PPuXPFye9e().Count : count;
+            rowCount = items.Count > count ? items.Count : count;
 
             // The bitmap height only ever grows. Shrinking the item count keeps the larger height,
             // so the bitmap is not reallocated.
-            if (EqTLgANQHI < rowCount * puULLofmnK)
+            if (contentHeight < rowCount * rowHeight)
             {
-                EqTLgANQHI = rowCount * puULLofmnK;
+                contentHeight = rowCount * rowHeight;
             }
 
-            if (IZPLhUr9XB == null)
+            if (m_contentBack == null)
             {
-                IZPLhUr9XB = new Bitmap(QdELExUEEg, EqTLgANQHI);
+                m_contentBack = new Bitmap(contentWidth, contentHeight);
             }
-            else if (IZPLhUr9XB.Width < QdELExUEEg || IZPLhUr9XB.Height < EqTLgANQHI)
+            else if (m_contentBack.Width < contentWidth || m_contentBack.Height < contentHeight)
             {
-                IZPLhUr9XB.Dispose();
-                IZPLhUr9XB = null;
+                m_contentBack.Dispose();
+                m_contentBack = null;
                 System.Threading.Thread.Sleep(500);
                 // If a large allocation fails, the user is shown a message and the method returns
                 // with the field left null. Nothing is drawn until a later call allocates
                 // successfully.
                 try
                 {
-                    IZPLhUr9XB = new Bitmap(QdELExUEEg, EqTLgANQHI);
+                    m_contentBack = new Bitmap(contentWidth, contentHeight);
                 }
                 catch (OutOfMemoryException)
                 {
@@ -128,67 +128,67 @@ namespace QUADATIA.UI.Controls
             }
 
             p = new Pen(Color.LightGray);
-            g = Graphics.FromImage(IZPLhUr9XB);
+            g = Graphics.FromImage(m_contentBack);
             // The row positions are rebuilt from scratch. They must be cleared before the loop
             // adds one entry for each drawn item.
-            dsPL0sG6Yf.Clear();
+            m_rowOffsets.Clear();
 
             y = 0;
             x = 0;
             b = new SolidBrush(this.BackColor);
             // The whole bitmap is filled, not just the rows in use, so text left over from a
             // previous, longer list does not show through.
-            g.FillRectangle(b, x, y, IZPLhUr9XB.Width, IZPLhUr9XB.Height);
+            g.FillRectangle(b, x, y, m_contentBack.Width, m_contentBack.Height);
             b.Dispose();
 
             if (GridLine)
             {
-                end = IZPLhUr9XB.Width;
+                end = m_contentBack.Width;
                 // Drawing rowCount + 1 horizontal lines closes the bottom edge of the last row.
                 for (number = 0; number < rowCount + 1; number++)
                 {
                     g.DrawLine(p, x, y, end, y);
-                    y += puULLofmnK;
+                    y += rowHeight;
                 }
 
                 y = 0;
-                end = IZPLhUr9XB.Height;
-                for (number1 = 0; number1 < loWLRdfsoN.Count; number1++)
+                end = m_contentBack.Height;
+                for (number1 = 0; number1 < columns.Count; number1++)
                 {
                     // Vertical lines are drawn at the right edge of each column, found by summing
                     // the widths, so no line is drawn at x = 0.
-                    x += loWLRdfsoN[number1].Width;
+                    x += columns[number1].Width;
                     g.DrawLine(p, x, y, x, end);
                 }
             }
 
             // Text starts one pixel right of the horizontal offset and 4 pixels down. The grid
             // lines above are drawn from x = 0, not from this offset.
-            x = cYmL5kwaKZ + 1;
+            x = contentLeft + 1;
             y = 4;
             brush = new SolidBrush(Color.Black);
-            for (number = 0; number < PPuXPFye9e().Count; number++)
+            for (number = 0; number < items.Count; number++)
             {
-                for (number1 = 0; number1 < loWLRdfsoN.Count; number1++)
+                for (number1 = 0; number1 < columns.Count; number1++)
                 {
                     // Columns 3 pixels wide or narrower are skipped, because the text rectangle
                     // would have zero or negative width. The x position still advances past them.
-                    if (FNrX9anjiD()[number1].Width > 3)
+                    if (columns[number1].Width > 3)
                     {
                         // The text height is clamped at zero so that a row height below 3 does not
                         // produce a negative rectangle.
-                        rectF = new RectangleF(x, y, FNrX9anjiD()[number1].Width - 3, puULLofmnK - 3 > 0 ? puULLofmnK - 3 : 0);
-                        g.DrawString(PPuXPFye9e()[number].SubItems[number1].Text, this.Font, brush, rectF);
+                        rectF = new RectangleF(x, y, columns[number1].Width - 3, rowHeight - 3 > 0 ? rowHeight - 3 : 0);
+                        g.DrawString(items[number].SubItems[number1].Text, this.Font, brush, rectF);
                     }
 
-                    x += loWLRdfsoN[number1].Width;
+                    x += columns[number1].Width;
                 }
 
                 // This records the top of each item row, removing the 4-pixel text inset, so the
                 // first row is at 0 and each later row is one row height further down.
-                dsPL0sG6Yf.Add(y - 4);
-                x = cYmL5kwaKZ + 1;
-                y += puULLofmnK;
+                m_rowOffsets.Add(y - 4);
+                x = contentLeft + 1;
+                y += rowHeight;
             }
 
             brush.Dispose();
@@ -257,56 +257,56 @@ namespace QUADATIA.UI.Controls
 
             // This also rejects negative widths, because a Bitmap cannot be created with a width
             // of zero or less.
-            if (QdELExUEEg <= 0)
+            if (contentWidth <= 0)
             {
                 return;
             }
 
-            if (SRMLOGhWxK == null)
+            if (headerImage == null)
             {
-                SRMLOGhWxK = new Bitmap(QdELExUEEg, puULLofmnK);
+                headerImage = new Bitmap(contentWidth, rowHeight);
             }
 
             // This check runs even after a fresh allocation, and it also handles a header bitmap
             // that is smaller than the current width or row height.
-            if (SRMLOGhWxK.Width < QdELExUEEg || SRMLOGhWxK.Height < puULLofmnK)
+            if (headerImage.Width < contentWidth || headerImage.Height < rowHeight)
             {
-                SRMLOGhWxK.Dispose();
-                SRMLOGhWxK = new Bitmap(QdELExUEEg, puULLofmnK);
+                headerImage.Dispose();
+                headerImage = new Bitmap(contentWidth, rowHeight);
             }
 
             // The column boundaries are rebuilt from scratch. Each entry is the running right edge
             // of a column; for example, widths 50, 80 and 60 give 50, 130 and 190.
-            z6ZLcf3cco.Clear();
-            g = Graphics.FromImage(SRMLOGhWxK);
+            columnRights.Clear();
+            g = Graphics.FromImage(headerImage);
             brush = new SolidBrush(Color.Black);
-            p = new Pen(GLLLPUWSt5);
-            b = new SolidBrush(tBxLTfm4YE);
+            p = new Pen(gridLineColor);
+            b = new SolidBrush(headerBackColor);
 
             x = 0;
             y = 0;
-            height = puULLofmnK;
-            g.FillRectangle(b, x, y, QdELExUEEg, height);
+            height = rowHeight;
+            g.FillRectangle(b, x, y, contentWidth, height);
 
-            for (number1 = 0; number1 < FNrX9anjiD().Count; number1++)
+            for (number1 = 0; number1 < columns.Count; number1++)
             {
-                if (FNrX9anjiD()[number1].Width > 3)
+                if (columns[number1].Width > 3)
                 {
                     // The border height is reduced by one so the bottom edge stays inside the
                     // bitmap, which is exactly one row tall.
-                    g.DrawRectangle(p, x, y, FNrX9anjiD()[number1].Width, height - 1);
-                    rectF = new RectangleF(x + 2, y + 2, FNrX9anjiD()[number1].Width - 3, height - 3 > 0 ? height - 3 : 0);
-                    g.DrawString(FNrX9anjiD()[number1].Text, this.Font, brush, rectF);
+                    g.DrawRectangle(p, x, y, columns[number1].Width, height - 1);
+                    rectF = new RectangleF(x + 2, y + 2, columns[number1].Width - 3, height - 3 > 0 ? height - 3 : 0);
+                    g.DrawString(columns[number1].Text, this.Font, brush, rectF);
                 }
 
-                x += FNrX9anjiD()[number1].Width;
+                x += columns[number1].Width;
                 // A boundary is added for every column, including skipped narrow ones, so the
                 // index matches the column index.
-                z6ZLcf3cco.Add(x);
+                columnRights.Add(x);
             }
 
-            g.DrawLine(p, cYmL5kwaKZ, 0, QdELExUEEg + cYmL5kwaKZ, 0);
-            g.DrawLine(p, cYmL5kwaKZ, tckLpreUs1 - 2, QdELExUEEg + cYmL5kwaKZ, tckLpreUs1 - 2);
+            g.DrawLine(p, contentLeft, 0, contentWidth + contentLeft, 0);
+            g.DrawLine(p, contentLeft, contentTop - 2, contentWidth + contentLeft, contentTop - 2);
 
             brush.Dispose();
             p.Dispose();
@@ -378,7 +378,7 @@ namespace QUADATIA.UI.Controls
 
             #region 整体逻辑
 
-            if (QdELExUEEg == 0 || EqTLgANQHI == 0)
+            if (contentWidth == 0 || contentHeight == 0)
             {
                 return;
             }
@@ -390,32 +390,32 @@ namespace QUADATIA.UI.Controls
 
             // Only the last index is checked against the item count. This assumes the list is in
             // ascending order.
-            if (SelectRowIndexList[SelectRowIndexList.Count - 1] >= Om5LjX46OT.Count)
+            if (SelectRowIndexList[SelectRowIndexList.Count - 1] >= items.Count)
             {
                 return;
             }
 
             // The image holds only the selected rows, stacked one after another, and not their
             // positions in the full list.
-            height = SelectRowIndexList.Count * puULLofmnK;
+            height = SelectRowIndexList.Count * rowHeight;
 
-            if (MKLLKILhLY == null)
+            if (m_selectedContentColumnBK == null)
             {
-                MKLLKILhLY = new Bitmap(QdELExUEEg, height);
+                m_selectedContentColumnBK = new Bitmap(contentWidth, height);
             }
 
-            if (MKLLKILhLY.Width < QdELExUEEg || MKLLKILhLY.Height < height)
+            if (m_selectedContentColumnBK.Width < contentWidth || m_selectedContentColumnBK.Height < height)
             {
-                MKLLKILhLY.Dispose();
-                MKLLKILhLY = new Bitmap(QdELExUEEg, height);
+                m_selectedContentColumnBK.Dispose();
+                m_selectedContentColumnBK = new Bitmap(contentWidth, height);
             }
 
             b = new SolidBrush(SystemColors.Highlight);
             p = new Pen(Color.LightGray);
             brush = new SolidBrush(SystemColors.HighlightText);
-            g = Graphics.FromImage(MKLLKILhLY);
+            g = Graphics.FromImage(m_selectedContentColumnBK);
 
-            g.FillRectangle(b, 0, 0, MKLLKILhLY.Width, MKLLKILhLY.Height);
+            g.FillRectangle(b, 0, 0, m_selectedContentColumnBK.Width, m_selectedContentColumnBK.Height);
 
             y = 0;
             x = 0;
@@ -425,36 +425,36 @@ namespace QUADATIA.UI.Controls
                 {
                     // Each line is drawn at the bottom of a selected row, so the first line is at
                     // one row height and there is no line at the top.
-                    y += puULLofmnK;
-                    g.DrawLine(p, x, y, QdELExUEEg, y);
+                    y += rowHeight;
+                    g.DrawLine(p, x, y, contentWidth, y);
                 }
 
                 y = 0;
-                for (number1 = 0; number1 < loWLRdfsoN.Count; number1++)
+                for (number1 = 0; number1 < columns.Count; number1++)
                 {
-                    x += loWLRdfsoN[number1].Width;
-                    g.DrawLine(p, x, y, x, EqTLgANQHI);
+                    x += columns[number1].Width;
+                    g.DrawLine(p, x, y, x, contentHeight);
                 }
             }
 
-            x = cYmL5kwaKZ + 1;
+            x = contentLeft + 1;
             // The text inset here is 3 pixels, while the content image uses 4.
             y = 3;
             foreach (int index in SelectRowIndexList)
             {
-                for (number1 = 0; number1 < loWLRdfsoN.Count; number1++)
+                for (number1 = 0; number1 < columns.Count; number1++)
                 {
-                    if (FNrX9anjiD()[number1].Width > 3)
+                    if (columns[number1].Width > 3)
                     {
-                        rectF = new RectangleF(x, y, FNrX9anjiD()[number1].Width - 3, puULLofmnK - 3 > 0 ? puULLofmnK - 3 : 0);
-                        g.DrawString(PPuXPFye9e()[index].SubItems[number1].Text, this.Font, brush, rectF);
+                        rectF = new RectangleF(x, y, columns[number1].Width - 3, rowHeight - 3 > 0 ? rowHeight - 3 : 0);
+                        g.DrawString(items[index].SubItems[number1].Text, this.Font, brush, rectF);
                     }
 
-                    x += loWLRdfsoN[number1].Width;
+                    x += columns[number1].Width;
                 }
 
-                x = cYmL5kwaKZ + 1;
-                y += puULLofmnK;
+                x = contentLeft + 1;
+                y += rowHeight;
             }
 
             b.Dispose();
