@@ -7,7 +7,7 @@ namespace QUADATIA.UI.Controls
 {
     /// <summary>
     /// The members of CustomListView that its pieces use but none declares. CustomListView.cs
-    /// names the state in plain words and CustomListView.2.cs with "m_" names; each piece of state
+    /// names the state in plain words and CustomListView.Paint.cs with "m_" names; each piece of state
     /// is declared once (in CustomListView.cs where it is declared there, else here) and the "m_"
     /// names point at it.
     /// </summary>

@@ -7,9 +7,10 @@ using QUADATIA.CommunicationLibrary.Properties;
 namespace QUADATIA.CommunicationLibrary
 {
     /// <summary>
-    /// The members the other fragments call that are in none of them: the constructor, the
-    /// helpers, and the command heads. A head is a 4-character hidden string: the int forms are string-table
-    /// ids (the XOR constants in .3 are such ids), looked up through StringStore.
+    /// The members the other pieces call that are in none of them: the constructor, the helpers,
+    /// and the command heads. A head is a 4-character hidden string: the int forms are
+    /// string-table ids (the XOR constants in ProtocolQuadatiaGps.GpsSetting.cs are such ids),
+    /// looked up through StringStore.
     /// </summary>
     public partial class ProtocolQuadatiaGps : Protocol<QuadatiaGpsData>
     {
