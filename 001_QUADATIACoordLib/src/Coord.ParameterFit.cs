@@ -79,7 +79,7 @@ namespace QUADATIA.CoordLib
                 {
                     mtrInvN = matrix8;
                 }
-                mtrX = (Algorithm.Matrix) (mtrInvN * mtrY);
+                mtrX = mtrInvN * mtrY;
                 num8 -= ((mtrY.Transpose() * mtrX)[0, 0]);
                 // Six unknowns give length - 6 degrees of freedom. With exactly six points the fit
                 // is exact and the unit-weight error is set to 0. Fewer than six makes the divisor
@@ -90,13 +90,13 @@ namespace QUADATIA.CoordLib
                 }
                 else
                 {
-                    num8 = Math.Sqrt(num8 / ((double) (length - 6)));
+                    num8 = Math.Sqrt(num8 / (length - 6));
                 }
                 num6 -= ((mtrV.Transpose() * mtrX)[0, 0]);
-                num6 = Math.Sqrt(num6 / ((double) length));
+                num6 = Math.Sqrt(num6 / length);
                 // This is the covariance of the parameters, sigma² times N⁻¹. HFixCalus later
                 // propagates it as a·D·aᵀ to give the error at a point.
-                Algorithm.Matrix matrix11 = (Algorithm.Matrix) (mtrInvN * (num8 * num8));
+                Algorithm.Matrix matrix11 = mtrInvN * (num8 * num8);
                 mtrQ0H = matrix11;
                 index = 0;
                 while (index < 6)
@@ -261,7 +261,7 @@ namespace QUADATIA.CoordLib
                     a = new Algorithm.Matrix(1, 1, mtrMatrixValue);
                     // Sigma comes from a·D·aᵀ, so D must be square with the same size as the
                     // model's design row: 1, 3 or 6.
-                    matrix2 = (Algorithm.Matrix) ((a * D) * a.Transpose());
+                    matrix2 = (a * D) * a.Transpose();
                     sigma = Math.Sqrt(matrix2[0, 0]);
                     // The sign of the constant correction follows processingmode, in line with the
                     // Z - H or H - Z difference chosen when fitting.
@@ -281,7 +281,7 @@ namespace QUADATIA.CoordLib
                     mtrMatrixValue[1] = x;
                     mtrMatrixValue[2] = y;
                     a = new Algorithm.Matrix(1, 3, mtrMatrixValue);
-                    matrix2 = (Algorithm.Matrix) ((a * D) * a.Transpose());
+                    matrix2 = (a * D) * a.Transpose();
                     sigma = Math.Sqrt(matrix2[0, 0]);
                     num3 = (par.A + (par.B * x)) + (par.C * y);
                     break;
@@ -295,7 +295,7 @@ namespace QUADATIA.CoordLib
                     mtrMatrixValue[4] = y * y;
                     mtrMatrixValue[5] = x * y;
                     a = new Algorithm.Matrix(1, 6, mtrMatrixValue);
-                    matrix2 = (Algorithm.Matrix) ((a * D) * a.Transpose());
+                    matrix2 = (a * D) * a.Transpose();
                     sigma = Math.Sqrt(matrix2[0, 0]);
                     num3 = ((((par.A + (par.B * x)) + (par.C * y)) + (par.D * Math.Pow(x, 2.0))) + (par.E * Math.Pow(y, 2.0))) + (par.F * x * y);
                     break;
@@ -426,8 +426,8 @@ namespace QUADATIA.CoordLib
                 num5 += pXYZArray[index].X;
                 num6 += pXYZArray[index].Y;
             }
-            num5 /= (double) nUsed;
-            num6 /= (double) nUsed;
+            num5 /= nUsed;
+            num6 /= nUsed;
             for (index = 0; index < nUsed; index++)
             {
                 mtrMatrixValue[index * num] = 1.0;
@@ -463,8 +463,8 @@ namespace QUADATIA.CoordLib
             // The mean is rounded to a whole minute, using 3437.7467707849396 minutes per radian.
             // It is then turned back into radians as minutes times π/10800. This suggests X and Y
             // are taken to be angles in radians.
-            par.B0 = (((int) (((num * 3437.7467707849396) / ((double) nUsed)) + 0.5))) * 3.1415926535897931 / 10800.0;
-            par.L0 = (((int) (((num2 * 3437.7467707849396) / ((double) nUsed)) + 0.5))) * 3.1415926535897931 / 10800.0;
+            par.B0 = (((int) (((num * 3437.7467707849396) / nUsed) + 0.5))) * 3.1415926535897931 / 10800.0;
+            par.L0 = (((int) (((num2 * 3437.7467707849396) / nUsed) + 0.5))) * 3.1415926535897931 / 10800.0;
             int nColumns = 3;
             double[] mtrMatrixValue = new double[nUsed * nColumns];
             double[] destinationArray = new double[nUsed];

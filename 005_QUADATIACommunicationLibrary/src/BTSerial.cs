@@ -180,11 +180,11 @@ namespace QUADATIA.CommunicationLibrary
                 while (times < sendtime)
                 {
                     comm.Write(send);//发送数
-                    tickcount = (double)System.Environment.TickCount;
+                    tickcount = Environment.TickCount;
                     // Elapsed time is measured from the last write, so each of the sendtime
                     // attempts gets its own full waitackms window; total worst case is about
                     // sendtime × waitackms ms.
-                    while ((double)System.Environment.TickCount - tickcount < waitackms)
+                    while (Environment.TickCount - tickcount < waitackms)
                     {
                         // Data read during earlier attempts stays in the buffer, so an ack split
                         // across two attempts or arriving late for a previous write still counts
@@ -226,7 +226,7 @@ namespace QUADATIA.CommunicationLibrary
             Cursor.Current = Cursors.WaitCursor;
             // Keeps only the port of the setting and forces the rate to 9600, e.g. "COM5,115200"
             // becomes "COM5,9600".
-            comm.DeviceSetting = ((string)comm.DeviceSetting).Split(GPSXml.Split_s.ToCharArray())[0] + GPSXml.Split_s + "9600";
+            comm.DeviceSetting = comm.DeviceSetting.Split(GPSXml.Split_s.ToCharArray())[0] + GPSXml.Split_s + "9600";
             reValu = false;
             int cnt = 0;
             while (cnt < 2)

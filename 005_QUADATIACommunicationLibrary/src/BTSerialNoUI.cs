@@ -60,7 +60,7 @@ namespace QUADATIA.CommunicationLibrary
                 for (int num2 = 0; num2 < sendtime; num2++)
                 {
                     comm.Write(send);
-                    tickCount = (double)Environment.TickCount;
+                    tickCount = Environment.TickCount;
                     // Each attempt waits up to waitackms. The worst case is sendtime × waitackms
                     // plus the 500 ms line wait, for example 3 × 1500 = 4.5 s plus 0.5 s.
                     while ((Environment.TickCount - tickCount) < waitackms)

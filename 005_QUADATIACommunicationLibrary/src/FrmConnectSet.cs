@@ -504,9 +504,9 @@ namespace QUADATIA.CommunicationLibrary
                     break;
             }
 
-            hpcImage = (Bitmap)newHpc.HpcImage;
+            hpcImage = newHpc.HpcImage;
             if (isDefaultDescription)
-                hpcDescription = (String)newHpc.HpcDescription;
+                hpcDescription = newHpc.HpcDescription;
 
             // cmbCommType lists the model's ConnectTypes in the same order, so a selected index is
             // also an index into ConnectTypes.
@@ -704,7 +704,7 @@ namespace QUADATIA.CommunicationLibrary
                 commType = newHpc.ConnectTypes[cmbCommType.SelectedIndex].commType;
                 // Type value 0 uses the receiver that belongs to the model, whatever cmbGpsType
                 // shows.
-                if ((int)commType == 0)
+                if (commType == 0)
                 {
                     isHaveInnerGps = true;
                     oemType = newHpc.OEMType;
@@ -910,7 +910,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             // The device file is written only for serial or type value 0. Other types leave any
             // earlier file as it is.
-            if (commType != GpsCfg.CommType.Serial && (int)commType != 0)
+            if (commType != GpsCfg.CommType.Serial && commType != 0)
                 return;
 
             string path = Assembly.GetExecutingAssembly().GetName().CodeBase;

@@ -55,7 +55,7 @@ namespace QUADATIA.CommunicationLibrary
             try
             {
                 //读取关闭GPRS电源的配置
-                var k = (RegistryKey)Registry.LocalMachine.OpenSubKey(Resources.GPRSOtherConfPath, true);
+                var k = Registry.LocalMachine.OpenSubKey(Resources.GPRSOtherConfPath, true);
                 if (k != null)
                 {
                     closeGprsPower = k.GetValue(Resources.CloseRegKey, "").ToString() == Resources.CloseRegValue;

@@ -71,7 +71,7 @@ namespace QUADATIA.CommunicationLibrary
             UseBd2 = true;
             UseGPS = true;
             // The default differential link is 19200 baud, with CMR both in and out.
-            DiffBaudrate = (ulong)19200;
+            DiffBaudrate = 19200;
             InType = RefType.CMR;
             OutType = RefType.CMR;
         }

@@ -94,15 +94,15 @@ namespace QUADATIA.CommunicationLibrary
             // flags word; every other position is a single bit.
             if (whichFlag == 4 || whichFlag == 12)
             {
-                num = (uint)0x3;
+                num = 0x3;
             }
             else if (whichFlag == 15)
             {
-                num = (uint)0x1ffff;
+                num = 0x1ffff;
             }
             else
             {
-                num = (uint)0x1;
+                num = 0x1;
             }
             // Clears the whole field before OR-ing the new value. For example, whichFlag 12 with
             // setting 1 clears bits 12 and 13 (0x3000) and then sets 0x1000.

@@ -165,7 +165,7 @@ namespace QUADATIA.CommunicationLibrary
             this.WritePresentStatus(Resources.TXT_GPRS_CONNECT_STEP5, false, false);
             // 0x1770 (6000) is passed here where most other steps pass 0x3e8 (1000) or 0x7d0
             // (2000).
-            this.result = this.SendCommand(string.Format("AT+CIPSTART=\"UDP\",\"{0}\",\"{1}\"", ws.IPString, (object) ws.Port), @"CONNECT OK", 1, 0x1770, ref num);
+            this.result = this.SendCommand(string.Format("AT+CIPSTART=\"UDP\",\"{0}\",\"{1}\"", ws.IPString, ws.Port), @"CONNECT OK", 1, 0x1770, ref num);
             if (!Protocol<GprsData>.Running)
             {
                 this.WritePresentStatus(Resources.TXT_GPRS_CANCEL, true, false);

@@ -64,7 +64,7 @@ namespace QUADATIA.CommunicationLibrary
                 this.Comm.WriteLine("set port input gsof on");
                 this.Comm.WriteLine("set com1 output gsof on");
                 this.Comm.Close();
-                this.Comm.DeviceSetting = this.Comm.DeviceSetting.Split(',')[0] + ("," + ((int)base.BaudRate).ToString());
+                this.Comm.DeviceSetting = this.Comm.DeviceSetting.Split(',')[0] + ("," + BaudRate.ToString());
                 this.Comm.Open();
             }
 		}

@@ -220,7 +220,7 @@ namespace QUADATIA.CommunicationLibrary
                                     {
                                         s = (int)s,
                                         ds = s - (int)s,
-                                        wn = (int)WeekNumber
+                                        wn = WeekNumber
                                     };
                                     // Every accepted frame also refreshes the receiver time from
                                     // its header, converted from GPS week and seconds to calendar
@@ -771,7 +771,7 @@ namespace QUADATIA.CommunicationLibrary
                 case BaseType.RTK:
                     // Position goes out in degrees, with the undulation removed so the board gets
                     // the height above the geoid.
-                    string s = (string)string.Format("{0},Base at {1},{2},{3}",
+                    string s = string.Format("{0},Base at {1},{2},{3}",
                     baseProperty.BaseName,
                     baseProperty.BLH84.B * 180 / Math.PI,
                     baseProperty.BLH84.L * 180 / Math.PI,
@@ -1644,9 +1644,9 @@ namespace QUADATIA.CommunicationLibrary
             for (uint i = 8; i > 0; i--)
             {
                 if ((c & 1) > 0)
-                    c = (uint)((c >> 1) ^ Polynomial);
+                    c = (c >> 1) ^ Polynomial;
                 else
-                    c = (uint)(c >> 1);
+                    c = c >> 1;
             }
             return c;
         }
@@ -1666,9 +1666,9 @@ namespace QUADATIA.CommunicationLibrary
 
             for (i = 0; i < len; i++)
             {
-                temp1 = CRC32Value((crc ^ buf[i]) & (UInt32)0xff);
+                temp1 = CRC32Value((crc ^ buf[i]) & 0xff);
                 // Shifts out the byte just processed and folds in its remainder.
-                crc = (UInt32)((crc >> 8 & (UInt32)0x00ffffff) ^ temp1);
+                crc = (crc >> 8 & 0x00ffffff) ^ temp1;
             }
             return crc;
         }

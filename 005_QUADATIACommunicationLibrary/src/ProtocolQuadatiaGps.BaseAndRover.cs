@@ -148,9 +148,9 @@ namespace QUADATIA.CommunicationLibrary
             if (msg.Length != 3)
                 return false;
 
-            ((UpdateMsg)Setting.CurrentWorkPrameter).QUADATIAMsg = msg[0];
-            ((UpdateMsg)Setting.CurrentWorkPrameter).GPSMsg = msg[1];
-            ((UpdateMsg)Setting.CurrentWorkPrameter).ADMsg = msg[2];
+            Setting.CurrentWorkPrameter.QUADATIAMsg = msg[0];
+            Setting.CurrentWorkPrameter.GPSMsg = msg[1];
+            Setting.CurrentWorkPrameter.ADMsg = msg[2];
             return true;
         }
 

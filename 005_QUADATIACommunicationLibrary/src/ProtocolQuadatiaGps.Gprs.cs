@@ -51,9 +51,9 @@ namespace QUADATIA.CommunicationLibrary
             {
                 return false;
             }
-            ((SupportCommand)Setting.CommandSet).data0 = (SupportCommand.SCL0)receiveBuffer[6];
-            ((SupportCommand)Setting.CommandSet).data1 = (SupportCommand.SCL1)receiveBuffer[7];
-            ((SupportCommand)Setting.CommandSet).data2 = (SupportCommand.SCL2)receiveBuffer[8];
+            Setting.CommandSet.data0 = (SupportCommand.SCL0)receiveBuffer[6];
+            Setting.CommandSet.data1 = (SupportCommand.SCL1)receiveBuffer[7];
+            Setting.CommandSet.data2 = (SupportCommand.SCL2)receiveBuffer[8];
             Setting.IsLowVersion = true;
             return true;
         }

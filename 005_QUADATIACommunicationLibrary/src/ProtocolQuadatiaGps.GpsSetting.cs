@@ -76,7 +76,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 int flags = index + 25;
                 int device = index + 26;
-                IRTKServiceInfo service = (IRTKServiceInfo)Setting.RTKServiceInfo;
+                IRTKServiceInfo service = Setting.RTKServiceInfo;
                 // The low five bits of the flags byte are independent switches, one per service.
                 service.RemoteDiagnosisOn = ((this.receiveBuffer[flags] & 1) == 1);
                 service.RemoteRemindOn = ((this.receiveBuffer[flags] & 2) == 2);
@@ -166,7 +166,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 int flags = index + 37;
                 int device = index + 38;
-                IRTKServiceInfo service = (IRTKServiceInfo)Setting.RTKServiceInfo;
+                IRTKServiceInfo service = Setting.RTKServiceInfo;
                 service.RemoteDiagnosisOn = ((this.receiveBuffer[flags] & 1) == 1);
                 service.RemoteRemindOn = ((this.receiveBuffer[flags] & 2) == 2);
                 service.RemoteUpdateOn = ((this.receiveBuffer[flags] & 4) == 4);

@@ -12,7 +12,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             // Reads the receiver's start-up network settings into WirelessData; the reply lands in
             // receiveBuffer and fields are taken at fixed offsets from it.
-            byte[] cmdb = ConstructCommand((int)FunctionType.FT_GET_CONFIG, new byte[0]);
+            byte[] cmdb = ConstructCommand(FunctionType.FT_GET_CONFIG, new byte[0]);
             if (!SendQuadatiaCommand(cmdb, receiveBuffer, 4000, 2000))
             {
                 return false;
@@ -100,7 +100,7 @@ namespace QUADATIA.CommunicationLibrary
             // Frame size depends on whether the receiver supports the GS command: 190 bytes for
             // the newer layout, 160 for short credentials, 119 without support. A long credential
             // field with support but no newer layout is refused.
-            if (Setting.HasSupport && (((SupportCommand)Setting.Support).data2 & SupportCommand.SCL2.GS_COMMAND) == SupportCommand.SCL2.GS_COMMAND)
+            if (Setting.HasSupport && (Setting.Support.data2 & SupportCommand.SCL2.GS_COMMAND) == SupportCommand.SCL2.GS_COMMAND)
             {
                 if (ThisIsNewGC)
                 {
@@ -147,7 +147,7 @@ namespace QUADATIA.CommunicationLibrary
                 pData[i + 59] = (byte)WirelessData.UserNameAndPassword[i];
             }
             pData[88] = 0;
-            if (Setting.HasSupport && (((SupportCommand)Setting.Support).data2 & SupportCommand.SCL2.GS_COMMAND) == SupportCommand.SCL2.GS_COMMAND)
+            if (Setting.HasSupport && (Setting.Support.data2 & SupportCommand.SCL2.GS_COMMAND) == SupportCommand.SCL2.GS_COMMAND)
             {
                 // The URL block sits at 119-159, so it is written only when the frame is at least
                 // 160 bytes.
@@ -172,7 +172,7 @@ namespace QUADATIA.CommunicationLibrary
             }
 
             // The same function code as the read is used; a nonempty payload makes it a write.
-            byte[] command = ConstructCommand((int)FunctionType.FT_GET_CONFIG, pData);
+            byte[] command = ConstructCommand(FunctionType.FT_GET_CONFIG, pData);
             return SendQuadatiaCommand(command, receiveBuffer, 4000, 3000);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -184,13 +184,13 @@ namespace QUADATIA.CommunicationLibrary
             {
                 byte[] cData = new byte[1];
                 cData[0] = 0;
-                pUndefined = ConstructCommand((int)FunctionType.FT_MODEL_POWER_ONOFF, cData);
+                pUndefined = ConstructCommand(FunctionType.FT_MODEL_POWER_ONOFF, cData);
             }
             else
             {
                 byte[] cData = new byte[1];
                 cData[0] = 1;
-                pUndefined = ConstructCommand((int)FunctionType.FT_MODEL_POWER_ONOFF, cData);
+                pUndefined = ConstructCommand(FunctionType.FT_MODEL_POWER_ONOFF, cData);
             }
             return SendQuadatiaCommand(pUndefined, receiveBuffer, 1500, 5000);
         }
@@ -209,7 +209,7 @@ namespace QUADATIA.CommunicationLibrary
             cData[1] = 0xff;
             cData[2] = 0xff;
             cData[3] = 0xff;
-            byte[] command = ConstructCommand((int)FunctionType.FT_SET_MACH_ID, cData);
+            byte[] command = ConstructCommand(FunctionType.FT_SET_MACH_ID, cData);
             // The 70-second wait gives the receiver time to reply to this command.
             if (SendQuadatiaCommand(command, receiveBuffer, 2000, 70000))
             {
@@ -269,7 +269,7 @@ namespace QUADATIA.CommunicationLibrary
                 cData[8 + j] = tempAnt[j];
             }
 
-            byte[] command = ConstructCommand((int)FunctionType.FT_STATIC_START, cData);
+            byte[] command = ConstructCommand(FunctionType.FT_STATIC_START, cData);
             if (SendQuadatiaCommand(command, receiveBuffer, 5000, 2000))
             {
                 // A reply sets lastError from byte 6; true means only that a reply came, so the
@@ -287,7 +287,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             byte[] cData;
             cData = new byte[0];
-            byte[] command = ConstructCommand((int)FunctionType.FT_STATIC_STOP, cData);
+            byte[] command = ConstructCommand(FunctionType.FT_STATIC_STOP, cData);
             return SendQuadatiaCommand(command, receiveBuffer, 4000, 2000);
         }
 

@@ -148,7 +148,7 @@ namespace QUADATIA.CommunicationLibrary
                 || Setting.IsH32)
             {
                 hexData = new Byte[0];
-                hexData = ConstructCommand((Int32)COMMAND.QUAT_NET, hexData);
+                hexData = ConstructCommand(COMMAND.QUAT_NET, hexData);
 
                 if (!SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000))
                     return false;
@@ -246,7 +246,7 @@ namespace QUADATIA.CommunicationLibrary
                     hexData[i + 50] = (Byte)WirelessData.NetPassword[i];
                 }
 
-                hexData = ConstructCommand((Int32)COMMAND.QUAT_NET, hexData);
+                hexData = ConstructCommand(COMMAND.QUAT_NET, hexData);
 
                 return SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000);
             }
@@ -269,7 +269,7 @@ namespace QUADATIA.CommunicationLibrary
             if (Setting.VersionType < 8)
                 return true;
          
-            hexData = ConstructCommand((Int32)COMMAND.QIRTK_PARA, hexData);
+            hexData = ConstructCommand(COMMAND.QIRTK_PARA, hexData);
 
             if (!SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000))
                 return false;
@@ -330,11 +330,11 @@ namespace QUADATIA.CommunicationLibrary
             // character.
             Array.Copy(cellNames, 0, hexData, 5, (cellNames.Length > 20) ? 20 : cellNames.Length);
             // The frequency is written high byte first, the same order GetIRTKSetting reads it.
-            hexData[25] = (Byte)((UInt16)Setting.CellMessageFrequency >> 8);
+            hexData[25] = (Byte)(Setting.CellMessageFrequency >> 8);
             hexData[26] = (Byte)Setting.CellMessageFrequency;
             hexData[30] = (Byte)Setting.AlarmBelow;
 
-            hexData = ConstructCommand((Int32)COMMAND.UIRTK_PARA, hexData);
+            hexData = ConstructCommand(COMMAND.UIRTK_PARA, hexData);
             if (!SendQuadatiaCommand(hexData, receiveBuffer, 4000, 2000))
                 return false;
 

@@ -143,7 +143,7 @@ namespace QUADATIA.CommunicationLibrary
                 string filename = files[j];
                 // Names are encoded with the system default code page. Each fills one 8-byte slot,
                 // cut at 8 bytes or padded with spaces, so 8 names make at most 64 bytes.
-                int len = (int)Encoding.Default.GetBytes(filename).Length;
+                int len = Encoding.Default.GetBytes(filename).Length;
                 byte[] sstr = Encoding.Default.GetBytes(filename);
 
                 // 长度大于8则取前8个字节
@@ -212,8 +212,8 @@ namespace QUADATIA.CommunicationLibrary
             {
                 return false;
             }
-            interval = (byte)receiveBuffer[6];
-            cutoff = (byte)receiveBuffer[7];
+            interval = receiveBuffer[6];
+            cutoff = receiveBuffer[7];
             return true;
         }
 
@@ -285,10 +285,10 @@ namespace QUADATIA.CommunicationLibrary
 
 
             //已经录制的时间
-            record_seconds = (uint)receiveBuffer[23] * 256 * 256 * 256 + (uint)receiveBuffer[24] * 256 * 256 + (uint)receiveBuffer[25] * 256 + (uint)receiveBuffer[26];
+            record_seconds = (uint)receiveBuffer[23] * 256 * 256 * 256 + (uint)receiveBuffer[24] * 256 * 256 + (uint)receiveBuffer[25] * 256 + receiveBuffer[26];
 
             //当前文件大小
-            file_size = (uint)receiveBuffer[15] * 256 * 256 * 256 + (uint)receiveBuffer[16] * 256 * 256 + (uint)receiveBuffer[17] * 256 + (uint)receiveBuffer[18];
+            file_size = (uint)receiveBuffer[15] * 256 * 256 * 256 + (uint)receiveBuffer[16] * 256 * 256 + (uint)receiveBuffer[17] * 256 + receiveBuffer[18];
 
             //录制状态
             if (receiveBuffer[14] == 1)

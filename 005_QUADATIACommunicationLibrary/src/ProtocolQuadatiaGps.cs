@@ -22,7 +22,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             get
             {
-                return (QuadatiaGpsSetting) Msg.Setting;
+                return Msg.Setting;
             }
         }
 
@@ -30,7 +30,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             get
             {
-                return (AT_Command) Msg.AT_Command;
+                return Msg.AT_Command;
             }
         }
 
@@ -38,7 +38,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             get
             {
-                return (WirelessSetting) Msg.WirelessData;
+                return Msg.WirelessData;
             }
             private set
             {

@@ -234,7 +234,7 @@ namespace QUADATIA.CommunicationLibrary
 
 									TimeTrans.GPStime time = new TimeTrans.GPStime();
 									time.s = (int)rcv_gps_seconds;
-									time.ds = (double)(rcv_gps_seconds - time.s);
+									time.ds = rcv_gps_seconds - time.s;
 									time.wn = (int)week;
 									TimeTrans.UTCtime t1 = TimeTrans.GPSTime2CMTime(time);
 									Msg.Time.Data = new DateTime((int)t1.Y, (int)t1.M, (int)t1.D, (int)(t1.H), (int)t1.Min, (int)t1.s);

@@ -41,8 +41,8 @@ namespace QUADATIA.CommunicationLibrary
                     // The length is sent high byte first, so the two bytes are swapped before the
                     // little-endian BitConverter read. For example, 00 BB gives 187.
                     byte[] blength = new byte[2];
-                    blength[0] = (byte)buf[i + 3];
-                    blength[1] = (byte)buf[i + 2];
+                    blength[0] = buf[i + 3];
+                    blength[1] = buf[i + 2];
                     int length = BitConverter.ToUInt16(blength,0);
 
                     // The frame isn't complete yet. Scanning stops and the bytes stay in the
@@ -241,15 +241,15 @@ namespace QUADATIA.CommunicationLibrary
                 // Latitude and longitude are in units of 1e-7 degrees and are stored in radians.
                 // For example, 399000000 is 39.9 degrees, which is about 0.6964 rad. Height is in
                 // centimetres.
-                Msg.Position.Data.Blh84.B = (double)GetInt32(m_bzPTData, 23) * Math.PI / 180 / 10000000;
-                Msg.Position.Data.Blh84.L = (double)GetInt32(m_bzPTData, 27) * Math.PI / 180 / 10000000;
+                Msg.Position.Data.Blh84.B = GetInt32(m_bzPTData, 23) * Math.PI / 180 / 10000000;
+                Msg.Position.Data.Blh84.L = GetInt32(m_bzPTData, 27) * Math.PI / 180 / 10000000;
                 Msg.Position.Data.Blh84.H = (double)GetInt32(m_bzPTData, 31) / 100;
                 // A single horizontal value in centimetres is split evenly over both axes, so
                 // sqrt(X² + Y²) gives the original back. For example, 500 gives 5.00 m and 3.54 m
                 // per axis.
-                Msg.Position.Data.YRms = ((double)GetUInt32(m_bzPTData, 50)) / 100.0 / Math.Sqrt(2);
-                Msg.Position.Data.XRms = ((double)GetUInt32(m_bzPTData, 50)) / 100.0 / Math.Sqrt(2);
-                Msg.Position.Data.HRms = (double)GetUInt32(m_bzPTData, 54) / 100.0;
+                Msg.Position.Data.YRms = GetUInt32(m_bzPTData, 50) / 100.0 / Math.Sqrt(2);
+                Msg.Position.Data.XRms = GetUInt32(m_bzPTData, 50) / 100.0 / Math.Sqrt(2);
+                Msg.Position.Data.HRms = GetUInt32(m_bzPTData, 54) / 100.0;
                 Msg.Position.Data.TrackNum[0] = m_bzPTData[88];
                 Msg.Position.GetNew = true;
                 #endregion NAV-POSLLH
@@ -257,8 +257,8 @@ namespace QUADATIA.CommunicationLibrary
                 #region NAV-VELNED
                 // Speed and heading are both sent in hundredths. For example, 1234 becomes 12.34.
                 // No magnetic heading is given, so it is set to 0.
-                Msg.Velocity.Data.dVel = (double)GetUInt16(m_bzPTData, 40) / 100.0;
-                Msg.Velocity.Data.dAziTrueNorth = (double)GetUInt16(m_bzPTData, 42) / 100.0;
+                Msg.Velocity.Data.dVel = GetUInt16(m_bzPTData, 40) / 100.0;
+                Msg.Velocity.Data.dAziTrueNorth = GetUInt16(m_bzPTData, 42) / 100.0;
                 Msg.Velocity.Data.dAziMagneticNorth = 0;
                 Msg.Velocity.GetNew = true;
                 #endregion NAV-VELNED
@@ -299,7 +299,7 @@ namespace QUADATIA.CommunicationLibrary
                 // Azimuth is sent in units of 1.5 degrees and elevation in half degrees. For
                 // example, 120 gives 180 and 90 gives 45.
                 stlke.Azimuth = (int)(m_bzSVData[9 + nSv * 15] * 1.5);
-                stlke.Elevation = (int)((m_bzSVData[10 + nSv * 15]) / 2);
+                stlke.Elevation = (m_bzSVData[10 + nSv * 15]) / 2;
                 stlke.SignalToNoiseL1 = m_bzSVData[13 + nSv * 15];
                 stlke.SignalToNoiseL2 = 0;
 
@@ -334,9 +334,9 @@ namespace QUADATIA.CommunicationLibrary
                 return;
             }
             byte[] block = new byte[5];
-            block[0] = (byte)0x8B;
+            block[0] = 0x8B;
             block[1] = 0;
-            block[2] = (byte)0x32;
+            block[2] = 0x32;
             // The mask is sent in tenths of a degree as two big-endian bytes. For example, 15
             // gives 150, which is 00 96. Values outside 0 to 6553 lose their upper bits.
             byte[] bs = BitConverter.GetBytes(ecutoff * 10);
@@ -378,7 +378,7 @@ namespace QUADATIA.CommunicationLibrary
             if (FromNmea)
             {
                 byte[] llArr = new byte[2];
-                llArr[0] = (byte)0x87; llArr[1] = 0x02;
+                llArr[0] = 0x87; llArr[1] = 0x02;
                 byte[] unLoad = llArr;
                 SendBinaryMessage(unLoad);
             }
@@ -614,16 +614,16 @@ namespace QUADATIA.CommunicationLibrary
         {
             //标志头在0,1固定 a0 a2，标志尾在倒数第二、倒数第一固定 b0 b3
             byte[] block = new byte[payload.Length + 8];
-            block[0] = (byte)0xA0;
-            block[1] = (byte)0xA2;
+            block[0] = 0xA0;
+            block[1] = 0xA2;
             byte[] bodyLen = BitConverter.GetBytes(payload.Length);
             block[2] = bodyLen[1];
             block[3] = bodyLen[0];
             Array.Copy(payload, 0, block, 4, payload.Length);
             // The checksum goes between the payload and the end marker.
             Array.Copy(GetBinaryChecksum(payload), 0, block, 4 + payload.Length, 2);
-            block[6 + payload.Length] = (byte)0xB0;
-            block[7 + payload.Length] = (byte)0xB3;
+            block[6 + payload.Length] = 0xB0;
+            block[7 + payload.Length] = 0xB3;
             Write(block, 0, block.Length);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -58,7 +58,7 @@ namespace QUADATIA.CommunicationLibrary
                                 // The interval is in seconds and the parser takes milliseconds.
                                 // For example, nInt 2 becomes 2000. The cast to int drops any
                                 // fraction of a second before scaling, so 0.5 becomes 0 ms.
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 break;
@@ -67,7 +67,7 @@ namespace QUADATIA.CommunicationLibrary
                             {
                                 nmeaCommand = new Command();
                                 nmeaCommand.ID = CommandTypes.NMEA_ZDA;
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 break;
@@ -78,17 +78,17 @@ namespace QUADATIA.CommunicationLibrary
                             {
                                 nmeaCommand = new Command();
                                 nmeaCommand.ID = CommandTypes.NMEA_GGA;
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 nmeaCommand = new Command();
                                 nmeaCommand.ID = CommandTypes.NMEA_GGK;
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 nmeaCommand = new Command();
                                 nmeaCommand.ID = CommandTypes.NMEA_GST;
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 // Brief satellite info is only added when no Ephemeris request is
@@ -110,7 +110,7 @@ namespace QUADATIA.CommunicationLibrary
                                 nmeaCommandGSOF = new CommandGSOF();
                                 nmeaCommandGSOF.port = this.Port;
                                 nmeaCommandGSOF.Flag = CommandGSOF.GSOF_FLAG.BASEINFO;
-                                nmeaCommandGSOF.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommandGSOF.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 commands.Add(nmeaCommandGSOF);
                                 break;
                             }
@@ -118,7 +118,7 @@ namespace QUADATIA.CommunicationLibrary
                             {
                                 nmeaCommand = new Command();
                                 nmeaCommand.ID = CommandTypes.NMEA_GSA;
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 break;
@@ -127,7 +127,7 @@ namespace QUADATIA.CommunicationLibrary
                             {
                                 nmeaCommand = new Command();
                                 nmeaCommand.ID = CommandTypes.NMEA_VGK;
-                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommand.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 nmeaCommand.port = this.Port;
                                 commands.Add(nmeaCommand);
                                 break;
@@ -143,7 +143,7 @@ namespace QUADATIA.CommunicationLibrary
                                     nmeaCommandGSOF.Flag = CommandGSOF.GSOF_FLAG.SV_MUTIPLE_INFO;
                                 else
                                     nmeaCommandGSOF.Flag = CommandGSOF.GSOF_FLAG.SV_DETAILED_INFO;
-                                nmeaCommandGSOF.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommandGSOF.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 commands.Add(nmeaCommandGSOF);
                                 break;
                             }
@@ -216,7 +216,7 @@ namespace QUADATIA.CommunicationLibrary
                                 // Ephemeris is the only GSOF request that follows the caller's
                                 // interval. Note that the on-changed override is not applied in
                                 // this branch.
-                                nmeaCommandGSOF.Frequency = Trimble.ParseCommandFrequency((int)parameter.nInt * 1000);
+                                nmeaCommandGSOF.Frequency = Trimble.ParseCommandFrequency(parameter.nInt * 1000);
                                 commands.Add(nmeaCommandGSOF);
                                 break;
                             }

@@ -932,7 +932,7 @@ namespace QUADATIA.CommunicationLibrary
         public bool LogVersion()
         {
             WriteLine("");
-            Match match = (Match)SendCommand(Parse.Protocol.BoardTest, @".OM Version IE: (?<Model>\S*) HW: (?<Hw>\S*) SW: (?<Fw>\S*) Build: \d+ ReleaseVersion: (?<FwV>\S*) R_B_C Version: (?<FwB>\S*)\s+FW Build Date: (?<FwD>\S*), (?<FwT>\S*)\s+BTLDR Version: (?<BootV>\S*).*Auth(?<Sn>\S+)", RegexOptions.Compiled, 5, 1200);
+            Match match = SendCommand(Parse.Protocol.BoardTest, @".OM Version IE: (?<Model>\S*) HW: (?<Hw>\S*) SW: (?<Fw>\S*) Build: \d+ ReleaseVersion: (?<FwV>\S*) R_B_C Version: (?<FwB>\S*)\s+FW Build Date: (?<FwD>\S*), (?<FwT>\S*)\s+BTLDR Version: (?<BootV>\S*).*Auth(?<Sn>\S+)", RegexOptions.Compiled, 5, 1200);
             if (match.Success)
             {
                 _msg.OemInfo.Data.Model = match.Groups["Model"].Value;
@@ -950,7 +950,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             int ecutoff = -1;
             WriteLine("");
-            Match match = (Match)SendCommand(Parse.Protocol.UniCoreElevMask, @"FIX USERDEFINED (\d+)\s+", RegexOptions.None, 10, 500);
+            Match match = SendCommand(Parse.Protocol.UniCoreElevMask, @"FIX USERDEFINED (\d+)\s+", RegexOptions.None, 10, 500);
             if (match.Success)
             {
                 try
@@ -970,7 +970,7 @@ namespace QUADATIA.CommunicationLibrary
         public bool LogRefType()
         {
             WriteLine("");
-            Match match = (Match)SendCommand(Parse.Protocol.UniCoreTest, @"SendRate\([2460563]\)=(\d+),(\d+),(?<ref1>\d+),(?<ref2>\d+)\s+?", RegexOptions.None, 5, 2000);
+            Match match = SendCommand(Parse.Protocol.UniCoreTest, @"SendRate\([2460563]\)=(\d+),(\d+),(?<ref1>\d+),(?<ref2>\d+)\s+?", RegexOptions.None, 5, 2000);
             if (match.Success)
             {
                 try
@@ -1055,7 +1055,7 @@ namespace QUADATIA.CommunicationLibrary
         public override bool TestConnect()
         {
             Comm.WriteLine("");
-            Match match = (Match)SendCommand(Parse.Protocol.ConnectTest, Parse.Protocol.ConnectTestReply, RegexOptions.None, 5, 500);
+            Match match = SendCommand(Parse.Protocol.ConnectTest, Parse.Protocol.ConnectTestReply, RegexOptions.None, 5, 500);
             return match.Success;
         }
 

@@ -413,7 +413,7 @@ namespace QUADATIA.CommunicationLibrary
 
         public bool TestQUADATIAGps(System.Windows.Forms.Form frm, bool mustbe)
         {
-            return this.TestQUADATIAGps(frm, (EventHandler)null, mustbe);
+            return this.TestQUADATIAGps(frm, null, mustbe);
         }
 
         private bool IsQSeriesBuiltIn()
@@ -756,7 +756,7 @@ namespace QUADATIA.CommunicationLibrary
                 if ((this._quadatiaCmd.Setting.GpsBordType == GPSBordType.Trimble) && isQuadatiaBase && isTrimbleBase)
                 {
                     (this.DataAnalyzer.Msg as TrimbleData).m_bl_IsBase = true;
-                    TrimbleData.BasePosition = (this._quadatiaCmd.Setting.GpsProperty as GPSProperty).BasePosition;
+                    TrimbleData.BasePosition = _quadatiaCmd.Setting.GpsProperty.BasePosition;
                 }
             }
             // Error text is built from both sides: "IRTK:" is appended after and "TRIMBLE:" is
@@ -854,7 +854,7 @@ namespace QUADATIA.CommunicationLibrary
             string[] strArray = line.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
             this._gpsTypeName = (GpsCfg.QUADATIA_Type)this.ParseInt(strArray[strArray.Length - 2]);
-            base.DataAnalyzer = (ProtocolGps)GpsCfg.GetProtocol((GpsCfg.OEM_Type)this.ParseInt(strArray[strArray.Length - 1]), base.m_comm);
+            base.DataAnalyzer = GpsCfg.GetProtocol((GpsCfg.OEM_Type)this.ParseInt(strArray[strArray.Length - 1]), base.m_comm);
             return true;
         }
 

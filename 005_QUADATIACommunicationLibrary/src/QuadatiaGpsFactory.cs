@@ -38,7 +38,7 @@ namespace QUADATIA.CommunicationLibrary
             GpsCfg.OEM_Type oemType = GpsCfg.ToOemType(zt);
             // The maker is derived from the receiver type, so the protocol is fixed by the type
             // alone.
-            return (QuadatiaGps)CreateQuadatiaGps(zt, ct, oemType);
+            return CreateQuadatiaGps(zt, ct, oemType);
         }
 
         public static QuadatiaGps CreateQuadatiaGps(GpsCfg.QUADATIA_Type GpsTypeName,
@@ -50,9 +50,9 @@ namespace QUADATIA.CommunicationLibrary
             // GPRS means mobile data over a socket; every other connection kind falls back to a
             // serial port.
             if (commType == GpsCfg.CommType.GPRS)
-                ic_c = (ICommunication)CommLibGlobal.CreateSocketInstance();
+                ic_c = CommLibGlobal.CreateSocketInstance();
             else
-                ic_c = (ICommunication)CommLibGlobal.CreateSerialPortInstance();
+                ic_c = CommLibGlobal.CreateSerialPortInstance();
             // One link object is shared by the board protocol and every other protocol built
             // below, so they all talk over the same port or socket.
             switch (oemType)

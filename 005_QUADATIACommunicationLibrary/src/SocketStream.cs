@@ -653,7 +653,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             byte[] _byteHead = new byte[41];
 
-            _byteHead[25] = (byte)0;	//清零
+            _byteHead[25] = 0;	//清零
 
             byte[] _user = Encoding.Default.GetBytes(userID);
 

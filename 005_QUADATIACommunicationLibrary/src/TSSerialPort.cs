@@ -91,9 +91,9 @@ namespace QUADATIA.CommunicationLibrary
             PackageType.Add("PAC#7009;");
             PackageType.Add("PAC#7012;");
             this.ack = new byte[1];
-            this.ack[0] = (byte)0x06;
+            this.ack[0] = 0x06;
             this.nak = new byte[1];
-            this.nak[0] = (byte)0x15;
+            this.nak[0] = 0x15;
             SetSerialPort();
             //串口绑定接收回调函数
             m_SerialPort.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
@@ -109,8 +109,8 @@ namespace QUADATIA.CommunicationLibrary
         {
             // The settings from CommunicateParam are applied before the port is opened.
             m_SerialPort.Parity = m_Param.Parity;
-            m_SerialPort.BaudRate = (int)m_Param.BaudRate;
-            m_SerialPort.DataBits = (int)(m_Param.DataBits);
+            m_SerialPort.BaudRate = m_Param.BaudRate;
+            m_SerialPort.DataBits = m_Param.DataBits;
             m_SerialPort.StopBits = m_Param.StopBits;
             _NeedAck = m_Param.Ack;
 
@@ -123,8 +123,8 @@ namespace QUADATIA.CommunicationLibrary
         public void SetParameter(CommunicateParam param)
         {
             m_SerialPort.Parity = param.Parity;
-            m_SerialPort.BaudRate = (int)param.BaudRate;
-            m_SerialPort.DataBits = (int)(param.DataBits);
+            m_SerialPort.BaudRate = param.BaudRate;
+            m_SerialPort.DataBits = param.DataBits;
             m_SerialPort.StopBits = param.StopBits;
             _NeedAck = param.Ack;
 

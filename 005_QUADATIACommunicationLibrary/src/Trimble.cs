@@ -361,10 +361,10 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     List<Byte> li = new List<byte>();
                     li.AddRange(s);
-                    li.Add((Byte)0xFF);
-                    li.Add((Byte)0xFF);
-                    li.Add((Byte)0x26);
-                    li.Add((Byte)0);
+                    li.Add(0xFF);
+                    li.Add(0xFF);
+                    li.Add(0x26);
+                    li.Add(0);
                     s = li.ToArray();
                     s[1] = 12;
 

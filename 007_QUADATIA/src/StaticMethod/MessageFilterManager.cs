@@ -283,7 +283,7 @@ namespace QUADATIA.StaticMethod
                 // Every ancestor up to the top-level control is hooked, but the control itself is
                 // not.
                 InstallMe(current.Parent);
-                current = (Control)current.Parent;
+                current = current.Parent;
             }
         }
 
@@ -298,7 +298,7 @@ namespace QUADATIA.StaticMethod
             while (current.Parent != null)
             {
                 UnInstallMe(current.Parent);
-                current = (Control)current.Parent;
+                current = current.Parent;
             }
         }
 

@@ -113,7 +113,7 @@ namespace QUADATIA.StaticMethod
             bool needSeedEvent = false;
             try
             {
-                uKey = (RegistryKey)(Registry.CurrentUser.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(348),true));
+                uKey = Registry.CurrentUser.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(348), true);
                 if (uKey != null)
                 {
                     string str11 = String.Empty;
@@ -183,7 +183,7 @@ namespace QUADATIA.StaticMethod
                 needSeedEvent = false;
                 // Both keys are opened writable. A key that is missing is simply skipped, and the
                 // method still returns true.
-                lKey = (RegistryKey)(Registry.LocalMachine.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(592), true));
+                lKey = Registry.LocalMachine.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(592), true);
                 if (lKey != null)
                 {
                     string str111 = String.Empty;
@@ -306,7 +306,7 @@ namespace QUADATIA.StaticMethod
             bool needSeedEvent = false;
             try
             {
-                uKey = (RegistryKey)(Registry.CurrentUser.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(348), true));
+                uKey = Registry.CurrentUser.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(348), true);
                 if (uKey != null)
                 {
                     string str1 = String.Empty;
@@ -362,7 +362,7 @@ namespace QUADATIA.StaticMethod
                 // The flag is reset so that the machine-key event fires only for changes made
                 // under the machine key.
                 needSeedEvent = false;
-                lKey = (RegistryKey)(Registry.LocalMachine.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(592), true));
+                lKey = Registry.LocalMachine.OpenSubKey(RkV1FKfitZxGXU0n5f.HK30rpMkBv(592), true);
                 if (lKey != null)
                 {
                     string str111 = String.Empty;

@@ -84,7 +84,7 @@ namespace QUADATIA.UI
             m_Textbox = hostTextbox;
             // Runs the existing text through strText first, so text that is invalid when the box
             // is attached is cleared.
-            strText = (string)m_Textbox.Text;
+            strText = m_Textbox.Text;
 
             m_Textbox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(KeyPressHander);
             m_Textbox.KeyUp += new KeyEventHandler(KeyUpHander);
@@ -182,7 +182,7 @@ namespace QUADATIA.UI
             {
                 return;
             }
-            strText = (string)m_Textbox.Text;
+            strText = m_Textbox.Text;
         }
 
         //检查当前输入的值是否合法

@@ -49,7 +49,7 @@ namespace QUADATIA.UI.ChartHelper
 			public bool Contains(ChartScale.ORange other)
 			{
 				// Edges that touch count as contained, so an extent contains itself.
-				return other.MinY - this.MinY >= 0.0 && this.MaxX - other.MaxX >= 0.0 && other.MinX - this.MinX >= 0.0 && (double)this.MaxY - other.MaxY >= 0.0;
+				return other.MinY - this.MinY >= 0.0 && this.MaxX - other.MaxX >= 0.0 && other.MinX - this.MinX >= 0.0 && this.MaxY - other.MaxY >= 0.0;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -76,7 +76,7 @@ namespace QUADATIA.UI.ChartHelper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public bool ContainsPixel(Point point)
 			{
-				return (double)point.X >= this.MinX && (double)point.Y >= this.MinY && (double)point.X <= this.MaxX && (double)point.Y <= (double)this.MaxY;
+				return point.X >= this.MinX && point.Y >= this.MinY && point.X <= this.MaxX && point.Y <= this.MaxY;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -218,8 +218,8 @@ namespace QUADATIA.UI.ChartHelper
 			// second field. This must stay the exact inverse of ToScreen.
 			return new WorldPoint
 			{
-				X = (view.OffsetY - (double)screenY) / view.Scale,
-				Y = ((double)screenX - view.OffsetX) / view.Scale
+				X = (view.OffsetY - screenY) / view.Scale,
+				Y = (screenX - view.OffsetX) / view.Scale
 			};
 		}
 
@@ -242,8 +242,8 @@ namespace QUADATIA.UI.ChartHelper
 			int width = (int)(screen.MaxX - screen.MinX);
 			int height = (int)(screen.MaxY - screen.MinY);
 			WorldPoint center = new WorldPoint((world.MaxX - world.MinX) / 2.0 + world.MinX, (world.MaxY - world.MinY) / 2.0 + world.MinY);
-			WorldPoint screenCenter = new WorldPoint((double)width * 1.0 / 2.0, (double)height * 1.0 / 2.0);
-			double screenRatio = (double)width * 1.0 / (double)height;
+			WorldPoint screenCenter = new WorldPoint(width * 1.0 / 2.0, height * 1.0 / 2.0);
+			double screenRatio = width * 1.0 / height;
 			// Each axis has its own degenerate tolerance. If both ranges collapse, Scale falls
 			// back to 1 so later divisions by Scale stay finite.
 			if (Math.Abs(world.MaxX - world.MinX) <= 1E-07)
@@ -254,27 +254,27 @@ namespace QUADATIA.UI.ChartHelper
 				}
 				else
 				{
-					view.Scale = (double)width / (world.MaxY - world.MinY);
+					view.Scale = width / (world.MaxY - world.MinY);
 				}
 			}
 			else if (Math.Abs(world.MaxY - world.MinY) <= 1E-08)
 			{
-				view.Scale = (double)height / (world.MaxX - world.MinX);
+				view.Scale = height / (world.MaxX - world.MinX);
 			}
 			else if ((world.MaxY - world.MinY) / (world.MaxX - world.MinX) > screenRatio)
 			{
-				view.Scale = (double)width / (world.MaxY - world.MinY);
+				view.Scale = width / (world.MaxY - world.MinY);
 			}
 			else
 			{
-				view.Scale = (double)height / (world.MaxX - world.MinX);
+				view.Scale = height / (world.MaxX - world.MinX);
 			}
 			center.X *= view.Scale;
 			center.Y *= view.Scale;
 			// These offsets place the world centre at the screen centre. The height term undoes
 			// the flip of the screen Y axis.
 			view.OffsetX = screenCenter.X - center.Y;
-			view.OffsetY = -(screenCenter.Y - center.X) + (double)height;
+			view.OffsetY = -(screenCenter.Y - center.X) + height;
 			return view;
 		}
 
@@ -287,14 +287,14 @@ namespace QUADATIA.UI.ChartHelper
 			// moves. It works out to -1/Scale and 1/Scale.
 			double num = unit.X - origin.X;
 			double num2 = unit.Y - origin.Y;
-			view.OffsetX += (double)offsetX;
-			view.OffsetY += (double)offsetY;
+			view.OffsetX += offsetX;
+			view.OffsetY += offsetY;
 			// The extent shifts the opposite way to the pixels so it stays in step with the new
 			// offsets. Screen Y moves world X and screen X moves world Y.
-			extent.MinX -= num * (double)offsetY;
-			extent.MinY -= num2 * (double)offsetX;
-			extent.MaxX -= num * (double)offsetY;
-			extent.MaxY -= num2 * (double)offsetX;
+			extent.MinX -= num * offsetY;
+			extent.MinY -= num2 * offsetX;
+			extent.MaxX -= num * offsetY;
+			extent.MaxY -= num2 * offsetX;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -329,7 +329,7 @@ namespace QUADATIA.UI.ChartHelper
 			}
 			// The view is rebuilt from the new extent so that offsets and scale match the client
 			// size.
-			view = ChartScale.CalculateRange(extent, new ORange(0.0, 0.0, (double)bounds.Width, (double)bounds.Height));
+			view = ChartScale.CalculateRange(extent, new ORange(0.0, 0.0, bounds.Width, bounds.Height));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -163,9 +163,9 @@ namespace QUADATIA.UI.Drawing
         /// <returns>The Lab color resultant from the conversion.</returns>
         public static LabColor FromRGB(int paramR, int paramG, int paramB)
         {
-            double R = (double)paramR / 255.0;
-            double G = (double)paramG / 255.0;
-            double B = (double)paramB / 255.0;
+            double R = paramR / 255.0;
+            double G = paramG / 255.0;
+            double B = paramB / 255.0;
 
             R = RGB2Lab(R);
             G = RGB2Lab(G);

@@ -91,7 +91,7 @@ namespace QUADATIA.UI.Controls
             // Rows that fit on screen: the height left after subtracting 2 and the two offsets,
             // divided by the row height, plus one. For example, with Height 200 and offsets 20 and
             // 10 and a row height of 24, that gives (200-2-20-10)/24 = 7, plus 1 = 8 rows.
-            count = (int)((this.Height - 2 - headerHeight - scrollbarWidth) / rowHeight) + 1;
+            count = (this.Height - 2 - headerHeight - scrollbarWidth) / rowHeight + 1;
             // Draw at least a screen's worth of rows, so that empty rows still get a background
             // and grid lines when there are few items.
             rowCount = items.Count > count ? items.Count : count;

@@ -220,7 +220,7 @@ namespace QUADATIA.UI.Controls
                     throw new ArgumentOutOfRangeException("i", "要查找的行小于添加的行数。");
                 }
 
-                return (string)columns[i].Text;
+                return columns[i].Text;
             }
             set
             {
@@ -250,24 +250,24 @@ namespace QUADATIA.UI.Controls
             {
                 if (i >= items.Count)
                 {
-                    throw new ArgumentOutOfRangeException(i.ToString(), (string)i.ToString() + "的行索引未查找到对应的行");
+                    throw new ArgumentOutOfRangeException(i.ToString(), i.ToString() + "的行索引未查找到对应的行");
                 }
                 if (j >= (items[i].SubItems).Count)
                 {
-                    throw new ArgumentOutOfRangeException(j.ToString(), (string)j.ToString() + "的行索引未查找到对应的行");
+                    throw new ArgumentOutOfRangeException(j.ToString(), j.ToString() + "的行索引未查找到对应的行");
                 }
-                return (string)items[i].SubItems[j].Text;
+                return items[i].SubItems[j].Text;
             }
             set
             {
 
                 if (i >= items.Count)
                 {
-                    throw new ArgumentOutOfRangeException(i.ToString(), (string)i.ToString() + "的行索引未查找到对应的行");
+                    throw new ArgumentOutOfRangeException(i.ToString(), i.ToString() + "的行索引未查找到对应的行");
                 }
                 else if (j >= (items[i].SubItems).Count)
                 {
-                    throw new ArgumentOutOfRangeException(j.ToString(), (string)j.ToString() + "的行索引未查找到对应的行");
+                    throw new ArgumentOutOfRangeException(j.ToString(), j.ToString() + "的行索引未查找到对应的行");
                 }
                 else
                 {

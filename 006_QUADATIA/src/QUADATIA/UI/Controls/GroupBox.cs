@@ -31,7 +31,7 @@ namespace QUADATIA.UI.Controls {
 
         public override string Text {
           get {
-            return (string) base.Text;
+            return base.Text;
           }
           set {
             base.Text = value;
@@ -73,7 +73,7 @@ namespace QUADATIA.UI.Controls {
             // the bottom and right edges, giving the etched look.
             e.Graphics.DrawRectangle(shadowPen, 0, d, Width - 2, Height - d - 2);
 
-            Point o = new Point(d + 5, d - (int)(sz.Height/2));
+            Point o = new Point(d + 5, d - sz.Height / 2);
             e.Graphics.DrawLine(p, 1, d + 1, 1, Height - 3);
             e.Graphics.DrawLine(p, 1, d + 1, Width - 3, d + 1);
             e.Graphics.DrawLine(p, 0, Height - 1, Width - 1, Height - 1);

@@ -639,9 +639,9 @@ namespace QUADATIA.UI.Controls
                     // 100-pixel width and 37.4-pixel text give (62.6 / 2 + 0.5) = 31.8, which
                     // becomes 31.
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
                     this.textRectangle.Width = (int)(textSize.Width + 0.5);
                     this.textRectangle.Height = (int)(textSize.Height + 0.5);
                     break;
@@ -709,7 +709,7 @@ namespace QUADATIA.UI.Controls
 
                     this.textRectangle.X = this.imageRectangle.Right + this.Space;
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
                     break;
 
                 case ImageButton.Align.Right:
@@ -722,7 +722,7 @@ namespace QUADATIA.UI.Controls
                     // division truncates.
                     this.textRectangle.X = (int)((this.Width - this.bothSize.Width) / 2 + 0.5);
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
 
                     this.imageRectangle.X = this.textRectangle.Right + this.Space;
                     this.imageRectangle.Y = (this.Height - this.controlSize.Height) / 2;
@@ -738,7 +738,7 @@ namespace QUADATIA.UI.Controls
                     this.imageRectangle.Y = (this.Height - this.bothSize.Height) / 2;
 
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y = this.imageRectangle.Bottom + this.Space;
                     break;
 
@@ -749,7 +749,7 @@ namespace QUADATIA.UI.Controls
                         this.imageRectangle.Height + this.textRectangle.Height + this.Space;
 
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y = (int)((this.Height - this.bothSize.Height) / 2 + 0.5);
 
                     this.imageRectangle.X = (this.Width - this.controlSize.Width) / 2;
@@ -762,9 +762,9 @@ namespace QUADATIA.UI.Controls
                     this.imageRectangle = this.ClientRectangle;
 
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
                     break;
             }
         }
@@ -794,7 +794,7 @@ namespace QUADATIA.UI.Controls
                         (int)(((float)this.Width - this.imageRectangle.Right - textSize.Width) / 2 + 0.5) +
                         this.imageRectangle.Right;
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
                     break;
 
                 case ImageButton.Align.Right:
@@ -811,7 +811,7 @@ namespace QUADATIA.UI.Controls
                     this.textRectangle.X =
                         (int)((this.imageRectangle.Left - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
                     break;
 
                 case ImageButton.Align.Top:
@@ -825,7 +825,7 @@ namespace QUADATIA.UI.Controls
                     this.imageRectangle.Y = this.Space;
 
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     // The text is centred vertically in the height below the image's bottom edge.
                     this.textRectangle.Y =
                         (int)(((float)this.Height - this.imageRectangle.Bottom - textSize.Height) / 2 + 0.5) +
@@ -845,7 +845,7 @@ namespace QUADATIA.UI.Controls
                     this.imageRectangle.Y = this.Height - this.Space - this.imageRectangle.Height;
 
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y =
                         (int)((this.imageRectangle.Top - textSize.Height) / 2 + 0.5);
                     break;
@@ -854,9 +854,9 @@ namespace QUADATIA.UI.Controls
                     this.imageRectangle = this.ClientRectangle;
 
                     this.textRectangle.X =
-                        (int)(((float)this.Width - textSize.Width) / 2 + 0.5);
+                        (int)((this.Width - textSize.Width) / 2 + 0.5);
                     this.textRectangle.Y =
-                        (int)(((float)this.Height - textSize.Height) / 2 + 0.5);
+                        (int)((this.Height - textSize.Height) / 2 + 0.5);
                     break;
             }
         }

@@ -198,7 +198,7 @@ namespace QUADATIA.UI.Controls
                     case InputType.Numeric:
                         return (double)numInput1.Number;
                     case InputType.Int:
-                        return (double)intInput1.Number;
+                        return intInput1.Number;
                     case InputType.RegistCode:
                         // A registration code has no numeric value and always reads as 0.0; its
                         // content is read through Text.

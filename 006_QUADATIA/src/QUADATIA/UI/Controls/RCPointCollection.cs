@@ -124,7 +124,7 @@ namespace QUADATIA.UI.Controls
         }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)m_Points.GetEnumerator();
+            return m_Points.GetEnumerator();
         }
         public void GetBound()
         {

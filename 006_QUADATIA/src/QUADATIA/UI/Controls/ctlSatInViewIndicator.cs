@@ -64,10 +64,10 @@ namespace QUADATIA.UI.Controls
         this.工作图纸.Dispose();
         this.工作图纸 = new Bitmap(this.Width, this.Height);
       }
-      Graphics graphics = Graphics.FromImage((Image) this.工作图纸);
+      Graphics graphics = Graphics.FromImage(工作图纸);
       graphics.Clear(this.BackColor);
       this.DrawIndicator(graphics, this.Width, this.Height);
-      e.Graphics.DrawImage((Image) this.工作图纸, 0, 0);
+      e.Graphics.DrawImage(工作图纸, 0, 0);
       // The bitmap itself is kept for the next paint; only the Graphics made from it is released
       // here.
       graphics.Dispose();
@@ -81,26 +81,26 @@ namespace QUADATIA.UI.Controls
       if (Environment.OSVersion.Platform == PlatformID.WinCE)
       {
         Rectangle bounds = Screen.PrimaryScreen.Bounds;
-        num1 = (double) bounds.Width / 240.0;
+        num1 = bounds.Width / 240.0;
       }
       Pen pen = new Pen(Color.Black);
       pen.Width = 1f;
       SolidBrush solidBrush = new SolidBrush(Color.Black);
       // The two bars span height minus 13 pixels from y=8, so the control needs to be taller than
       // 13 pixels.
-      graphics.FillRectangle((Brush) solidBrush, 1, 8, (int) (3.0 * num1), height - 13);
-      graphics.FillRectangle((Brush) solidBrush, (int) (13.0 * num1), 8, (int) (3.0 * num1), height - 13);
+      graphics.FillRectangle(solidBrush, 1, 8, (int) (3.0 * num1), height - 13);
+      graphics.FillRectangle(solidBrush, (int) (13.0 * num1), 8, (int) (3.0 * num1), height - 13);
       graphics.DrawLine(pen, 1, (int) (height / 2 + num1), (int) (13.0 * num1), height / 2 + 1);
       graphics.DrawEllipse(pen, (int) (6.0 * num1), (int) (height / 2 - num1), (int) (4.0 * num1), (int) (4.0 * num1));
-      graphics.FillEllipse((Brush) solidBrush, (int) (6.0 * num1), (int) (height / 2 - num1), (int) (4.0 * num1), (int) (4.0 * num1));
+      graphics.FillEllipse(solidBrush, (int) (6.0 * num1), (int) (height / 2 - num1), (int) (4.0 * num1), (int) (4.0 * num1));
       // Counts are padded to two digits, so 7 of 12 shows as "07/12"; values above 99 widen the
       // text.
       string s = this.SatInCommon.ToString("00") + "/" + this.SatInView.ToString("00");
-      graphics.DrawString(s, this.Font, (Brush) solidBrush, (int) (17.0 * num1), 0.0f);
+      graphics.DrawString(s, this.Font, solidBrush, (int) (17.0 * num1), 0.0f);
       // The PDOP line starts at mid-height beneath the counts and shows one decimal, so 2.345
       // reads "2.3".
       using (Font font = new Font("00", 8f, FontStyle.Regular))
-        graphics.DrawString(this.PDOP.ToString("f1"), font, (Brush) solidBrush, (int) (17.0 * num1), height / 2);
+        graphics.DrawString(this.PDOP.ToString("f1"), font, solidBrush, (int) (17.0 * num1), height / 2);
       pen.Dispose();
       solidBrush.Dispose();
     }

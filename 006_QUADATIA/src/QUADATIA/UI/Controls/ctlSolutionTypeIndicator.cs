@@ -83,7 +83,7 @@ namespace QUADATIA.UI.Controls
                 // Icon coordinates are laid out for a 240-pixel-wide screen; on Windows CE they
                 // scale by screen width over 240, so a 480-pixel screen gives ratio 2 and a point
                 // at 8 lands at 16.
-                ratio = (double)ps.Bounds.Width/(double)(8 * 30);
+                ratio = ps.Bounds.Width / (double)(8 * 30);
             }
 
             Pen blackPen = new Pen(Color.Black);
