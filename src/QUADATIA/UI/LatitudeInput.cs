@@ -394,13 +394,7 @@ namespace QUADATIA.UI
 
             // Only exactly three colon- or dash-separated numeric fields are parsed. Otherwise the
             // angles become zero and the text becomes the placeholder.
-            if (strs.Length == 3 && double.TryParse(strs[0], out dd) && double.TryParse(strs[1], out hh) && double.TryParse(strs[2], out ss))
-            {
-                dd = double.Parse(strs[0]);
-                hh = double.Parse(strs[1]);
-                ss = double.Parse(strs[2]);
-            }
-            else
+            if (strs.Length != 3 || !double.TryParse(strs[0], out dd) || !double.TryParse(strs[1], out hh) || !double.TryParse(strs[2], out ss))
             {
                 dd = 0;
                 hh = 0;

@@ -440,13 +440,7 @@ namespace QUADATIA.UI
             // that is not a number, resets the stored text to zero, although the text box itself
             // is left unchanged.
             text = this.strLongText.Length > 0 ? this.strLongText.Substring(0, this.strLongText.Length - 1).Split('°', '′') : new string[0];
-            if (text.Length == 3 && double.TryParse(text[0], out d) && double.TryParse(text[1], out f) && double.TryParse(text[2], out m))
-            {
-                d = Double.Parse(text[0]);
-                f = Double.Parse(text[1]);
-                m = Double.Parse(text[2]);
-            }
-            else
+            if (text.Length != 3 || !double.TryParse(text[0], out d) || !double.TryParse(text[1], out f) || !double.TryParse(text[2], out m))
             {
                 m = f = d = 0;
                 this.strLongText = "0°0′0″";
