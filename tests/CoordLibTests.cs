@@ -236,6 +236,11 @@ namespace QUADATIA.Tests
             Assert.Equal(60 - (10 + 0.55 + 0.075), h, 9);
             Coord.xyhtoBLH(d, temp, x, y, h, ref B, ref L, ref H);
             Assert.Equal(60, H, 6);
+            // A geoid grid across the Greenwich meridian, at a point east of it.
+            WriteGrid(Path.Combine(geo, "zero.grd"), -2, 50, 0.25, 17, 17, (lon, lat) => new[] { 45 + 0.5 * lon });
+            d = new QUADATIADatumPar { ProjModel = 2, HeightModel = 3, HGridFile = "zero.grd" };
+            Coord.BLHtoxyh(d, temp, D(51), D(0.5), 60, ref x, ref y, ref h);
+            Assert.Equal(60 - 45.25, h, 9);
 
             string xy = Path.Combine(geo, "plane.grd");
             WriteGrid(xy, 480000, 3400000, 2000, 40, 40, (e, n) => new[] { 0.5 + (e - 480000) * 1e-5, -0.25 });

@@ -446,7 +446,8 @@ namespace QUADATIA.CoordLib
                 TGOHFixPar.N0 = num5;
                 TGOHFixPar.E0 = num6;
             }
-            return true;
+            // A singular system (for example, points on one line) gives no parameters.
+            return index != 0;
         }
 
         private static bool GetFreeHFixPar(QUADATIACalusH[] pXYZArray, int nUsed, ref QUADATIAFreeHFixPar par)

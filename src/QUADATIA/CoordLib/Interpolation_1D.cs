@@ -81,6 +81,9 @@ namespace QUADATIA.CoordLib
             {
                 cenem += 360;
                 nl += 360;
+                // A grid across 0° now ends above 360°, so an east longitude inside it moves too.
+                if (longitude < cenem)
+                    longitude += 360;
             }
 
             // Node count per row. The 0.05 absorbs floating-point shortfall before truncation: a
