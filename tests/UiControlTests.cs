@@ -127,6 +127,9 @@ namespace QUADATIA.Tests
             Bitmap alike = Render(chart);
             chart.AddPoint(new RCPoint("far", 9, 0, 0));
             Assert.True(Differ(alike, Render(chart)));
+            chart.AddPoint(new RCPoint("near", 4, 0, 0));
+            chart.Points.Sort();
+            Assert.Equal(new[] { 0.0, 4.0, 9.0 }, new[] { chart.Points[10].x, chart.Points[11].x, chart.Points[12].x });
         }
 
         [Fact]
@@ -233,6 +236,8 @@ namespace QUADATIA.Tests
             picture.SendingToPoint("A");
             picture.SurveyDone();
             picture.SendingToPoint("B");
+            // A new ring size while sending: the dashes are rebuilt, and the animation goes on.
+            picture.L0 = 15;
             PictureBox display = null;
             foreach (Control c in picture.Controls)
                 display = c as PictureBox ?? display;

@@ -56,6 +56,8 @@ namespace QUADATIA.UI
                 {
                     item.ptList = null;
                 }
+                // A running animation starts again on a list built with the new size.
+                if (Started) SendingToPoint(currentPC.name);
             }
         }
 
@@ -73,6 +75,8 @@ namespace QUADATIA.UI
                 {
                     item.ptList = null;
                 }
+                // A running animation starts again on a list built with the new size.
+                if (Started) SendingToPoint(currentPC.name);
             }
         }
 
@@ -247,7 +251,7 @@ namespace QUADATIA.UI
             pts.Add(c);                                         //先加进去一个点c.
 
             // The step is read through L0 and L1, so a change to either property must clear every
-            // cached ptList. Both setters do that.
+            // cached ptList. Both setters do that, and rebuild the list being drawn.
             double elF = L0 + L1;                               //除头除尾中间需要的点的距离:elF
             // If both rings are 0, the step would be zero and the loop would never end. The floor
             // of 5 prevents that.

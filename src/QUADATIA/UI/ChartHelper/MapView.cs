@@ -121,8 +121,8 @@ namespace QUADATIA.UI.ChartHelper
 			public double DistanceTo(ChartScale.ORange other)
 			{
 				double val;
-				// Each axis gap is negative when the extents overlap on that axis. The smaller of
-				// the two gaps is returned.
+				// Each axis gap is negative when the extents overlap on that axis. The larger of
+				// the two gaps is returned, so extents apart on either axis give a positive distance.
 				if (other.MinY > this.MaxY)
 				{
 					val = other.MinY - this.MaxY;
@@ -140,8 +140,8 @@ namespace QUADATIA.UI.ChartHelper
 				{
 					val2 = this.MinX - other.MaxX;
 				}
-				// For example, X gap 5 and Y gap -2 returns -2.
-				return Math.Min(val2, val);
+				// For example, X gap 5 and Y gap -2 returns 5.
+				return Math.Max(val2, val);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -91,9 +91,9 @@ namespace QUADATIA.UI.Controls
             if (e.KeyValue == 40) //DOWN
             {
                 // Down arrow is turned into a simulated Tab, moving focus to the next control in
-                // tab order. Flag 4 is passed on the press and flag 2 (key up) on the release; the
-                // key-up call is what completes the keystroke.
-                SendKey((byte)Keys.Tab, 0, 4, 0);
+                // tab order. A plain press (flag 0) is followed by the release (flag 2, key up), as
+                // for Up below.
+                SendKey((byte)Keys.Tab, 0, 0, 0);
                 // A short pause between the two simulated Tab events before the key-up is sent.
                 System.Threading.Thread.Sleep(20);
                 SendKey((byte)Keys.Tab, 0, 2, 0);

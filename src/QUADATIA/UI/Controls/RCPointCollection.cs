@@ -116,7 +116,8 @@ namespace QUADATIA.UI.Controls
         }
         public void Sort()
         {
-            m_Points.Sort();
+            // RCPoint has no order of its own; the points are put in order of x.
+            m_Points.Sort((a, b) => a.x.CompareTo(b.x));
         }
         public IEnumerator<RCPoint> GetEnumerator()
         {
