@@ -95,10 +95,11 @@ namespace QUADATIA.Tests
                 Assert.Equal("\r\nVERSION\r\n", sent);
                 Assert.Equal(CommTransStatus.RunMode.Data, protocol.CTS.Mode);
 
-                // The byte form gives the index of the reply that matched, not the try number.
+                // The byte form gives the index of the reply that matched, not the try number, and
+                // finds a short reply where a longer one listed before it no longer fits.
                 device = new Thread(() => { pty.Receive(2000); pty.Send(new byte[] { 0x10, 0xB5, 0x62, 0x05 }); });
                 device.Start();
-                Assert.True(protocol.SendCommand(new byte[] { 0xB5, 0x62, 0x06 }, new byte[] { 0xB5, 0x62, 0x04 }, new byte[] { 0xB5, 0x62, 0x05 }, 2, 1000, ref index));
+                Assert.True(protocol.SendCommand(new byte[] { 0xB5, 0x62, 0x06 }, new byte[] { 0xB5, 0x62, 0x04, 0x00, 0x01 }, new byte[] { 0xB5, 0x62, 0x05 }, 2, 1000, ref index));
                 device.Join();
                 Assert.Equal(1, index);
 

@@ -244,7 +244,8 @@ namespace QUADATIA.Tests
                     gps.Gprs.Connect(ws);
                     Assert.True(gps.Gprs.Result);
                     gps.Gprs.GetSourceTable(ws);
-                    Assert.Equal(new[] { "MOUNT1", "MOUNT2" }, gps.Gprs.CorsNodes.Select(n => n.Name).Where(n => n != "").ToArray());
+                    Assert.Equal(new[] { "MOUNT1", "MOUNT2" }, gps.Gprs.CorsNodes.Select(n => n.Name).ToArray());
+                    Assert.Equal("RTCM 3.2", gps.Gprs.CorsNodes[1].RefTypeString);
                     bool correct = false;
                     gps.Gprs.notify += (status, runover, result) => correct = runover && result;
                     gps.Gprs.Connect(ws);

@@ -28,6 +28,8 @@ namespace QUADATIA.Tests
                 NovAtel(42, 2400, 100000000, Bestpos(50, 22.5, 114.25, 20.0)),
                 NovAtel(48, 2400, 100000000, Body(92, 0, 1, 4, 1, 8, 2, 12, (ushort)5, 20, 45.0, 28, 120.0, 52, (ushort)12, 60, 30.0, 68, 200.0)),
                 NovAtel(83, 2400, 100000000, Body(136, 16, (ushort)5, 36, 45f, 56, (ushort)5, 76, 40f, 96, (ushort)12, 116, 44f)),
+                // A visibility log without almanac (flags 0) is passed over; the logs after it count.
+                NovAtel(48, 2400, 100000500, Body(52, 12, (ushort)7, 20, 30.0)),
                 NovAtel(174, 2400, 100001000, Body(28, 4, 1.5f, 8, 0.9f)),
                 NovAtel(175, 2400, 100001000, Body(44, 0, 1, 4, -2418093.0, 12, 5386201.0, 20, 2426476.0, 32, 4, 36, "ABCDE")),
                 corrupt,
@@ -53,9 +55,11 @@ namespace QUADATIA.Tests
             ProtocolUniCore p = Feed(c => new ProtocolUniCore(c),
                 NovAtel(42, 2400, 100000000, Bestpos(50, 22.5, 114.25, 20.0)),
                 Corrupt(NovAtel(42, 2400, 100000000, Bestpos(16, 45.0, 10.0, 5.0)), 50),
+                NovAtel(48, 2400, 100001000, Body(132, 0, 1, 4, 1, 8, 3, 12, (ushort)3, 20, 45.0, 28, 120.0, 52, (ushort)17, 60, 30.0, 68, 200.0, 92, (ushort)40, 100, 20.0)),
+                NovAtel(83, 2400, 100001000, Body(180, 0, 4, 4, (ushort)3, 36, 47f, 48, (ushort)3, 80, 40.5f, 92, (ushort)17, 124, 39f, 136, (ushort)40, 168, 36f)),
+                // A visibility log with its header words not 1 is passed over; the base after it counts.
+                NovAtel(48, 2400, 100001500, Body(52, 12, (ushort)7, 20, 30.0)),
                 NovAtel(175, 2400, 100001000, Body(44, 0, 1, 4, -2418093.0, 12, 5386201.0, 20, 2426476.0, 32, 1, 36, "ABCDE")),
-                NovAtel(48, 2400, 100001000, Body(92, 0, 1, 4, 1, 8, 2, 12, (ushort)3, 20, 45.0, 28, 120.0, 52, (ushort)17, 60, 30.0, 68, 200.0)),
-                NovAtel(83, 2400, 100001000, Body(136, 0, 3, 4, (ushort)3, 36, 47f, 48, (ushort)3, 80, 40.5f, 92, (ushort)17, 124, 39f)),
                 NovAtel(42, 2400, 100002000, Bestpos(34, 22.5002, 114.2502, 21.0)));
             GpsData m = p.Msg;
             Assert.Equal(22.5002, Deg(m.Position.Data.Blh84.B), 9);
@@ -68,6 +72,8 @@ namespace QUADATIA.Tests
             Assert.Equal(40, m.Ephemeris.Data[3].SignalToNoiseL2);
             Assert.Equal(39, m.Ephemeris.Data[17].SignalToNoiseL1);
             Assert.Equal(0, m.Ephemeris.Data[17].SignalToNoiseL2);
+            // GLONASS slot 40 is listed and tracked as standard PRN 67.
+            Assert.Equal(36, m.Ephemeris.Data[67].SignalToNoiseL1);
         }
 
         [Fact]
@@ -223,7 +229,7 @@ namespace QUADATIA.Tests
         }
 
         [Fact]
-        public void TrimbleAndSirfCommandsGoOutInTheirFormats()
+        public void TrimbleSirfAndISuiteCommandsGoOutInTheirFormats()
         {
             using (PseudoTerminal pty = new PseudoTerminal())
             {
@@ -247,9 +253,18 @@ namespace QUADATIA.Tests
 
                 new ProtocolSiRF(comm) { FromNmea = true }.LogPdop(LogType.once, 2);
                 string sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));
-                comm.Close();
                 int check = "PASHQ,GSA,W,2,2".Aggregate(0, (x, ch) => x ^ ch);
                 Assert.EndsWith("$PASHQ,GSA,W,2,2*" + check.ToString("x2") + "\r\n", sent);
+                // A one-shot position asks for GGA (id 0) and VTG (id 5).
+                new ProtocolSiRF(comm) { FromNmea = true }.LogPos(LogType.once, 1);
+                sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));
+                check = "PASHQ,VTG,W,5,1".Aggregate(0, (x, ch) => x ^ ch);
+                Assert.EndsWith("$PASHQ,VTG,W,5,1*" + check.ToString("x2") + "\r\n", sent);
+
+                new ProtocolISuite(comm).LogPdop(LogType.interval, 1);
+                sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));
+                comm.Close();
+                Assert.Equal("\r\nset com1 output gsof on > set output field GPGSA ON\r\n", sent);
             }
         }
 }

@@ -136,6 +136,55 @@ namespace QUADATIA.Tests
         }
 
         [Fact]
+        public void SounderProtocolsAreSavedOneALineAndReadBack()
+        {
+            string ini = QUADATIA_IO.CurrentPath + "Protocols.ini";
+            string shipped = File.ReadAllText(ini);
+            // One depth field only (S2 -1), a two-byte head and a CR LF end.
+            SeaProtocol dpt = new SeaProtocol("SDDPT", new byte[] { 0x24, 0x53 }, new byte[] { 0x0D, 0x0A }, new byte[] { 0x2A }, 7, 5, -1, 0, 3, 'V', 0.1);
+            SeaProtocol.Protocols.Add(dpt);
+            try
+            {
+                SeaProtocol.SaveIni();
+                string[] lines = File.ReadAllLines(ini);
+                Assert.Equal(SeaProtocol.Protocols.Count, lines.Length);
+                SeaProtocol back;
+                Assert.True(SeaProtocol.TryParse(lines[0], out back));
+                Assert.Equal("DESO 25", back.Name);
+                Assert.True(SeaProtocol.TryParse(lines[lines.Length - 1], out back));
+                Assert.Equal(new object[] { "SDDPT", 7, 5, -1, 0, 3, (byte)'V', 0.1, 12 },
+                    new object[] { back.Name, back.S1, back.L1, back.S2, back.L2, back.ErrorIndex, back.ErrorCode, back.DeepPar, back.L_ALL });
+                Assert.Equal(dpt.Head, back.Head);
+                Assert.Equal(dpt.End, back.End);
+            }
+            finally
+            {
+                SeaProtocol.Protocols.Remove(dpt);
+                File.WriteAllText(ini, shipped);
+            }
+        }
+
+        [Fact]
+        public void TotalStationAngleReplyOutOfLayoutIsNoReading()
+        {
+            using (PseudoTerminal pty = new PseudoTerminal())
+            {
+                CommLibGlobal.SerialPortType = SerialPortType.OpenNetCF;
+                ProtocolTSAngle reader = new ProtocolTSAngle(new TSAngleData(), new System.IO.Ports.SerialPort(pty.SlavePath, 115200));
+                Assert.True(reader.Comm.Open());
+                // A six-digit vertical field puts the slash where the layout has a digit.
+                pty.Send("F853000/1234530/\r\n");
+                System.Threading.Thread.Sleep(200);
+                Assert.False(reader.GetLastAngle());
+                pty.Send("F085300000/1234530/\r\n");
+                System.Threading.Thread.Sleep(200);
+                Assert.True(reader.GetLastAngle());
+                Assert.Equal(Dms(123, 45, 30), reader.Msg.AngleValue.HorAngle, 9);
+                reader.Comm.Close();
+            }
+        }
+
+        [Fact]
         public void Sounder360SettingsAreWrittenAndReadBack()
         {
             using (StandIn sounder = new StandIn("--sounder 12.34 12.80"))

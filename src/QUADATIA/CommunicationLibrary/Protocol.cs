@@ -313,14 +313,14 @@ namespace QUADATIA.CommunicationLibrary
                         Read(readbuf, 0, totalLength);
                         buf.AddRange(readbuf);
                         // Each offset in the buffer is tried as the start of every expected byte
-                        // sequence in turn.
+                        // sequence in turn; a reply too long for the bytes left is passed over.
                         for (int i = 0; i < buf.Count; i++)
                         {
                             for (int k = 0; k < ack.Count; k++)
                             {
                                 if (buf.Count - i < ack[k].Length)
                                 {
-                                    break;
+                                    continue;
                                 }
                                 bool bval = true;
                                 for (int cp = 0; cp < ack[k].Length; cp++)

@@ -232,10 +232,10 @@ namespace QUADATIA.CommunicationLibrary
                     continue;
                 }
                 flag = true;
-                // Each match fills only one of the three named groups, so every CorsNode added
-                // here carries just one of Name, RefTypeString or Description, and the others stay
-                // empty. For example, text "STR;ABC;" yields a match whose Name is "ABC".
-                MatchCollection matches = Regex.Matches(text, @"(?<=STR;)(?<Name>.*?)(?=;)|(?<=.*?;.*?;.*?;.*?;)(?<RefType>.*?)(?=;)|((?<=.*?;)(?<Description>.*?)(?=;))");
+                // Each STR record gives one node: the mount point, its identifier and its data format.
+                // For example, "STR;ABC;Abc city;RTCM 3.2;" gives Name "ABC", Description
+                // "Abc city" and RefTypeString "RTCM 3.2".
+                MatchCollection matches = Regex.Matches(text, @"(?<=STR;)(?<Name>.*?);(?<Description>.*?);(?<RefType>.*?)(?=;)");
                 if (matches.Count > 0)
                 {
                     foreach (Match m in matches)

@@ -102,7 +102,7 @@ namespace QUADATIA.CommunicationLibrary
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void LogPdop(LogType logType, float intervalSecond)
 		{
-            base.WriteLine("set com1 output gsof on > set output field GPGGA OFF");
+            base.WriteLine("set com1 output gsof on > set output field GPGSA ON");
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]

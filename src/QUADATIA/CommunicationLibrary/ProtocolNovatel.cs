@@ -413,17 +413,11 @@ namespace QUADATIA.CommunicationLibrary
             }
 
             //可见星
-            if (_Protocol[2] != null)
+            // Visible-satellite body: two int flags, then records start at offset 12. A log whose
+            // flags are not both 1 is skipped, and the logs after it are still decoded.
+            if (_Protocol[2] != null && BitConverter.ToInt32(_Protocol[2], 0) == 1 && BitConverter.ToInt32(_Protocol[2], 4) == 1)
             {
-                int index = 0;
-                // Visible-satellite body: two int flags, then records start at offset 12.
-                int satVisFlag = BitConverter.ToInt32(_Protocol[2], index);
-                int almanacFlag = BitConverter.ToInt32(_Protocol[2], index + 4);
-                // This return leaves Analyze entirely. Track, base and DOP slots are not decoded
-                // on this pass and are not cleared, so they stay for the next call.
-                if (satVisFlag != 1 || almanacFlag != 1)
-                    return;
-                index += 12;
+                int index = 12;
 
                 NovAtelMsg().Satvis.Data.ResetData();
                 SatVisItem temp = new SatVisItem();

@@ -412,7 +412,7 @@ namespace QUADATIA.CommunicationLibrary
                     if (FromNmea)
                     {
                         WriteNmea(string.Format("PASHQ,GGA,W,{0},{1}", 0, (int)intervalSecond));
-                        WriteNmea(string.Format("PASHQ,GGA,W,{0},{1}", 5, (int)intervalSecond));
+                        WriteNmea(string.Format("PASHQ,VTG,W,{0},{1}", 5, (int)intervalSecond));
                     }
                     break;
 

@@ -104,10 +104,18 @@ namespace QUADATIA.CommunicationLibrary
                 return;
             Msg.ObsType = TSObsdataType.Valid;
             Double VeticalAngle, HorizonAngle;
+            int vertical, horizontal;
 
             // 去掉左边的F
-            VeticalAngle = DMStoD(int.Parse(m_DataRecive.Substring(1, 7)));
-            HorizonAngle = DMStoD(int.Parse(m_DataRecive.Substring(11, 7)));
+            // The pattern also takes a shorter reply, or one with dots or spaces inside a field; such
+            // a reply is not a reading.
+            if (m_DataRecive.Length < 18 || !int.TryParse(m_DataRecive.Substring(1, 7), out vertical) || !int.TryParse(m_DataRecive.Substring(11, 7), out horizontal))
+            {
+                Msg.ObsType = TSObsdataType.Invalid;
+                return;
+            }
+            VeticalAngle = DMStoD(vertical);
+            HorizonAngle = DMStoD(horizontal);
             Msg.AngleValue.VertAngle = VeticalAngle;
             Msg.AngleValue.HorAngle = HorizonAngle;
         }

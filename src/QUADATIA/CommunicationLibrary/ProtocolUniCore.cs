@@ -342,19 +342,11 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 Msg.Position.GetNew = true;
             }
-            if (_messageData[3] != null)
+            // The first two int32 words must both be 1. Otherwise the visibility body is skipped,
+            // and the tracking and base data are still decoded.
+            if (_messageData[3] != null && BitConverter.ToInt32(_messageData[3], 0) == 1 && BitConverter.ToInt32(_messageData[3], 4) == 1)
             {
-                int index = 0;
-                // The first two int32 words must both be 1. Otherwise the rest of the visibility
-                // body is ignored, and so are the tracking and base data, because the method
-                // returns here.
-                int headerWord1 = BitConverter.ToInt32(_messageData[3], index);
-                int headerWord2 = BitConverter.ToInt32(_messageData[3], index + 4);
-                if (headerWord1 != 1 || headerWord2 != 1)
-                {
-                    return;
-                }
-                index += 8;
+                int index = 8;
                 // Skips the two words just checked, plus a further 4-byte field.
                 index += 4;
                 // Visibility and the ephemeris map are rebuilt from scratch on every frame.
@@ -368,7 +360,8 @@ namespace QUADATIA.CommunicationLibrary
                     satellite sat = new satellite();
                     ushort prn = BitConverter.ToUInt16(_messageData[3], index);
                     satItem.Prn = prn;
-                    sat.Prn = prn;
+                    // The ephemeris map is keyed by the standard PRN, as the tracking records are.
+                    sat.Prn = GetStandardPrn(prn);
                     // Each 40-byte record has the PRN at 0 and doubles at 8, 16, 24 and 32.
                     satItem.Elevation = BitConverter.ToDouble(_messageData[3], index + 8);
                     satItem.Azimuth = BitConverter.ToDouble(_messageData[3], index + 16);

@@ -136,15 +136,15 @@ namespace QUADATIA.CommunicationLibrary
             Match match = Regex.Match(filePath, "file:///(?<path>[\\w:/]*)");
             filePath = match.Groups[1].Value.Replace("/", @"\");
             // Walks up the directory chain until the parent is the root, leaving the top-level
-            // folder, for example file:///Storage/App/Lib.dll becomes Storage\ (handheld).
+            // folder, for example file:///Storage/App/Lib.dll becomes Storage (handheld).
             while (Path.GetPathRoot(filePath) != Path.GetDirectoryName(filePath))
                 filePath = Path.GetDirectoryName(filePath);
-            filePath = filePath + @"\";
             // Off the handheld (Mono), where backslashes separate nothing, that is no folder: as
             // in FrmConnectSet, the file name alone finds the settings in the working folder.
             if (Path.DirectorySeparatorChar != '\\')
                 filePath = null;
             // Without the connection dialog's saved settings at that root the dialog is forced on.
+            // The file name follows the folder directly, as FrmConnectSet builds its path.
             if (!File.Exists(filePath + StringTable.Get(120)))
                 isShowHpcConfig = true;
 

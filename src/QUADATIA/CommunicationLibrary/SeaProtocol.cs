@@ -181,25 +181,26 @@ namespace QUADATIA.CommunicationLibrary
 
 
         /// <summary>
-        /// Fields are written in a fixed order, each after a ':' label, with bytes in two-digit
-        /// uppercase hex. A null byte array writes neither its label nor its value.
+        /// Fields are written in the order and with the labels TryParse reads, as in Protocols.ini,
+        /// with bytes in two-digit uppercase hex. A null byte array writes neither its label nor
+        /// its value.
         /// </summary>
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(FormatText(":0x", name));                   //Save Type
-            sb.Append(FormatDouble(":", depthParameter));         //Save Depth Parameter
-            sb.Append(FormatInt(":", s1));                        //Save S1
-            sb.Append(FormatInt(":", l1));                        //Save L1
-            sb.Append(FormatInt(":", s2));                        //Save S2
-            sb.Append(FormatInt(":", l2));                        //Save L2
-            sb.Append(FormatInt(":", errorIndex));                //Save ErrorIndex
-            sb.Append(FormatByte(":0x", errorCode));              //Save Error Char
-            sb.Append(FormatBytes(":0x", head));                  //Save Head
-            sb.Append(FormatBytes(":0x", end));                   //Save End
-            sb.Append(FormatBytes(":0x", mark));                  //Save Mark
-            sb.Append(":");
+            sb.Append(FormatText("", name));                      //Save Type
+            sb.Append(FormatInt(":S1=", s1));                     //Save S1
+            sb.Append(FormatInt(":L1=", l1));                     //Save L1
+            sb.Append(FormatInt(":S2=", s2));                     //Save S2
+            sb.Append(FormatInt(":L2=", l2));                     //Save L2
+            sb.Append(FormatBytes(":mark=0x", mark));             //Save Mark
+            sb.Append(FormatBytes(":end=0x", end));               //Save End
+            sb.Append(FormatBytes(":head=0x", head));             //Save Head
+            sb.Append(FormatInt(":error index=", errorIndex));    //Save ErrorIndex
+            sb.Append(":index=");
+            sb.Append(FormatByte(":error=0x", errorCode));        //Save Error Char
+            sb.Append(FormatDouble(":param=", depthParameter));   //Save Depth Parameter
 
             return sb.ToString();
         }
@@ -296,12 +297,12 @@ namespace QUADATIA.CommunicationLibrary
 
                 s1 = ParseInt(Extract(line, "\\d+(?=:L1=)"));
                 l1 = ParseInt(Extract(line, "\\d+(?=:S2=)"));
-                s2 = ParseInt(Extract(line, "\\d+(?=:L2=)"));
+                s2 = ParseInt(Extract(line, "-?\\d+(?=:L2=)"));
                 l2 = ParseInt(Extract(line, "\\d+(?=:mark=)"));
 
-                mark = ParseHexBytes(Extract(line, "(?<=:mark=0x)[0-9A-F]{2}"));
-                end = ParseHexBytes(Extract(line, "(?<=:end=0x)[0-9A-F]{2}"));
-                head = ParseHexBytes(Extract(line, "(?<=:head=0x)[0-9A-F]{2}"));
+                mark = ParseHexBytes(Extract(line, "(?<=:mark=0x)([0-9A-F]{2})+"));
+                end = ParseHexBytes(Extract(line, "(?<=:end=0x)([0-9A-F]{2})+"));
+                head = ParseHexBytes(Extract(line, "(?<=:head=0x)([0-9A-F]{2})+"));
 
                 index = ParseInt(Extract(line, "\\d+(?=:index=)"));
                 int error = ParseHexByte(Extract(line, "(?<=:error=0x)[0-9A-F]{2}"));
@@ -336,8 +337,8 @@ namespace QUADATIA.CommunicationLibrary
             // This replaces the whole file with the current list.
             StreamWriter sw = File.CreateText(ini_file);
 
-            // Each protocol is written with no line break between entries.
-            foreach (SeaProtocol p in Protocols) sw.Write(p.ToString());
+            // Each protocol is written on its own line, as the loader reads them.
+            foreach (SeaProtocol p in Protocols) sw.WriteLine(p.ToString());
 
             sw.Close();
         }
