@@ -42,8 +42,9 @@ namespace QUADATIA.Tests
             Assert.Equal(14, m.Position.Data.TrackNum[0]);
             Assert.Equal(GpsTime(2400, 100002), m.Time.Data);
             Assert.Equal(1.5, m.Pdop.Data, 6);
-            Assert.Equal(new[] { 5 }, m.Ephemeris.Data.Keys.ToArray());
-            Assert.Equal(40, m.Ephemeris.Data[5].SignalToNoiseL2);
+            // PRN 12, the last channel, is tracked on L1 only.
+            Assert.Equal(new[] { 5, 12 }, m.Ephemeris.Data.Keys.ToArray());
+            Assert.Equal(new[] { 45, 40, 44, 0 }, new[] { m.Ephemeris.Data[5].SignalToNoiseL1, m.Ephemeris.Data[5].SignalToNoiseL2, m.Ephemeris.Data[12].SignalToNoiseL1, m.Ephemeris.Data[12].SignalToNoiseL2 });
             Assert.Equal(45, m.Ephemeris.Data[5].Elevation);
             Assert.Equal(5386201.0, m.BasePos.Data.posXYZ.Y);
             Assert.Equal(RefType.RTCM30, m.BasePos.Data.BaseType);

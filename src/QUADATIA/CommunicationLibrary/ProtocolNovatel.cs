@@ -490,6 +490,8 @@ namespace QUADATIA.CommunicationLibrary
 
                 while (index <= _Protocol[3].Length && index + 2 < _Protocol[3].Length)
                 {
+                    // Each channel starts empty, so no L2 value is carried over from the one before.
+                    temp = new TrackStatus();
                     temp.Prn = BitConverter.ToUInt16(_Protocol[3], index);
                     // Unused channels have PRN 0 and are skipped whole.
                     if (temp.Prn == 0)
@@ -534,8 +536,12 @@ namespace QUADATIA.CommunicationLibrary
                     temp.Prn = GetStandardPrn(temp.Prn);
 
                     index += 40;
+                    // The last channel has no record after it, and is kept as it is.
                     if (index + 2 >= _Protocol[3].Length)
+                    {
+                        NovAtelMsg().TrackSts.Data.Add(temp);
                         break;
+                    }
 
                     // The next channel is classified with its own flags, mirroring the current
                     // one, so that a BD2 second record compares equal after the +160 shift.
@@ -564,9 +570,12 @@ namespace QUADATIA.CommunicationLibrary
 
                 foreach (TrackStatus track in NovAtelMsg().TrackSts.Data)
                 {
-                    // Only L2 SNR is copied into the ephemeris entries.
+                    // Both SNRs are copied into the ephemeris entries.
                     if (Msg.Ephemeris.Data.ContainsKey(track.Prn))
+                    {
+                        Msg.Ephemeris.Data[track.Prn].SignalToNoiseL1 = (int)track.L1Snr;
                         Msg.Ephemeris.Data[track.Prn].SignalToNoiseL2 = (int)track.L2Snr;
+                    }
                 }
                 // Removal goes through a snapshot because a Dictionary cannot be changed while it
                 // is being enumerated.
