@@ -346,8 +346,8 @@ namespace QUADATIA.CommunicationLibrary
             // and the tracking and base data are still decoded.
             if (_messageData[3] != null && BitConverter.ToInt32(_messageData[3], 0) == 1 && BitConverter.ToInt32(_messageData[3], 4) == 1)
             {
+                // Past the two words just checked, a further 4-byte field is skipped.
                 int index = 8;
-                // Skips the two words just checked, plus a further 4-byte field.
                 index += 4;
                 // Visibility and the ephemeris map are rebuilt from scratch on every frame.
                 _msg.Satvis.Data.ResetData();
