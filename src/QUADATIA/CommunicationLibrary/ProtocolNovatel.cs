@@ -482,7 +482,6 @@ namespace QUADATIA.CommunicationLibrary
                 NovAtelMsg().TrackSts.Data.Clear();
 
                 int index = 16;
-                TrackStatus temp = new TrackStatus();
                 bool glonassAfterGps = false;
                 bool gpsFound = false;
                 bool nextGlonassAfterGps = false;
@@ -491,7 +490,7 @@ namespace QUADATIA.CommunicationLibrary
                 while (index <= _Protocol[3].Length && index + 2 < _Protocol[3].Length)
                 {
                     // Each channel starts empty, so no L2 value is carried over from the one before.
-                    temp = new TrackStatus();
+                    TrackStatus temp = new TrackStatus();
                     temp.Prn = BitConverter.ToUInt16(_Protocol[3], index);
                     // Unused channels have PRN 0 and are skipped whole.
                     if (temp.Prn == 0)
