@@ -78,9 +78,13 @@ namespace QUADATIA.Tests
         {
             var temp = Ellipsoids();
             var d = SevenFourHeight();
-            foreach (int mode in new[] { 0, 1 })
+            d.PolyRegression.Na00 = 1.5; d.PolyRegression.Ea10 = -0.02; d.PolyRegression.Ua00 = 3;
+            // Seven parameters, then the polynomial regression (model 4), whose inverse height
+            // fit needs B and L first.
+            foreach (int mode in new[] { 0, 1, 4, 5 })
             {
-                Coord.processingmode = mode;
+                Coord.processingmode = mode % 2;
+                d.ConvertModel = mode < 4 ? 1 : 4;
                 foreach (var p in new[] { new[] { 31.0, 117.2, 50.0 }, new[] { 30.5, 116.8, 120.0 } })
                 {
                     double x = 0, y = 0, h = 0, he = 0, x9 = 0, y9 = 0, h9 = 0, x11 = 0, y11 = 0, h11 = 0, b54 = 0, l54 = 0, h54 = 0, B = 0, L = 0, H = 0;

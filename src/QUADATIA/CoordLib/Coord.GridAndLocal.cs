@@ -621,6 +621,8 @@ namespace QUADATIA.CoordLib
                             }
                             else
                             {
+                                // B and L are not known yet here; the height is set again once
+                                // the datum step below has found them.
                                 double x3 = 0, y3 = 0;
                                 Btox((Coord.ProjectionEnum)datumPar.ProjModel,
                                  tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
@@ -674,16 +676,6 @@ namespace QUADATIA.CoordLib
 
                         XtoB(tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
                                 X_s, Y_s, Z_s, ref B, ref L, ref H);
-
-                        // When a height fit ran in processing mode 0, the height is the grid height
-                        // plus the anomaly at the source projection of the position just found.
-                        if (h2 != -1 && processingmode == 0)
-                        {
-                            double x3 = 0, y3 = 0, H3 = H;
-                            Btox((Coord.ProjectionEnum)datumPar.ProjModel, tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
-                                 datumPar.PPs, B, L, ref H3, ref x3, ref y3, datumPar.PPs.North, datumPar.PPs.Eath);
-                            H = h + HFixCalus((HFixEnum)datumPar.HFixModel, datumPar.HPs, x3, y3);
-                        }
                     }
                     else if (datumPar.ConvertModel == 4)//平面回归
                     {
@@ -721,6 +713,17 @@ namespace QUADATIA.CoordLib
                         tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
                         datumPar.PPs, x, y, h, ref B, ref L, ref H2,
                         datumPar.PPs.North, datumPar.PPs.Eath);
+                    }
+
+                    // When a height fit ran in processing mode 0 with a datum conversion, the height
+                    // is the grid height plus the anomaly at the source projection of the position
+                    // just found.
+                    if (h2 != -1 && processingmode == 0 && datumPar.ConvertModel != 0)
+                    {
+                        double x3 = 0, y3 = 0, H3 = H;
+                        Btox((Coord.ProjectionEnum)datumPar.ProjModel, tempPar.pEllipser[datumPar.SouceEllips].A, tempPar.pEllipser[datumPar.SouceEllips].F,
+                             datumPar.PPs, B, L, ref H3, ref x3, ref y3, datumPar.PPs.North, datumPar.PPs.Eath);
+                        H = h + HFixCalus((HFixEnum)datumPar.HFixModel, datumPar.HPs, x3, y3);
                     }
                 }
                 else
