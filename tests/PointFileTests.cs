@@ -49,6 +49,9 @@ namespace QUADATIA.Tests
             Assert.Equal(new[] { "A", "B" }, back["P2"].RefPtName);
             Assert.Equal(2, back["C1", "1"].Length + back["C1", "2"].Length);
             Assert.Null(back["none"]);
+            // A copy keeps the point's milestone.
+            back["P2"].Milestone = 1250.5;
+            Assert.Equal(1250.5, ((TSStakePoint)back["P2"].Clone()).Milestone);
         }
 
         [Fact]

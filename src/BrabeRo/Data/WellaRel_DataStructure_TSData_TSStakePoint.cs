@@ -46,6 +46,7 @@ namespace BrabeRo.Data
             newPt.Relative = this.Relative;
             newPt.Xyh = this.Xyh;
             newPt.IsStaked = this.IsStaked;
+            newPt.Milestone = this.Milestone;
             // Reference names are copied element by element so that the clone gets its own array
             // instead of sharing the source's.
             newPt.RefPtName[0] = this.RefPtName[0];
