@@ -95,6 +95,12 @@ namespace QUADATIA.Tests
                 Assert.Equal("\r\nVERSION\r\n", sent);
                 Assert.Equal(CommTransStatus.RunMode.Data, protocol.CTS.Mode);
 
+                // A link that stays busy reading sends nothing and keeps its mode.
+                protocol.CTS.Status = CommTransStatus.RunStatus.Reading;
+                Assert.False(protocol.SendCommand("VERSION", "OK", 1, 100, ref index));
+                Assert.Equal(CommTransStatus.RunMode.Data, protocol.CTS.Mode);
+                protocol.CTS.Status = CommTransStatus.RunStatus.Idle;
+
                 // The byte form gives the index of the reply that matched, not the try number, and
                 // finds a short reply where a longer one listed before it no longer fits.
                 device = new Thread(() => { pty.Receive(2000); pty.Send(new byte[] { 0x10, 0xB5, 0x62, 0x05 }); });

@@ -139,11 +139,13 @@ namespace QUADATIA.CommunicationLibrary
             int TimeOut, ref int ackFindIndex)
         {
             // The mode is Command for the whole exchange and is set back to Data once it finishes.
+            CommTransStatus.RunMode ctsMode = CTS.Mode;
             CTS.Mode = CommTransStatus.RunMode.Command;
             // Waits up to 500 ms for a read in progress to end; if the link is still Reading,
-            // nothing is sent.
+            // nothing is sent and the previous mode is put back.
             if (WaitCommSingel(500) == false)
             {
+                CTS.Mode = ctsMode;
                 return false;
             }
             ackFindIndex = -1;      //预设为不成功
