@@ -227,6 +227,11 @@ namespace QUADATIA.Tests
             Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), m.Time.Data);
             Assert.Equal(120, m.Ephemeris.Data[5].Azimuth);
             Assert.Equal(44, m.Ephemeris.Data[12].SignalToNoiseL1);
+
+            // Before the first fix the position frame's date is zero: it gives no time, and the
+            // satellites are still read.
+            ProtocolCMC early = Feed(c => new ProtocolCMC(c), Cmc(0x14, Body(34)), satellites);
+            Assert.Equal(new[] { 5, 12 }, early.Msg.Ephemeris.Data.Keys.OrderBy(k => k).ToArray());
         }
 
         [Fact]

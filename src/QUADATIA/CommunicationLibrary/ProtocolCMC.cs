@@ -119,12 +119,16 @@ namespace QUADATIA.CommunicationLibrary
                 this.Msg.Position.Data.Blh84.B = ReadDouble(this.positionFrame, 0x12);
                 this.Msg.Position.Data.Blh84.L = ReadDouble(this.positionFrame, 0x1a);
                 this.Msg.Position.Data.Blh84.H = ReadSingle(this.positionFrame, 0x22);
-                // The seconds are truncated, so 59.8 becomes 59. Zero or out-of-range date fields
-                // make the DateTime constructor throw.
-                this.Msg.Time.Data = new DateTime(year, month, day, hour, minute, (int) second);
+                // The seconds are truncated, so 59.8 becomes 59. A frame sent before the first fix
+                // has zero date fields and carries no time; out-of-range fields make the DateTime
+                // constructor throw.
+                if (year != 0 && month != 0 && day != 0)
+                {
+                    this.Msg.Time.Data = new DateTime(year, month, day, hour, minute, (int) second);
+                    SetTimeGetNew(this.Msg.Time, true);
+                }
                 // The flags are set only after all fields are written, so readers never see a
                 // half-updated fix marked as new.
-                SetTimeGetNew(this.Msg.Time, true);
                 SetPositionGetNew(this.Msg.Position, true);
             }
             // The satellite part runs even when no position frame has arrived yet.
