@@ -201,7 +201,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <summary>
         /// Consumes every pending captured sentence or frame and publishes the results through Msg
         /// with GetNew flags. Each source is set to null after use so it is handled only once.
-        /// Fields are split on '*', and the indices below depend on that split.
+        /// Fields are split on ',' and '*', and the indices below depend on that split.
         /// </summary>
         public override void Analyze()
         {

@@ -352,8 +352,8 @@ namespace QUADATIA.CommunicationLibrary
                 // Visibility and the ephemeris map are rebuilt from scratch on every frame.
                 _msg.Satvis.Data.ResetData();
                 Msg.Ephemeris.Data.Clear();
-                // One item instance is filled and added for every satellite, so each list holds
-                // references to the same object.
+                // One item is filled for every satellite. SatVisItem is a struct, so each Add keeps
+                // its own copy.
                 SatVisItem satItem = new SatVisItem();
                 while (index < _messageData[3].Length)
                 {
