@@ -28,6 +28,8 @@ namespace QUADATIA.Tests
                 NovAtel(42, 2400, 100000000, Bestpos(50, 22.5, 114.25, 20.0)),
                 NovAtel(48, 2400, 100000000, Body(92, 0, 1, 4, 1, 8, 2, 12, (ushort)5, 20, 45.0, 28, 120.0, 52, (ushort)12, 60, 30.0, 68, 200.0)),
                 NovAtel(83, 2400, 100000000, Body(136, 16, (ushort)5, 36, 45f, 56, (ushort)5, 76, 40f, 96, (ushort)12, 116, 44f)),
+                // Channel status: an empty channel, then PRN 5 on signal 9 with L2 SNR 45.
+                NovAtel(140, 2400, 100000000, Body(52, 28, 9 << 21, 45, (byte)5, 46, 25 << 21)),
                 // A visibility log without almanac (flags 0) is passed over; the logs after it count.
                 NovAtel(48, 2400, 100000500, Body(52, 12, (ushort)7, 20, 30.0)),
                 NovAtel(174, 2400, 100001000, Body(28, 4, 1.5f, 8, 0.9f)),
@@ -44,7 +46,7 @@ namespace QUADATIA.Tests
             Assert.Equal(1.5, m.Pdop.Data, 6);
             // PRN 12, the last channel, is tracked on L1 only.
             Assert.Equal(new[] { 5, 12 }, m.Ephemeris.Data.Keys.ToArray());
-            Assert.Equal(new[] { 45, 40, 44, 0 }, new[] { m.Ephemeris.Data[5].SignalToNoiseL1, m.Ephemeris.Data[5].SignalToNoiseL2, m.Ephemeris.Data[12].SignalToNoiseL1, m.Ephemeris.Data[12].SignalToNoiseL2 });
+            Assert.Equal(new[] { 45, 45, 44, 0 }, new[] { m.Ephemeris.Data[5].SignalToNoiseL1, m.Ephemeris.Data[5].SignalToNoiseL2, m.Ephemeris.Data[12].SignalToNoiseL1, m.Ephemeris.Data[12].SignalToNoiseL2 });
             Assert.Equal(45, m.Ephemeris.Data[5].Elevation);
             Assert.Equal(5386201.0, m.BasePos.Data.posXYZ.Y);
             Assert.Equal(RefType.RTCM30, m.BasePos.Data.BaseType);

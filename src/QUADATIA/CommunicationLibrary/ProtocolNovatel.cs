@@ -644,12 +644,6 @@ namespace QUADATIA.CommunicationLibrary
 
                 while (index <= _Protocol[5].Length && index + 17 < _Protocol[5].Length)
                 {
-                    uint word = BitConverter.ToUInt32(_Protocol[5], index);
-                    // Channel status word: bits 16–18 give the system and bits 21–25 the signal
-                    // type.
-                    uint system = (word >> 16) & 0x07;
-                    uint signal = (word >> 21) & 0x1F;
-
                     temp.Prn = _Protocol[5][index + 17];
                     // Skips empty channels (PRN byte 0) up to the end of the body.
                     while (temp.Prn == 0)
@@ -661,6 +655,12 @@ namespace QUADATIA.CommunicationLibrary
                     }
                     if (index + 22 >= _Protocol[5].Length)
                         break;
+
+                    // Channel status word of the record found: bits 16–18 give the system and
+                    // bits 21–25 the signal type.
+                    uint word = BitConverter.ToUInt32(_Protocol[5], index);
+                    uint system = (word >> 16) & 0x07;
+                    uint signal = (word >> 21) & 0x1F;
 
                     // SNR is 20 + the 6 bits at 21–26 of the word at record offset 18. Example:
                     // field 25 gives 45.
