@@ -112,9 +112,8 @@ namespace QUADATIA.CommunicationLibrary
                 // and module data starts at index + 22.
                 Setting.Interval = (double)(this.receiveBuffer[index + 5] / 10d);
                 Setting.Rate = (double)(this.receiveBuffer[index + 6] / 10d);
-                // Reads at offset + 2*8 + 7, i.e. index + 15, the same byte the next lines read as
-                // Mode. Treat it as a separate field from the index-relative offsets.
-                byte language = this.receiveBuffer[offset + snLen + snLen + 7];
+                // The language byte follows the rate, at index + 7.
+                byte language = this.receiveBuffer[offset + snLen + 7];
                 if (language == 0)
                 {
                     Setting.LanguageVersion = ProductVerByLang.English;
