@@ -165,7 +165,7 @@ namespace QUADATIA.Tests
         }
 
         [Fact]
-        public void TotalStationAngleReplyOutOfLayoutIsNoReading()
+        public void TotalStationRepliesOutOfLayoutAreNoReading()
         {
             using (PseudoTerminal pty = new PseudoTerminal())
             {
@@ -181,6 +181,14 @@ namespace QUADATIA.Tests
                 Assert.True(reader.GetLastAngle());
                 Assert.Equal(Dms(123, 45, 30), reader.Msg.AngleValue.HorAngle, 9);
                 reader.Comm.Close();
+
+                // The version reply is read out of a distance still buffered and its line end.
+                ProtocolTSDistance meter = new ProtocolTSDistance(new TSDistData(), new System.IO.Ports.SerialPort(pty.SlavePath, 115200));
+                Assert.True(meter.Comm.Open());
+                pty.Send("V1234567/\r\n\x02TS602:S12345/V1.02/Q\x03\r\n");
+                Assert.True(meter.GetVersion());
+                Assert.Equal("TS602:S12345/V1.02/Q", meter.Version);
+                meter.Comm.Close();
             }
         }
 

@@ -152,7 +152,9 @@ namespace QUADATIA.CommunicationLibrary
             {
                 return false;
             }
-            regex = new Regex(@"/V[\d|.]{3,6}/Q");
+            // The reply is the instrument's name, serial number and version between STX and
+            // ETX; only that text is kept, whatever else has been read with it.
+            regex = new Regex(@"[^\x02\r\n]*/V[\d|.]{3,6}/Q");
             data = string.Empty;
             //每次读取不成功时都要停0.1秒
             int tickCount = Environment.TickCount;
@@ -163,9 +165,7 @@ namespace QUADATIA.CommunicationLibrary
                 data += _comm.ReadExisting();
                 if (regex.IsMatch(data))
                 {
-                    // Drops the first and last character of everything read so far, not only the
-                    // matched part.
-                    Version = data.Substring(1, data.Length - 2);
+                    Version = regex.Match(data).Value;
                     return true;
                 }
                 Thread.Sleep(100);
