@@ -165,6 +165,10 @@ namespace QUADATIA.Tests
             Assert.Equal(40, m.Ephemeris.Data[5].SignalToNoiseL2);
             Assert.Equal(120, m.Ephemeris.Data[5].Azimuth);
             Assert.Equal(2, m.Ephemeris.Data.Count);
+            // A multi-system page: its records start two bytes later, strengths after the azimuth.
+            ProtocolTrimble multi = Feed(c => new ProtocolTrimble(c), Gsof(Record(48, new byte[] { 1, 0x11, 1 },
+                new byte[] { 7, 0, 0, 0, 50 }, BE((ushort)300), new byte[] { 172, 152, 0 })));
+            Assert.Equal(new[] { 300, 43, 38 }, new[] { multi.Msg.Ephemeris.Data[7].Azimuth, multi.Msg.Ephemeris.Data[7].SignalToNoiseL1, multi.Msg.Ephemeris.Data[7].SignalToNoiseL2 });
 
             // From NMEA: the fix quality is read from its digits (GGA 1 single, GGK 3 RTK fixed).
             ProtocolTrimble nmea = Feed(c => new ProtocolTrimble(c) { FromNmea = true },

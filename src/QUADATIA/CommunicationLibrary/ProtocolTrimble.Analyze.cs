@@ -594,8 +594,8 @@ namespace QUADATIA.CommunicationLibrary
                         }
                         ephdata.Elevation = m_b[j * 10 + 9];
                         ephdata.Azimuth = GetUInt16(m_b, j * 10 + 10);
-                        ephdata.SignalToNoiseL1 = (int)((m_b[j * 10 + 11] / 4.0) + 0.5);
-                        ephdata.SignalToNoiseL2 = (int)((m_b[j * 10 + 12] / 4.0) + 0.5);
+                        ephdata.SignalToNoiseL1 = (int)((m_b[j * 10 + 12] / 4.0) + 0.5);
+                        ephdata.SignalToNoiseL2 = (int)((m_b[j * 10 + 13] / 4.0) + 0.5);
                         if (!Msg.Ephemeris.Data.ContainsKey(ephdata.Prn))
                         {
                             Msg.Ephemeris.Data.Add(ephdata.Prn, ephdata);
