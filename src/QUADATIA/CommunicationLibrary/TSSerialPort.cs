@@ -19,6 +19,8 @@ namespace QUADATIA.CommunicationLibrary
         private byte[] ack;
         //NAK应答消息
         private byte[] nak;
+        //尚未成包的数据
+        private string received = string.Empty;
         //串口数据回调函数定义
         public delegate void SerialPortData(string data);
         //串口数据回调函数
@@ -40,31 +42,37 @@ namespace QUADATIA.CommunicationLibrary
         /// <param name="e"></param>
         private void sp_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            string temp = m_SerialPort.ReadExisting();
-            // ReadExisting returns whatever has arrived so far, so a message split across two
-            // events, or two messages arriving together, fails the exact match and is dropped
-            // silently with no ACK or NAK.
-            if (PackageType.Contains(temp))
+            // ReadExisting returns whatever has arrived so far, so it is added to the text not yet
+            // taken. Every package ends with ';': each whole one is taken in turn, and a part of
+            // one waits for the rest.
+            received += m_SerialPort.ReadExisting();
+            int end;
+            while ((end = received.IndexOf(';')) != -1)
             {
-                //处理已经接收到的包数据
-                if (this._NeedAck)
+                string temp = received.Substring(0, end + 1).Trim();
+                received = received.Substring(end + 1);
+                if (PackageType.Contains(temp))
                 {
-                    //回复ack信息
-                    m_SerialPort.Write(ack, 0, ack.Length);
-                }
-                // Copying the event to a local before the null check keeps a listener removed on
-                // another thread from causing a null call.
-                SerialPortData handler = GetSerialPort;
-                if (handler != null && handler.GetInvocationList().Length >= 1)
-                {
+                    //处理已经接收到的包数据
+                    if (this._NeedAck)
+                    {
+                        //回复ack信息
+                        m_SerialPort.Write(ack, 0, ack.Length);
+                    }
+                    // Copying the event to a local before the null check keeps a listener removed on
+                    // another thread from causing a null call.
+                    SerialPortData handler = GetSerialPort;
+                    if (handler != null && handler.GetInvocationList().Length >= 1)
+                    {
 
-                    handler.Invoke(temp);
-                }
-                else
-                {
-                    // NAK is sent only when no listener is attached. If acknowledgement is on, the
-                    // device has already received an ACK for the same message just before it.
-                    m_SerialPort.Write(nak, 0, nak.Length);
+                        handler.Invoke(temp);
+                    }
+                    else
+                    {
+                        // NAK is sent only when no listener is attached. If acknowledgement is on, the
+                        // device has already received an ACK for the same message just before it.
+                        m_SerialPort.Write(nak, 0, nak.Length);
+                    }
                 }
             }
         }
@@ -147,6 +155,9 @@ namespace QUADATIA.CommunicationLibrary
             try
             {
                 m_SerialPort.Open();
+                // Close takes the receive handler off, so it is put back on each open, once.
+                m_SerialPort.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
+                m_SerialPort.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
             }
             catch (Exception)
             {
@@ -163,8 +174,8 @@ namespace QUADATIA.CommunicationLibrary
         {
             if (m_SerialPort != null)
             {
-                // A new delegate for the same method still removes the existing subscription, so
-                // received data is no longer handled even if the port is opened again.
+                // A new delegate for the same method still removes the existing subscription; Open
+                // attaches it again.
                 m_SerialPort.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
                 if (m_SerialPort.IsOpen)
                 {
