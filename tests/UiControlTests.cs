@@ -210,6 +210,16 @@ namespace QUADATIA.Tests
             box.Max = 10;
             box.data = 15;
             Assert.Equal(10, box.data);
+
+            // A west longitude keeps its sign as text given before a box, and as digits typed.
+            LongitudeInput west = new LongitudeInput();
+            west.strText = "114°15′0-";
+            Assert.Equal(-114.25, west.longAngle, 9);
+            box.InputType = InputType.Longitude;
+            box.Text = "114°15′0-";
+            box.SelectionStart = 1;
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyPressEventArgs('2') });
+            Assert.Equal("124°15′0-", box.Text);
         }
 
         [Fact]

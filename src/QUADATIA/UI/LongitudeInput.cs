@@ -144,10 +144,10 @@ namespace QUADATIA.UI
                     bool hasSign = strLast.Equals("″") || strLast.Equals("-") ||
                         strLast.Equals("\"") || strLast.Equals("''");
 
-                    // Below MaxLength, any leading "+" or "-" is moved to the end as the sign
-                    // marker. At or above MaxLength, the text is also cut to MaxLength-1
-                    // characters before the marker goes back on.
-                    if (value.Length < this.textbox.MaxLength)
+                    // Below MaxLength, or before a text box is registered, any leading "+" or "-"
+                    // is moved to the end as the sign marker. At or above MaxLength, the text is
+                    // also cut to MaxLength-1 characters before the marker goes back on.
+                    if (this.textbox == null || value.Length < this.textbox.MaxLength)
                     {
                         if (hasSign)
                         {
@@ -390,7 +390,7 @@ namespace QUADATIA.UI
                 string strNewText = strOldText.Substring(0, iCursorPosition) + e.KeyChar +
                     strOldText.Substring(iCursorPosition + 1);
 
-                Regex regValid = new Regex(@"-?\d{1,3}°\d{1,2}′\d{1,2}(.\d+)?″");
+                Regex regValid = new Regex(@"-?\d{1,3}°\d{1,2}′\d{1,2}(.\d+)?[″-]");
                 if (regValid.IsMatch(strNewText))
                 {
                     this.textbox.Text = strNewText;
