@@ -181,6 +181,8 @@ namespace QUADATIA.CommunicationLibrary
             {
                 temp = Win32API.GetLastError();
                 MessageBox.Show("Last Error:" + temp.ToString());
+                // The port was opened above; it is let go again, so it is neither held nor open.
+                this.Close();
                 return false;
             }
             //分配哨兵线程1用来接收数据
