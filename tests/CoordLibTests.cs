@@ -167,6 +167,14 @@ namespace QUADATIA.Tests
             Assert.Equal(four.DX, gotFour.DX, 4);
             Assert.Equal(four.T, gotFour.T, 9);
             Assert.Equal(four.K, gotFour.K, 9);
+            // A quarter turn is solved; points that all coincide give no parameters.
+            for (int i = 0; i < 4; i++)
+            {
+                pairs[i].DX = -pairs[i].SY; pairs[i].DY = pairs[i].SX;
+            }
+            Assert.True(Coord.GetFourPar(pairs, 4, ref gotFour));
+            Assert.Equal(Math.PI / 2, gotFour.T, 9);
+            Assert.False(Coord.GetFourPar(new[] { pairs[0], pairs[0] }, 2, ref gotFour));
 
             var hpts = new QUADATIACalusH[5];
             for (int i = 0; i < 5; i++)

@@ -562,11 +562,11 @@ namespace QUADATIA.CoordLib
             num7 = num18 - num17;
             num12 = num16 + num15;
             num13 = num14 + num5;
-            // Degenerate geometry, such as all points coinciding, returns true while leaving fPar
-            // unchanged. It is not flagged as a failure.
-            if ((num12 == 0.0) || (num13 == 0.0))
+            // Degenerate geometry, such as all points coinciding, fails and leaves fPar unchanged.
+            // A zero cross sum alone is a quarter-turn rotation, which atan2 still gives.
+            if ((num7 == 0.0 && num12 == 0.0) || (num13 == 0.0))
             {
-                return true;
+                return false;
             }
             num6 = Math.Atan2(num7, num12);
             num10 = Math.Sqrt((num7 * num7) + (num12 * num12)) / num13;
