@@ -57,6 +57,17 @@ namespace QUADATIA.Tests
                     Assert.Equal(Dms(85, 30, 0) + 2 * ArcSecond, angle.AngleValue.VertAngle, 9);
                     Assert.Equal(elevation - 2 * ArcSecond, angle.AngleValue.ComputAngle, 9);
 
+                    // With the axis errors off, C and H leave the horizontal angle alone and the
+                    // vertical angle still comes out in the mode asked for.
+                    ts.IsUseTSAxisErr = false;
+                    ts.VAType = VertAngleMode.Horizontal;
+                    int from = ticks;
+                    Assert.True(PseudoTerminal.WaitFor(() => ticks > from + 1));
+                    angle = null;
+                    Assert.True(PseudoTerminal.WaitFor(() => angle != null));
+                    Assert.Equal(Dms(123, 45, 30), angle.AngleValue.HorAngle, 9);
+                    Assert.Equal(elevation - 2 * ArcSecond, angle.AngleValue.VertAngle, 9);
+
                     TSDistData distance = new TSDistData();
                     ts.SetDistMode(DistSurveyMode.MediumSeparate);
                     Assert.True(ts.GetSD(distance));

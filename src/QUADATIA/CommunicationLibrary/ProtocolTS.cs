@@ -307,22 +307,24 @@ namespace QUADATIA.CommunicationLibrary
         private bool AngleAdjust()
         {
             // With axis errors turned off, only the index error i is applied, with C and H passed
-            // as 0. The early return also skips tilt compensation, the betaA offset, CheckAngle
-            // and the VAType conversion.
+            // as 0, and tilt compensation is skipped. The betaA offset, CheckAngle and the VAType
+            // conversion below apply either way.
             if (!IsUseTSAxisErr)
             {
                 TSErrorAdjust.CommonAdjust(cur_Angle, 0, 0, Errs.i, ref _m_xAngle.AngleValue);
-                return true;
             }
-            TSErrorAdjust.CommonAdjust(cur_Angle, Errs.C, Errs.H, Errs.i, ref _m_xAngle.AngleValue);
-            //倾斜改正
-            if (CompensationMode == CompensationMode.Single)
+            else
             {
-                TSErrorAdjust.SingleAdjust(cur_Angle, Errs.Vy, ref _m_xAngle.AngleValue);
-            }
-            else if (CompensationMode == CompensationMode.Double)
-            {
-                TSErrorAdjust.DoubleAdjust(cur_Angle, Errs.Vx, Errs.Vy, ref _m_xAngle.AngleValue);
+                TSErrorAdjust.CommonAdjust(cur_Angle, Errs.C, Errs.H, Errs.i, ref _m_xAngle.AngleValue);
+                //倾斜改正
+                if (CompensationMode == CompensationMode.Single)
+                {
+                    TSErrorAdjust.SingleAdjust(cur_Angle, Errs.Vy, ref _m_xAngle.AngleValue);
+                }
+                else if (CompensationMode == CompensationMode.Double)
+                {
+                    TSErrorAdjust.DoubleAdjust(cur_Angle, Errs.Vx, Errs.Vy, ref _m_xAngle.AngleValue);
+                }
             }
             // The user-set zero offset is applied after the instrument error and tilt corrections.
             // It comes before CheckAngle so any negative or overflowing result is brought back
