@@ -163,9 +163,10 @@ namespace QUADATIA.CommunicationLibrary
             while ((Environment.TickCount - tickCount) < 2000)
             {
                 data += _comm.ReadExisting();
-                if (regex.IsMatch(data))
+                Match reply = regex.Match(data);
+                if (reply.Success)
                 {
-                    Version = regex.Match(data).Value;
+                    Version = reply.Value;
                     return true;
                 }
                 Thread.Sleep(100);
