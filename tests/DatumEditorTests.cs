@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using QUADATIA.CoordLib;
@@ -79,6 +80,26 @@ namespace QUADATIA.Tests
                 Assert.True(editor.SaveDatumAs("Plain"));
                 Assert.False(editor.LoadDatum("missing"));
             }
+            // A plane rotation the angle parser cannot read is refused with a message when the
+            // plane method changes, and the editor goes on.
+            using (var form = new Form())
+            using (var boxes = new MessageBoxes())
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                var pane = Field<ComboBox>(editor, "cBPane");
+                var tabs = Field<TabControl>(editor, "tabCtrlPar");
+                tabs.SelectedTab = (TabPage)pane.Parent;
+                pane.SelectedIndex = 2;
+                var list = Field<ListView>(editor, "listXYGrid");
+                string rotation = (string)typeof(Editor).Assembly.GetType("CoordinateConverter.ConverterStrings")
+                    .GetMethod("PaneTgoPaneT", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                list.Items.Cast<ListViewItem>().First(i => i.Text == rotation).Selected = true;
+                Field<TextBox>(editor, "textPInput").Text = "N";
+                pane.SelectedIndex = 1;
+                Assert.Single(boxes.Texts);
+                Assert.Equal(1, editor.datumPar.PaneModel);
+            }
             File.SetAttributes(Path.Combine(dir, "Plain.dam"), FileAttributes.ReadOnly);
             var again = NewEditor();
             Assert.True(again.LoadDatum("Plain"));
@@ -99,6 +120,11 @@ namespace QUADATIA.Tests
             DatumReader.GetHGridHead(dir, ref d);
             Assert.Equal(new[] { 17, 9 }, new[] { d.pHFixGrid.NLO, d.pHFixGrid.NLA });
             Assert.Equal(33.0, d.pHFixGrid.GLAMX);
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
         static void Paste(object input, TextBox box, string text)

@@ -2029,32 +2029,40 @@ namespace QUADATIA.CoordSetCE
 		/// </summary>
 		void getpaneInputvalue()
 		{
-			if (textPInput.Visible && textPInput.Text != "")
+			try
 			{
-				if (cBPane.SelectedIndex == 1)
+				if (textPInput.Visible && textPInput.Text != "")
 				{
-					textPInput.Visible = false;
-					if (IndxOfInputX >= 0 && IndxOfInputX < listXYGrid.Items.Count)
+					if (cBPane.SelectedIndex == 1)
 					{
-						SetPanePara(IndxOfInputX);
-						listXYGrid.Items[IndxOfInputX].SubItems[1].Text = textPInput.Text;
 						textPInput.Visible = false;
-					}
-					IsSaved = false;
-				}
-				else if (cBPane.SelectedIndex == 2 || cBPane.SelectedIndex == 4)
-				{
-					textPInput.Visible = false;
-					if (IndxOfInputX >= 0 && IndxOfInputX < listXYGrid.Items.Count)
-					{
-						SetPanePara(IndxOfInputX);
-						listXYGrid.Items[IndxOfInputX].SubItems[1].Text = textPInput.Text;
-						textPInput.Visible = false;
+						if (IndxOfInputX >= 0 && IndxOfInputX < listXYGrid.Items.Count)
+						{
+							SetPanePara(IndxOfInputX);
+							listXYGrid.Items[IndxOfInputX].SubItems[1].Text = textPInput.Text;
+							textPInput.Visible = false;
+						}
 						IsSaved = false;
+					}
+					else if (cBPane.SelectedIndex == 2 || cBPane.SelectedIndex == 4)
+					{
+						textPInput.Visible = false;
+						if (IndxOfInputX >= 0 && IndxOfInputX < listXYGrid.Items.Count)
+						{
+							SetPanePara(IndxOfInputX);
+							listXYGrid.Items[IndxOfInputX].SubItems[1].Text = textPInput.Text;
+							textPInput.Visible = false;
+							IsSaved = false;
+						}
 					}
 				}
 			}
-
+			catch (Exception)
+			{
+				// An angle the parser cannot read (such as a lone hemisphere letter in the T row) is
+				// not committed, and the message is shown as when a row click commits it.
+				MessageBox.Show(ConverterStrings.ErrorDatFormat());
+			}
 		}
 		/// <summary>
 		/// Height counterpart of getpaneInputvalue, with the same mode filter as
