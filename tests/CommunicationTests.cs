@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using QUADATIA.CommunicationLibrary;
@@ -176,6 +177,15 @@ namespace QUADATIA.Tests
         [Fact]
         public void OpenNetCFLinkReadsWithinCountAndWritesTextOnce()
         {
+            // A port that failed to open is made again with the constructor's settings, so a
+            // retried open still raises data events.
+            CommLibGlobal.SerialPortType = SerialPortType.OpenNetCF;
+            ICommunication failed = CommLibGlobal.CreateSerialPortInstance();
+            failed.DeviceSetting = "/dev/no-such-port,9600";
+            Assert.False(failed.Open());
+            var port = (OpenNETCF14.IO.Serial.Port)failed.GetType().GetField("port", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(failed);
+            Assert.Equal(new object[] { true, 1, 2048 }, new object[] { port.RTSEnable, port.RThreshold, port.InputLen });
+
             using (PseudoTerminal pty = new PseudoTerminal())
             {
                 OpenNETCFLink(pty, comm =>

@@ -168,9 +168,15 @@ namespace QUADATIA.CommunicationLibrary.SerialPorts
 			{
 				// Open failed, so the port is rebuilt from the fixed default name and the setting
 				// string captured before the try is put back. This is why DeviceSetting must be
-				// read before OpenPort: the fresh port would not keep the name and baud rate.
+				// read before OpenPort: the fresh port would not keep the name and baud rate. RTS,
+				// the receive threshold and the input length are set again as the constructor sets
+				// them, so a retried Open still raises data events.
+				int inputLength = GetInputLength(port);
 				port = new OpenNETCF14.IO.Serial.Port(f8bf2iLxBppysLEKFN.jW8XtS3q2d5eI99jS6.iFpIm0uilC(152));
 				DeviceSetting = deviceSetting;
+				SetRtsEnable(port, true);
+				SetReceiveThreshold(port, 1);
+				SetInputLength(port, inputLength);
 			}
 			return GetIsOpen(port);
 		}
