@@ -241,7 +241,7 @@ namespace QUADATIA.Tests
         }
 
         [Fact]
-        public void TrimbleSirfAndISuiteCommandsGoOutInTheirFormats()
+        public void TrimbleSirfISuiteAndNovAtelCommandsGoOutInTheirFormats()
         {
             using (PseudoTerminal pty = new PseudoTerminal())
             {
@@ -272,6 +272,18 @@ namespace QUADATIA.Tests
                 sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));
                 check = "PASHQ,VTG,W,5,1".Aggregate(0, (x, ch) => x ^ ch);
                 Assert.EndsWith("$PASHQ,VTG,W,5,1*" + check.ToString("x2") + "\r\n", sent);
+
+                // NovAtel: an offered correction format goes out by its name, and a remote base
+                // gets its height above the geoid.
+                ProtocolNovatel novatel = new ProtocolNovatel(comm);
+                novatel.SetRefType(RefType.sCMRx);
+                Assert.EndsWith("interfacemode com1 cmr cmr off\r\n", System.Text.Encoding.ASCII.GetString(pty.Receive(1000)));
+                BaseProperty station = new BaseProperty { RefType_Out = RefType.RTCM30, BaseType = BaseType.RTK, UndulationHeight = -2.5 };
+                station.BLH84.B = 22.5 * Math.PI / 180;
+                station.BLH84.L = 114.25 * Math.PI / 180;
+                station.BLH84.H = 17.5;
+                novatel.SetRemoteBase(station);
+                Assert.Contains("fix position 22.5 114.25 20\r\n", System.Text.Encoding.ASCII.GetString(pty.Receive(1000)));
 
                 new ProtocolISuite(comm).LogPdop(LogType.interval, 1);
                 sent = System.Text.Encoding.ASCII.GetString(pty.Receive(1000));

@@ -726,15 +726,18 @@ namespace QUADATIA.CommunicationLibrary
                     break;
 
                 case RefType.RTCM23:
+                case RefType.RTCM23BD2:
                     s = "rtcm23";
                     break;
 
                 case RefType.RTCM30:
                 case RefType.RTCM32:
+                case RefType.RTCM30BD2:
                     s = "rtcm32";
                     break;
 
                 case RefType.CMR:
+                case RefType.sCMRx:
                     s = "cmr";
                     break;
 
@@ -875,6 +878,7 @@ namespace QUADATIA.CommunicationLibrary
                     refType = "rtcm32";
                     break;
                 case RefType.CMR:
+                case RefType.sCMRx:
                     refType = "cmr";
                     break;
                 case RefType.RTCA:
@@ -988,15 +992,20 @@ namespace QUADATIA.CommunicationLibrary
             switch (roverProperty.RefType_Out)
             {
                 case RefType.NovAtel:
+                case RefType.NovAtelx:
                     refType = "novatelx";
                     break;
                 case RefType.RTCM30:
+                case RefType.RTCM32:
+                case RefType.RTCM30BD2:
                     refType = "rtcm32";
                     break;
                 case RefType.RTCM23:
+                case RefType.RTCM23BD2:
                     refType = "rtcm23";
                     break;
                 case RefType.CMR:
+                case RefType.sCMRx:
                     refType = "cmr";
                     break;
                 case RefType.RTCA:
@@ -1048,12 +1057,13 @@ namespace QUADATIA.CommunicationLibrary
             WriteLine(string.Format("unlogall thisport"));
             WriteLine(string.Format("datumzone 2"));
 
-            var refNames = new string[(int)RefType.RTCM32 + 1];
-            refNames[(int)RefType.CMR] = "cmr";
-            refNames[(int)RefType.RTCM23] = "rtcm23";
-            refNames[(int)RefType.RTCM30] = "rtcm32";
+            var refNames = new string[(int)RefType.RTCM30BD2 + 1];
+            refNames[(int)RefType.CMR] = refNames[(int)RefType.sCMRx] = "cmr";
+            refNames[(int)RefType.RTCM23] = refNames[(int)RefType.RTCM23BD2] = "rtcm23";
+            refNames[(int)RefType.RTCM30] = refNames[(int)RefType.RTCM30BD2] = "rtcm32";
             refNames[(int)RefType.RTCA] = "rtca";
             refNames[(int)RefType.RTCM32] = "rtcm32";
+            refNames[(int)RefType.NovAtel] = refNames[(int)RefType.NovAtelx] = "novatelx";
             WriteLine(string.Format("psrdiffsource {0}", refNames[(int)baseProperty.RefType_Out]));
 
             WriteLine(string.Format("elevationcutoff {0}", baseProperty.ecutoff));
@@ -1062,8 +1072,8 @@ namespace QUADATIA.CommunicationLibrary
             WriteLine(string.Format("elevationcutoff {0}", baseProperty.ecutoff));
             WriteLine(string.Format("rtksventries {0}", baseProperty.rtksventries));
             WriteLine(string.Format("unlog rtkdata"));
-            // Unlike SetBase, the height is sent here without removing the undulation.
-            WriteLine(string.Format("fix position {0} {1} {2}", baseProperty.BLH84.B * 180 / Math.PI, baseProperty.BLH84.L * 180 / Math.PI, baseProperty.BLH84.H));
+            // As in SetBase, the undulation is removed so the board gets the height above the geoid.
+            WriteLine(string.Format("fix position {0} {1} {2}", baseProperty.BLH84.B * 180 / Math.PI, baseProperty.BLH84.L * 180 / Math.PI, baseProperty.BLH84.H - baseProperty.UndulationHeight));
 
             BaseType bType = baseProperty.BaseType;
             switch (bType)
