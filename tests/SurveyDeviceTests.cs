@@ -35,7 +35,7 @@ namespace QUADATIA.Tests
                 {
                     CommLibGlobal.SerialPortType = SerialPortType.OpenNetCF;
                     ProtocolTS ts = new ProtocolTS();
-                    ts.Errs = new ErrorsVale(5, 0, 0, 3, 2, 0, 0, 0, 0);
+                    ts.Errs = new ErrorsVale(5, 0, 0, 3, 2, 7, 0, 0, 0);
                     TSAngleData angle = null;
                     double lastHorizontal = 0;
                     int ticks = 0;
@@ -72,7 +72,8 @@ namespace QUADATIA.Tests
                     ts.SetDistMode(DistSurveyMode.MediumSeparate);
                     Assert.True(ts.GetSD(distance));
                     Assert.Equal(TSObsdataType.Valid, distance.ObsType);
-                    Assert.Equal(123.4567, distance.DistValue, 4);
+                    // The instrument constant A (7 mm) is added to the single measurement.
+                    Assert.Equal(123.4637, distance.DistValue, 4);
                     // Ticks that bring no new reading keep the corrected angle as it was.
                     station.Pause(true);
                     int before = ticks;

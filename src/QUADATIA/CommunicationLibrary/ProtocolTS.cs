@@ -606,8 +606,12 @@ namespace QUADATIA.CommunicationLibrary
                     // still copied, so the caller sees whatever the distance object last held.
                     while (System.Environment.TickCount - tStart < _angleOverTimeMs)
                     {
+                        // A new reading gets the instrument constants, as on the timer path.
                         if (M_ProtocolTSDistance_OBJ.GetLastDistance())
+                        {
+                            SDAdjust(ref M_ProtocolTSDistance_OBJ.Msg.DistValue);
                             break;
+                        }
                     }
                     _m_xDist = M_ProtocolTSDistance_OBJ.Msg;
                     dist.DistValue = _m_xDist.DistValue;
