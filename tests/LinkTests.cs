@@ -202,6 +202,13 @@ namespace QUADATIA.Tests
                 gps.OnData += (m, raw) => latitude = m.Position.Data.Blh84.B;
                 Assert.True(PseudoTerminal.WaitFor(() => latitude != 0, 5000));
                 Assert.Equal(22.5, latitude * 180 / Math.PI, 3);
+                // The link's settings are saved, and read back by another link.
+                string saved = Path.GetTempFileName();
+                gps.Comm.SaveConfig(saved);
+                SocketStream again = new SocketStream();
+                again.LoadConfig(saved);
+                File.Delete(saved);
+                Assert.Equal("127.0.0.1," + port + ",surveyor,secret", again.DeviceSetting);
                 gps.Close();
             }
         }

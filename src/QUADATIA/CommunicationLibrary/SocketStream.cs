@@ -429,7 +429,9 @@ namespace QUADATIA.CommunicationLibrary
         /// <param name="path"></param>
         public void SaveConfig(string path)
         {
-            m_socket.Serial<Socket>(path);
+            // The settings are the gateway's address, port, user and password (DeviceSetting); the
+            // socket itself is made by the connection dialog and cannot be stored.
+            DeviceSetting.Serial<string>(path);
         }
 
         /// <summary>
@@ -438,7 +440,8 @@ namespace QUADATIA.CommunicationLibrary
         /// <param name="path"></param>
         public void LoadConfig(string path)
         {
-            m_socket = ExtendMethods.Deserial<Socket>(path);
+            // A missing file leaves the settings as they are.
+            DeviceSetting = ExtendMethods.Deserial<string>(path) ?? DeviceSetting;
         }
 
         /// <summary>
