@@ -145,6 +145,10 @@ namespace QUADATIA.Tests
             Paste(angle, box, "45:15:00");
             Assert.Equal(45.25, angle.Angle, 9);
             Assert.Equal(" 045:15:00.000000", box.Text);
+            angle.Angle = -30;
+            Assert.Equal(-30, angle.Angle);
+            angle.Radian = -Math.PI / 6;
+            Assert.Equal(-30, angle.Angle, 6);
 
             var lat = new LatitudeInput();
             lat.strText = "30:15:00.000000S";

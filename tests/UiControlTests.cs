@@ -220,6 +220,18 @@ namespace QUADATIA.Tests
             box.SelectionStart = 1;
             typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyPressEventArgs('2') });
             Assert.Equal("124°15′0-", box.Text);
+            // A value set in radians shows whole minutes as they are, west ones too.
+            box.data = -Math.PI / 6;
+            Assert.Equal("30°0′0-", box.Text);
+            box.data = 0;
+            Assert.Equal("0°0′0″", box.Text);
+
+            // An angle set negative reads back negative, in degrees too.
+            QUADATIA.UI.AngleInput angle = new QUADATIA.UI.AngleInput { Angle = -30 };
+            Assert.Equal(-30, angle.Angle);
+            angle.Radian = -Math.PI / 6;
+            Assert.Equal(-30, angle.Angle, 6);
+            Assert.Equal("-30:0:0", angle.strText);
         }
 
         [Fact]

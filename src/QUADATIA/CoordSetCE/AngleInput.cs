@@ -58,6 +58,7 @@ namespace QUADATIA.CoordSetCE
                 // The first character is always a sign slot, "-" or a space, giving 17 characters,
                 // e.g. " 110:00:00.000000".
                 text = fh + degF.ToString("000") + ":" + min.ToString("00") + ":" + sec.ToString("00.000000");
+                if (radian < 0) angle = -angle;
 
                 if (box != null) box.Text = text;
             }
@@ -80,8 +81,8 @@ namespace QUADATIA.CoordSetCE
                 if (angle < 0)
                 {
                     fh = "-";
-                    // angle is replaced by its magnitude, so after a negative set the Angle getter
-                    // returns a positive number while Radian stays negative.
+                    // angle holds the magnitude while the text is built; the signed value is put
+                    // back after.
                     angle = Math.Abs(angle);
                 }
                 else
@@ -94,6 +95,7 @@ namespace QUADATIA.CoordSetCE
                 double sec = (angle - degF - (double)(min) / 60) * 3600;
 
                 text = fh + degF.ToString("000") + ":" + min.ToString("00") + ":" + sec.ToString("00.000000");
+                angle = value;
 
                 if (box != null) box.Text = text;
             }

@@ -44,7 +44,7 @@ namespace QUADATIA.UI
                 else _strText = "";
                 // The 1e-9 degree nudge keeps values that come out just under a whole number, such
                 // as 29.9999999999 for 30, from truncating to 29:59:59.99. The Angle getter keeps
-                // this nudge.
+                // this nudge, and gets the sign back once the text is built.
                 _dblAngle = dblAngle * 180 / System.Math.PI + 0.000000001;
                 int intDegree = (int)_dblAngle;
                 int intMin;
@@ -53,7 +53,8 @@ namespace QUADATIA.UI
                 // minutes, then the remaining 0.0125 degrees*3600 = 45 seconds, giving "30:30:45".
                 intMin = (int)((_dblAngle - intDegree) * 60);
                 dblSec = (_dblAngle - intDegree - intMin / 60.0) * 3600;
-                _strText += intDegree.ToString() + ":" + intMin.ToString() + ":" + dblSec.ToString();
+                _strText += intDegree.ToString() + ":" + intMin.ToString() + ":" + dblSec.ToString("0.#####");
+                if (_dblRadian < 0) _dblAngle = -_dblAngle;
                 
                 if (m_hostTextbox != null) m_hostTextbox.Text = _strText;
 
@@ -77,15 +78,16 @@ namespace QUADATIA.UI
                 if (_dblAngle < 0)
                 {
                     _strText = "-";
-                    // From here on _dblAngle holds the magnitude, so a negative input is stored as
-                    // positive.
+                    // While the text is built _dblAngle holds the magnitude; the signed value is put
+                    // back after.
                     _dblAngle = System.Math.Abs(_dblAngle);
                 }
                 else _strText = "";
                 intDegree = (int)_dblAngle;
                 intMin = (int)((_dblAngle - intDegree) * 60);
                 dblSec = (_dblAngle - intDegree - intMin / 60.0) * 3600;
-                _strText += intDegree.ToString() + ":" + intMin.ToString() + ":" + dblSec.ToString();
+                _strText += intDegree.ToString() + ":" + intMin.ToString() + ":" + dblSec.ToString("0.#####");
+                _dblAngle = value;
                 
                 if( m_hostTextbox!=null) m_hostTextbox.Text = _strText;
              }

@@ -35,17 +35,18 @@ namespace QUADATIA.UI
                 while (radian < -Math.PI)
                     radian += 2 * Math.PI;
                 // The tiny offset lets the truncation below give the intended whole minute. For
-                // example, 30° stored as 29.999999… would otherwise show as 29°59′59.99…″.
-                angle = radian * 180 / Math.PI + 0.000000001;
+                // example, 30° stored as 29.999999… would otherwise show as 29°59′59.99…″. It is
+                // added to the magnitude, so -30° is not cut down to 29°59′59.99…″ either.
+                angle = radian * 180 / Math.PI;
 
                 double temp;
                 if (angle < 0)
                 {
-                    temp = -angle;
+                    temp = -angle + 0.000000001;
                 }
                 else
                 {
-                    temp = angle;
+                    temp = angle + 0.000000001;
                 }
 
                 // Degrees and minutes are truncated from the absolute value, so the sign lives
@@ -58,11 +59,11 @@ namespace QUADATIA.UI
                 // This is the same sign convention that strText and KeyUp read back.
                 if (radian < 0)
                 {
-                    this.strLongText = h + "°" + m + "′" + s + "-";
+                    this.strLongText = h + "°" + m + "′" + s.ToString("0.#####") + "-";
                 }
                 else
                 {
-                    this.strLongText = h + "°" + m + "′" + s + "″";
+                    this.strLongText = h + "°" + m + "′" + s.ToString("0.#####") + "″";
                 }
                 if (textbox != null)
                 {
@@ -104,11 +105,11 @@ namespace QUADATIA.UI
 
                     if (value < 0)
                     {
-                        this.strLongText = h + "°" + m + "′" + s + "-";
+                        this.strLongText = h + "°" + m + "′" + s.ToString("0.#####") + "-";
                     }
                     else
                     {
-                        this.strLongText = h + "°" + m + "′" + s + "″";
+                        this.strLongText = h + "°" + m + "′" + s.ToString("0.#####") + "″";
                     }
                     if (textbox != null)
                     {
