@@ -34,20 +34,21 @@ namespace QUADATIA.UI
                     radian -= 2 * Math.PI;
                 while (radian < -Math.PI)
                     radian += 2 * Math.PI;
-                // The tiny offset lets the truncation below give the intended whole minute. For
-                // example, 30° stored as 29.999999… would otherwise show as 29°59′59.99…″. It is
-                // added to the magnitude, so -30° is not cut down to 29°59′59.99…″ either.
                 angle = radian * 180 / Math.PI;
 
                 double temp;
                 if (angle < 0)
                 {
-                    temp = -angle + 0.000000001;
+                    temp = -angle;
                 }
                 else
                 {
-                    temp = angle + 0.000000001;
+                    temp = angle;
                 }
+                // The tiny offset lets the truncation below give the intended whole minute. For
+                // example, 30° stored as 29.999999… would otherwise show as 29°59′59.99…″. It is
+                // added to the magnitude, so -30° is not cut down to 29°59′59.99…″ either.
+                temp += 0.000000001;
 
                 // Degrees and minutes are truncated from the absolute value, so the sign lives
                 // only in the trailing marker. For example, 12.5° gives 12°30′0″.
